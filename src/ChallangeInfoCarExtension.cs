@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[System.Serializable]
+public class ChallangeInfoCarExtension
+{
+    public ChallangeKey challangeKey;
+
+    /// <summary>
+    /// This is rebuilt by LoadPlayerPref and is not stored with the serialized data.
+    /// </summary>
+    [System.NonSerialized]
+    public Dictionary<ChallangeSceneIndex, bool> circuitsStatus;
+
+    [System.NonSerialized]
+    public bool completed;
+
+    private ChallangePlayerPref _playerPref;
+
+    /// <summary>
+    /// Recomputes the per-track status and the completed flag from the saved scores. It must run
+    /// after ChallangeManager.Start has filled playerPrefs, or GetPlayerPref will throw.
+    /// </summary>
+    public void LoadPlayerPref()
+    {
+        // Starts as true and is cleared by any track that has no positive best time.
+        completed = true;
+        circuitsStatus = new Dictionary<ChallangeSceneIndex, bool>();
+
+        ChallangeSceneIndex[] sceneIndexs = ChallangeConfiguration.GetChallangeCircuitsSceneIndex(challangeKey);
+        for (int i = 0; i < sceneIndexs.Length; i++)
+        {
+            _playerPref = Manager.Instance.challangeManager.GetPlayerPref(challangeKey, sceneIndexs[i]);
+            switch (challangeKey)
+            {
+                case ChallangeKey.Crashable:
+                    int minimumCrashesLocal = Manager.Instance.guiChallangeModeLogic.crashableChallengeManager.minimumCrashesLocal;
+                    // The track counts as done only when the crash count is strictly above the
+                    // local minimum. Reaching the minimum exactly is not enough.
+                    circuitsStatus.Add(sceneIndexs[i], _playerPref.totalCrashables > minimumCrashesLocal);
+                    break;
+                case ChallangeKey.Trial:
+                    circuitsStatus.Add(sceneIndexs[i], _playerPref.bestTime > 0f);
+                    break;
+            }
+
+            if (!(_playerPref.bestTime > 0f))
+            {
+                completed = false;
+            }
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class CheckpointLogic : MonoBehaviour
+{
+    public Transform[] checkpointsSorted;
+    public int actualIndex = 0;
+
+	/// <summary>
+	/// Hides the current checkpoint and shows the next, wrapping to the first after the last so
+	/// only one is active.
+	/// </summary>
+	public void DoCheckpoint ()
+	{
+		NGUITools.SetActive(checkpointsSorted[actualIndex].gameObject, false);
+	    actualIndex++;
+	    if(actualIndex > checkpointsSorted.Length-1)
+	    {
+	        actualIndex = 0;    
+	    }
+	    NGUITools.SetActive(checkpointsSorted[actualIndex].gameObject, true);
+	}
+}

@@ -1,0 +1,70 @@
+using UnityEngine;
+using GaldaRa.Utils.MiniJSON;
+using System.Collections.Generic;
+using ANMiniJSON;
+
+public class CrossPromoMenuNEW : MonoBehaviour {
+	public CrossPromoNEW element;
+	public GameObject standardMoreGame;
+	
+	Dictionary<string, object> menuPromoDict;
+
+	void Awake()
+	{
+		menuPromoDict = new Dictionary<string, object>();
+	}
+
+	void OnEnable()
+	{
+		LoadData();
+		RemoteConfiguration.OnRemoteConfigurationLoad += LoadData;
+	}
+
+	void OnDisable()
+	{
+		RemoteConfiguration.OnRemoteConfigurationLoad -= LoadData;
+		SaveData();
+	}
+
+	public void Init(Dictionary<string, object> data)
+	{
+		// The stock "more games" button is hidden when the promo icon is "DEFAULT" or the menu
+		// promo has already reached its click limit.
+		bool hideStandardMoreGames = data["icon"].ToString().Equals("DEFAULT") || MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenuClicked;
+		standardMoreGame.SetActive(!hideStandardMoreGames);
+		element.Init(data);
+	}
+
+	public void OpenMoreGames()
+	{
+		Application.OpenURL(MySingleton<Manager>.Instance.remoteConfiguration.crosspromoMoreGameslink);
+	}
+
+	void SaveData()
+	{
+		Dictionary<string, object> menu = new Dictionary<string, object> ();
+		menu["icon"] = element.crossPromoData.icon;
+		menu["link"] = element.crossPromoData.link;
+		menu["title"] = element.crossPromoData.title;
+		menu["promoted"] = element.crossPromoData.promoted;
+		
+		object menuJson = menu;
+		
+		// Stored under "menu_promo" so LoadData can read the same key back on the next enable.
+		menuPromoDict["menu_promo"] = menuJson;
+		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenu = ANMiniJSON.Json.Serialize(menuPromoDict);
+	}
+
+	/// <summary>
+	/// Runs on enable and again whenever remote configuration reloads; the stored string must
+	/// deserialize to a dictionary holding "menu_promo", or the cast or lookup throws.
+	/// </summary>
+	void LoadData()
+	{
+		string jsonString = MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenu;
+		var jsonDataString = (Dictionary<string, object>)GaldaRa.Utils.MiniJSON.Json.Deserialize (jsonString);
+		
+		var pauseData = (Dictionary<string, object>)jsonDataString["menu_promo"];
+		Init (pauseData);
+	}
+}

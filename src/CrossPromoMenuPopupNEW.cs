@@ -1,0 +1,103 @@
+using UnityEngine;
+using GaldaRa.Utils.MiniJSON;
+using System.Collections.Generic;
+using ANMiniJSON;
+
+public class CrossPromoMenuPopupNEW : MonoBehaviour {
+	public CrossPromoNEW element;
+	public GameObject standardMoreGame;
+	Dictionary<string, object> menuPromoDict;
+	bool disabled;
+	void Awake()
+	{
+		menuPromoDict = new Dictionary<string, object>();
+	}
+
+	void OnEnable()
+	{
+		LoadData();
+		RemoteConfiguration.OnRemoteConfigurationLoad += LoadData;
+	}
+	
+	void OnDisable()
+	{
+		RemoteConfiguration.OnRemoteConfigurationLoad -= LoadData;
+		SaveData();
+	}
+	
+	public void Init(Dictionary<string, object> data)
+	{
+
+		// Once set, disabled is never cleared, so a later load with a real icon still keeps the
+		// popup hidden.
+		if(data["icon"].ToString().Equals("DEFAULT")){
+			disabled = true;
+		}
+		// MustShow counts a showing as a side effect, so each Init, including every remote reload,
+		// advances the counter.
+		standardMoreGame.SetActive(MustShow());
+		element.Init(data);
+	}
+
+	public void Close()
+	{
+		standardMoreGame.SetActive(false);
+	}
+
+	public void OpenMoreGames()
+	{
+		Application.OpenURL(MySingleton<Manager>.Instance.remoteConfiguration.crosspromoMoreGameslink);
+	}
+
+	void SaveData()
+	{
+		Dictionary<string, object> menu = new Dictionary<string, object> ();
+		menu["icon"] = element.crossPromoData.icon;
+		menu["link"] = element.crossPromoData.link;
+		menu["title"] = element.crossPromoData.title;
+		menu["promoted"] = element.crossPromoData.promoted;
+		
+		object menuJson = menu;
+		
+		menuPromoDict["menu_promo_popup"] = menuJson;
+		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenuPopup = ANMiniJSON.Json.Serialize(menuPromoDict);
+	}
+
+	void LoadData()
+	{
+		string jsonString = MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenuPopup;
+		var jsonDataString = (Dictionary<string, object>)GaldaRa.Utils.MiniJSON.Json.Deserialize (jsonString);
+		
+		var pauseData = (Dictionary<string, object>)jsonDataString["menu_promo_popup"];
+		Init (pauseData);
+	}
+
+
+	/// <summary>
+	/// Shows on exactly the menuPopupFirstTime-th call, then whenever (count + first) is a multiple
+	/// of the frequency. Example: first 3, frequency 4 shows at counts 3, 5, 9, 13. A frequency of
+	/// zero throws on the modulo.
+	/// </summary>
+	bool MustShow(){
+		if(MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenuPopupClicked || disabled){
+			return false;
+		}
+		
+		MySingleton<Manager>.Instance.remoteConfiguration.menuPopupShowTimes+=1;
+		
+		if(MySingleton<Manager>.Instance.remoteConfiguration.menuPopupShowTimes == MySingleton<Manager>.Instance.remoteConfiguration.menuPopupFirstTime){
+			return true;
+		}else if(MySingleton<Manager>.Instance.remoteConfiguration.menuPopupShowTimes > MySingleton<Manager>.Instance.remoteConfiguration.menuPopupFirstTime){
+			if((MySingleton<Manager>.Instance.remoteConfiguration.menuPopupShowTimes + MySingleton<Manager>.Instance.remoteConfiguration.menuPopupFirstTime) % 
+			   MySingleton<Manager>.Instance.remoteConfiguration.menuPopupFrequency==0){
+				
+				return true;
+				
+			}else{
+				return false;
+			}
+		}else{
+			return false;
+		}
+	}
+}

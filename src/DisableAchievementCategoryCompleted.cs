@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class DisableAchievementCategoryCompleted : MonoBehaviour {
+
+	public AchievementManager.AchievementCategory categoryToCheck;
+
+	void Start()
+	{
+		// Also hides the object later if the category completes while it exists.
+		MySingleton<AchievementManager>.Instance.AchievementCategoryCompleted += AchievementCategoryCompleted;
+
+		if(MySingleton<AchievementManager>.Instance.IsCategoryCompleted(categoryToCheck))
+		{
+			gameObject.SetActive(false);
+		}
+	}
+
+	void AchievementCategoryCompleted (AchievementManager.AchievementCategory category)
+	{
+		if(category == categoryToCheck)
+		{
+			gameObject.SetActive(false);
+		}
+	}
+}

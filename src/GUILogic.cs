@@ -1,0 +1,148 @@
+using UnityEngine;
+
+public abstract class GUILogic : MonoBehaviour
+{
+	public GameObject uiRoot;
+
+	public GameObject pnProgressPanelReference;
+
+	public GameObject pnAchievements;
+
+	public TweenScale cupButtonTweenScale;
+
+	private bool reverseAnimation;
+
+	private BackButtonStore backbutton;
+
+	protected virtual void OnEnable()
+	{
+		// Registering here on enable makes the most recently enabled screen logic the one the
+		// manager routes callbacks to.
+		MySingleton<Manager>.Instance.guiCurrentLogic = this;
+		uiRoot = base.transform.root.gameObject;
+		// The root is taken from the transform hierarchy, so a screen not parented under a UIRoot
+		// is only logged and never becomes the current UI root.
+		if (!uiRoot.GetComponent<UIRoot>())
+		{
+			Debug.LogError(base.gameObject.name + " no tiene como padre raiz un componente UI Root.¿Esto deberia pasar?");
+		}
+		else
+		{
+			MySingleton<Manager>.Instance.currentUIRoot = uiRoot;
+		}
+		// Frees assets left over from the previous screen each time a screen logic is enabled.
+		Resources.UnloadUnusedAssets();
+	}
+
+	public virtual void OnTaskFinished(Task finishedTask)
+	{
+	}
+
+	public virtual void OnRewardClaimed(RewardItem reward)
+	{
+	}
+
+	public virtual void OnVideoRewardsAvailabilityChanged(bool isAvailable)
+	{
+	}
+
+	public virtual void OnVideoRewardsFinished(Task task)
+	{
+	}
+
+	public virtual void BillerInitialized(UnibillState state)
+	{
+	}
+
+	public virtual void UpdateLocalizeLabels()
+	{
+	}
+
+	public virtual void PurchasesRestored(bool success)
+	{
+	}
+
+	public virtual void PurchaseCompleted(Unibill.PurchaseEvent purchase)
+	{
+	}
+
+	public virtual void PurchaseCanceled(PurchasableItem item)
+	{
+	}
+
+	public virtual void PurchaseFailed(PurchasableItem item)
+	{
+	}
+
+	public void OpenStore(Unibill.PurchaseEvent purchase = null)
+	{
+	}
+
+	/// <summary>
+	/// Undoes store setup: restores the pause menu and the camera the store saved, then destroys
+	/// the store root object and clears the loaded flags so the store can be opened again.
+	/// </summary>
+	public void ExitStore()
+	{
+		if (MySingleton<Manager>.Instance.guiGameLogic != null)
+		{
+			MySingleton<Manager>.Instance.guiGameLogic.ActivePauseMenu(true);
+		}
+		if ((bool)MySingleton<Manager>.Instance.guiStoreLogic.mainCamera)
+		{
+			NGUITools.SetActive(MySingleton<Manager>.Instance.guiStoreLogic.mainCamera.gameObject, true);
+		}
+		MySingleton<Manager>.Instance.storeInitData.storeAlreadyLoaded = false;
+		if ((bool)MySingleton<Manager>.Instance.guiStoreLogic.mainCamera)
+		{
+			MySingleton<Manager>.Instance.guiStoreLogic.mainCamera.enabled = true;
+			// Cleared after re-enabling so a second exit does not touch the same camera again.
+			MySingleton<Manager>.Instance.guiStoreLogic.mainCamera = null;
+		}
+		GameObject gameObject = GameObject.Find("4Store");
+		if ((bool)gameObject)
+		{
+			Object.Destroy(gameObject);
+		}
+		MySingleton<Manager>.Instance.storeInitData.storeFromCarPacks = false;
+		MySingleton<Manager>.Instance.alreadyLoaded = false;
+	}
+
+	/// <summary>
+	/// Each category's panel is shown at most once per session, and never once all its achievements
+	/// are completed; other categories are ignored.
+	/// </summary>
+	public virtual void ShowAchievementsPanel(AchievementManager.AchievementCategory category)
+	{
+		switch (category)
+		{
+		case AchievementManager.AchievementCategory.MULTIPLAYER:
+			if (!MySingleton<Manager>.Instance.multiplayerShowedAchievements && !MySingleton<AchievementManager>.Instance.IsCategoryCompleted(AchievementManager.AchievementCategory.MULTIPLAYER))
+			{
+				NGUITools.SetActive(pnAchievements, true);
+				pnAchievements.GetComponent<AchievementsPanel>().Init(category);
+				MySingleton<Manager>.Instance.multiplayerShowedAchievements = true;
+			}
+			break;
+		case AchievementManager.AchievementCategory.GENERAL:
+			if (!MySingleton<Manager>.Instance.generalShowedAchievements && !MySingleton<AchievementManager>.Instance.IsCategoryCompleted(AchievementManager.AchievementCategory.GENERAL))
+			{
+				NGUITools.SetActive(pnAchievements, true);
+				pnAchievements.GetComponent<AchievementsPanel>().Init(category);
+				MySingleton<Manager>.Instance.generalShowedAchievements = true;
+			}
+			break;
+		}
+	}
+
+	/// <summary>
+	/// Disabling first and then setting a 2 second delay makes the forward play start after that
+	/// delay.
+	/// </summary>
+	public void DelayReverseAnimation()
+	{
+		cupButtonTweenScale.enabled = false;
+		cupButtonTweenScale.delay = 2f;
+		cupButtonTweenScale.PlayForward();
+	}
+}

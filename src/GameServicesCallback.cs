@@ -1,0 +1,4 @@
+/// <summary>
+/// Parameterless callback signature for game services notifications.
+/// </summary>
+public delegate void GameServicesCallback();

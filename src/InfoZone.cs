@@ -1,0 +1,65 @@
+using UnityEngine;
+
+/// <summary>
+/// Lives inside a loaded zone scene and, on Start, registers that zone's collectables and signs
+/// with the game managers.
+/// </summary>
+public class InfoZone : MonoBehaviour
+{
+	public InfoWorkshop[] infoWorkshopArray;
+
+	public GameObject collectablesZoneParent;
+
+	public GameObject signs;
+
+	public void DisableWorkshops()
+	{
+		InfoWorkshop[] array = infoWorkshopArray;
+		foreach (InfoWorkshop infoWorkshop in array)
+		{
+			infoWorkshop.gameObject.SetActive(false);
+		}
+	}
+
+	private void Start()
+	{
+		// Set on every zone load, so the last zone to start wins.
+		MySingleton<Manager>.Instance.gameLogic.actualZoneCollectablesParent = collectablesZoneParent;
+		if (MySingleton<Manager>.Instance.isChallangeAvailable)
+		{
+			// Zone collectables are hidden while a challenge runs.
+			if (MySingleton<Manager>.Instance.gameLogic.challangeInProgress && (bool)collectablesZoneParent)
+			{
+				collectablesZoneParent.SetActive(false);
+			}
+			if (MySingleton<Manager>.Instance.trafficSystem == Manager.TrafficSystem.Fake)
+			{
+				// The challenge AI controller is taken from the traffic prefab only in fake
+				// traffic mode.
+				if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Traffic && (bool)MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab)
+				{
+					MySingleton<Manager>.Instance.challangeModeManager._aiContollerCity = MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab.GetComponent<AIContoller>();
+				}
+			}
+			if ((bool)MySingleton<Manager>.Instance.guiGameLogic && (bool)MySingleton<Manager>.Instance.guiGameLogic.pnLevelLoading)
+			{
+				NGUITools.SetActive(MySingleton<Manager>.Instance.guiGameLogic.pnLevelLoading.gameObject, false);
+			}
+			if ((bool)MySingleton<Manager>.Instance.guiChallangeModeLogic)
+			{
+				MySingleton<Manager>.Instance.guiChallangeModeLogic.signs = signs;
+			}
+		}
+		// Outside a challenge, ITS traffic is rebuilt after each zone load so it covers the new
+		// geometry.
+		if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Traffic && MySingleton<Manager>.Instance.trafficSystem == Manager.TrafficSystem.ITStraffic && !MySingleton<Manager>.Instance.gameLogic.challangeInProgress)
+		{
+			GameObject gameObject = GameObject.Find("TrafficITSZoneActivation");
+			if (gameObject != null)
+			{
+				gameObject.GetComponent<TrafficITSZoneActivation>().DeleteTraffic();
+				gameObject.GetComponent<TrafficITSZoneActivation>().CreateTraffic();
+			}
+		}
+	}
+}

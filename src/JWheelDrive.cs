@@ -1,0 +1,4 @@
+/// <summary>
+/// J vehicle wheel drive.
+/// </summary>
+public enum JWheelDrive {Front,Back,All};

@@ -1,0 +1,66 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Every second checks whether the body has fallen below y = -78 and, if so, reloads all zones and
+/// puts it at the current zone's spawn point.
+/// </summary>
+public class Lifeguard : MonoBehaviour
+{
+	private Transform myTransform;
+
+	private Rigidbody myRigidbody;
+
+	private bool isLifeguardActive;
+
+	/// <summary>
+	/// Positions below this height count as having fallen out of the world.
+	/// </summary>
+	private float distanMaxAllow = -78f;
+
+	private void OnEnable()
+	{
+		myRigidbody = base.rigidbody;
+		myTransform = base.transform;
+		isLifeguardActive = true;
+		StartCoroutine(CheckYPosition());
+	}
+
+	private void OnDisable()
+	{
+		isLifeguardActive = false;
+		StopCoroutine(CheckYPosition());
+	}
+
+	private IEnumerator CheckYPosition()
+	{
+		if (myTransform.position.y < distanMaxAllow)
+		{
+			myRigidbody.velocity = Vector3.zero;
+			myRigidbody.angularVelocity = Vector3.zero;
+			LevelZone currentZone = MySingleton<Manager>.Instance.levelZone;
+			// Waits two frames after stopping the body before zones are unloaded.
+			yield return null;
+			yield return null;
+			if ((bool)currentZone)
+			{
+				LevelZone.UnloadAllZones(MySingleton<Manager>.Instance.gameLogic.allZones);
+				yield return null;
+				yield return null;
+				yield return null;
+				// Reloaded after three frames so the destroyed zone objects are gone before the
+				// same scene is added again.
+				currentZone.ForceLoadLevel();
+				yield return null;
+			}
+			myTransform.rotation = Quaternion.identity;
+			myTransform.position = currentZone.spawnTransformZone.position;
+		}
+		yield return new WaitForSeconds(1f);
+		if (isLifeguardActive)
+		{
+			// The check re-arms itself every second while the component is active.
+			StartCoroutine(CheckYPosition());
+		}
+	}
+}

@@ -1,0 +1,56 @@
+using UnityEngine;
+
+public class LightsControl : MonoBehaviour
+{
+	/// <summary>
+	/// Static, so all lights share the first RealTimeLight found.
+	/// </summary>
+	public static RealTimeLight light;
+
+	public GameObject LightCone;
+
+	private void Start()
+	{
+		if (!light)
+		{
+			light = Object.FindObjectOfType<RealTimeLight>();
+		}
+		if ((bool)light)
+		{
+			light.OnLightChange += SwitchLight;
+			// Starts matching the current light state and then follows OnLightChange.
+			base.gameObject.SetActive(light.lightsOn);
+			if (LightCone != null)
+			{
+				LightCone.SetActive(light.lightsOn);
+			}
+		}
+		else
+		{
+			base.gameObject.SetActive(false);
+		}
+	}
+
+	public void ForceUpdate()
+	{
+		base.gameObject.SetActive(!light.isDay);
+	}
+
+	private void SwitchLight(bool onOff)
+	{
+		base.gameObject.SetActive(onOff);
+		if (LightCone != null)
+		{
+			LightCone.SetActive(onOff);
+		}
+	}
+
+	private void OnDestroy()
+	{
+		// Unsubscribes so the shared light holds no handler of a destroyed object.
+		if (MySingleton<Manager>.Instance != null && light != null)
+		{
+			light.OnLightChange -= SwitchLight;
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+public class TruckInfo : MonoBehaviour 
+{
+	public ObscuredString truckName;
+	
+}
