@@ -152,7 +152,7 @@ public class AchievementsPanelLogic : MonoBehaviour {
 				carentry.unlockInfo[0].completed = true;
 				result.Add(carentry);
 			}
-			else if (car.collectableType == InfoCar.CollectableType.NONE && car.price > 0)
+			else if (car.collectableType == Collectables.CollectableType.None && car.price > 0)
 			{
 				carentry = new CarEntryInfo(1);
 				carentry.carIconName = car.iconName;
@@ -165,7 +165,7 @@ public class AchievementsPanelLogic : MonoBehaviour {
 				carentry.unlockInfo[0].challengePogress = MySingleton<Manager>.Instance.stats.metersDrove;
 				result.Add(carentry);
 			}
-			else if (car.collectableType != InfoCar.CollectableType.NONE && car.price > 0)
+			else if (car.collectableType != Collectables.CollectableType.None && car.price > 0)
 			{
 				carentry = new CarEntryInfo(2);
 				carentry.carIconName = car.iconName;
@@ -184,7 +184,7 @@ public class AchievementsPanelLogic : MonoBehaviour {
 				carentry.unlockInfo[1].challengeTarget = car.quantity;
 				result.Add(carentry);
 			}
-			else if (car.isChallangeReward && car.purchasablePack != InfoCar.PurchasablePack.NONE)
+			else if (car.isChallangeReward && car.purchasablePack != InfoCar.PurchasablePack.none)
 			{
 				carentry = new CarEntryInfo(2);
 				carentry.carIconName = car.iconName;
@@ -220,7 +220,7 @@ public class AchievementsPanelLogic : MonoBehaviour {
 				}
 				result.Add(carentry);
 			}
-			else if (car.purchasable && car.purchasablePack != InfoCar.PurchasablePack.NONE)
+			else if (car.purchasable && car.purchasablePack != InfoCar.PurchasablePack.none)
 			{
 				carentry = new CarEntryInfo(1);
 				carentry.carIconName = car.iconName;
@@ -232,7 +232,7 @@ public class AchievementsPanelLogic : MonoBehaviour {
 				carentry.unlockInfo[0].playerMoney = playerMMoney;
 				result.Add(carentry);
 			}
-			else if (car.purchasable && car.purchasablePack == InfoCar.PurchasablePack.NONE)
+			else if (car.purchasable && car.purchasablePack == InfoCar.PurchasablePack.none)
 			{
 				carentry = new CarEntryInfo(1);
 				carentry.carIconName = car.iconName;
@@ -244,7 +244,7 @@ public class AchievementsPanelLogic : MonoBehaviour {
 				carentry.unlockInfo[0].playerMoney = playerMoney;
 				result.Add(carentry);
 			}
-			else if (car.purchasablePack != InfoCar.PurchasablePack.NONE)
+			else if (car.purchasablePack != InfoCar.PurchasablePack.none)
 			{
 				carentry = new CarEntryInfo(1);
 				carentry.carIconName = car.iconName;

@@ -93,6 +93,7 @@ public class BillingManager : MonoBehaviour {
     void Awake()
     {
         MySingleton<Manager>.Instance.billingManager = this;
+        MySingleton<Manager>.Instance.unibill = this;
     }
 
     // Use this for initialization

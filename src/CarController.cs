@@ -255,7 +255,7 @@ public class CarController : MonoBehaviour
             wayMove = WayMove.Right;
             sideLength = UnityEngine.Random.Range(minSideLength, maxSideLength);
         }
-        if (carMode == CarMode.AI)
+        if (carMode == CarMode.AICar)
         {
             Invoke("LookAtNextPoint", LOOK_AT_TIME);
         }
@@ -656,7 +656,7 @@ public class CarController : MonoBehaviour
                     accel = Input.GetAxis("Vertical"); // Acceleration input.
                     brake = Input.GetButton("Jump");
                 }
-                else if (carMode == CarMode.AI)
+                else if (carMode == CarMode.AICar)
                 {
                     //Braking if an obstacle is near
                     if (!brake)
@@ -947,7 +947,7 @@ public class CarController : MonoBehaviour
                     col.steerAngle = steer * (wheel.maxSteer / stOffset);
                 }
             }
-            else if (carMode == CarMode.AI)
+            else if (carMode == CarMode.AICar)
             {
                 col.steerAngle = steer * wheel.maxSteer;
             }

@@ -309,7 +309,7 @@ public class Challange : MonoBehaviour {
 					_challangeReward.rewardType = ChallangeRewardType.Car;
 				} else {
 					_challangeReward.completed = false;
-					_challangeReward.rewardType = circuits[_currentCircuitIndex].completed ? ChallangeRewardType.Money : ChallangeRewardType.Proportion;
+					_challangeReward.rewardType = circuits[_currentCircuitIndex].completed ? ChallangeRewardType.Money : ChallangeRewardType.Percentage;
 					
 					_challangeReward.progress = progress + circuits[_currentCircuitIndex].proportion;
 				}

@@ -66,7 +66,7 @@ public class CrashableChallangeManager : MonoBehaviour
 		localChrono = new ChronometerClass();
 		timeover = false;
 		running = false;
-		chronoEvents = new ChronometerEvent();
+		chronoEvents = gameObject.AddComponent<ChronometerEvent>();
 		UpdateGUI();
 	}
 

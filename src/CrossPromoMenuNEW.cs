@@ -1,7 +1,6 @@
 using UnityEngine;
 using GaldaRa.Utils.MiniJSON;
 using System.Collections.Generic;
-using ANMiniJSON;
 
 public class CrossPromoMenuNEW : MonoBehaviour {
 	public CrossPromoNEW element;
@@ -52,7 +51,7 @@ public class CrossPromoMenuNEW : MonoBehaviour {
 		
 		// Stored under "menu_promo" so LoadData can read the same key back on the next enable.
 		menuPromoDict["menu_promo"] = menuJson;
-		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenu = ANMiniJSON.Json.Serialize(menuPromoDict);
+		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenu = Json.Serialize(menuPromoDict);
 	}
 
 	/// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using GaldaRa.Utils.MiniJSON;
 using System.Collections.Generic;
-using ANMiniJSON;
 
 public class CrossPromoMenuPopupNEW : MonoBehaviour {
 	public CrossPromoNEW element;
@@ -60,7 +59,7 @@ public class CrossPromoMenuPopupNEW : MonoBehaviour {
 		object menuJson = menu;
 		
 		menuPromoDict["menu_promo_popup"] = menuJson;
-		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenuPopup = ANMiniJSON.Json.Serialize(menuPromoDict);
+		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenuPopup = Json.Serialize(menuPromoDict);
 	}
 
 	void LoadData()

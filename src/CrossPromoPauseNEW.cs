@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GaldaRa.Utils.MiniJSON;
-using ANMiniJSON;
 
 public class CrossPromoPauseNEW : MonoBehaviour {
 
@@ -57,7 +56,7 @@ public class CrossPromoPauseNEW : MonoBehaviour {
 
 		jsonDataDict["pause_promo"] = pausePromosData;
 
-		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPause = ANMiniJSON.Json.Serialize(jsonDataDict);
+		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPause = Json.Serialize(jsonDataDict);
 	}
 
 	void SavePausePromoted ()
@@ -79,7 +78,7 @@ public class CrossPromoPauseNEW : MonoBehaviour {
 		
 		pausePromotedDict["pause_promo_promoted"] = pausePromoJson;
 		
-		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPausePromoted = ANMiniJSON.Json.Serialize(pausePromotedDict);
+		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPausePromoted = Json.Serialize(pausePromotedDict);
 	}
 
 	void LoadData ()

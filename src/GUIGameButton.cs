@@ -34,8 +34,8 @@ public class GUIGameButton : MonoBehaviour
             case GameButtonFunction.Pause:
                 // Ad requests go out before PauseMode runs, so the pause starts while the ad is
                 // being shown.
-                YAdsController.ShowInsert(2, YAdsController.EVENT_type_inter.屏幕暂停修复广告);
-                YAdsController.ShowFullVideo(2, YAdsController.EVENT_type_video.屏幕暂停修复广告);
+                YAdsController.ShowInsert(2, "屏幕暂停修复广告");
+                YAdsController.ShowFullVideo(2, "屏幕暂停修复广告");
                 logic.PauseMode();
                 break;
 
@@ -57,16 +57,16 @@ public class GUIGameButton : MonoBehaviour
             // call that follows.
             case GameButtonFunction.ResetCar:
                 {
-                    YAdsController.ShowInsert(3, YAdsController.EVENT_type_inter.游戏中复位修复);
-                    YAdsController.ShowFullVideo(4, YAdsController.EVENT_type_video.游戏中复位修复);
+                    YAdsController.ShowInsert(3, "游戏中复位修复");
+                    YAdsController.ShowFullVideo(4, "游戏中复位修复");
                     logic.Reset();
                     break;
                 }
 
             case GameButtonFunction.Repair:
                 {
-                    YAdsController.ShowInsert(3, YAdsController.EVENT_type_inter.游戏中复位修复);
-                    YAdsController.ShowFullVideo(4, YAdsController.EVENT_type_video.游戏中复位修复);
+                    YAdsController.ShowInsert(3, "游戏中复位修复");
+                    YAdsController.ShowFullVideo(4, "游戏中复位修复");
                     logic.Repair();
                     break;
                 }
@@ -108,7 +108,7 @@ public class GUIGameButton : MonoBehaviour
 
             case GameButtonFunction.PlayCircuit:
                 {
-                    YAdsController.ShowFullVideo(3, YAdsController.EVENT_type_video.大任务开始);
+                    YAdsController.ShowFullVideo(3, "大任务开始");
                     logic.PlayCircuit();
                     break;
                 }

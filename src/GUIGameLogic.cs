@@ -1008,7 +1008,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     public  void BackToMenu()
     {
-        UnityEngine.UI.MyAdsManager.Instance.closeBanner();
+        YAdsController.CloseBanner();
 
         Debug.Log("GUIGameLogic==============BackToMenu()==暂停广告");
 
@@ -1268,7 +1268,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
                 NGUITools.SetActive(spDistance, true);
             }
 
-            if (nextCarByDistance.collectableType != Collectables.CollectableType.NONE)
+            if (nextCarByDistance.collectableType != Collectables.CollectableType.None)
             {
                 lbCollectables.text = string.Format(Localization.Get("collectablesLeft"), MySingleton<Manager>.Instance.stats.GetCollectablesRemainingForThisCar(nextCarByDistance));
                 spMiniCar.spriteName = Collectables.GetIconNameFor(nextCarByDistance.collectableType);
@@ -1735,7 +1735,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
         {
             yield return new WaitForSeconds(a);
             Debug.LogError("bannergame");
-            UnityEngine.UI.MyAdsManager.Instance.closeBanner();
+            YAdsController.CloseBanner();
         }
     }
 

@@ -239,6 +239,15 @@ public class GUIMenuButton : MonoBehaviour
 		case MenuButtonFunction.CloseStarterPack:
                 logic.CloseStarterPack();
 			break;
+		case MenuButtonFunction.GoToMultiplayerPanel:
+			logic.ShowMultiplayerPanel();
+			break;
+		case MenuButtonFunction.GoToConnectingToMultiplayerModePanel:
+			logic.ShowConnectingToMultiplayerModePanel();
+			break;
+		case MenuButtonFunction.RefreshFriendList:
+			logic.RefreshFriendList();
+			break;
 		}
 	}
 

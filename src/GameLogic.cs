@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using GaldaRa.Network.Minigames;
 /// <summary>
 /// This is the Game Logic base and we can sort all game elements when we need here.
 /// </summary>
@@ -221,7 +222,7 @@ public class GameLogic : MonoBehaviour
         StartCoroutine(InitGame());
 
         //This should be happen after the player is instantiated
-        if (MySingleton<Manager>.Instance.networkGame.miniGameSelected != NetworkGame.MiniGames.NONE)
+        if (MySingleton<Manager>.Instance.networkGame.miniGameSelected != MiniGameLogic.MiniGameType.None)
         {
             StartCoroutine(InitializeMiniGame());
         }
@@ -707,7 +708,7 @@ public class GameLogic : MonoBehaviour
 
         // 3.6 converts m/s to km/h and 2.237 converts m/s to mph. Both are then doubled, so 10 m/s
         // shows as 72 km/h or 44 mph. The cast truncates.
-        if (MySingleton<Manager>.Instance.units == Manager.Units.Kilometers)
+        if (MySingleton<Manager>.Instance.units == SettingsManager.Units.KMH)
         {
             // Convert this speed in MS to KM/H
             return (int)Mathf.Abs(speedMS * 3.6f * 2f);
@@ -788,7 +789,7 @@ public class GameLogic : MonoBehaviour
         {
             MySingleton<Manager>.Instance.currentLevelZoneName = MySingleton<Manager>.Instance.levelZone.nameSceneZone;
         }
-        Application.LoadLevel((int)Manager.Scenes.Workshop);
+        Application.LoadLevel(Manager.SCENE_WORKSHOP);
     }
 
     /// <summary>

@@ -3,7 +3,6 @@ using GaldaRa.SocialPlugin;
 using GaldaRa.SocialPlugin.Adapters;
 using GooglePlayGames;
 
-public delegate void GameServicesCallback();
 
 /// <summary>
 /// Wraps the Google Play social adapter for sign-in, score reporting and leaderboard display, and
@@ -28,7 +27,7 @@ public class GameServicesManager : MonoBehaviour
     /// </summary>
     public bool tryLoginOnce = true;
 
-    private ISocial _social;
+    private ISocialLeaderboard _social;
 
     private string _leaderboardId;
     private bool _hasTryLogin = false;
@@ -54,7 +53,7 @@ public class GameServicesManager : MonoBehaviour
     {
 		MySingleton<Manager>.Instance.gameServicesManager = this;
 
-        _social = SocialFactory.Create(SocialType.GooglePlay);
+        _social = (ISocialLeaderboard)SocialFactory.Create(SocialType.GooglePlay);
 
         if(!_social.IsInitialized())
         {

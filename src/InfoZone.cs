@@ -32,7 +32,7 @@ public class InfoZone : MonoBehaviour
 			{
 				collectablesZoneParent.SetActive(false);
 			}
-			if (MySingleton<Manager>.Instance.trafficSystem == Manager.TrafficSystem.Fake)
+			if (MySingleton<Manager>.Instance.trafficSystem == Manager.TrafficSystem.Old)
 			{
 				// The challenge AI controller is taken from the traffic prefab only in fake
 				// traffic mode.

@@ -4,7 +4,6 @@ using System.Net;
 using System.Net.Sockets;
 using System;
 
-public delegate void InternetTimeIsReady(DateTime time);
 
 /// <summary>
 /// Polls the NTP servers in order, keeping the first UTC time that comes back. Later reads add the

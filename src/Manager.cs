@@ -323,6 +323,7 @@ public class Manager : MySingleton<Manager>
 		this.challangeManager = gameObject.GetComponent<ChallangeManager>();
 		this.notificationManager = gameObject.GetComponent<NotificationManager>();
 		this.remoteConfiguration = gameObject.GetComponent<RemoteConfiguration>();
+		this.facebookManager = gameObject.GetComponent<FacebookManager>();
 		
 		this.SetNewGUILogic();
 		
@@ -359,6 +360,7 @@ public class Manager : MySingleton<Manager>
 		{
 			this.collectablesManagerAnalytics.CheckCollectables();
 		}
+		this.CheckVersion();
 		
 	}
 	
@@ -687,7 +689,7 @@ public class Manager : MySingleton<Manager>
     startingTime = SettingsManager.STARTER_PACK_COUNTER - (float)difference.TotalSeconds;
 
     localChrono = new ChronometerClass();
-    chronoEvents = new ChronometerEvent();
+    chronoEvents = gameObject.AddComponent<ChronometerEvent>();
     localChrono.Start();
     }
     /// <summary>

@@ -1,7 +1,5 @@
 using ExitGames.Client.Photon;
 using UnityEngine;
-using GaldaRa.UI.Widget;
-using GaldaRa.UI;
 
 /// <summary>
 /// Wraps a PhotonPlayer and reads and writes its synced custom properties under the keys below.

@@ -45,16 +45,16 @@ public class RealTimeLight : MonoBehaviour {
 	public bool isDay = true;		
 
 	public bool enableShadows = true;
-	[Range(0.1f,0.99f)]
+	[UnityEngine.Range(0.1f,0.99f)]
 	public float dayTimePercentage = 0.50f;
 	public float dayDurationInSeconds = 60f;
 	
-	[Range(0f,100f)]
+	[UnityEngine.Range(0f,100f)]
 	public float dayNightTimeTransitionPercentage = 15f;
 
-	[Range(0f,100f)]
+	[UnityEngine.Range(0f,100f)]
 	public float DawnShadowStart = 15f;
-	[Range(0f,100f)]
+	[UnityEngine.Range(0f,100f)]
 	public float DuskShadowStop = 15f;
 
 	private bool DuskTimeEventSent = false;

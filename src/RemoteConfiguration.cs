@@ -4,7 +4,6 @@ using System;
 
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
-using ComLib.Helpers;
 using GaldaRa.Utils.MiniJSON;
 
 /// <summary>

@@ -22,5 +22,7 @@ namespace GaldaRa.Network
 		AuthenticationTicketExpired,
 		Inactivity,
 		LatencyTooHigh,
+		DisconnectByClient,
+		DisconnectBecauseOfRoomIsFull,
 	}
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ExitGames.Client.Photon;
-using GaldaRa.UI;
 
 namespace GaldaRa.Network
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using GaldaRa.SocialPlugin;
-using Facebook.MiniJSON;
+using GaldaRa.Utils.MiniJSON;
 
 namespace GaldaRa.SocialPlugin.Adapters
 {

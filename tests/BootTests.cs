@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Each test starts from a fresh host with its own saved-data folder.
+/// </summary>
+public abstract class HostTest : IDisposable
+{
+	protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	protected HostTest()
+	{
+		Directory.CreateDirectory(dataDir);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+		Host.Reset();
+	}
+
+	public void Dispose()
+	{
+		Host.Reset();
+		Directory.Delete(dataDir, true);
+	}
+
+	/// <summary>
+	/// Boots the loading scene as the start does and runs until the menu scene is up.
+	/// </summary>
+	protected void BootToMenu()
+	{
+		GameStart.RegisterScenes();
+		Application.LoadLevel(Manager.SCENE_LOADING);
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_MENU, 600));
+	}
+}
+
+public class BootTests : HostTest
+{
+	[Fact]
+	public void LoadingSceneBootsThroughManagerToTheMenu()
+	{
+		BootToMenu();
+		Host.Run(5);
+
+		Manager manager = Manager.Instance;
+		Assert.NotNull(manager);
+		Assert.NotNull(manager.guiMenuLogic);
+		Assert.Same(manager.guiMenuLogic, manager.guiCurrentLogic);
+		Assert.False(SettingsManager.GetBool("keyCarsNeedFirstLoad", true));
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
+	}
+}
