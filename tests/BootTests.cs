@@ -17,7 +17,7 @@ public abstract class HostTest : IDisposable
 		Host.Reset();
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		Host.Reset();
 		Directory.Delete(dataDir, true);

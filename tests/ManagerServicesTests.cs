@@ -98,3 +98,123 @@ public class ManagerServicesTests : HostTest
 		Assert.True(stats.AllCollectedForThisCar(car));
 	}
 }
+
+public class RemoteServicesTests : HostTest
+{
+	private int configurationLoads;
+
+	private void CountLoad()
+	{
+		configurationLoads++;
+	}
+
+	private string ConfigFolder(string configText)
+	{
+		string bucket = Path.Combine(dataDir, "s3", "default-bucket");
+		Directory.CreateDirectory(bucket);
+		if (configText != null)
+		{
+			File.WriteAllText(Path.Combine(bucket, "gameconfig_ANDROID.json"), configText);
+		}
+		return Path.Combine(dataDir, "s3");
+	}
+
+	private static string SampleConfig()
+	{
+		return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "S3StandIn", "default-bucket", "gameconfig_ANDROID.json"));
+	}
+
+	public override void Dispose()
+	{
+		RemoteConfiguration.OnRemoteConfigurationLoad -= CountLoad;
+		Environment.SetEnvironmentVariable("S3_STANDIN_DIR", null);
+		NtpStandIn.NtpResponder.Stop();
+		base.Dispose();
+	}
+
+	[Fact]
+	public void RemoteConfigurationIsServedParsedStoredAndAnnounced()
+	{
+		Environment.SetEnvironmentVariable("S3_STANDIN_DIR", ConfigFolder(SampleConfig().Replace("\"time_between_regular_ads\": 120", "\"time_between_regular_ads\": 77")));
+		RemoteConfiguration.OnRemoteConfigurationLoad += CountLoad;
+		BootToMenu();
+		Host.Run(10);
+
+		RemoteConfiguration config = Manager.Instance.remoteConfiguration;
+		Assert.Equal(1, configurationLoads);
+		Assert.Equal(77, config.timeBetweenRegularAds);
+		Assert.Equal(77, ObscuredPrefs.GetInt("CONFIG_time_between_regular_ads"));
+		Assert.Equal(new[] { "127.0.0.1" }, Manager.Instance.timeManager.GetTimeServers());
+		Assert.Equal(config.startRegularWithAdmob, Manager.Instance.ads.admobAdActive);
+	}
+
+	[Fact]
+	public void MissingConfigurationFileIsAskedForOnceMoreAfterAMinute()
+	{
+		Environment.SetEnvironmentVariable("S3_STANDIN_DIR", ConfigFolder(null));
+		RemoteConfiguration.OnRemoteConfigurationLoad += CountLoad;
+		BootToMenu();
+		Host.Run(150, 1f);
+
+		Assert.Equal(0, configurationLoads);
+		Assert.Equal(2, Host.Log.FindAll(line => line.StartsWith("[Log] RemoteConfiguration.")).Count);
+		Assert.Equal(3, Manager.Instance.timeManager.GetTimeServers().Length);
+	}
+
+	[Fact]
+	public void InternetTimeComesFromTheTimeServerTheConfigurationNames()
+	{
+		NtpStandIn.NtpResponder.Start();
+		BootToMenu();
+		TimeManager time = Manager.Instance.timeManager;
+		Assert.True(GameStart.RunRealTime(time.HasTimeFromInternet, 10));
+		Assert.True(Math.Abs((time.GetTimeFromInternet() - DateTime.UtcNow).TotalSeconds) < 5);
+	}
+
+	[Fact]
+	public void SilentTimeServerTimesOutAndLeavesNoInternetTime()
+	{
+		using (System.Net.Sockets.UdpClient silent = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 123)))
+		{
+			BootToMenu();
+			Host.Run(300, 0.05f);
+			Assert.False(Manager.Instance.timeManager.HasTimeFromInternet());
+			Assert.Contains("[Log] ERROR time out expired", Host.Log);
+		}
+	}
+}
+
+/// <summary>
+/// A screen that records the tasks finished while it is the current one.
+/// </summary>
+public class TaskRecordingLogic : GUILogic
+{
+	public System.Collections.Generic.List<Task> finished = new System.Collections.Generic.List<Task>();
+
+	public override void OnTaskFinished(Task finishedTask)
+	{
+		finished.Add(finishedTask);
+	}
+}
+
+public class RewardTaskTests : HostTest
+{
+	[Fact]
+	public void HourlyTaskGrowsIsSavedAndReachesTheScreenWhenComplete()
+	{
+		BootToMenu();
+		TaskManager tasks = Manager.Instance.taskManager;
+		TaskRecordingLogic screen = GameObject.Find("UI Root").AddComponent<TaskRecordingLogic>();
+		tasks.taskHour.SetProgress(TaskManager.SECONDS_HOUR_REWARD_TARGET - 3);
+		Host.Run(60);
+		Assert.False(tasks.taskHour.IsComplete());
+		Host.Run(60);
+		Assert.True(tasks.taskHour.IsComplete());
+		Assert.Same(tasks.taskHour, Assert.Single(screen.finished));
+
+		tasks.SaveAllTasks();
+		Task reloaded = new Task(TaskManager.TaskId.keyTaskHourReward.ToString(), TaskManager.SECONDS_HOUR_REWARD_TARGET, null);
+		reloaded.Load();
+		Assert.True(reloaded.IsComplete());
+	}
+}
