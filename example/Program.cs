@@ -53,6 +53,11 @@ public static class GameStart
 			go.AddComponent<FacebookManager>();
 			go.AddComponent<GameServicesManager>();
 			go.AddComponent<LocalNotificationManager>();
+			manager.networkManager = go.AddComponent<GaldaRa.Network.NetworkManager>();
+			manager.connection = go.AddComponent<GaldaRa.Network.Connection>();
+			manager.networkRooms = go.AddComponent<NetworkRooms>();
+			manager.networkGame = go.AddComponent<GaldaRa.Network.NetworkGame>();
+			manager.networkFriends = go.AddComponent<GaldaRa.Network.NetworkFriends>();
 			manager.ads = go.AddComponent<Ads>();
 			manager.ads.admobUniversal = go.AddComponent<Admob_Universal>();
 			manager.ads.heyzapController = go.AddComponent<Heyzap_Controller>();

@@ -24,11 +24,16 @@ public abstract class HostTest : IDisposable
 	}
 
 	/// <summary>
-	/// Boots the loading scene as the start does and runs until the menu scene is up.
+	/// Boots the loading scene as the start does (with the scenes a test registers over the start's)
+	/// and runs until the menu scene is up.
 	/// </summary>
-	protected void BootToMenu()
+	protected void BootToMenu(Action registerScenes = null)
 	{
 		GameStart.RegisterScenes();
+		if (registerScenes != null)
+		{
+			registerScenes();
+		}
 		Application.LoadLevel(Manager.SCENE_LOADING);
 		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_MENU, 600));
 	}
