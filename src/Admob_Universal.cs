@@ -35,7 +35,8 @@ public class Admob_Universal : MonoBehaviour {
 	
 	public void Init()
     {
-        
+        RequestBanner();
+        RequestInterstitial();
     }
 
     public void RequestBanner()
@@ -200,7 +201,7 @@ public class Admob_Universal : MonoBehaviour {
 
     public void HandleOnAdInterstitialShow(object sender, EventArgs args)
     {
-
+        MySingleton<Manager>.Instance.AdsStart();
     }
 
     public void HandeOnAdInterstitialClosed(object sender, EventArgs args)

@@ -32,6 +32,9 @@ public class Heyzap_Controller : MonoBehaviour {
 
 	public void Init()
 	{
+		EventSubscriptionsForInterstitials();
+		EventSubscriptionsForRewards();
+		Loadincentivizedvideo();
 	}
 
 	/// <summary>

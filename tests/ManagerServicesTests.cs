@@ -217,4 +217,38 @@ public class RewardTaskTests : HostTest
 		reloaded.Load();
 		Assert.True(reloaded.IsComplete());
 	}
+	[Fact]
+	public void DrivingGrowsTheDistanceTaskAndTheMetersDriven()
+	{
+		BootToMenu();
+		GameObject game = new GameObject("GameLogic");
+		game.SetActive(false);
+		GameLogic gameLogic = game.AddComponent<GameLogic>();
+		gameLogic.Driving(1200);
+		gameLogic.Driving(300);
+		Assert.Equal(1500f, Manager.Instance.taskManager.taskDistance1.progress);
+		Assert.Equal(1500f, Manager.Instance.stats.metersDrove);
+		Manager.Instance.taskManager.SaveAllTasks();
+		Task reloaded = new Task(TaskManager.TaskId.keyTaskDistance1.ToString(), TaskManager.DISTANCE_25KM_TARGET, null);
+		reloaded.Load();
+		Assert.Equal(1500f, reloaded.progress);
+	}
+
+	[Fact]
+	public void DailyTaskGrowsOnceADayOfInternetTime()
+	{
+		NtpStandIn.NtpResponder.Start();
+		try
+		{
+			BootToMenu();
+			Manager manager = Manager.Instance;
+			Assert.True(GameStart.RunRealTime(manager.timeManager.HasTimeFromInternet, 10));
+			manager.UpdateDailyReward();
+			Assert.Equal(1f, manager.taskManager.taskDaily.progress);
+		}
+		finally
+		{
+			NtpStandIn.NtpResponder.Stop();
+		}
+	}
 }
