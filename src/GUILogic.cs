@@ -74,8 +74,23 @@ public abstract class GUILogic : MonoBehaviour
 	{
 	}
 
+	/// <summary>
+	/// Loads the store scene on top of this one, once until ExitStore: notes the scene it came
+	/// from and hides the game's pause menu while the store is up.
+	/// </summary>
 	public void OpenStore(Unibill.PurchaseEvent purchase = null)
 	{
+		if (MySingleton<Manager>.Instance.storeInitData.storeAlreadyLoaded)
+		{
+			return;
+		}
+		MySingleton<Manager>.Instance.storeInitData.storeAlreadyLoaded = true;
+		MySingleton<Manager>.Instance.storeInitData.lastSceneLoaded = Application.loadedLevel;
+		if (MySingleton<Manager>.Instance.guiGameLogic != null)
+		{
+			MySingleton<Manager>.Instance.guiGameLogic.ActivePauseMenu(false);
+		}
+		Application.LoadLevelAdditive(Manager.SCENE_STORE);
 	}
 
 	/// <summary>

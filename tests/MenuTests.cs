@@ -258,6 +258,26 @@ public class MenuTests : MenuTest
 	}
 
 	[Fact]
+	public void StoreOpensOnTopOfTheMenuOnce()
+	{
+		BootToTestMenu();
+		int builds = 0;
+		Host.RegisterScene(Manager.SCENE_STORE, Manager.SCENE_STORE_NAME_FOR_DESTROY, delegate
+		{
+			builds++;
+			new GameObject(Manager.SCENE_STORE_NAME_FOR_DESTROY);
+		});
+		Press(GUIMenuButton.MenuButtonFunction.OpenStore);
+		Press(GUIMenuButton.MenuButtonFunction.OpenDailyRewards);
+		Host.Frame();
+		Assert.Equal(1, builds);
+		Assert.NotNull(GameObject.Find(Manager.SCENE_STORE_NAME_FOR_DESTROY));
+		Assert.True(Manager.Instance.storeInitData.storeAlreadyLoaded);
+		Assert.Equal(Manager.SCENE_MENU, Manager.Instance.storeInitData.lastSceneLoaded);
+		Assert.True(Shown("pnMenu"));
+	}
+
+	[Fact]
 	public void MultiplayerEntryPanelsAndTheRoomFullNotice()
 	{
 		BootToTestMenu();
