@@ -21,6 +21,7 @@ public static class GameStart
 		UISprite loadingBar = Child(uiRootLoading, "spLoading").AddComponent<UISprite>();
 		uiRootLoading.AddComponent<PnLoadingLogic>().spLoading = loadingBar;
 		GameObject pnLoadingPurchase = Host.CreatePrefab("pnLoadingPurchase");
+		GameObject pnAchievement = Host.CreatePrefab("pnAchievement");
 
 		GameObject car = Host.CreatePrefab(CAR_PREFAB);
 		InfoCar infoCar = car.AddComponent<InfoCar>();
@@ -54,6 +55,7 @@ public static class GameStart
 			go.AddComponent<FacebookManager>();
 			go.AddComponent<GameServicesManager>();
 			go.AddComponent<LocalNotificationManager>();
+			go.AddComponent<AchievementManager>().prefabPanelAchievement = pnAchievement;
 			manager.networkManager = go.AddComponent<GaldaRa.Network.NetworkManager>();
 			manager.connection = go.AddComponent<GaldaRa.Network.Connection>();
 			manager.networkRooms = go.AddComponent<NetworkRooms>();

@@ -182,9 +182,21 @@ public class AchievementManager : MySingleton<AchievementManager> {
 		generalAchievementDictionaryDescription[Achievement.GENERAL_SHARE_SCREENSHOT_CAR_ON_FACEBOOK] = "screenshot_car_facebook";
 	}
 	
+	/// <summary>
+	/// Grants an achievement that can still be claimed: it is stored, its money credited, the
+	/// panel shown and its category checked. An achievement already claimed gives false.
+	/// </summary>
 	public bool ApplyAchivement(Achievement achievement)
 	{
-		return false;
+		if(!CanClaimReward(achievement))
+		{
+			return false;
+		}
+		SettingsManager.SetAchievement(achievement.ToString());
+		BillingManager.CreditBalance(internMoneyDictionary[achievement]);
+		ManagePnAchievement();
+		CheckIfCategoryCompleted(achievement);
+		return true;
 	}
 	
 	/// <summary>
@@ -209,8 +221,10 @@ public class AchievementManager : MySingleton<AchievementManager> {
 		if(collectedAchievementsCount >= achievements.Count)
 		{
 			categoriesCompleted[category] = true;
-			// Invoking the event with no subscribers throws a NullReferenceException.
-			AchievementCategoryCompleted(category);
+			if(AchievementCategoryCompleted != null)
+			{
+				AchievementCategoryCompleted(category);
+			}
 			SettingsManager.SetAchievementCategory(category.ToString());
 		}
 	}
