@@ -41,6 +41,8 @@ public class FacebookManager : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
+		_social = SocialFactory.Create(SocialType.Facebook);
+		Initialize(InitializeCallback);
 	}
 
     /// <summary>
