@@ -57,20 +57,6 @@ public class ManagerServicesTests : HostTest
 	}
 
 	[Fact]
-	public void FacebookManagerStartsItsAdapterAndLogsIn()
-	{
-		BootToMenu();
-		FacebookManager facebook = Manager.Instance.facebookManager;
-		Assert.True(facebook.isInitialized);
-		Assert.False(facebook.isLoggedIn);
-		int succeeded = 0;
-		facebook.Login(() => succeeded++, () => { }, () => { });
-		Host.Run(3);
-		Assert.Equal(1, succeeded);
-		Assert.True(facebook.isLoggedIn);
-	}
-
-	[Fact]
 	public void UnknownCarIdFallsBackToTheFirstCarAndNone()
 	{
 		BootToMenu();

@@ -43,6 +43,7 @@ namespace GaldaRa.SocialPlugin.Adapters
             else
             {
                 _socialInitializedCallback = initializedCallback;
+                Requesting = true;
                 FB.Init(OnInitCompleteCallback, OnHideUnityCallback, null);
             }
         }
@@ -55,6 +56,7 @@ namespace GaldaRa.SocialPlugin.Adapters
         public void Login(SocialLoginCallbackDelegate callback = null, SocialScope[] scopes = null)
         {
             _socialLoginCallback = callback;
+            Requesting = true;
             // An empty or null scope list sends an empty permission string.
             FB.Login(PerformScopesString(scopes), OnLoginCallback);
         }
@@ -72,6 +74,7 @@ namespace GaldaRa.SocialPlugin.Adapters
         public void Invite(string title, string message, int maxRecipients, SocialInviteCallbackDelegate callback)
         {
             _socialInviteCallback = callback;
+            Requesting = true;
             FB.AppRequest(message, null, null, null, maxRecipients, string.Empty, title, OnAppRequestCallback);
         }
 
@@ -90,6 +93,7 @@ namespace GaldaRa.SocialPlugin.Adapters
             wwwForm.AddField("message", message);
 
             _socialFeedCallbackDelegate = socialFeedCallbackDelegate;
+            Requesting = true;
             FB.API("me/photos", Facebook.HttpMethod.POST, OnAPICallback, wwwForm);
         }
 
