@@ -38,6 +38,7 @@ public static class GameStart
 			manager.pnLoadingPurchase = pnLoadingPurchase;
 			manager.carsInfoPrefabs = new InfoCar[] { infoCar };
 			manager.bundleIdentifier = "game.driving";
+			manager.cronoColors = new Color[] { Color.green, Color.yellow, Color.red };
 			manager.packNameKeys = new string[] { "pack_1", "pack_2", "pack_3", "pack_4" };
 			manager.selectedGame = Manager.SelectedGame.SanFrancisco;
 			manager.storeInitData = new StoreInitData();

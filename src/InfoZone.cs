@@ -34,8 +34,8 @@ public class InfoZone : MonoBehaviour
 			}
 			if (MySingleton<Manager>.Instance.trafficSystem == Manager.TrafficSystem.Old)
 			{
-				// The challenge AI controller is taken from the traffic prefab only in fake
-				// traffic mode.
+				// The challenge AI controller is taken from the traffic prefab only with the old
+				// traffic system.
 				if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Traffic && (bool)MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab)
 				{
 					MySingleton<Manager>.Instance.challangeModeManager._aiContollerCity = MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab.GetComponent<AIContoller>();

@@ -100,7 +100,10 @@ namespace UnityEngine
 					if (c.alive && type.IsInstanceOfType(c)) found.Add(c);
 				}
 			}
-			return found.ToArray();
+			// As in Unity, the array's own element type is the type asked for.
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
