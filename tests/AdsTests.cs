@@ -161,3 +161,29 @@ public class AdsTests : HostTest
 		Assert.Equal(1, InterstitialsShown());
 	}
 }
+
+public class PauseAdTests : GameSceneTest
+{
+	[Fact]
+	public void PauseShowsAnAdOnEveryNthPause()
+	{
+		StartGame();
+		RemoteConfiguration config = Manager.Instance.remoteConfiguration;
+		config.timesPausedBeforePauseAd = 2;
+		config.timeBetweenRegularAds = 0;
+		GameObject pause = new GameObject("btPause");
+		pause.AddComponent<GUIGameButton>().function = GUIGameButton.GameButtonFunction.Pause;
+
+		List<bool> adShown = new List<bool>();
+		for (int i = 0; i < 4; i++)
+		{
+			int before = Host.Log.Count;
+			pause.SendMessage("OnClick");
+			adShown.Add(Host.Log.FindIndex(before, line => line.Contains("interstitial") && line.Contains("shown")) >= 0);
+			Assert.True(Manager.Instance.paused);
+			gui.Resume();
+			Host.Run(3);
+		}
+		Assert.Equal(new[] { true, false, true, false }, adShown);
+	}
+}

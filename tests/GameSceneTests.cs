@@ -14,13 +14,17 @@ public abstract class GameSceneTest : MenuTest
 	protected GUIGameLogic gui;
 
 	/// <summary>
-	/// Gives each unset public field that holds an object or an engine or UI component a new child
-	/// carrying it.
+	/// Gives each unset inspector field (public or [SerializeField]) that holds an object or an engine
+	/// or UI component a new child carrying it.
 	/// </summary>
 	protected static void Wire(Component owner)
 	{
-		foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
 		{
+			if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false))
+			{
+				continue;
+			}
 			Type type = field.FieldType;
 			bool isObject = type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Assembly == typeof(GameObject).Assembly);
 			if (!isObject || field.IsInitOnly || (UnityEngine.Object)field.GetValue(owner) != null)
