@@ -139,6 +139,36 @@ public class AdsTests : HostTest
 	}
 
 	[Fact]
+	public void AndroidBridgeRewardRunsItsCallbackOnlyOnSuccess()
+	{
+		BootWithAds();
+		YAdsController bridge = GameObject.Find("AndroidCallUnity").GetComponent<YAdsController>();
+		int rewarded = 0;
+		YAdsController.ShowVideo(1, "video", () => rewarded++);
+		Assert.Contains(Host.Log, line => line.Contains("showRewardVideo"));
+		bridge.SendMessage("AndroidSdkResult", "fail");
+		Assert.Equal(0, rewarded);
+		bridge.SendMessage("AndroidSdkResult", "success");
+		Assert.Equal(1, rewarded);
+	}
+
+	[Fact]
+	public void AmazonInterstitialLoadsShowsAndEndsTheAd()
+	{
+		BootWithAds();
+		AmazonAdsSource amazon = new GameObject("AmazonAds").AddComponent<AmazonAdsSource>();
+		Assert.False(amazon.ShowInterstitial());
+		amazon.Init();
+		Host.Run(3);
+		Assert.True(amazon.CanShowAd());
+		Manager.Instance.AdsStart();
+		Assert.True(amazon.ShowInterstitial());
+		Host.Run(3);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(Manager.Instance.ads.lastTimeAds > 0);
+	}
+
+	[Fact]
 	public void TimedAdComesAfterTheCountdownWhileDriving()
 	{
 		Ads ads = BootWithAds();
