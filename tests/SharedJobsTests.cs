@@ -136,6 +136,16 @@ public class SharedJobsTests : HostTest
 		Assert.True(Host.QuitRequested);
 	}
 
+	private static CrossPromoNEW CrossPromoTile(GameObject parent)
+	{
+		GameObject tile = GameStart.Child(parent, "tile");
+		CrossPromoNEW element = tile.AddComponent<CrossPromoNEW>();
+		element.lbTitle = GameStart.Child(tile, "lbTitle").AddComponent<UILabel>();
+		element.spIcon = GameStart.Child(tile, "spIcon").AddComponent<UISprite>();
+		element.spPromoted = GameStart.Child(tile, "spPromoted").AddComponent<UISprite>();
+		return element;
+	}
+
 	[Fact]
 	public void MenuCrossPromoFillsFromTheConfigurationAndClosesAtItsClickLimit()
 	{
@@ -148,12 +158,8 @@ public class SharedJobsTests : HostTest
 		menuPromo.SetActive(false);
 		CrossPromoMenuNEW promo = menuPromo.AddComponent<CrossPromoMenuNEW>();
 		promo.standardMoreGame = GameStart.Child(menuPromo, "btMoreGames");
-		GameObject tile = GameStart.Child(menuPromo, "tile");
-		promo.element = tile.AddComponent<CrossPromoNEW>();
+		promo.element = CrossPromoTile(menuPromo);
 		promo.element.isMenuCrosspromo = true;
-		promo.element.lbTitle = GameStart.Child(tile, "lbTitle").AddComponent<UILabel>();
-		promo.element.spIcon = GameStart.Child(tile, "spIcon").AddComponent<UISprite>();
-		promo.element.spPromoted = GameStart.Child(tile, "spPromoted").AddComponent<UISprite>();
 		menuPromo.SetActive(true);
 
 		Assert.Equal("Other", promo.element.lbTitle.text);
@@ -182,11 +188,7 @@ public class SharedJobsTests : HostTest
 		popupObject.SetActive(false);
 		CrossPromoMenuPopupNEW popup = popupObject.AddComponent<CrossPromoMenuPopupNEW>();
 		popup.standardMoreGame = GameStart.Child(popupObject, "pnPopup");
-		GameObject tile = GameStart.Child(popupObject, "tile");
-		popup.element = tile.AddComponent<CrossPromoNEW>();
-		popup.element.lbTitle = GameStart.Child(tile, "lbTitle").AddComponent<UILabel>();
-		popup.element.spIcon = GameStart.Child(tile, "spIcon").AddComponent<UISprite>();
-		popup.element.spPromoted = GameStart.Child(tile, "spPromoted").AddComponent<UISprite>();
+		popup.element = CrossPromoTile(popupObject);
 
 		List<bool> shown = new List<bool>();
 		for (int visit = 1; visit <= 5; visit++)
