@@ -690,9 +690,9 @@ public class GameLogic : MonoBehaviour
         brakes = 0;
         dirRight = 0;
         dirLeft = 0;
+        handbreak = 0;
         // Without arguments this cancels every Invoke on the component, including the pending
         // ResetJumpFlag. After this call jump keeps its current value until the next Reset.
-        // handbreak is not zeroed here.
         CancelInvoke();
     }
 

@@ -104,6 +104,10 @@ public abstract class GameSceneTest : MenuTest
 			gui.collectablesAllZones = new GameObject[0];
 			gui.btUnits.gameObject.AddComponent<GUIGameButton>();
 			gui.btNextToUnlock.gameObject.AddComponent<GUIGameButton>();
+			gui.steeringWheel.gameObject.AddComponent<CarSteeringWheel>().enabled = false;
+			GameObject zone = new GameObject("Zone1");
+			zone.SetActive(false);
+			Manager.Instance.levelZone = zone.AddComponent<LevelZone>();
 			guiObject.SetActive(true);
 		});
 	}
@@ -202,5 +206,181 @@ public class WorkshopTests : GameSceneTest
 		Assert.False(door.GetStatusBoolOpen());
 		Assert.Equal(Manager.SCENE_GAME, Application.loadedLevel);
 		Assert.True(gui.pnCantPaint.gameObject.activeSelf);
+	}
+}
+
+public class GameControlTests : GameSceneTest
+{
+	private void Press(GUIGameButton.GameButtonFunction function, bool? hold = null)
+	{
+		GameObject button = new GameObject("bt" + function);
+		button.AddComponent<GUIGameButton>().function = function;
+		if (hold.HasValue)
+		{
+			button.SendMessage("OnPress", hold.Value);
+		}
+		else
+		{
+			button.SendMessage("OnClick");
+		}
+	}
+
+	private WheelCollider Wheel(string name)
+	{
+		return gameLogic.instantiatedCar.transform.Find(name).GetComponent<WheelCollider>();
+	}
+
+	[Fact]
+	public void HeldButtonsRampTheInputsThatDriveTheWheels()
+	{
+		StartGame();
+		Press(GUIGameButton.GameButtonFunction.Gas, true);
+		Press(GUIGameButton.GameButtonFunction.DirLeft, true);
+		Host.Run(60);
+		Assert.Equal(1f, gameLogic.gas);
+		Assert.Equal(1, gameLogic.carControl.gearInput);
+		Assert.Equal(1500f, Wheel("WheelRL").motorTorque);
+		Assert.Equal(-35f, Wheel("WheelFL").steerAngle);
+		Assert.Equal(0f, Wheel("WheelFR").motorTorque);
+
+		Press(GUIGameButton.GameButtonFunction.Gas, false);
+		Press(GUIGameButton.GameButtonFunction.DirLeft, false);
+		Press(GUIGameButton.GameButtonFunction.Brake, true);
+		Host.Run(60);
+		Assert.Equal(0f, gameLogic.gas);
+		Assert.Equal(-1f, gameLogic.brakes);
+		Assert.Equal(-1, gameLogic.carControl.gearInput);
+		Assert.Equal(-1500f, Wheel("WheelRR").motorTorque);
+		Assert.Equal(0f, Wheel("WheelFL").steerAngle);
+
+		gameLogic.carControl.rigidbody.velocity = gameLogic.currentCar.forward * 10f;
+		Host.Run(2);
+		Assert.Equal(0f, Wheel("WheelRR").motorTorque);
+		Assert.Equal(3000f, Wheel("WheelFL").brakeTorque);
+
+		Press(GUIGameButton.GameButtonFunction.Handbrake, true);
+		Host.Run(60);
+		Assert.Equal(5000f, Wheel("WheelRL").brakeTorque);
+	}
+
+	[Fact]
+	public void WheelAndAccelerometerModesSteerAndTheChoiceIsStored()
+	{
+		StartGame();
+		Press(GUIGameButton.GameButtonFunction.ControlSteeringWheel);
+		Assert.Equal(Manager.Controls.Wheel, SettingsManager.GetControl());
+		Assert.Equal(Manager.Controls.Wheel, Manager.Instance.controls);
+		gameLogic.steer.wheelAngleScaledToOne = 0.5f;
+		Host.Run(2);
+		Assert.Equal(17.5f, Wheel("WheelFR").steerAngle, 3);
+
+		Press(GUIGameButton.GameButtonFunction.ControlAccelerometer);
+		Assert.Equal(Manager.Controls.Accelerometer, SettingsManager.GetControl());
+		Host.SetAcceleration(new Vector3(-0.4f, 0f, 0f));
+		Host.Run(2);
+		Assert.Equal(-14f, Wheel("WheelFR").steerAngle, 3);
+
+		Press(GUIGameButton.GameButtonFunction.ControlArrows);
+		Assert.Equal(Manager.Controls.Buttons, SettingsManager.GetControl());
+	}
+
+	[Fact]
+	public void HudShowsGearSpeedRevsAndOdometerInTheChosenUnits()
+	{
+		StartGame();
+		gameLogic.carControl.rigidbody.velocity = gameLogic.currentCar.forward * 8f;
+		Manager.Instance.stats.metersDrove = 2500;
+		gameLogic.gas = 1;
+		Host.Run(3);
+		Assert.Equal("1", gui.lbGear.text);
+		Assert.Equal("57", gui.lbSpeed.text);
+		Assert.True(gui.spRevs.fillAmount > 0.8f);
+		Assert.Equal((2.5f).ToString("0.00"), gui.lbOdometer.text);
+
+		Press(GUIGameButton.GameButtonFunction.UnitsMPH);
+		Host.Run(2);
+		Assert.Equal(SettingsManager.Units.MPH, SettingsManager.GetUnits());
+		Assert.Equal("35", gui.lbSpeed.text);
+		Assert.Equal((1.55f).ToString("0.00"), gui.lbOdometer.text);
+
+		gameLogic.carControl.rigidbody.velocity = gameLogic.currentCar.forward * 25f;
+		Host.Run(2);
+		Assert.Equal("3", gui.lbGear.text);
+	}
+
+	[Fact]
+	public void PauseResumeAndTheCarButtons()
+	{
+		StartGame();
+		Press(GUIGameButton.GameButtonFunction.Handbrake, true);
+		Host.Run(10);
+		Press(GUIGameButton.GameButtonFunction.Pause);
+		Assert.True(Manager.Instance.paused);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(gui.pnPause.gameObject.activeSelf);
+		Press(GUIGameButton.GameButtonFunction.Resume);
+		Assert.False(Manager.Instance.paused);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(0f, gameLogic.handbreak);
+
+		CarSettings assists = gameLogic.currentCar.GetComponent<CarSettings>();
+		Press(GUIGameButton.GameButtonFunction.Abs);
+		Press(GUIGameButton.GameButtonFunction.Esp);
+		Press(GUIGameButton.GameButtonFunction.Tc);
+		Assert.False(assists.abs || assists.esp || assists.tc);
+
+		CarCameras cameras = gameLogic.currentCar.GetComponent<CarCameras>();
+		cameras.FixedCameras = new[] { cameras.FixedCameras[0], new GameObject("chaseCamera").AddComponent<Camera>() };
+		Press(GUIGameButton.GameButtonFunction.NextCamera);
+		Assert.Same(cameras.FixedCameras[1], cameras.Current());
+		Assert.False(cameras.FixedCameras[0].gameObject.activeSelf);
+
+		float height = gameLogic.currentCar.position.y;
+		gameLogic.currentCar.rotation = Quaternion.Euler(0f, 90f, 180f);
+		gameLogic.Reset();
+		Assert.Equal(height + 3, gameLogic.currentCar.position.y, 3);
+		Assert.Equal(0f, gameLogic.currentCar.eulerAngles.z, 3);
+		gameLogic.Repair();
+		Assert.True(gameLogic.carControl.rigidbody.velocity.y > 0);
+
+		Press(GUIGameButton.GameButtonFunction.PlayHorn, true);
+		Assert.True(gameLogic.carSound.horn.isPlaying);
+		Press(GUIGameButton.GameButtonFunction.PlayHorn, false);
+		Assert.False(gameLogic.carSound.horn.isPlaying);
+	}
+
+	[Fact]
+	public void BackToMenuAndRestartLeaveOrReloadTheGame()
+	{
+		StartGame();
+		gui.Restart();
+		Host.Run(5);
+		Assert.Equal(Manager.SCENE_GAME, Application.loadedLevel);
+		Assert.NotNull(Manager.Instance.gameLogic.instantiatedCar);
+		Manager.Instance.guiGameLogic.BackToMenu();
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_MENU, 10));
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void DrivingFarEnoughUnlocksTheNextCar()
+	{
+		BootToTestMenu();
+		PlayerCarPrefab();
+		GameObject prize = CarPrefab("Car_Prize", 9);
+		prize.GetComponent<InfoCar>().price = 500;
+		Manager.Instance.carsInfoPrefabs = new[] { Manager.Instance.carsInfoPrefabs[0], prize.GetComponent<InfoCar>() };
+		RegisterGameScene();
+		base.Press(GUIMenuButton.MenuButtonFunction.GoToGame);
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 10));
+		Host.Run(5);
+		Assert.False(SettingsManager.IsCarBought("keyCar9"));
+
+		gameLogic.Driving(600);
+		Host.Run(20);
+		Assert.True(SettingsManager.IsCarBought("keyCar9"));
+		Assert.Equal(9, Manager.Instance.carUnlockedId);
+		Assert.True(gui.pnCarUnlocked.gameObject.activeSelf);
+		Assert.Equal(600f, Manager.Instance.taskManager.taskDistance1.progress);
 	}
 }
