@@ -151,6 +151,7 @@ public class CarLogic : MonoBehaviour
 			if(!lastPositionDrive.HasValue)
 			{
 				lastPositionDrive = myTransform.position;
+				metersDrive = 0;
 			}
 			else
 			{
@@ -158,8 +159,6 @@ public class CarLogic : MonoBehaviour
 				lastPositionDrive = myTransform.position;
 			}
 
-			// metersDrive keeps its last value here, so the first sample after landing resends the
-			// previous distance.
 			gameLogic.Driving(metersDrive);
 		}
 		else

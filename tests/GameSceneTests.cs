@@ -384,3 +384,45 @@ public class GameControlTests : GameSceneTest
 		Assert.Equal(600f, Manager.Instance.taskManager.taskDistance1.progress);
 	}
 }
+
+public class CarMotionTests : GameSceneTest
+{
+	[Fact]
+	public void GroundedDrivingCountsTheMetersAndAJumpDoesNot()
+	{
+		StartGame();
+		CarLogic car = gameLogic.instantiatedCar.GetComponent<CarLogic>();
+		car.airState = 1;
+		float start = Manager.Instance.stats.metersDrove;
+		Host.Run(5, 0.15f);
+		car.transform.position += new Vector3(10f, 0f, 0f);
+		Host.Run(1, 0.15f);
+		Assert.Equal(start + 10, Manager.Instance.stats.metersDrove, 3);
+
+		car.airState = 0;
+		Host.Run(2, 0.15f);
+		car.transform.position += new Vector3(50f, 0f, 0f);
+		car.airState = 1;
+		Host.Run(3, 0.15f);
+		Assert.Equal(start + 10, Manager.Instance.stats.metersDrove, 3);
+	}
+
+	[Fact]
+	public void CameraFollowsTheCarAndWidensWithSpeed()
+	{
+		StartGame();
+		GameObject cameraObject = new GameObject("VehicleCamera");
+		Camera camera = cameraObject.AddComponent<Camera>();
+		VehicleCamera follow = cameraObject.AddComponent<VehicleCamera>();
+		SpeedFeedback feedback = cameraObject.AddComponent<SpeedFeedback>();
+		Host.Run(3);
+		Assert.Same(gameLogic.currentCar, follow.target);
+		Assert.Equal(60f, camera.fieldOfView, 3);
+		Assert.True(Vector3.Distance(cameraObject.transform.position, gameLogic.currentCar.position) < 7f);
+
+		gameLogic.carControl.rigidbody.velocity = gameLogic.currentCar.forward * 20f;
+		Host.Run(10);
+		Assert.True(camera.fieldOfView > 60f);
+		Assert.True(follow.distance < 5f);
+	}
+}
