@@ -37,6 +37,17 @@ public abstract class GameSceneTest : MenuTest
 		}
 	}
 
+	/// <summary>
+	/// A light of the car, off until switched on (the game leaves objects tagged FrontLight off).
+	/// </summary>
+	private static GameObject Light(GameObject parent, string name)
+	{
+		GameObject light = GameStart.Child(parent, name);
+		light.tag = Manager.TAG_FRONTLIGHT;
+		light.SetActive(false);
+		return light;
+	}
+
 	protected static GameObject CarPrefab(string idName, int id)
 	{
 		GameObject car = Host.CreatePrefab(idName);
@@ -59,6 +70,10 @@ public abstract class GameSceneTest : MenuTest
 		visuals.Body = GameStart.Child(car, "Body");
 		visuals.Body.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Car"));
 		visuals.shadow = GameStart.Child(car, "shadow");
+		visuals.LightProjectors = Light(car, "LightProjectors");
+		visuals.PositionLights = Light(car, "PositionLights");
+		visuals.Flares = GameStart.Child(car, "Flares");
+		visuals.Flares.AddComponent<FrontFlares>().flares = new[] { Light(visuals.Flares, "flareL").AddComponent<Billboard>(), Light(visuals.Flares, "flareR").AddComponent<Billboard>() };
 		car.AddComponent<CarExternalInputRandom>();
 		car.AddComponent<CarLogic>();
 		car.tag = Manager.TAG_PLAYER_CAR;
@@ -347,6 +362,33 @@ public class GameControlTests : GameSceneTest
 		Assert.True(gameLogic.carSound.horn.isPlaying);
 		Press(GUIGameButton.GameButtonFunction.PlayHorn, false);
 		Assert.False(gameLogic.carSound.horn.isPlaying);
+	}
+
+	[Fact]
+	public void LightsMusicVolumeAndTheWayBackWithAnAd()
+	{
+		StartGame();
+		CarVisuals visuals = gameLogic.instantiatedCar.GetComponent<CarVisuals>();
+		Assert.False(visuals.LightProjectors.activeSelf);
+		Press(GUIGameButton.GameButtonFunction.SwitchCarLights);
+		Assert.True(gameLogic.lightsOn);
+		Assert.True(visuals.LightProjectors.activeSelf && visuals.PositionLights.activeSelf);
+		Assert.Equal(1f, visuals.Flares.GetComponent<FrontFlares>().flares[0].targetScale);
+		Press(GUIGameButton.GameButtonFunction.SwitchCarLights);
+		Assert.False(visuals.LightProjectors.activeSelf || visuals.PositionLights.activeSelf);
+		Assert.Equal(0f, visuals.Flares.GetComponent<FrontFlares>().flares[1].targetScale);
+
+		GameObject slider = new GameObject("slider");
+		slider.AddComponent<UISlider>().value = 0.25f;
+		GameObject volume = GameStart.Child(slider, "btVolume");
+		volume.AddComponent<GUIGameButton>().function = GUIGameButton.GameButtonFunction.MusicVolumeSlider;
+		volume.SendMessage("OnPress", false);
+		Assert.Equal(0.25f, SettingsManager.GetMusicVolume());
+
+		Manager.Instance.remoteConfiguration.timeBetweenRegularAds = 0;
+		Press(GUIGameButton.GameButtonFunction.BackWithAd);
+		Assert.Contains(Host.Log, line => line.Contains("interstitial") && line.Contains("shown"));
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_MENU, 10));
 	}
 
 	[Fact]
