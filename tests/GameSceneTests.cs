@@ -240,6 +240,17 @@ public class GameControlTests : GameSceneTest
 		}
 	}
 
+	/// <summary>
+	/// The device's back key, pressed and released.
+	/// </summary>
+	private static void BackKey()
+	{
+		Host.SetKey(KeyCode.Escape, true);
+		Host.Frame();
+		Host.SetKey(KeyCode.Escape, false);
+		Host.Frame();
+	}
+
 	private WheelCollider Wheel(string name)
 	{
 		return gameLogic.instantiatedCar.transform.Find(name).GetComponent<WheelCollider>();
@@ -337,6 +348,15 @@ public class GameControlTests : GameSceneTest
 		Assert.False(Manager.Instance.paused);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(0f, gameLogic.handbreak);
+
+		BackKey();
+		Assert.True(Manager.Instance.paused);
+		Assert.True(Manager.Instance.starterPackPanelIsActive);
+		BackKey();
+		Assert.False(Manager.Instance.starterPackPanelIsActive);
+		Assert.True(Manager.Instance.paused);
+		BackKey();
+		Assert.False(Manager.Instance.paused);
 
 		CarSettings assists = gameLogic.currentCar.GetComponent<CarSettings>();
 		Press(GUIGameButton.GameButtonFunction.Abs);
