@@ -4,16 +4,18 @@ public class RewardCar : RewardItem {
 	
 	private InfoCar rewardCar;
 	
-	/// <summary>
-	/// The car is only stored; GiveReward here just logs in debug builds.
-	/// </summary>
 	public RewardCar ( InfoCar car ) {
 		rewardCar = car;
 	}
 	
+	/// <summary>
+	/// Gives the car: it is stored as bought and announced as the car just unlocked.
+	/// </summary>
 	public override void GiveReward () {
 		if ( Debug.isDebugBuild ) {
 			Debug.Log ( "REgalar COCHE" );
 		}
+		rewardCar.isBought = true;
+		MySingleton<Manager>.Instance.carUnlockedId = rewardCar.id;
 	}
 }

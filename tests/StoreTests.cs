@@ -26,7 +26,15 @@ public abstract class StoreTest : GameSceneTest
 			Wire(store);
 			store.backButton = GameStart.Child(logic, "backButton").AddComponent<BackButtonStore>();
 			store.dailyRewardLogic = logic.AddComponent<DailyRewardLogic>();
-			store.dailyRewardSprites = new UIDailyRewardSpriteLogic[0];
+			store.dailyRewardSprites = new UIDailyRewardSpriteLogic[5];
+			for (int day = 0; day < 5; day++)
+			{
+				GameObject slot = GameStart.Child(logic, "day" + day);
+				slot.AddComponent<UISprite>();
+				slot.AddComponent<TweenColor>();
+				store.dailyRewardSprites[day] = slot.AddComponent<UIDailyRewardSpriteLogic>();
+				Wire(store.dailyRewardSprites[day]);
+			}
 			logic.SetActive(true);
 		});
 		Press(GUIMenuButton.MenuButtonFunction.OpenStore);
