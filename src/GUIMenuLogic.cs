@@ -55,12 +55,13 @@ public class GUIMenuLogic : GUILogic
 	}
 
 	/// <summary>
-	/// Until consent is given the consent panel shows; once given, the menu starts what Accept
-	/// starts. A car unlocked elsewhere opens the garage on it.
+	/// The selected car is on show. Until consent is given the consent panel shows; once given, the
+	/// menu starts what Accept starts. A car unlocked elsewhere opens the garage on it.
 	/// </summary>
 	void Start()
 	{
 		ShowMenu();
+		ShowCar(manager.GetIndexArrayPosFromId(manager.indexCurrentCar));
 		if (ObscuredPrefs.GetBool(Manager.COPPA_ALREADY_SHOWED))
 		{
 			InitStarterPackAndServices();
@@ -390,13 +391,13 @@ public class GUIMenuLogic : GUILogic
 		}
 	}
 
+	/// <summary>
+	/// The menu shows the selected car again.
+	/// </summary>
 	public void GoMenuFromGarage()
 	{
-		if (currentCar != null)
-		{
-			Destroy(currentCar);
-		}
 		ShowSelectCar(false, false);
+		ShowCar(manager.GetIndexArrayPosFromId(manager.indexCurrentCar));
 		ShowMenu();
 	}
 

@@ -193,7 +193,7 @@ public class MenuTests : MenuTest
 		Assert.Equal(3, menu.currentCar.GetComponent<InfoCar>().id);
 		Assert.Equal(-1, Manager.Instance.carUnlockedId);
 		Press(GUIMenuButton.MenuButtonFunction.GoToMenuFromGarage);
-		Assert.True(menu.currentCar == null);
+		Assert.Equal(1, menu.currentCar.GetComponent<InfoCar>().id);
 		Assert.True(Shown("pnMenu"));
 	}
 

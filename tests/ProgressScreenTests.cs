@@ -84,4 +84,26 @@ public class ProgressScreenTests : GameSceneTest
 		Press(GUIMenuButton.MenuButtonFunction.CloseProgressPanel);
 		Assert.Null(menu.pnProgressPanelReference);
 	}
+	[Fact]
+	public void RefreshFriendListShowsTheSavedFriendsOnlineState()
+	{
+		BootToTestMenu();
+		Manager.Instance.networkFriends.friends.Add(new GaldaRa.Network.Friend("upidana", "Ana", false));
+		PhotonStandIn.AddOnlineUser("upidana");
+		GameObject entry = Host.CreatePrefab("friendEntry");
+		Wire(entry.AddComponent<FriendEntry>());
+		GameObject panelObject = panels["pnMultiplayer"];
+		MultiplayerPanel multiplayer = panelObject.AddComponent<MultiplayerPanel>();
+		Wire(multiplayer);
+		multiplayer.friendEntryPrefab = entry;
+		Press(GUIMenuButton.MenuButtonFunction.GoToMultiplayerPanel);
+		Manager.Instance.connection.Connect(true, false);
+		Assert.True(Host.RunUntil(() => Manager.Instance.networkManager.inLobby, 30));
+
+		Press(GUIMenuButton.MenuButtonFunction.RefreshFriendList);
+		Host.Run(5);
+		FriendEntry row = Assert.Single(multiplayer.grid.GetComponentsInChildren<FriendEntry>());
+		Assert.Equal("Ana", row.name.text);
+		Assert.True(row.onlineStatus.gameObject.activeSelf);
+	}
 }
