@@ -95,10 +95,6 @@ public abstract class GameSceneTest : MenuTest
 	{
 		Host.RegisterScene(Manager.SCENE_GAME, "2Game", delegate
 		{
-			if (addToScene != null)
-			{
-				addToScene();
-			}
 			GameObject camera = new GameObject("MainCamera");
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>();
@@ -124,14 +120,18 @@ public abstract class GameSceneTest : MenuTest
 			zone.SetActive(false);
 			Manager.Instance.levelZone = zone.AddComponent<LevelZone>();
 			guiObject.SetActive(true);
+			if (addToScene != null)
+			{
+				addToScene();
+			}
 		});
 	}
 
-	protected void StartGame()
+	protected void StartGame(Action addToScene = null)
 	{
 		BootToTestMenu();
 		PlayerCarPrefab();
-		RegisterGameScene();
+		RegisterGameScene(addToScene);
 		Press(GUIMenuButton.MenuButtonFunction.GoToGame);
 		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 10));
 		Host.Run(5);
@@ -141,9 +141,27 @@ public abstract class GameSceneTest : MenuTest
 public class GameStartTests : GameSceneTest
 {
 	[Fact]
-	public void GameStartsWithTheSelectedCarAtTheFirstSpawnPoint()
+	public void GameStartsWithTheSelectedCarAtTheFirstSpawnPointInTheFirstZone()
 	{
-		StartGame();
+		int zoneBuilds = 0;
+		Host.RegisterScene(5, "Zone_City", delegate
+		{
+			zoneBuilds++;
+			new GameObject("Zone_City");
+		});
+		StartGame(delegate
+		{
+			GameObject zoneObject = new GameObject("ZoneCity");
+			zoneObject.SetActive(false);
+			LevelZone zone = zoneObject.AddComponent<LevelZone>();
+			zone.nameSceneZone = "Zone_City";
+			zone.isBigZone = true;
+			zoneObject.SetActive(true);
+			gameLogic.firstLevelZone = zone;
+		});
+		Assert.Equal(1, zoneBuilds);
+		Assert.NotNull(GameObject.Find("Zone_City"));
+		Assert.Equal("Zone_City", Manager.Instance.levelZone.nameSceneZone);
 		Assert.Equal("", string.Join("\n", Host.Log.FindAll(line => line.StartsWith("[Exception]"))));
 		Assert.Same(gameLogic, Manager.Instance.gameLogic);
 		Assert.Same(gui, Manager.Instance.guiGameLogic);
