@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Runs challenge mode in the game scene: each frame it tells every circuit where the car is, so
-/// the circuits raise their activation zone events and finish their loads, keeps the challenge
-/// whose zone the car is in, and marks in GameLogic whether a run is going on.
+/// the circuits raise their activation zone events and finish their loads, and marks in GameLogic
+/// whether a run is going on. It answers which challenge's activation zone the car is in.
 /// </summary>
 public class ChallangeModeManager : MonoBehaviour
 {
@@ -16,8 +16,6 @@ public class ChallangeModeManager : MonoBehaviour
 	public Challange currentChallange;
 	[HideInInspector]
 	public AIContoller _aiContollerCity;
-
-	private Challange challangeInActivationZone;
 
 	void Awake()
 	{
@@ -36,7 +34,6 @@ public class ChallangeModeManager : MonoBehaviour
 			return;
 		}
 		Vector3 position = gameLogic.currentCar.position;
-		Challange inZone = null;
 		foreach (Challange challange in challanges)
 		{
 			foreach (ChallangeCircuit circuit in challange.circuits)
@@ -44,14 +41,6 @@ public class ChallangeModeManager : MonoBehaviour
 				circuit.CheckIsInActivationZone(position);
 				circuit.CheckEnterAsyncOperation();
 			}
-			if (inZone == null && challange.GetCircuitsInActivationZone().Count > 0)
-			{
-				inZone = challange;
-			}
-		}
-		if (currentChallange == null)
-		{
-			challangeInActivationZone = inZone;
 		}
 		gameLogic.challangeInProgress = IsInCircuit();
 	}
@@ -61,7 +50,18 @@ public class ChallangeModeManager : MonoBehaviour
 	/// </summary>
 	public Challange GetChallangeInActivationZone()
 	{
-		return currentChallange != null ? currentChallange : challangeInActivationZone;
+		if (currentChallange != null)
+		{
+			return currentChallange;
+		}
+		foreach (Challange challange in challanges)
+		{
+			if (challange.GetCircuitsInActivationZone().Count > 0)
+			{
+				return challange;
+			}
+		}
+		return null;
 	}
 
 	public bool IsInCircuit()

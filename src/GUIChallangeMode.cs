@@ -68,6 +68,10 @@ public class GUIChallangeMode : MonoBehaviour
 			CheckpointMaster master = FindObjectOfType<CheckpointMaster>();
 			if (master != null)
 			{
+				if (master.OnPassThroughAllCheckpointEvent == null)
+				{
+					master.OnPassThroughAllCheckpointEvent += OnPassThroughAllCheckpoint;
+				}
 				master.Check(MySingleton<Manager>.Instance.gameLogic.currentCar.position, checkpointRadius);
 			}
 		}
