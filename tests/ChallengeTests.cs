@@ -7,13 +7,46 @@ public class ChallengeTests : GameSceneTest
 	private GUIChallangeMode hud;
 	private ChallangeCircuit circuit;
 
+	private CrashableChallangeManager crashes;
+
 	/// <summary>
-	/// The game scene with one trial circuit whose activation zone stands at x = 100, and the
-	/// circuit's own scene with two checkpoints further on.
+	/// The game scene with one circuit of a kind whose activation zone stands at x = 100; the
+	/// circuit's own scene is built by buildTrack.
 	/// </summary>
-	private void StartGameWithTrial()
+	private void StartGameWithChallenge(ChallangeKey key, ChallangeType type, ChallangeSceneIndex sceneIndex, Action buildTrack, ChallangeScoringSystem scoring = ChallangeScoringSystem.AvgProportionOrMoney)
 	{
-		Host.RegisterScene(6, "2Game_Trial_01", delegate
+		Host.RegisterScene(6, sceneIndex.ToString().Substring(1), buildTrack);
+		StartGame(delegate
+		{
+			Manager.Instance.isChallangeAvailable = true;
+			GameObject challengeObject = new GameObject("Challenge");
+			challengeObject.SetActive(false);
+			Challange trial = challengeObject.AddComponent<Challange>();
+			trial.key = key;
+			trial.type = type;
+			trial.scoringSystem = scoring;
+			circuit = GameStart.Child(challengeObject, "circuit1").AddComponent<ChallangeCircuit>();
+			circuit.sceneIndex = sceneIndex;
+			circuit.activationZone = GameStart.Child(circuit.gameObject, "activationZone").transform;
+			circuit.activationZone.position = new Vector3(100f, 0f, 0f);
+			trial.circuits = new[] { circuit };
+			challengeObject.SetActive(true);
+
+			GameObject modeObject = new GameObject("ChallengeMode");
+			modeObject.SetActive(false);
+			modeObject.AddComponent<ChallangeModeManager>().challanges = new[] { trial };
+			hud = modeObject.AddComponent<GUIChallangeMode>();
+			Wire(hud);
+			hud.spFlash.gameObject.AddComponent<TweenAlpha>();
+			crashes = modeObject.AddComponent<CrashableChallangeManager>();
+			modeObject.SetActive(true);
+			gui.guiChallangeMode = hud;
+		});
+	}
+
+	private void StartGameWithTrial(ChallangeScoringSystem scoring = ChallangeScoringSystem.AvgProportionOrMoney)
+	{
+		StartGameWithChallenge(ChallangeKey.Trial, ChallangeType.Trial, ChallangeSceneIndex._2Game_Trial_01, delegate
 		{
 			GameObject track = new GameObject("2Game_Trial_01");
 			track.SetActive(false);
@@ -25,30 +58,29 @@ public class ChallengeTests : GameSceneTest
 				checkpoint.AddComponent<CheckpointScript>();
 			}
 			track.SetActive(true);
-		});
-		StartGame(delegate
-		{
-			Manager.Instance.isChallangeAvailable = true;
-			GameObject challengeObject = new GameObject("TrialChallenge");
-			challengeObject.SetActive(false);
-			Challange trial = challengeObject.AddComponent<Challange>();
-			trial.key = ChallangeKey.Trial;
-			trial.type = ChallangeType.Trial;
-			circuit = GameStart.Child(challengeObject, "circuit1").AddComponent<ChallangeCircuit>();
-			circuit.sceneIndex = ChallangeSceneIndex._2Game_Trial_01;
-			circuit.activationZone = GameStart.Child(circuit.gameObject, "activationZone").transform;
-			circuit.activationZone.position = new Vector3(100f, 0f, 0f);
-			trial.circuits = new[] { circuit };
-			challengeObject.SetActive(true);
+		}, scoring);
+	}
 
-			GameObject modeObject = new GameObject("ChallengeMode");
-			modeObject.SetActive(false);
-			modeObject.AddComponent<ChallangeModeManager>().challanges = new[] { trial };
-			hud = modeObject.AddComponent<GUIChallangeMode>();
-			Wire(hud);
-			modeObject.SetActive(true);
-			gui.guiChallangeMode = hud;
-		});
+	/// <summary>
+	/// Enters the activation zone and presses Play.
+	/// </summary>
+	private void EnterAndPlay()
+	{
+		GameObject carBody = new GameObject("carBody");
+		carBody.tag = Manager.TAG_CAR;
+		circuit.SendMessage("OnTriggerEnter", carBody.AddComponent<BoxCollider>());
+		Host.Frame();
+		GameObject play = new GameObject("btPlay");
+		play.AddComponent<GUIGameButton>().function = GUIGameButton.GameButtonFunction.Play;
+		play.SendMessage("OnClick");
+		Host.Run(3);
+	}
+
+	private static Collider CarCollider()
+	{
+		GameObject carBody = new GameObject("carBodyCollider");
+		carBody.tag = Manager.TAG_CAR;
+		return carBody.AddComponent<BoxCollider>();
 	}
 
 	private void DriveTo(float x)
@@ -91,5 +123,145 @@ public class ChallengeTests : GameSceneTest
 		Assert.False(gameLogic.challangeInProgress);
 		Assert.Null(GameObject.Find("2Game_Trial_01"));
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
+	}
+	[Fact]
+	public void RadarRunAddsTheSpeedsAtTheCamerasAndKeepsTheBest()
+	{
+		StartGameWithChallenge(ChallangeKey.Radar, ChallangeType.Radar, ChallangeSceneIndex._2Game_Radar_01, delegate
+		{
+			GameObject track = new GameObject("2Game_Radar_01");
+			track.SetActive(false);
+			RadarManager radars = track.AddComponent<RadarManager>();
+			radars.radars = new ChallangeRadarLogic[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject camera = GameStart.Child(track, "radar" + i);
+				camera.AddComponent<BoxCollider>();
+				ChallangeRadarLogic radar = camera.AddComponent<ChallangeRadarLogic>();
+				radar.index = i;
+				radar.aura = GameStart.Child(camera, "aura");
+				radar.target = camera.transform;
+				radars.radars[i] = radar;
+			}
+			GameObject finish = GameStart.Child(track, "finish");
+			finish.AddComponent<CheckpointScript>();
+			finish.AddComponent<ChallangeFinalPoint>();
+			radars.lastCheckpoint = finish.transform;
+			track.SetActive(true);
+		});
+		EnterAndPlay();
+		Assert.True(gameLogic.challangeInProgress);
+		RadarManager manager = hud.radarManager;
+		Assert.NotNull(manager);
+
+		gameLogic.carControl.rigidbody.velocity = gameLogic.currentCar.forward * 20f;
+		manager.radars[0].SendMessage("OnTriggerEnter", CarCollider());
+		gameLogic.carControl.rigidbody.velocity = gameLogic.currentCar.forward * 30f;
+		manager.radars[1].SendMessage("OnTriggerEnter", CarCollider());
+		Assert.Same(manager.lastCheckpoint, manager.nextRadar);
+		manager.lastCheckpoint.SendMessage("OnTriggerEnter", CarCollider());
+		Host.Run(2);
+
+		Assert.True(hud.pnResult.gameObject.activeSelf);
+		float best = SettingsManager.GetChallangeRadarsBestSpeed(ChallangeKey.Radar.ToString(), ChallangeSceneIndex._2Game_Radar_01);
+		Assert.Equal(hud.radarTotalSpeedMPS, best, 3);
+		Assert.InRange(best, 99f, 101f);
+		Assert.Equal(2, hud.radarScoresMPS.Length);
+	}
+
+	[Fact]
+	public void CrashRunCountsTheCrashesUntilTheTimeIsOver()
+	{
+		StartGameWithChallenge(ChallangeKey.Crashable, ChallangeType.Crashable, ChallangeSceneIndex._2Game_Crashable_01, delegate
+		{
+			new GameObject("2Game_Crashable_01");
+		});
+		EnterAndPlay();
+		Assert.True(gameLogic.challangeInProgress);
+		gameLogic.carControl.rigidbody.velocity = gameLogic.currentCar.forward * 10f;
+		Host.Run(2);
+		GameObject crashable = new GameObject("box");
+		ChallangeCrashable box = crashable.AddComponent<ChallangeCrashable>();
+		box.parts = new GameObject[0];
+		box.lod = GameStart.Child(crashable, "lod");
+		for (int i = 0; i < 3; i++)
+		{
+			box.OnCrash();
+		}
+		Assert.Equal("3 / 30", hud.lbCrashablesCounter.text);
+		Host.Run(30, 1f);
+		Assert.False(hud.pnResult.gameObject.activeSelf);
+		Host.Run(31, 1f);
+		Assert.True(hud.pnResult.gameObject.activeSelf);
+		Assert.Equal(3, SettingsManager.GetChallangeBestCrashables(ChallangeKey.Crashable.ToString(), ChallangeSceneIndex._2Game_Crashable_01));
+		Assert.Equal("3", hud.lbResult.text);
+	}
+
+	[Fact]
+	public void SlowerRunKeepsTheBestAndACompletedCircuitPaysItsMoney()
+	{
+		StartGameWithTrial(ChallangeScoringSystem.AvgProportionOrMoney);
+		decimal money = (decimal)ChallangeConfiguration.GetChallangeCircuit_Money(ChallangeKey.Trial, ChallangeSceneIndex._2Game_Trial_01);
+		Assert.True(money > 0);
+		decimal credits = Unibiller.GetCurrencyBalance("credits");
+		EnterAndPlay();
+		Host.Run(30);
+		DriveTo(120f);
+		DriveTo(140f);
+		float first = SettingsManager.GetChallangeCircuitBestTime(ChallangeKey.Trial.ToString(), ChallangeSceneIndex._2Game_Trial_01);
+		Assert.Equal(credits, Unibiller.GetCurrencyBalance("credits"));
+		Assert.True(circuit.completed);
+
+		hud.Restart();
+		Host.Run(3);
+		Host.Run(90);
+		DriveTo(120f);
+		DriveTo(140f);
+		Assert.Equal(first, SettingsManager.GetChallangeCircuitBestTime(ChallangeKey.Trial.ToString(), ChallangeSceneIndex._2Game_Trial_01));
+		Assert.Equal(credits + money, Unibiller.GetCurrencyBalance("credits"));
+
+		hud.Restart();
+		Host.Run(3);
+		Host.Run(5);
+		DriveTo(120f);
+		DriveTo(140f);
+		Assert.True(SettingsManager.GetChallangeCircuitBestTime(ChallangeKey.Trial.ToString(), ChallangeSceneIndex._2Game_Trial_01) < first);
+	}
+	[Fact]
+	public void PickingUpTheLastBlueprintCountsItAndUnlocksItsCar()
+	{
+		BootToTestMenu();
+		PlayerCarPrefab();
+		GameObject blueprintCar = CarPrefab("Car_Blueprint", 12);
+		InfoCar blueprintInfo = blueprintCar.GetComponent<InfoCar>();
+		blueprintInfo.collectableType = Collectables.CollectableType.Baylon;
+		blueprintInfo.quantity = 2;
+		blueprintInfo.price = 1;
+		Manager.Instance.carsInfoPrefabs = new[] { Manager.Instance.carsInfoPrefabs[0], blueprintInfo };
+		Manager.Instance.stats.collectablesCounter[Collectables.CollectableType.Baylon] = new System.Collections.Generic.List<int> { 1 };
+		Collectables piece = null;
+		RegisterGameScene(delegate
+		{
+			GameObject pieceObject = new GameObject("blueprint2");
+			pieceObject.SetActive(false);
+			piece = pieceObject.AddComponent<Collectables>();
+			piece.collectableType = Collectables.CollectableType.Baylon;
+			piece.collectableId = 2;
+			pieceObject.SetActive(true);
+		});
+		Press(GUIMenuButton.MenuButtonFunction.GoToGame);
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 10));
+		Host.Run(5);
+		gameLogic.Driving(10);
+		Assert.False(blueprintInfo.isBought);
+		Assert.Equal(new[] { 2 }, Manager.Instance.stats.maxCollectables[Collectables.CollectableType.Baylon].ToArray());
+
+		piece.SendMessage("OnTriggerEnter", CarCollider());
+		Assert.False(piece.gameObject.activeSelf);
+		Assert.Equal(new[] { 1, 2 }, SettingsManager.GetCollectablesStatus()[Collectables.CollectableType.Baylon].ToArray());
+		Assert.Equal("2/1", gui.lbCollectablesLeft.text);
+		Assert.True(blueprintInfo.isBought);
+		Assert.Equal(12, Manager.Instance.carUnlockedId);
+		Assert.Equal("blueprint_found", Amplitude.Instance.events.FindLast(e => e.Key == "blueprint_found").Key);
 	}
 }
