@@ -176,6 +176,29 @@ public class SharedJobsTests : HostTest
 	}
 
 	[Fact]
+	public void PauseCrossPromoFillsOneTilePerConfiguredPromo()
+	{
+		BootToMenu();
+		RemoteConfiguration config = Manager.Instance.remoteConfiguration;
+		config.crossPromoPause = "{\"pause_promo\":[{\"icon\":\"a\",\"link\":\"market://a\",\"title\":\"A\"},{\"icon\":\"b\",\"link\":\"market://b\",\"title\":\"B\"}]}";
+		GameObject pauseObject = new GameObject("CrossPromoPause");
+		pauseObject.SetActive(false);
+		CrossPromoPauseNEW pause = pauseObject.AddComponent<CrossPromoPauseNEW>();
+		pause.elements = new[] { CrossPromoTile(pauseObject), CrossPromoTile(pauseObject), CrossPromoTile(pauseObject) };
+		foreach (CrossPromoNEW element in pause.elements)
+		{
+			element.gameObject.SetActive(false);
+		}
+		pause.elementPromoted = CrossPromoTile(pauseObject);
+		pauseObject.SetActive(true);
+
+		Assert.Equal("A", pause.elements[0].lbTitle.text);
+		Assert.Equal("B", pause.elements[1].lbTitle.text);
+		Assert.False(pause.elements[2].gameObject.activeSelf);
+		Assert.False(pause.elementPromoted.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void MenuPopupShowsOnTheConfiguredVisitAndFrequency()
 	{
 		BootToMenu();
