@@ -264,4 +264,48 @@ public class ChallengeTests : GameSceneTest
 		Assert.Equal(12, Manager.Instance.carUnlockedId);
 		Assert.Equal("blueprint_found", Amplitude.Instance.events.FindLast(e => e.Key == "blueprint_found").Key);
 	}
+	private static void PressGame(GUIGameButton.GameButtonFunction function)
+	{
+		GameObject button = new GameObject("bt" + function);
+		button.AddComponent<GUIGameButton>().function = function;
+		button.SendMessage("OnClick");
+	}
+
+	[Fact]
+	public void RunButtonsRespawnRestartAndLeaveTheCircuit()
+	{
+		StartGameWithTrial();
+		EnterAndPlay();
+		Host.Run(3);
+		DriveTo(120f);
+		gameLogic.currentCar.position = new Vector3(500f, 0f, 0f);
+		PressGame(GUIGameButton.GameButtonFunction.RespawnLastCheckpoint);
+		Assert.Equal(new Vector3(120f, 0f, 0f), gameLogic.currentCar.position);
+
+		PressGame(GUIGameButton.GameButtonFunction.Pause);
+		Assert.False(Chronometer.IsRunning() && !Chronometer.IsPaused());
+		PressGame(GUIGameButton.GameButtonFunction.RestartCircuitFromMenu);
+		Host.Run(3);
+		Assert.False(Manager.Instance.paused);
+		Assert.True(gameLogic.challangeInProgress);
+		Assert.Equal(new Vector3(100f, 0f, 0f), gameLogic.currentCar.position);
+
+		PressGame(GUIGameButton.GameButtonFunction.BreakRoute);
+		Host.Run(2);
+		Assert.False(gameLogic.challangeInProgress);
+		Assert.Null(GameObject.Find("2Game_Trial_01"));
+
+		EnterAndPlay();
+		PressGame(GUIGameButton.GameButtonFunction.Pause);
+		PressGame(GUIGameButton.GameButtonFunction.BackToGameFromMenu);
+		Host.Run(2);
+		Assert.False(Manager.Instance.paused);
+		Assert.False(gameLogic.challangeInProgress);
+		Assert.Equal("challenge_ends", Amplitude.Instance.events.FindLast(e => e.Key == "challenge_ends").Key);
+
+		EnterAndPlay();
+		PressGame(GUIGameButton.GameButtonFunction.GoToGarajeFromChallange);
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_MENU, 10));
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
+	}
 }
