@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -307,5 +308,31 @@ public class ChallengeTests : GameSceneTest
 		PressGame(GUIGameButton.GameButtonFunction.GoToGarajeFromChallange);
 		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_MENU, 10));
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
+	}
+	[Fact]
+	public void RewardCarChecklistTicksTheTrialsDone()
+	{
+		SettingsManager.SetChallangeCircuitBestTime(ChallangeKey.Trial.ToString(), ChallangeSceneIndex._2Game_Trial_02, 61f);
+		BootToTestMenu();
+		InfoCar car = new GameObject("TrialPrize").AddComponent<InfoCar>();
+		car.challegeRewardType = InfoCar.ChallengeRewardType.TRIAL;
+		car.challangeExtension = new ChallangeInfoCarExtension { challangeKey = ChallangeKey.Trial };
+		GameObject list = new GameObject("checklist");
+		GameObject template = GameStart.Child(list, "row");
+		GameStart.Child(template, "spTick").AddComponent<UISprite>();
+		GameStart.Child(template, "lbDescription").AddComponent<UILabel>();
+		template.SetActive(false);
+
+		Assert.False(GUIMenuChallangeMode.MakeMenuItems(template.AddComponent<UIWidget>(), car));
+		Assert.False(GUIMenuChallangeMode.Completed(car));
+		List<string> ticks = new List<string>();
+		foreach (Transform row in list.transform)
+		{
+			if (row.gameObject.activeSelf)
+			{
+				ticks.Add(row.Find("lbDescription").GetComponent<UILabel>().text + ":" + row.Find("spTick").GetComponent<UISprite>().spriteName);
+			}
+		}
+		Assert.Equal(new[] { "Trial 1:checkbox_not_marked", "Trial 2:checkbox_marked", "Trial 3:checkbox_not_marked", "Trial 4:checkbox_not_marked" }, ticks.ToArray());
 	}
 }
