@@ -65,6 +65,7 @@ public class CollectablesManagerInfo : MonoBehaviour
         // the first time only.
         if (b >= a && !PlayerPrefs.HasKey(ALL_COLLECTABLES_COMPLETED_FLAG_KEY_PLAYERPREFS))
         {
+            PlayerPrefs.SetInt(ALL_COLLECTABLES_COMPLETED_FLAG_KEY_PLAYERPREFS, 1);
         }
 
         #region Carga de colecionables por zona
@@ -100,6 +101,7 @@ public class CollectablesManagerInfo : MonoBehaviour
 
             if (localCollectablesZone >= localGameCollectablesZone && !PlayerPrefs.HasKey(ALL_COLLECTABLES_ZONE1_COMPLETED_FLAG_KEY_PLAYERPREFS))
             {
+                PlayerPrefs.SetInt(ALL_COLLECTABLES_ZONE1_COMPLETED_FLAG_KEY_PLAYERPREFS, 1);
             }
         }
 
@@ -130,6 +132,7 @@ public class CollectablesManagerInfo : MonoBehaviour
 
             if (localCollectablesZone2 >= localGameCollectablesZone2 && !PlayerPrefs.HasKey(ALL_COLLECTABLES_ZONE2_COMPLETED_FLAG_KEY_PLAYERPREFS))
             {
+                PlayerPrefs.SetInt(ALL_COLLECTABLES_ZONE2_COMPLETED_FLAG_KEY_PLAYERPREFS, 1);
             }
         }
 
@@ -160,6 +163,7 @@ public class CollectablesManagerInfo : MonoBehaviour
 
             if (localCollectablesZone3 >= localGameCollectablesZone3 && !PlayerPrefs.HasKey(ALL_COLLECTABLES_ZONE3_COMPLETED_FLAG_KEY_PLAYERPREFS))
             {
+                PlayerPrefs.SetInt(ALL_COLLECTABLES_ZONE3_COMPLETED_FLAG_KEY_PLAYERPREFS, 1);
             }
         }
         #endregion

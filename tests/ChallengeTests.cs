@@ -335,4 +335,42 @@ public class ChallengeTests : GameSceneTest
 		}
 		Assert.Equal(new[] { "Trial 1:checkbox_not_marked", "Trial 2:checkbox_marked", "Trial 3:checkbox_not_marked", "Trial 4:checkbox_not_marked" }, ticks.ToArray());
 	}
+	private static CollectablesInfoList Collection(Collectables.CollectableType type, params int[] ids)
+	{
+		GameObject listObject = new GameObject("collection" + type);
+		listObject.SetActive(false);
+		CollectablesInfoList list = listObject.AddComponent<CollectablesInfoList>();
+		list.collectablesList = new List<CollectablesInfo>();
+		foreach (int id in ids)
+		{
+			CollectablesInfo piece = GameStart.Child(listObject, "piece" + id).AddComponent<CollectablesInfo>();
+			piece.collectableType = type;
+			piece.collectableID = id;
+			list.collectablesList.Add(piece);
+		}
+		listObject.SetActive(true);
+		return list;
+	}
+
+	[Fact]
+	public void CollectableTotalsAtLaunchMarkWhatWasFoundAndCompletedZones()
+	{
+		BootToTestMenu();
+		Manager manager = Manager.Instance;
+		manager.stats.collectablesCounter[Collectables.CollectableType.Baylon] = new List<int> { 1, 2 };
+		manager.stats.collectablesCounter[Collectables.CollectableType.Hommer] = new List<int> { 5 };
+		CollectablesInfoList baylon = Collection(Collectables.CollectableType.Baylon, 1, 2);
+		CollectablesInfoList hommer = Collection(Collectables.CollectableType.Hommer, 5, 6);
+		manager.collectablesCollection = new List<CollectablesInfoList> { baylon, hommer };
+		manager.collectablesZone1 = new List<CollectablesInfoList> { baylon };
+		manager.collectablesZone2 = new List<CollectablesInfoList> { hommer };
+		manager.collectablesZone3 = new List<CollectablesInfoList>();
+
+		new GameObject("CollectablesInfo").AddComponent<CollectablesManagerInfo>().CheckCollectables();
+		Assert.Equal(2, baylon.numberCollected);
+		Assert.Equal(1, hommer.numberCollected);
+		Assert.True(PlayerPrefs.HasKey("AllCollectablesZone1Got"));
+		Assert.False(PlayerPrefs.HasKey("AllCollectablesZone2Got"));
+		Assert.False(PlayerPrefs.HasKey("AllCollectablesGot"));
+	}
 }
