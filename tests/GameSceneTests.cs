@@ -491,12 +491,16 @@ public class CarMotionTests : GameSceneTest
 	public void CameraFollowsTheCarAndWidensWithSpeed()
 	{
 		StartGame();
+		VehicleCameraValues values = gameLogic.instantiatedCar.AddComponent<VehicleCameraValues>();
+		values.height = 2f;
+		values.xAngle = 12f;
 		GameObject cameraObject = new GameObject("VehicleCamera");
 		Camera camera = cameraObject.AddComponent<Camera>();
 		VehicleCamera follow = cameraObject.AddComponent<VehicleCamera>();
 		SpeedFeedback feedback = cameraObject.AddComponent<SpeedFeedback>();
 		Host.Run(3);
 		Assert.Same(gameLogic.currentCar, follow.target);
+		Assert.Equal(12f, follow.xAngle, 3);
 		Assert.Equal(60f, camera.fieldOfView, 3);
 		Assert.True(Vector3.Distance(cameraObject.transform.position, gameLogic.currentCar.position) < 7f);
 
