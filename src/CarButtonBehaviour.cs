@@ -44,12 +44,12 @@ public class CarButtonBehaviour : MonoBehaviour
 
 	public void EnableButton()
 	{
-		GetComponent<BoxCollider>().enabled = false;
+		GetComponent<BoxCollider>().enabled = true;
 	}
 
 	public void DisableButton()
 	{
-		GetComponent<BoxCollider>().enabled = true;
+		GetComponent<BoxCollider>().enabled = false;
 	}
 
 }

@@ -730,8 +730,8 @@ public void ShowOffersPanel(bool show, bool isPack = false)
             }
             // Moves the first car that is not purchasable into slot 1, the slot the camera falls
             // back to when no car matches the garage car. If every car in the pack is purchasable,
-            // index1 stays -1 and the swap indexes the array at -1.
-            if (index1 != 1)
+            // nothing is moved.
+            if (index1 != -1 && index1 != 1)
             {
                 InfoCar infoCar = infoCarArray[1];
                 infoCarArray[1] = infoCarArray[index1];

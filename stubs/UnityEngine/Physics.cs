@@ -222,7 +222,7 @@ namespace UnityEngine
 		static readonly string[] names =
 		{
 			"Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
-			"Car", "RemoteCar", "Spectator", "Interior", "Store", "Traffic", "TrafficAI", "LampLight",
+			"Car", "RemoteCar", "Spectator", "Interior", "Traffic", "Store", "TrafficAI", "LampLight",
 			"Crashable Off", "CrashableActive", "NGUI"
 		};
 		int mask;
