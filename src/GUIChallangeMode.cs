@@ -168,11 +168,12 @@ public class GUIChallangeMode : MonoBehaviour
 			return;
 		}
 		Challange challange = modeManager.currentChallange;
+		ChallangeReward reward = challange.GetReward();
 		if (challange.type == ChallangeType.Radar)
 		{
 			challange.SaveRadarsScorePlayerPrefs(radarTotalSpeedMPS);
 			challange.ShareCurrentCircuitScoreLeaderboardSpeed(radarTotalSpeedMPS);
-			ShowResult(challange, Converter.MSToCurrentUnits(radarTotalSpeedMPS, true));
+			ShowResult(challange, reward, Converter.MSToCurrentUnits(radarTotalSpeedMPS, true));
 		}
 		else
 		{
@@ -180,7 +181,7 @@ public class GUIChallangeMode : MonoBehaviour
 			float elapsed = Chronometer.GetElapsed();
 			challange.SaveCurrentCircuitPlayerPrefs(elapsed);
 			challange.ShareCurrentCircuitScoreLeaderboardTime(elapsed);
-			ShowResult(challange, Converter.GetRaceTimeFromSeconds(elapsed, true));
+			ShowResult(challange, reward, Converter.GetRaceTimeFromSeconds(elapsed, true));
 		}
 	}
 
@@ -192,19 +193,21 @@ public class GUIChallangeMode : MonoBehaviour
 			return;
 		}
 		Challange challange = modeManager.currentChallange;
+		ChallangeReward reward = challange.GetReward();
 		int crashes = crashableChallengeManager.crashableCounterLocal;
 		challange.SaveCrashableScorePlayerPrefs(crashes);
 		challange.ShareCurrentCircuitScoreLeaderboardCrashables(crashes);
-		ShowResult(challange, crashes.ToString());
+		ShowResult(challange, reward, crashes.ToString());
 	}
 
 	/// <summary>
-	/// A car reward is unlocked once its circuits are all completed.
+	/// The reward is the one the run was started for (saving the score works out the next one): a
+	/// car reward unlocks the challenge's car.
 	/// </summary>
-	private void ShowResult(Challange challange, string score)
+	private void ShowResult(Challange challange, ChallangeReward reward, string score)
 	{
 		finished = true;
-		if (challange.GetReward().rewardType == ChallangeRewardType.Car && challange.infoCar != null && challange.IsCompleted())
+		if (reward.rewardType == ChallangeRewardType.Car && challange.infoCar != null)
 		{
 			challange.infoCar.isBought = true;
 			MySingleton<Manager>.Instance.carUnlockedId = challange.infoCar.id;

@@ -94,6 +94,8 @@ public class ChallengeTests : GameSceneTest
 	public void TrialGoesFromTheActivationZoneToASavedBestTime()
 	{
 		StartGameWithTrial();
+		InfoCar prize = Manager.Instance.carsInfoPrefabs[2];
+		UnityEngine.Object.FindObjectOfType<Challange>().infoCar = prize;
 		GameObject carBody = new GameObject("carBody");
 		carBody.tag = Manager.TAG_CAR;
 		circuit.SendMessage("OnTriggerEnter", carBody.AddComponent<BoxCollider>());
@@ -118,6 +120,8 @@ public class ChallengeTests : GameSceneTest
 		float best = SettingsManager.GetChallangeCircuitBestTime(ChallangeKey.Trial.ToString(), ChallangeSceneIndex._2Game_Trial_01);
 		Assert.InRange(best, 1.9f, 2.5f);
 		Assert.Equal(hud.lbResult.text, Converter.GetRaceTimeFromSeconds(best, true));
+		Assert.True(prize.isBought);
+		Assert.Equal(prize.id, Manager.Instance.carUnlockedId);
 
 		hud.BackToGame();
 		Host.Run(2);
@@ -149,7 +153,8 @@ public class ChallengeTests : GameSceneTest
 			finish.AddComponent<ChallangeFinalPoint>();
 			radars.lastCheckpoint = finish.transform;
 			track.SetActive(true);
-		});
+		}, ChallangeScoringSystem.Money);
+		decimal credits = Unibiller.GetCurrencyBalance("credits");
 		EnterAndPlay();
 		Assert.True(gameLogic.challangeInProgress);
 		RadarManager manager = hud.radarManager;
@@ -168,6 +173,7 @@ public class ChallengeTests : GameSceneTest
 		Assert.Equal(hud.radarTotalSpeedMPS, best, 3);
 		Assert.InRange(best, 99f, 101f);
 		Assert.Equal(2, hud.radarScoresMPS.Length);
+		Assert.Equal(credits + (decimal)ChallangeConfiguration.GetChallangeCircuit_Money(ChallangeKey.Radar, ChallangeSceneIndex._2Game_Radar_01), Unibiller.GetCurrencyBalance("credits"));
 	}
 
 	[Fact]
@@ -176,7 +182,8 @@ public class ChallengeTests : GameSceneTest
 		StartGameWithChallenge(ChallangeKey.Crashable, ChallangeType.Crashable, ChallangeSceneIndex._2Game_Crashable_01, delegate
 		{
 			new GameObject("2Game_Crashable_01");
-		});
+		}, ChallangeScoringSystem.Money);
+		decimal credits = Unibiller.GetCurrencyBalance("credits");
 		EnterAndPlay();
 		Assert.True(gameLogic.challangeInProgress);
 		gameLogic.carControl.rigidbody.velocity = gameLogic.currentCar.forward * 10f;
@@ -196,6 +203,7 @@ public class ChallengeTests : GameSceneTest
 		Assert.True(hud.pnResult.gameObject.activeSelf);
 		Assert.Equal(3, SettingsManager.GetChallangeBestCrashables(ChallangeKey.Crashable.ToString(), ChallangeSceneIndex._2Game_Crashable_01));
 		Assert.Equal("3", hud.lbResult.text);
+		Assert.Equal(credits + (decimal)ChallangeConfiguration.GetChallangeCircuit_Money(ChallangeKey.Crashable, ChallangeSceneIndex._2Game_Crashable_01), Unibiller.GetCurrencyBalance("credits"));
 	}
 
 	[Fact]
