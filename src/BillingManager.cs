@@ -276,7 +276,10 @@ public class BillingManager : MonoBehaviour {
 
     void UpdateStoreGUI(decimal amount)
     {
-
+        if (MySingleton<Manager>.Instance.guiStoreLogic)
+        {
+            MySingleton<Manager>.Instance.guiStoreLogic.UpdateCredits();
+        }
     }
 
     void onCancelled (PurchasableItem item)

@@ -849,6 +849,11 @@ public void ShowOffersPanel(bool show, bool isPack = false)
 
   public override void PurchasesRestored(bool success)
   {
+    if (success)
+      this.ShowInfoPanel(Localization.Get("billing_purchases_restored"), " ", true);
+    else
+      this.ShowInfoPanel(Localization.Get("billing_could_not_restore"), Localization.Get("check_internet"), true);
+    this.UpdateGUI();
   }
 
   public override void PurchaseCompleted(Unibill.PurchaseEvent purchase)
@@ -864,7 +869,8 @@ public void ShowOffersPanel(bool show, bool isPack = false)
 
   public override void PurchaseCanceled(PurchasableItem item)
   {
-    }
+    this.ShowInfoPanel(Localization.Get("billing_purchase_cancelled"), Localization.Get("billing_not_charged"), true);
+  }
 
     public override void PurchaseFailed(PurchasableItem item)
     {

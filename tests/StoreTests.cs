@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,6 +10,14 @@ using Xunit;
 public abstract class StoreTest : GameSceneTest
 {
 	protected GUIStoreLogic store;
+
+	/// <summary>
+	/// One of the store screen's own [SerializeField] widgets.
+	/// </summary>
+	protected T Widget<T>(string name)
+	{
+		return (T)typeof(GUIStoreLogic).GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(store);
+	}
 
 	/// <summary>
 	/// Opens the store from the menu, or its pack store when a pack is given; prepare runs on the
@@ -119,5 +128,104 @@ public class StorePackTests : StoreTest
 		Assert.True(button.GetComponent<BoxCollider>().enabled);
 		car.Init("car_icon");
 		Assert.False(button.GetComponent<BoxCollider>().enabled);
+	}
+}
+
+public class StoreBillingTests : StoreTest
+{
+	/// <summary>
+	/// The store that takes the payment, played by test code: the purchase counts and its event
+	/// goes to the biller's listeners.
+	/// </summary>
+	private static void PayFor(string itemId)
+	{
+		PaidPurchases.MarkPaid(itemId);
+		PurchasableItem item = Unibiller.GetPurchasableItemById(itemId);
+		string json = "{\"productId\":\"" + itemId + "\",\"orderId\":\"test\"}";
+		string receipt = GaldaRa.Utils.MiniJSON.Json.Serialize(new Dictionary<string, object> { { "json", json }, { "signature", "test" } });
+		ConstructorInfo create = typeof(Unibill.PurchaseEvent).GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance)[0];
+		Unibill.PurchaseEvent purchase = (Unibill.PurchaseEvent)create.Invoke(new object[] { item, receipt, "test" });
+		MulticastDelegate listeners = (MulticastDelegate)typeof(Unibill.Unibiller).GetField("onPurchaseCompleteEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		listeners.DynamicInvoke(purchase);
+	}
+
+	private void Buy(BillingManager.InAppProduct product)
+	{
+		GameObject button = new GameObject("bt" + product);
+		button.AddComponent<BillingButton>().product = product;
+		button.SendMessage("OnClick");
+	}
+
+	private void WithProducts()
+	{
+		Manager.Instance.pnLoadingPurchase = Host.CreatePrefab("pnLoadingPurchase");
+		Manager.Instance.billingManager.miniPackId = "minipack";
+	}
+
+	[Fact]
+	public void UnpaidPurchaseSaysSoAndGrantsNothing()
+	{
+		OpenStoreFromMenu(WithProducts);
+		decimal credits = Unibiller.GetCurrencyBalance("credits");
+		Buy(BillingManager.InAppProduct.MiniPack);
+		Assert.NotNull(Manager.Instance.currentLoadingPurchasePanel);
+		Host.Run(3);
+		Assert.True(Widget<UIPanel>("pnInfoPurchaseFailed").gameObject.activeSelf);
+		Assert.Equal(credits, Unibiller.GetCurrencyBalance("credits"));
+		Assert.True(Manager.Instance.currentLoadingPurchasePanel == null);
+	}
+
+	[Fact]
+	public void PaidCreditPackIsCreditedAndShown()
+	{
+		OpenStoreFromMenu(WithProducts);
+		decimal credits = Unibiller.GetCurrencyBalance("credits");
+		Buy(BillingManager.InAppProduct.MiniPack);
+		PayFor("minipack");
+		Assert.Equal(credits + BillingManager.MINI_PACK_AMOUNT, Unibiller.GetCurrencyBalance("credits"));
+		Assert.Equal(BillingManager.MINI_PACK_AMOUNT.ToString(), Widget<UILabel>("lbQuantity").text);
+		Assert.Equal("minipack", Amplitude.Instance.revenues[Amplitude.Instance.revenues.Count - 1].productId);
+	}
+
+	[Fact]
+	public void RestoreWithNothingBoughtRestoresNothing()
+	{
+		OpenStoreFromMenu();
+		Press(GUIMenuButton.MenuButtonFunction.RestorePurchases);
+		Host.Run(3);
+		Assert.Equal("Your purchases have been restored.", store.lbInfoTitle.text);
+		Assert.False(Manager.Instance.ads.disabledAds);
+		Assert.Equal(0, Unibiller.GetPurchaseCount("removeads"));
+	}
+
+	[Fact]
+	public void CarIsBoughtWithCreditsOnlyWhenThereAreEnough()
+	{
+		OpenStoreFromMenu();
+		store.currentCar = Manager.Instance.carsInfoPrefabs[1].gameObject;
+		store.BuyThisCar();
+		Assert.True(Widget<Component>("pnPurchaseInfo").gameObject.activeSelf);
+		Assert.Equal("You need 3500 more credits.", Widget<UILabel>("lbPurchaseInfo").text);
+		Assert.False(Manager.Instance.carsInfoPrefabs[1].isBought);
+		Unibiller.CreditBalance("credits", 4000);
+		store.BuyThisCar();
+		Assert.True(Manager.Instance.carsInfoPrefabs[1].isBought);
+		Assert.Equal(500m, Unibiller.GetCurrencyBalance("credits"));
+	}
+
+	[Fact]
+	public void LeavingTheStoreGoesBackToTheMenu()
+	{
+		OpenStoreFromMenu();
+		GameObject menuRoot = GameObject.Find("UI Root");
+		Assert.Null(menuRoot);
+		GameObject back = new GameObject("btBack");
+		back.AddComponent<GUIStoreButton>().function = GUIStoreButton.StoreButtonFunction.ExitStore;
+		back.SendMessage("OnClick");
+		Host.Run(2);
+		Assert.Null(GameObject.Find(Manager.SCENE_STORE_NAME_FOR_DESTROY));
+		Assert.NotNull(GameObject.Find("UI Root"));
+		Assert.False(Manager.Instance.storeInitData.storeAlreadyLoaded);
+		Assert.Same(menu, Manager.Instance.guiCurrentLogic);
 	}
 }
