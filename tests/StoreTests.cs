@@ -228,4 +228,33 @@ public class StoreBillingTests : StoreTest
 		Assert.False(Manager.Instance.storeInitData.storeAlreadyLoaded);
 		Assert.Same(menu, Manager.Instance.guiCurrentLogic);
 	}
+	[Fact]
+	public void PaidStarterPackGivesCreditsTurnsAdsOffAndEndsTheOffer()
+	{
+		OpenStoreFromMenu();
+		decimal credits = Unibiller.GetCurrencyBalance("credits");
+		Buy(BillingManager.InAppProduct.StarterPack);
+		PayFor("starterpack");
+		Assert.True(SettingsManager.GetStarterPackBoughtOrEnded());
+		Assert.Equal(credits + BillingManager.STARTER_PACK_REWARD, Unibiller.GetCurrencyBalance("credits"));
+		Assert.True(Manager.Instance.ads.disabledAds);
+		Assert.True(Widget<UIPanel>("pnStarterPackBought").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void StarterPackCountsDownAndEndsAfterItsHours()
+	{
+		OpenStoreFromMenu(WithProducts);
+		Host.Run(3);
+		Assert.StartsWith("71:59:", Widget<UILabel>("lbCounterofferStore").text);
+		Assert.False(SettingsManager.GetStarterPackBoughtOrEnded());
+
+		PlayerPrefs.SetString("starterlocaltime", System.DateTime.Now.AddHours(-73).ToBinary().ToString());
+		PlayerPrefs.Save();
+		Host.Reset();
+		OpenStoreFromMenu(WithProducts);
+		Host.Run(3);
+		Assert.True(SettingsManager.GetStarterPackBoughtOrEnded());
+		Assert.False(Widget<UIPanel>("pnStarterPack").gameObject.activeSelf);
+	}
 }
