@@ -257,4 +257,41 @@ public class StoreBillingTests : StoreTest
 		Assert.True(SettingsManager.GetStarterPackBoughtOrEnded());
 		Assert.False(Widget<UIPanel>("pnStarterPack").gameObject.activeSelf);
 	}
+	[Fact]
+	public void PackIsBoughtWithCreditsOnlyWhenThereAreEnough()
+	{
+		OpenStoreFromMenu();
+		InfoCar packed = Manager.Instance.carsInfoPrefabs[2];
+		store.currentPack = packed.purchasablePack;
+		store.BuyThisPack();
+		Assert.Equal("You need 5500 more credits.", Widget<UILabel>("lbPurchaseInfo").text);
+		Assert.False(packed.isBought);
+		Unibiller.CreditBalance("credits", 6000);
+		store.BuyThisPack();
+		Assert.True(packed.isBought);
+		Assert.Equal(500m, Unibiller.GetCurrencyBalance("credits"));
+		Assert.Equal(1, Manager.Instance.stats.GetNumPacksBought());
+	}
+
+	[Fact]
+	public void StarterPackDoorOpensWhenDraggedPastTheBottom()
+	{
+		OpenStoreFromMenu();
+		GameObject doorObject = new GameObject("door");
+		doorObject.SetActive(false);
+		doorObject.AddComponent<Rigidbody2D>();
+		doorObject.AddComponent<BoxCollider2D>();
+		DoorStarterPack door = doorObject.AddComponent<DoorStarterPack>();
+		Wire(door);
+		doorObject.SetActive(true);
+		Assert.Same(door.root, menu.pnDoor);
+
+		doorObject.SendMessage("OnDrag", new Vector2(0f, 20f));
+		Assert.True(doorObject.GetComponent<Rigidbody2D>().isKinematic);
+		GameObject bottom = new GameObject("TriggerBot");
+		doorObject.SendMessage("OnTriggerExit2D", bottom.AddComponent<BoxCollider2D>());
+		Host.Run(12, 100f);
+		Assert.True(doorObject.transform.localPosition.y > 1000f);
+		Assert.False(door.root.gameObject.activeSelf);
+	}
 }
