@@ -24,6 +24,17 @@ public abstract class HostTest : IDisposable
 	}
 
 	/// <summary>
+	/// The device's back key, pressed and released.
+	/// </summary>
+	protected static void BackKey()
+	{
+		Host.SetKey(KeyCode.Escape, true);
+		Host.Frame();
+		Host.SetKey(KeyCode.Escape, false);
+		Host.Run(2);
+	}
+
+	/// <summary>
 	/// Boots the loading scene as the start does (with the scenes a test registers over the start's)
 	/// and runs until the menu scene is up.
 	/// </summary>

@@ -258,17 +258,6 @@ public class GameControlTests : GameSceneTest
 		}
 	}
 
-	/// <summary>
-	/// The device's back key, pressed and released.
-	/// </summary>
-	private static void BackKey()
-	{
-		Host.SetKey(KeyCode.Escape, true);
-		Host.Frame();
-		Host.SetKey(KeyCode.Escape, false);
-		Host.Frame();
-	}
-
 	private WheelCollider Wheel(string name)
 	{
 		return gameLogic.instantiatedCar.transform.Find(name).GetComponent<WheelCollider>();

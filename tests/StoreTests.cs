@@ -52,6 +52,7 @@ public abstract class StoreTest : GameSceneTest
 			Wire(store);
 			store.backButton = GameStart.Child(logic, "backButton").AddComponent<BackButtonStore>();
 			store.dailyRewardLogic = logic.AddComponent<DailyRewardLogic>();
+			EventDelegate.Add(store.tweenTransform.onFinished, new EventDelegate(delegate { store.SetIsCameraMoving(false); }));
 			store.dailyRewardSprites = new UIDailyRewardSpriteLogic[5];
 			for (int day = 0; day < 5; day++)
 			{
@@ -114,6 +115,18 @@ public class StorePackTests : StoreTest
 		{
 			Assert.Equal(20 + i, store.currentCars[i].GetComponent<InfoCar>().id);
 		}
+		Assert.Equal(21, store.currentCar.GetComponent<InfoCar>().id);
+		store.UpDownArrow(1);
+		Host.Run(60);
+		store.SelectCar(1);
+		Host.Run(60);
+		Assert.Equal(22, store.currentCar.GetComponent<InfoCar>().id);
+		store.SelectCar(1);
+		Assert.Equal(22, store.currentCar.GetComponent<InfoCar>().id);
+		store.SelectCar(-1);
+		Host.Run(60);
+		store.SelectCar(-1);
+		Assert.Equal(20, store.currentCar.GetComponent<InfoCar>().id);
 	}
 
 	[Fact]
@@ -227,6 +240,16 @@ public class StoreBillingTests : StoreTest
 		Assert.NotNull(GameObject.Find("UI Root"));
 		Assert.False(Manager.Instance.storeInitData.storeAlreadyLoaded);
 		Assert.Same(menu, Manager.Instance.guiCurrentLogic);
+
+		Press(GUIMenuButton.MenuButtonFunction.OpenStore);
+		Host.Run(3);
+		Assert.NotNull(GameObject.Find(Manager.SCENE_STORE_NAME_FOR_DESTROY));
+		Assert.True(store.pnStarterPack.gameObject.activeSelf);
+		BackKey();
+		Assert.False(store.pnStarterPack.gameObject.activeSelf);
+		Assert.NotNull(GameObject.Find(Manager.SCENE_STORE_NAME_FOR_DESTROY));
+		BackKey();
+		Assert.Null(GameObject.Find(Manager.SCENE_STORE_NAME_FOR_DESTROY));
 	}
 	[Fact]
 	public void PaidStarterPackGivesCreditsTurnsAdsOffAndEndsTheOffer()
