@@ -20,16 +20,10 @@ public abstract class StoreTest : GameSceneTest
 	}
 
 	/// <summary>
-	/// Opens the store from the menu, or its pack store when a pack is given; prepare runs on the
-	/// menu first.
+	/// The store scene, loaded on top of the current one.
 	/// </summary>
-	protected void OpenStoreFromMenu(Action prepare = null, InfoCar.PurchasablePack pack = InfoCar.PurchasablePack.none)
+	protected void RegisterStoreScene()
 	{
-		BootToTestMenu();
-		if (prepare != null)
-		{
-			prepare();
-		}
 		Host.RegisterScene(Manager.SCENE_STORE, Manager.SCENE_STORE_NAME_FOR_DESTROY, delegate
 		{
 			GameObject root = new GameObject(Manager.SCENE_STORE_NAME_FOR_DESTROY);
@@ -64,6 +58,20 @@ public abstract class StoreTest : GameSceneTest
 			}
 			logic.SetActive(true);
 		});
+	}
+
+	/// <summary>
+	/// Opens the store from the menu, or its pack store when a pack is given; prepare runs on the
+	/// menu first.
+	/// </summary>
+	protected void OpenStoreFromMenu(Action prepare = null, InfoCar.PurchasablePack pack = InfoCar.PurchasablePack.none)
+	{
+		BootToTestMenu();
+		if (prepare != null)
+		{
+			prepare();
+		}
+		RegisterStoreScene();
 		if (pack != InfoCar.PurchasablePack.none)
 		{
 			menu.OpenPackStore(pack);
@@ -316,5 +324,52 @@ public class StoreBillingTests : StoreTest
 		Host.Run(12, 100f);
 		Assert.True(doorObject.transform.localPosition.y > 1000f);
 		Assert.False(door.root.gameObject.activeSelf);
+	}
+	[Fact]
+	public void OfferWidgetsShowTheirProductsCreditsAndPrice()
+	{
+		OpenStoreFromMenu(WithProducts);
+		GameObject offerObject = new GameObject("offer");
+		offerObject.SetActive(false);
+		RecommendedOffer offer = offerObject.AddComponent<RecommendedOffer>();
+		Wire(offer);
+		typeof(RecommendedOffer).GetField("billingButton", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(offer, GameStart.Child(offerObject, "btBuy").AddComponent<BillingButton>());
+		offer.recommendedOffer = BillingManager.InAppProduct.MiniPack;
+		offerObject.SetActive(true);
+		Assert.Equal(BillingManager.MINI_PACK_AMOUNT.ToString(), ((UILabel)typeof(RecommendedOffer).GetField("lbRecommendedOfferCredits", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(offer)).text);
+
+		GameObject known = new GameObject("price");
+		known.AddComponent<UILabel>();
+		known.AddComponent<LocalizedPriceForElement>().product = BillingManager.InAppProduct.MiniPack;
+		GameObject unknown = new GameObject("noPrice");
+		unknown.AddComponent<UILabel>();
+		unknown.AddComponent<LocalizedPriceForElement>().product = BillingManager.InAppProduct.None;
+		Host.Run(2);
+		Assert.True(known.activeSelf);
+		Assert.False(unknown.activeSelf);
+	}
+}
+
+public class GameStoreTests : StoreTest
+{
+	[Fact]
+	public void FailedPurchaseInTheGameOpensTheStoreWithTheMessageOverThePause()
+	{
+		StartGame();
+		RegisterStoreScene();
+		GameObject pause = new GameObject("btPause");
+		pause.AddComponent<GUIGameButton>().function = GUIGameButton.GameButtonFunction.Pause;
+		pause.SendMessage("OnClick");
+		gui.PurchaseFailed(null);
+		Host.Run(3);
+		Assert.NotNull(GameObject.Find(Manager.SCENE_STORE_NAME_FOR_DESTROY));
+		Assert.Equal(Manager.SCENE_GAME, Manager.Instance.storeInitData.lastSceneLoaded);
+		Assert.False(gui.pnPause.gameObject.activeSelf);
+		Assert.Equal("The purchase failed.", store.lbInfoTitle.text);
+		Assert.Equal("Check your internet connection.", store.lbInfoText.text);
+
+		store.ExitStore();
+		Host.Run(2);
+		Assert.True(gui.pnPause.gameObject.activeSelf);
 	}
 }
