@@ -41,6 +41,10 @@ public class GUIChallangeMode : MonoBehaviour
 	public float radarTotalSpeedMPS;
 
 	private bool finished;
+	/// <summary>
+	/// The loaded circuit's checkpoints, found once its scene is in; null after it unloads.
+	/// </summary>
+	private CheckpointMaster master;
 
 	private ChallangeModeManager modeManager
 	{
@@ -65,13 +69,16 @@ public class GUIChallangeMode : MonoBehaviour
 		}
 		if (challange.type != ChallangeType.Crashable)
 		{
-			CheckpointMaster master = FindObjectOfType<CheckpointMaster>();
-			if (master != null)
+			if (master == null)
 			{
-				if (master.OnPassThroughAllCheckpointEvent == null)
+				master = FindObjectOfType<CheckpointMaster>();
+				if (master != null)
 				{
 					master.OnPassThroughAllCheckpointEvent += OnPassThroughAllCheckpoint;
 				}
+			}
+			if (master != null)
+			{
 				master.Check(MySingleton<Manager>.Instance.gameLogic.currentCar.position, checkpointRadius);
 			}
 		}
@@ -280,7 +287,6 @@ public class GUIChallangeMode : MonoBehaviour
 
 	public void RespawnLastCheckpoint()
 	{
-		CheckpointMaster master = FindObjectOfType<CheckpointMaster>();
 		CheckpointScript last = master != null ? master.GetLast() : null;
 		Transform car = MySingleton<Manager>.Instance.gameLogic.currentCar;
 		if (last != null)
