@@ -128,7 +128,28 @@ public class FacebookScreenshotMode : MonoBehaviour {
     }
 
     void Update() {
-
+        switch (_state) {
+            case FacebookScreenshotState.InitializingScreenshotMode:
+                InitializingScreenshotMode();
+                break;
+            case FacebookScreenshotState.EnteringScreenshotMode:
+                EnteringScreenshotMode();
+                break;
+            case FacebookScreenshotState.PreparingScreenshot:
+                PerformCameraRotation(GetDeltaTime());
+                break;
+            case FacebookScreenshotState.SendingScreenshot:
+                if (GetTime() > _timeToDie) {
+                    TakeScreenshotTimedoutCallback();
+                }
+                break;
+            case FacebookScreenshotState.LeavingScreenshotMode:
+                LeavingScreenshotMode();
+                break;
+            case FacebookScreenshotState.FinishingScreenshotMode:
+                FinishingScreenshotMode();
+                break;
+        }
     }
 
     void InitializingScreenshotMode() {
@@ -598,6 +619,7 @@ public class FacebookScreenshotMode : MonoBehaviour {
 
     public void OnBeforeFeedCallback() {
         _state = FacebookScreenshotState.SendingScreenshot;
+        _timeToDie = GetTime() + timeout;
         if (_onSending != null) {
             _onSending();
         } else {

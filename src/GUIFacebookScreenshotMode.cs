@@ -81,6 +81,13 @@ public class GUIFacebookScreenshotMode : MonoBehaviour
 
     public void ScreenshotMode()
     {
+        HideAllPanels();
+        HideArrow();
+        guiExtension.SetBackButtonFunctionToNone();
+        guiExtension.PreInitMode();
+        SetActiveScreenshotMode(true);
+        EnableScreenshotCamera();
+        facebookScreenshot.Initialize(OnFacebookScreenshotModeInitialized, OnBeforePerformCameraRotation);
     }
 
     public void CancelScreenshot()

@@ -273,12 +273,6 @@ public class ChallengeTests : GameSceneTest
 		Assert.Equal(12, Manager.Instance.carUnlockedId);
 		Assert.Equal("blueprint_found", Amplitude.Instance.events.FindLast(e => e.Key == "blueprint_found").Key);
 	}
-	private static void PressGame(GUIGameButton.GameButtonFunction function)
-	{
-		GameObject button = new GameObject("bt" + function);
-		button.AddComponent<GUIGameButton>().function = function;
-		button.SendMessage("OnClick");
-	}
 
 	[Fact]
 	public void RunButtonsRespawnRestartAndLeaveTheCircuit()

@@ -127,6 +127,13 @@ public abstract class GameSceneTest : MenuTest
 		});
 	}
 
+	protected static void PressGame(GUIGameButton.GameButtonFunction function)
+	{
+		GameObject button = new GameObject("bt" + function);
+		button.AddComponent<GUIGameButton>().function = function;
+		button.SendMessage("OnClick");
+	}
+
 	protected void StartGame(Action addToScene = null)
 	{
 		BootToTestMenu();

@@ -65,10 +65,14 @@ public static class FB
 	static bool loggedIn;
 	static int lastId;
 
+	/// <summary>The host's side: while set, Graph calls get no answer, as on a network that drops them.</summary>
+	public static bool Unreachable;
+
 	internal static void Reset()
 	{
 		initialized = false;
 		loggedIn = false;
+		Unreachable = false;
 	}
 
 	public abstract class CompiledFacebookLoader : MonoBehaviour
@@ -124,7 +128,7 @@ public static class FB
 	public static void API(string query, HttpMethod method, FacebookDelegate callback = null, WWWForm formData = null)
 	{
 		Debug.Log("FB.API " + method + " " + query);
-		if (callback == null) return;
+		if (callback == null || Unreachable) return;
 		if (!loggedIn)
 		{
 			callback(new FBResult("", "An active access token must be used to query information about the current user."));
