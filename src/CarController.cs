@@ -281,7 +281,8 @@ public class CarController : MonoBehaviour
     /// </summary>
     void LookAtNextPoint()
     {
-        transform.LookAt(next_point);
+        if (next_point != null)
+            transform.LookAt(next_point);
         if (next_point == null || next_point.GetComponent<TrafficWaypoint>() == null || !next_point.GetComponent<TrafficWaypoint>().onlyOneWay)
         {
             transform.position = transform.TransformPoint(TWO_WAYS_CENTER_DISTANCE, 0, 0);
@@ -389,8 +390,8 @@ public class CarController : MonoBehaviour
 
         AIWayPoints();
 
-        // This reads next_point before the null check below, so next_point must already be set
-        // when this runs.
+        if (next_point == null)
+            return;
         Vector3 vector3 = transform.InverseTransformPoint(next_point.position);
 
         if (next_point != null && next_point.GetComponent<TrafficWaypoint>() != null && next_point.GetComponent<TrafficWaypoint>().onlyOneWay)

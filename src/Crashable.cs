@@ -47,9 +47,8 @@ public class Crashable : MonoBehaviour
 
     void Awake()
     {
-        // Only runs when a mesh is already assigned, and then replaces it with the MeshFilter
-        // mesh.
-        if (mainMesh != null)
+        // With no mesh assigned, the MeshFilter's mesh is used.
+        if (mainMesh == null)
         {
             mainMesh = this.GetComponent<MeshFilter>().sharedMesh;
         }

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Sets up the old traffic system in traffic mode: the pool object is made from trafficPrefab (an
 /// AIContoller) and fills itself with cars. trafficPrefab then names the live pool, so every
-/// caller reaches the same object.
+/// caller reaches the same object. The player's car's InstantiateAI child, which GameLogic leaves
+/// off, is then switched on to place the cars around it.
 /// </summary>
 public class InstanceTraffic : MonoBehaviour
 {
@@ -15,6 +16,10 @@ public class InstanceTraffic : MonoBehaviour
 		{
 			trafficPrefab = Instantiate(trafficPrefab) as GameObject;
 			trafficPrefab.GetComponent<AIContoller>().InstantiateCars();
+			if (MySingleton<Manager>.Instance.gameLogic.trafficModeInstantiater != null)
+			{
+				MySingleton<Manager>.Instance.gameLogic.trafficModeInstantiater.SetActive(true);
+			}
 		}
 	}
 }

@@ -330,8 +330,8 @@ public class TSNoPhysicCar : MonoBehaviour {
 		if(crashed)
 		{
 			steerAngle = 0;
-			throttle = 0;
-			steering = 0;
+			this.throttle = 0;
+			this.steering = 0;
 			gameObject.tag = "Car";
 			UnreserveAll();		
 		}

@@ -134,12 +134,12 @@ public abstract class GameSceneTest : MenuTest
 		button.SendMessage("OnClick");
 	}
 
-	protected void StartGame(Action addToScene = null)
+	protected void StartGame(Action addToScene = null, GUIMenuButton.MenuButtonFunction play = GUIMenuButton.MenuButtonFunction.GoToGame)
 	{
 		BootToTestMenu();
 		PlayerCarPrefab();
 		RegisterGameScene(addToScene);
-		Press(GUIMenuButton.MenuButtonFunction.GoToGame);
+		Press(play);
 		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 10));
 		Host.Run(5);
 	}
