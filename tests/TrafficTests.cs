@@ -113,4 +113,107 @@ public class TrafficTests : GameSceneTest
 		Assert.DoesNotContain(pool.aiCarsInstantiated, car => car.activeSelf);
 		Assert.Equal(0, pool.numCars);
 	}
+
+	[Fact]
+	public void AnAICarAtACrossingTakesAWayOtherThanTheOneItCameFrom()
+	{
+		TrafficWaypoint start = null, onward = null;
+		Crossing crossing = null;
+		StartTrafficGame(delegate
+		{
+			start = Waypoint("start", 110f, 20f);
+			crossing = new GameObject("crossing").AddComponent<Crossing>();
+			crossing.transform.position = new Vector3(110f, 0f, 50f);
+			start.way_next = crossing.transform;
+			// The AI reads a way's direction from its name: 1 follows way_next.
+			onward = Waypoint("1", 140f, 50f);
+			crossing.way1 = start.transform;
+			crossing.way2 = onward.transform;
+		});
+		Host.Run(10);
+		CarController car = System.Array.Find(pool.aiCarsInstantiated, c => c.activeSelf).GetComponent<CarController>();
+		Assert.Same(crossing.transform, car.next_point);
+
+		car.transform.rotation = Quaternion.identity;
+		car.transform.position = crossing.transform.position - new Vector3(0f, 0f, 8f);
+		Host.Run(2);
+		Assert.Same(crossing.transform, car.currentPoint);
+		Assert.Same(onward.transform, car.next_point);
+		Assert.Equal("next", car.myStatue);
+	}
+
+	private static GameObject ItsCarPrefab()
+	{
+		GameObject car = Host.CreatePrefab("ItsCar");
+		TSCommonProperties properties = car.AddComponent<TSCommonProperties>();
+		properties.engineTorque = 4f;
+		properties.maxAcceleration = 5f;
+		properties.maxSpeed = 15f;
+		TSNavigation navigation = car.AddComponent<TSNavigation>();
+		navigation.loop = false;
+		car.AddComponent<TSTrafficAI>();
+		TSSimpleCar simple = car.AddComponent<TSSimpleCar>();
+		simple.enabled = false;
+		simple.FrontWheels = new[] { GameStart.Child(car, "wheelF").AddComponent<WheelCollider>() };
+		simple.BackWheels = new[] { GameStart.Child(car, "wheelB").AddComponent<WheelCollider>() };
+		GameStart.Child(simple.FrontWheels[0].gameObject, "tyre").AddComponent<TSSimpleCar_Wheel>();
+		GameStart.Child(simple.BackWheels[0].gameObject, "tyre").AddComponent<TSSimpleCar_Wheel>();
+		car.AddComponent<TSNoPhysicCar>().rearWheel = simple.BackWheels[0].transform;
+		car.AddComponent<TSCarLocomotionSwitcher>();
+		GameObject body = GameStart.Child(car, "body");
+		body.tag = "carcollider";
+		body.AddComponent<BoxCollider>();
+		return car;
+	}
+
+	[Fact]
+	public void ItsTrafficIsMadeAroundTheCarDrivesWithoutPhysicsAndSwitchesToPhysicsNearThePlayer()
+	{
+		Transform near = null, far = null;
+		GameObject prefab = null;
+		StartGame(delegate
+		{
+			Manager.Instance.trafficSystem = Manager.TrafficSystem.ITStraffic;
+			prefab = ItsCarPrefab();
+			near = new GameObject("spawnNear").transform;
+			near.position = new Vector3(10f, 0f, 80f);
+			far = new GameObject("spawnFar").transform;
+			far.position = new Vector3(10f, 0f, 900f);
+			TrafficITSZoneActivation activation = GameStart.Child(Manager.Instance.carsInfoPrefabs[0].gameObject, "TrafficITSZoneActivation").AddComponent<TrafficITSZoneActivation>();
+			activation.trafficCarPrefabs = new[] { prefab };
+			activation.spawnPoints = new[] { near, far };
+			new GameObject("Zone_City").AddComponent<InfoZone>();
+		}, GUIMenuButton.MenuButtonFunction.GoToTrafficGame);
+		TSNoPhysicCar[] cars = (TSNoPhysicCar[])Object.FindObjectsOfType(typeof(TSNoPhysicCar));
+		Assert.Single(cars);
+		TSNoPhysicCar car = cars[0];
+		Assert.Equal(near.position.z, car.transform.position.z, 0);
+
+		car.navigation.waypoints = new[] { new TSPoints(new Vector3(10f, 0f, 200f)) };
+		Vector3 start = car.transform.position;
+		Host.Run(30);
+		Assert.True(car.speed > 0f && car.throttle > 0f);
+		Assert.True(car.transform.position.z > start.z);
+		Assert.Null(car.GetComponent<Rigidbody>());
+
+		TestSwitcher detector = gameLogic.currentCar.GetComponentInChildren<TestSwitcher>();
+		Collider body = car.transform.Find("body").collider;
+		detector.SendMessage("OnTriggerEnter", body);
+		TSSimpleCar simple = car.GetComponent<TSSimpleCar>();
+		Assert.True(simple.enabled);
+		Assert.False(car.enabled);
+		Assert.NotNull(car.GetComponent<Rigidbody>());
+		Assert.Equal(car.velo, simple.body.velocity);
+		detector.SendMessage("OnTriggerExit", body);
+		Host.Frame();
+		Assert.False(simple.enabled);
+		Assert.True(car.enabled);
+		Assert.Null(car.GetComponent<Rigidbody>());
+
+		car.transform.rotation = Quaternion.Euler(0f, 0f, 180f);
+		Host.Frame();
+		Assert.True(car.crashed);
+		Assert.Equal(0f, car.throttle);
+		Assert.Equal("Car", car.tag);
+	}
 }
