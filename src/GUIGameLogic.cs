@@ -484,6 +484,12 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 		UpdateGUI();
         ads.EnableAds();
 
+        if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Multiplayer && exclusiveNetworkElements)
+        {
+            exclusiveNetworkElements.SetActive(true);
+            StartCoroutine(CheckPing());
+        }
+
         Debug.Log("GUIGameLogic==============Start()");
 
         StartCoroutine(waitme(30));

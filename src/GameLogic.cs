@@ -282,6 +282,14 @@ public class GameLogic : MonoBehaviour
             MySingleton<Manager>.Instance.guiGameLogic.exclusiveFreeElements.SetActive(true);
         }
 
+        if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Multiplayer)
+        {
+            // The car made in Awake gives way to the one instantiated over the network.
+            DestroyInstantiatedCar();
+            MySingleton<Manager>.Instance.networkManager.OnAIMPlayerConnected += OnAIMPlayerConnected;
+            InitializeNetworkGame();
+        }
+
         MySingleton<Manager>.Instance.stats.DistanceInitData();
         MySingleton<Manager>.Instance.taskManager.StartingSaveDataRewardsLoop();
 
@@ -322,6 +330,11 @@ public class GameLogic : MonoBehaviour
         if (MySingleton<Manager>.Instance.taskManager != null)
         {
             MySingleton<Manager>.Instance.taskManager.CancelSaveDataRewardsLoop();
+        }
+
+        if (MySingleton<Manager>.Instance.networkManager != null)
+        {
+            MySingleton<Manager>.Instance.networkManager.OnAIMPlayerConnected -= OnAIMPlayerConnected;
         }
     }
 

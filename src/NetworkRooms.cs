@@ -82,13 +82,14 @@ public class NetworkRooms : MonoBehaviour {
 		// Only keys listed here are visible in the lobby, and JoinRandomRoom can only filter on
 		// lobby-visible keys. A new filter key must be added here as well.
 		string[] lobbyProps = new string[]{ ROOMPROP_LATENCYGROUP, ROOMPROP_LEVELNAME, ROOMPROP_CUSTOMFULL, ROOMPROP_GAMEMODE, ROOMPROP_TRACK, ROOMPROP_GAMESTATUS };
-		// Values are boxed bytes. A filter value must have the same boxed type as the stored one
-		// to match, so a byte 1 and an int 1 are different.
+		// Values are boxed bytes, but gameMode is an int, as the room filter and Friend read it. A
+		// filter value must have the same boxed type as the stored one to match, so a byte 1 and
+		// an int 1 are different.
 		Hashtable props = new Hashtable(){
 			{ROOMPROP_LATENCYGROUP, (byte)1},
 			{ROOMPROP_LEVELNAME, GetDefaultLevelByGame(Manager.Instance.selectedGame)},
 			{ROOMPROP_CUSTOMFULL, (byte)0},
-			{ROOMPROP_GAMEMODE, (byte)1},
+			{ROOMPROP_GAMEMODE, 1},
 			{ROOMPROP_TRACK, (byte)0},
 			{ROOMPROP_GAMESTATUS, (byte)0}
 		};

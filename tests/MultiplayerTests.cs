@@ -1,0 +1,79 @@
+using GaldaRa.Network;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Multiplayer on the Photon stand-in: connecting from the menu, the rooms, and the network game in
+/// the game scene with the player's car and a remote player's.
+/// </summary>
+public class MultiplayerTests : GameSceneTest
+{
+	private GameObject carPrefab;
+	private Transform spawn;
+
+	/// <summary>
+	/// The menu with its connecting panel, the network car prefabs in Resources and a game scene
+	/// with the parts the network game looks up.
+	/// </summary>
+	private void BootToMultiplayerMenu()
+	{
+		BootToTestMenu();
+		carPrefab = PlayerCarPrefab();
+		carPrefab.AddComponent<PhotonView>();
+		carPrefab.AddComponent<NetworkCarInitializer>();
+		CarVisuals visuals = carPrefab.GetComponent<CarVisuals>();
+		visuals.interiorRoot = GameStart.Child(carPrefab, "interior");
+		visuals.exteriorRoot = GameStart.Child(carPrefab, "exterior");
+		visuals.colliderBase = visuals.exteriorRoot.AddComponent<BoxCollider>();
+		GameObject link = Host.CreatePrefab("NetworkCarInstantiater");
+		link.AddComponent<PhotonView>();
+		link.AddComponent<NetworkCarInstantiater>();
+		Host.RegisterAsset("NetworkCarInstantiater", link);
+		RegisterGameScene(delegate
+		{
+			GameObject.Find("MainCamera").AddComponent<VehicleCamera>();
+			ChatPanel chat = gui.pnChat.gameObject.AddComponent<ChatPanel>();
+			Wire(chat);
+			chat.inputNewMessage.label = GameStart.Child(chat.inputNewMessage.gameObject, "label").AddComponent<UILabel>();
+			GameObject spawns = new GameObject("RandomSpawns");
+			spawn = GameStart.Child(spawns, "spawn1").transform;
+			spawn.position = new Vector3(-30f, 0f, 60f);
+			spawns.AddComponent<RandomSpawns>().spawns = new[] { spawn };
+			new GameObject("Zone").AddComponent<InfoZone>().infoWorkshopArray = new InfoWorkshop[0];
+			GamePersistentInfo persistent = new GameObject("GamePersistentInfo").AddComponent<GamePersistentInfo>();
+			persistent.collectablesAllZones = GameStart.Child(persistent.gameObject, "collectables");
+			persistent.networkBounds = new GameObject[0];
+		});
+		Wire(panels["pnConnecting"].AddComponent<ConnectToMultiplayeModePanel>());
+		Host.Frame();
+		Press(GUIMenuButton.MenuButtonFunction.GoToConnectingToMultiplayerModePanel);
+		Assert.True(Host.RunUntil(() => Shown("pnMultiplayer"), 30));
+	}
+
+	[Fact]
+	public void PlayCreatesARoomAndStartsTheNetworkGameWithThePlayersNetworkCar()
+	{
+		BootToMultiplayerMenu();
+		Assert.True(Manager.Instance.networkManager.inLobby);
+		Assert.Equal(SettingsManager.GetPlayername(), Manager.Instance.networkManager.player.name);
+		Assert.Equal(SettingsManager.GetUPID(), PhotonNetwork.player.name);
+
+		Manager.Instance.networkRooms.Play();
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 30));
+		Host.Run(5);
+		Assert.Equal(Manager.GameMode.Multiplayer, Manager.Instance.gameMode);
+		Assert.True(Manager.Instance.networkManager.inRoom);
+
+		GameObject car = gameLogic.instantiatedCar;
+		Assert.NotNull(car.GetComponent<NetworkCarSynchronizer>());
+		Assert.NotNull(car.GetComponent<NetworkCarTimeout>());
+		Assert.Same(car.GetComponent<NetworkCarTimeout>(), car.GetComponent<Chat>().carTimeout);
+		Assert.Null(car.GetComponent<NetworkCarInitializer>());
+		Assert.Equal(spawn.position, car.transform.position);
+		Assert.Single(Object.FindObjectsOfType(typeof(CarControl)));
+		Assert.True(car.GetComponent<CarControl>().enabled);
+		Assert.True(gui.exclusiveNetworkElements.activeSelf);
+		Assert.False(gui.exclusiveFreeElements.activeSelf);
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
+	}
+}
