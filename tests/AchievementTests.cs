@@ -37,12 +37,11 @@ public class AchievementTests : MenuTest
 		Assert.True(achievements.IsCategoryCompleted(AchievementManager.AchievementCategory.MULTIPLAYER));
 	}
 
-	[Fact]
-	public void MenuAchievementPanelListsTheGeneralAchievements()
+	/// <summary>
+	/// The achievements list on a panel, with its row prefab, as the scenes hold it.
+	/// </summary>
+	internal static AchievementsPanel AchievementsList(GameObject panel)
 	{
-		BootToTestMenu();
-		GameObject panel = new GameObject("pnAchievements");
-		panel.SetActive(false);
 		AchievementsPanel list = panel.AddComponent<AchievementsPanel>();
 		list.grid = GameStart.Child(panel, "grid").AddComponent<UIGrid>();
 		list.scrollView = GameStart.Child(panel, "scroll").AddComponent<UIScrollView>();
@@ -56,6 +55,16 @@ public class AchievementTests : MenuTest
 		row.tick = GameStart.Child(entry, "tick");
 		row.backgroundEntry = GameStart.Child(entry, "background").AddComponent<UIWidget>();
 		list.achievementEntryPrefab = entry;
+		return list;
+	}
+
+	[Fact]
+	public void MenuAchievementPanelListsTheGeneralAchievements()
+	{
+		BootToTestMenu();
+		GameObject panel = new GameObject("pnAchievements");
+		panel.SetActive(false);
+		AchievementsPanel list = AchievementsList(panel);
 		menu.pnAchievements = panel;
 
 		Press(GUIMenuButton.MenuButtonFunction.OpenAchievementPanel);

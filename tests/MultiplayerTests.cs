@@ -43,6 +43,8 @@ public class MultiplayerTests : GameSceneTest
 			GamePersistentInfo persistent = new GameObject("GamePersistentInfo").AddComponent<GamePersistentInfo>();
 			persistent.collectablesAllZones = GameStart.Child(persistent.gameObject, "collectables");
 			persistent.networkBounds = new GameObject[0];
+			gui.gameObject.AddComponent<Camera>();
+			AchievementTests.AchievementsList(gui.pnAchievements);
 		});
 		Wire(panels["pnConnecting"].AddComponent<ConnectToMultiplayeModePanel>());
 		Host.Frame();
@@ -74,6 +76,61 @@ public class MultiplayerTests : GameSceneTest
 		Assert.True(car.GetComponent<CarControl>().enabled);
 		Assert.True(gui.exclusiveNetworkElements.activeSelf);
 		Assert.False(gui.exclusiveFreeElements.activeSelf);
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
+	}
+
+	private void StartMultiplayerGame()
+	{
+		BootToMultiplayerMenu();
+		Manager.Instance.networkRooms.Play();
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 30));
+		Host.Run(5);
+	}
+
+	[Fact]
+	public void ARemoteFriendsCarArrivesWithoutPhysicsInItsColourWithMarkersAndLeavesWithThePlayer()
+	{
+		StartMultiplayerGame();
+		GameObject radarMarker = Host.CreatePrefab("Marker");
+		radarMarker.AddComponent<UITexture>();
+		Host.RegisterAsset("Marker", radarMarker);
+		GameObject nameMarker = Host.CreatePrefab("PlayerNameMarker");
+		nameMarker.AddComponent<UILabel>();
+		nameMarker.AddComponent<UIFollowTarget>();
+		Host.RegisterAsset("PlayerNameMarker", nameMarker);
+		Manager.Instance.networkFriends.friends.Add(new Friend("upidbob", "Bob", false));
+
+		ExitGames.Client.Photon.Hashtable properties = new ExitGames.Client.Photon.Hashtable { { NetworkPlayer.PLAYERPROP_PUBLIC_NAME, "Bob" }, { NetworkPlayer.PLAYERPROP_UPID, "upidbob" }, { NetworkPlayer.PLAYERPROP_COLOR, new[] { 1f, 0f, 0f, 1f } } };
+		PhotonPlayer bob = PhotonStandIn.AddRemotePlayer("upidbob", properties);
+		Host.Frame();
+		UITextList chat = gui.pnChat.GetComponent<ChatPanel>().textList;
+		Assert.Contains(chat.lines, line => line.Contains("Bob"));
+		Assert.Equal(1, SettingsManager.GetAchievement(AchievementManager.Achievement.MULTIPLAYER_PLAY_FACEBOOK_FRIEND.ToString()));
+
+		// Bob's client instantiates his link object and sends its car to everyone.
+		PhotonView linkView = Resources.Load<GameObject>("NetworkCarInstantiater").GetComponent<PhotonView>();
+		linkView.viewID = bob.ID * PhotonNetwork.MAX_VIEW_IDS + 1;
+		GameObject link = (GameObject)Object.Instantiate(linkView.gameObject);
+		linkView.viewID = 0;
+		PhotonStandIn.ReceiveRpc(link.GetComponent<PhotonView>(), "InstantiateCarEveryWhere", bob, GameStart.CAR_PREFAB, new Vector3(5f, 0f, 5f), Quaternion.identity, bob.ID * PhotonNetwork.MAX_VIEW_IDS + 2, bob);
+		Host.Run(2);
+		GameObject bobsCar = Manager.Instance.networkGame.carsByPlayers[new NetworkPlayer(bob)].gameObject;
+		Assert.NotSame(gameLogic.instantiatedCar, bobsCar);
+		Assert.Null(bobsCar.GetComponent<Rigidbody>());
+		Assert.Empty(bobsCar.GetComponentsInChildren<WheelCollider>());
+		Assert.False(bobsCar.GetComponent<CarControl>().enabled);
+		Assert.Equal(Color.red, bobsCar.GetComponent<CarVisuals>().Body.renderer.material.color);
+		Assert.Equal("RemotePlayer", bobsCar.GetComponent<CarVisuals>().colliderBase.tag);
+		Assert.Equal(LayerMask.NameToLayer("RemoteCar"), bobsCar.GetComponent<CarVisuals>().exteriorRoot.layer);
+		Assert.NotNull(bobsCar.GetComponent<NetworkCarSynchronizer>());
+		Assert.Null(bobsCar.GetComponent<NetworkCarTimeout>());
+		Assert.Single(gui.pnNetworkRadar.GetComponentsInChildren<UITexture>());
+		Assert.Contains("Bob", gui.ui3DRoot.GetComponentInChildren<UILabel>().text);
+
+		PhotonStandIn.RemoveRemotePlayer(bob);
+		Host.Frame();
+		Assert.False(Manager.Instance.networkGame.carsByPlayers.ContainsKey(new NetworkPlayer(bob)));
+		Assert.Equal(2, chat.lines.FindAll(line => line.Contains("Bob")).Count);
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
 	}
 }
