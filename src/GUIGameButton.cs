@@ -198,6 +198,11 @@ public class GUIGameButton : MonoBehaviour
             case GameButtonFunction.RemoveAdsOffer:
                 logic.RemoveAdsOffer();
                 break;
+            case GameButtonFunction.GotoPlayersList: logic.ShowPlayersList(); break;
+            case GameButtonFunction.BackToPauseFromPlayersList: logic.HidePlayerList(); break;
+            case GameButtonFunction.ShowAddFriendConfirmation: logic.ShowAddFriendConfirmation(); break;
+            case GameButtonFunction.HideAddFriendConfirmation: logic.HideAddFriendConfirmation(); break;
+            case GameButtonFunction.ConfirmateAddFriend: logic.ConfirmateAddFriend(); break;
             case GameButtonFunction.CloseOfferPanel:
                 logic.UpdateOfferPanel();
                 break;

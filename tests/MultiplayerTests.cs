@@ -100,8 +100,7 @@ public class MultiplayerTests : GameSceneTest
 		Host.RegisterAsset("PlayerNameMarker", nameMarker);
 		Manager.Instance.networkFriends.friends.Add(new Friend("upidbob", "Bob", false));
 
-		ExitGames.Client.Photon.Hashtable properties = new ExitGames.Client.Photon.Hashtable { { NetworkPlayer.PLAYERPROP_PUBLIC_NAME, "Bob" }, { NetworkPlayer.PLAYERPROP_UPID, "upidbob" }, { NetworkPlayer.PLAYERPROP_COLOR, new[] { 1f, 0f, 0f, 1f } } };
-		PhotonPlayer bob = PhotonStandIn.AddRemotePlayer("upidbob", properties);
+		PhotonPlayer bob = PhotonStandIn.AddRemotePlayer("upidbob", Bob());
 		Host.Frame();
 		UITextList chat = gui.pnChat.GetComponent<ChatPanel>().textList;
 		Assert.Contains(chat.lines, line => line.Contains("Bob"));
@@ -132,5 +131,57 @@ public class MultiplayerTests : GameSceneTest
 		Assert.False(Manager.Instance.networkGame.carsByPlayers.ContainsKey(new NetworkPlayer(bob)));
 		Assert.Equal(2, chat.lines.FindAll(line => line.Contains("Bob")).Count);
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
+	}
+
+	private static ExitGames.Client.Photon.Hashtable Bob()
+	{
+		return new ExitGames.Client.Photon.Hashtable { { NetworkPlayer.PLAYERPROP_PUBLIC_NAME, "Bob" }, { NetworkPlayer.PLAYERPROP_UPID, "upidbob" }, { NetworkPlayer.PLAYERPROP_COLOR, new[] { 1f, 0f, 0f, 1f } } };
+	}
+
+	[Fact]
+	public void ThePlayerListAddsAFriendWhoStaysSavedAndIgnoresAPlayer()
+	{
+		StartMultiplayerGame();
+		GameObject entryPrefab = Host.CreatePrefab("playerEntry");
+		Wire(entryPrefab.AddComponent<PlayerEntry>());
+		gui.pnPlayers = GameStart.Child(gui.gameObject, "pnPlayers").AddComponent<PlayersPanel>();
+		gui.pnPlayers.grid = GameStart.Child(gui.pnPlayers.gameObject, "grid").AddComponent<UIGrid>();
+		gui.pnPlayers.scrollView = GameStart.Child(gui.pnPlayers.gameObject, "scroll").AddComponent<UIScrollView>();
+		gui.pnPlayers.playerEntryPrefab = entryPrefab;
+		Manager.Instance.facebookManager.Login(() => { }, () => { }, () => { });
+		PhotonStandIn.AddRemotePlayer("upidbob", Bob());
+		Host.Frame();
+
+		PressGame(GUIGameButton.GameButtonFunction.Pause);
+		PressGame(GUIGameButton.GameButtonFunction.GotoPlayersList);
+		Assert.False(gui.pnPause.gameObject.activeSelf);
+		Host.Run(5);
+		PlayerEntry[] entries = gui.pnPlayers.grid.GetComponentsInChildren<PlayerEntry>();
+		Assert.Equal(2, entries.Length);
+		PlayerEntry bob = System.Array.Find(entries, entry => entry.lbPlayerName.text == "Bob");
+		Assert.True(bob.btAddFriend.gameObject.activeSelf);
+		Assert.False(System.Array.Find(entries, entry => entry != bob).btAddFriend.gameObject.activeSelf);
+
+		bob.ShowAddFriendNotification();
+		Assert.True(gui.pnAddPlayerConfirmation.activeSelf);
+		PressGame(GUIGameButton.GameButtonFunction.ConfirmateAddFriend);
+		Assert.False(gui.pnAddPlayerConfirmation.activeSelf);
+		Assert.True(gui.pnPlayers.gameObject.activeSelf);
+		Assert.False(bob.btAddFriend.gameObject.activeSelf);
+		Assert.Equal("upidbob", Assert.Single(SettingsManager.GetFriends()).upid);
+
+		bob.IgnorePlayer();
+		Assert.Contains("upidbob-", SettingsManager.GetIgnorePlayers());
+		Assert.True(bob.btUnMutePlayer.gameObject.activeSelf);
+		bob.UnignorePlayer();
+		Assert.DoesNotContain("upidbob", SettingsManager.GetIgnorePlayers());
+
+		PressGame(GUIGameButton.GameButtonFunction.BackToPauseFromPlayersList);
+		Assert.True(gui.pnPause.gameObject.activeSelf);
+		Assert.Equal(GUIGameButton.GameButtonFunction.Resume, gui.backButton.function);
+
+		Manager.Instance.networkFriends.RemoveFriend("upidbob");
+		Manager.Instance.networkFriends.LoadPlayerPrefsFriends();
+		Assert.Empty(Manager.Instance.networkFriends.friends);
 	}
 }

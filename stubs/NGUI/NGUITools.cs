@@ -5,29 +5,24 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	/// <summary>Activates or deactivates the object and all its children.</summary>
+	/// <summary>
+	/// Deactivates only the object. Activating it also activates its children when none of them is
+	/// active (the older all-off scheme), and theirs in turn by the same rule.
+	/// </summary>
 	public static void SetActive(GameObject go, bool state)
 	{
 		if (go == null) return;
-		if (state)
-		{
-			SetChildren(go.transform, true);
-			go.SetActive(true);
-		}
-		else
-		{
-			go.SetActive(false);
-			SetChildren(go.transform, false);
-		}
+		if (state) Activate(go.transform);
+		else go.SetActive(false);
 	}
 
-	static void SetChildren(Transform t, bool state)
+	static void Activate(Transform t)
 	{
+		t.gameObject.SetActive(true);
 		foreach (Transform child in t)
-		{
-			child.gameObject.SetActive(state);
-			SetChildren(child, state);
-		}
+			if (child.gameObject.activeSelf) return;
+		foreach (Transform child in t)
+			Activate(child);
 	}
 
 	public static void SetActiveSelf(GameObject go, bool state)

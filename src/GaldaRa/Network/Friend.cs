@@ -105,9 +105,9 @@ namespace GaldaRa.Network
         /// <returns></returns>
         public static Friend[] StringToFriends(string rawData)
         {
-            // "none" means no saved friends. Any other string, even an empty one, is split and
-            // needs three '-' fields per entry.
-            if (rawData == "none")
+            // "none", or the empty string that an emptied list saves, means no saved friends. Any
+            // other string is split and needs three '-' fields per entry.
+            if (rawData == "none" || rawData.Length == 0)
                 return new Friend[] { };
             string[] friends = rawData.Split('_');
             Friend[] friendsConverted = new Friend[friends.Length];
