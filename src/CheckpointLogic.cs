@@ -7,7 +7,7 @@ public class CheckpointLogic : MonoBehaviour
 
 	/// <summary>
 	/// Hides the current checkpoint and shows the next, wrapping to the first after the last so
-	/// only one is active.
+	/// only one is active. The shown one is kept in the Manager, so it survives a workshop visit.
 	/// </summary>
 	public void DoCheckpoint ()
 	{
@@ -18,5 +18,6 @@ public class CheckpointLogic : MonoBehaviour
 	        actualIndex = 0;    
 	    }
 	    NGUITools.SetActive(checkpointsSorted[actualIndex].gameObject, true);
+	    MySingleton<Manager>.Instance.currentCheckPoint = actualIndex;
 	}
 }
