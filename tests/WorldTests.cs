@@ -155,3 +155,130 @@ public class CheckpointModeTests : GameSceneTest
 		Assert.True(Shown(1).activeSelf);
 	}
 }
+
+/// <summary>
+/// Day and night: the cycle's light and materials, the street lamps, traffic car lights and the
+/// player's car lights that follow it, and a zone's lightmapped materials joining it.
+/// </summary>
+public class DayNightTests : GameSceneTest
+{
+	private RealTimeLight cycle;
+	private Material road;
+	private GameObject lamp;
+	private TSCarLights traffic;
+
+	/// <summary>
+	/// The host's reset drops the scene without OnDestroy, which takes the cycle off the
+	/// challenges' static event.
+	/// </summary>
+	public override void Dispose()
+	{
+		if (cycle != null)
+		{
+			Object.DestroyImmediate(cycle.gameObject);
+		}
+		base.Dispose();
+	}
+
+	private void StartWithTheCycle(bool starterPackOver = false)
+	{
+		StartGame(delegate
+		{
+			SettingsManager.SetStarterPackBoughtOrEnded(starterPackOver);
+			GameObject sun = new GameObject("Sun");
+			sun.SetActive(false);
+			sun.AddComponent<Light>();
+			cycle = sun.AddComponent<RealTimeLight>();
+			cycle.sunLightTransform = GameStart.Child(sun, "sunLight").transform;
+			cycle.moonLightTransform = GameStart.Child(sun, "moonLight").transform;
+			cycle.moonLightTransform.rotation = Quaternion.Euler(90f, 0f, 0f);
+			cycle.allDNMaterials = new List<Material>();
+			road = new Material(Shader.Find("Road"));
+			cycle.fixedMaterials = new[] { road };
+			sun.SetActive(true);
+			lamp = new GameObject("StreetLamp");
+			lamp.AddComponent<LightsControl>().LightCone = new GameObject("cone");
+			traffic = new GameObject("TrafficCar").AddComponent<TSCarLights>();
+			traffic.FrontLights = GameStart.Child(traffic.gameObject, "front");
+		});
+	}
+
+	[Fact]
+	public void DuskTurnsTheWorldToNightWithTheLampsAndCarLightsOn()
+	{
+		StartWithTheCycle();
+		Assert.True(lamp.activeSelf && traffic.FrontLights.activeSelf);
+		Assert.False(gameLogic.lightsOn);
+		Host.Run(150);
+		Assert.False(cycle.isDay);
+		Assert.Equal(1f, road.GetFloat("_DayNight"));
+		// The light follows the cycle a frame behind it.
+		Assert.Equal(cycle.moonLightColor.r, cycle.light.color.r, 2);
+		Assert.Equal(cycle.moonlightIntensity, cycle.light.intensity, 1);
+		Assert.Equal(cycle.ambientLightColorNight.b, RenderSettings.ambientLight.b, 2);
+		Assert.True(gameLogic.lightsOn);
+
+		Host.Run(900);
+		Assert.True(cycle.isDay);
+		Assert.Equal(0f, road.GetFloat("_DayNight"));
+		Assert.False(lamp.activeSelf || traffic.FrontLights.activeSelf);
+		Assert.Equal(cycle.sunLightColor.b, cycle.light.color.b, 2);
+	}
+
+	[Fact]
+	public void CarLightsAreNotForcedOnOnceTheStarterPackIsOver()
+	{
+		StartWithTheCycle(true);
+		Host.Run(150);
+		Assert.False(cycle.isDay);
+		Assert.False(gameLogic.lightsOn);
+	}
+
+	[Fact]
+	public void TheCycleHoldsTheDayWhileAChallengeRuns()
+	{
+		StartWithTheCycle();
+		Host.Run(150);
+		Manager.Instance.isNewGUI = true;
+		GameObject trial = new GameObject("Trial");
+		trial.SetActive(false);
+		ChallangeCircuit circuit = GameStart.Child(trial, "circuit").AddComponent<ChallangeCircuit>();
+		circuit.activationZone = GameStart.Child(circuit.gameObject, "activationZone").transform;
+		Challange challenge = trial.AddComponent<Challange>();
+		challenge.circuits = new[] { circuit };
+		trial.SetActive(true);
+		Host.Frame();
+		challenge.PlayCircuit(circuit);
+		Assert.True(cycle.isDay);
+		Assert.False(lamp.activeSelf);
+		Host.Run(1200);
+		Assert.True(cycle.isDay);
+		Assert.Equal(0f, road.GetFloat("_DayNight"));
+		Assert.Equal(cycle.sunLightColor, cycle.light.color);
+	}
+
+	[Fact]
+	public void ZoneMaterialsAreSwappedAndJoinTheCycleUntilTheZoneGoes()
+	{
+		StartWithTheCycle();
+		Host.Run(150);
+		Material lightmapped = new Material(Shader.Find("Lightmapped"));
+		Host.RegisterAsset("Zone1_Materials/Road_Zone1", lightmapped);
+		GameObject zone = new GameObject("Zone1");
+		MeshRenderer renderer = GameStart.Child(zone, "road").AddComponent<MeshRenderer>();
+		renderer.sharedMaterials = new[] { new Material(Shader.Find("Road")) { name = "Road" } };
+		LightmapsConfigurator configurator = zone.AddComponent<LightmapsConfigurator>();
+		configurator.sceneName = "Zone1";
+		configurator.modifiedRenderers = new List<Renderer> { renderer };
+		configurator.sceneMaterials = new List<Material> { lightmapped };
+		configurator.commonMaterials = new List<Material>();
+		Host.Frame();
+		Assert.Same(lightmapped, renderer.sharedMaterials[0]);
+		Assert.Equal(1f, lightmapped.GetFloat("_DayNight"));
+		Assert.Contains(lightmapped, cycle.allDNMaterials);
+
+		Object.Destroy(zone);
+		Host.Frame();
+		Assert.DoesNotContain(lightmapped, cycle.allDNMaterials);
+	}
+}
