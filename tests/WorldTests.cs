@@ -282,3 +282,210 @@ public class DayNightTests : GameSceneTest
 		Assert.DoesNotContain(lightmapped, cycle.allDNMaterials);
 	}
 }
+
+/// <summary>
+/// What the player's car shows: dust, rubbish and sparks on hits, its headlight flares and the
+/// sprites that face it.
+/// </summary>
+public class CarEffectsTests : GameSceneTest
+{
+	private static ParticleSystem Particles(string tag)
+	{
+		GameObject particles = new GameObject(tag);
+		particles.tag = tag;
+		return particles.AddComponent<ParticleSystem>();
+	}
+
+	private static Collision Hit(Collider body, float speed)
+	{
+		ContactPoint contact = new ContactPoint { point = new Vector3(1f, 0.5f, 12f), normal = Vector3.back, thisCollider = body };
+		return new Collision { relativeVelocity = body.transform.forward * speed, contacts = new[] { contact } };
+	}
+
+	[Fact]
+	public void HardHitThrowsDustThenTheScrapeSparksWithAFlashAndTheSparksDetachWhenDone()
+	{
+		ParticleSystem rubbish = null, dust = null, sparks = null;
+		GameObject flash = null;
+		StartGame(delegate
+		{
+			rubbish = Particles("RubbishParticleSystem");
+			rubbish.gameObject.AddComponent<RubbishParticles>().colors = new[] { Color.red };
+			dust = Particles("DustParticleSystem");
+			sparks = Particles("SparksParticleSystem");
+			flash = GameStart.Child(sparks.gameObject, "flare");
+			flash.SetActive(false);
+			sparks.gameObject.AddComponent<SparksParticlesFlare>().flare = flash;
+			sparks.gameObject.AddComponent<UnparentWhenParticleDie>();
+		});
+		GameObject car = gameLogic.instantiatedCar;
+		car.AddComponent<VehicleParticlesController>();
+		GameObject body = GameStart.Child(car, "body");
+		body.tag = Manager.TAG_CAR;
+		Collider bodyCollider = body.AddComponent<BoxCollider>();
+		Host.Frame();
+
+		car.SendMessage("OnCollisionEnter", Hit(bodyCollider, 5f));
+		car.SendMessage("OnCollisionStay", Hit(bodyCollider, 5f));
+		Assert.Equal(Color.red, rubbish.startColor);
+		Assert.False(dust.isPlaying || rubbish.isPlaying || sparks.isPlaying);
+		car.SendMessage("OnCollisionExit", Hit(bodyCollider, 5f));
+
+		car.rigidbody.velocity = car.transform.forward * 20f;
+		car.SendMessage("OnCollisionEnter", Hit(bodyCollider, 20f));
+		Assert.True(dust.isPlaying);
+		Assert.Same(car.transform, dust.transform.parent);
+		Assert.Equal(new Vector3(1f, 0.5f, 12f), dust.transform.position);
+		car.SendMessage("OnCollisionStay", Hit(bodyCollider, 20f));
+		Assert.True(rubbish.isPlaying && sparks.isPlaying);
+		Assert.True(flash.activeSelf);
+		Host.Run(10);
+		Assert.False(flash.activeSelf);
+		Assert.Same(car.transform, sparks.transform.parent);
+		sparks.Stop();
+		Host.Frame();
+		Assert.Null(sparks.transform.parent);
+	}
+
+	[Fact]
+	public void BodyShadingReturnsToTheReferenceLightFasterWhenTheCarIsFast()
+	{
+		CarLightRay shading = null;
+		StartGame(delegate
+		{
+			new GameObject("Sun").AddComponent<Light>();
+			GameObject prefab = (GameObject)Resources.Load(GameStart.CAR_PREFAB);
+			shading = GameStart.Child(prefab, "lightRay").AddComponent<CarLightRay>();
+			shading.rayOrigin = shading.transform;
+			shading.enabled = false;
+		});
+		shading = gameLogic.currentCar.GetComponentInChildren<CarLightRay>();
+		Assert.True(shading.enabled);
+		Material body = gameLogic.currentCar.GetComponent<CarVisuals>().Body.renderer.material;
+		body.SetFloat("_LightIntensity", 0.3f);
+		Host.Run(5);
+		float standing = body.GetFloat("_LightIntensity");
+		Assert.True(standing > 0.3f && standing < 1f);
+
+		body.SetFloat("_LightIntensity", 0.3f);
+		gameLogic.currentCar.rigidbody.velocity = gameLogic.currentCar.forward * 30f;
+		Host.Run(5);
+		Assert.True(body.GetFloat("_LightIntensity") > standing + 0.1f);
+	}
+
+	[Fact]
+	public void FlaresShowOnlyWhileTheLightsAreOnAndTheyFaceTheCamera()
+	{
+		StartGame();
+		GameObject flareObject = new GameObject("flare");
+		flareObject.SetActive(false);
+		Billboard flare = flareObject.AddComponent<Billboard>();
+		flare.billboardingMode = Billboard.BillboardingMode.BillboardInAngle;
+		flare.playMode = Billboard.PlayMode.NoAnimation;
+		flare.billboardAngle = 30f;
+		flare.framesPerSecond = 30;
+		flare.size = Vector3.one * 2f;
+		Transform camera = Camera.main.transform;
+		flareObject.transform.position = camera.position + Vector3.back * 10f;
+		flareObject.SetActive(true);
+		Host.Run(30);
+		Assert.Equal(Vector3.zero, flareObject.transform.localScale);
+
+		PressGame(GUIGameButton.GameButtonFunction.SwitchCarLights);
+		Host.Run(30);
+		Assert.Equal(2f, flareObject.transform.localScale.x, 2);
+
+		flareObject.transform.position = camera.position + Vector3.forward * 10f;
+		Host.Run(30);
+		Assert.Equal(0f, flareObject.transform.localScale.x, 2);
+
+		GameObject sign = new GameObject("sign");
+		sign.AddComponent<Billboard_02>();
+		sign.SendMessage("OnBecameVisible");
+		Host.Run(3);
+		Vector3 toCar = gameLogic.currentCar.position - sign.transform.position;
+		Assert.Equal(toCar.normalized.x, sign.transform.forward.x, 3);
+		Assert.Equal(toCar.normalized.z, sign.transform.forward.z, 3);
+	}
+}
+
+/// <summary>
+/// The city's moving props.
+/// </summary>
+public class WorldPropsTests : HostTest
+{
+	private static Collider Car(string name)
+	{
+		GameObject car = new GameObject(name);
+		GameObject body = GameStart.Child(car, "body");
+		body.tag = Manager.TAG_CAR;
+		return body.AddComponent<BoxCollider>();
+	}
+
+	[Fact]
+	public void ElevatorCarriesTheCarWhileItIsOnThePlatform()
+	{
+		GameObject platform = new GameObject("Elevator");
+		platform.AddComponent<Elevator>();
+		Collider car = Car("car");
+		car.transform.parent.position = new Vector3(0f, 0f, 2f);
+		platform.SendMessage("OnTriggerEnter", car);
+		platform.transform.position = Vector3.up * 10f;
+		Assert.Equal(new Vector3(0f, 10f, 2f), car.transform.parent.position);
+		platform.SendMessage("OnTriggerExit", car);
+		Assert.Null(car.transform.parent.parent);
+	}
+
+	[Fact]
+	public void MeshColliderIsOnWhileCarsAreInsideAndGoesOffASecondAfterTheLastLeaves()
+	{
+		GameObject bridge = new GameObject("Bridge");
+		MeshCollider mesh = bridge.AddComponent<MeshCollider>();
+		mesh.enabled = false;
+		bridge.AddComponent<MeshColliderActivator>();
+		Collider first = Car("first"), second = Car("second");
+		bridge.SendMessage("OnTriggerEnter", first);
+		bridge.SendMessage("OnTriggerEnter", second);
+		Assert.True(mesh.enabled);
+		bridge.SendMessage("OnTriggerExit", first);
+		Host.Run(45);
+		Assert.True(mesh.enabled);
+
+		bridge.SendMessage("OnTriggerExit", second);
+		Host.Run(15);
+		bridge.SendMessage("OnTriggerEnter", first);
+		Host.Run(45);
+		Assert.True(mesh.enabled);
+
+		bridge.SendMessage("OnTriggerExit", first);
+		Host.Run(25);
+		Assert.True(mesh.enabled);
+		Host.Run(10);
+		Assert.False(mesh.enabled);
+	}
+
+	[Fact]
+	public void WindmillTurnsOnlyWhileSeenAndAPropOrbitsItsPivotAtItsDistance()
+	{
+		WindmillRotator windmill = new GameObject("Windmill").AddComponent<WindmillRotator>();
+		windmill.speed = 30f;
+		Host.Run(30);
+		Assert.Equal(Quaternion.identity, windmill.transform.rotation);
+		windmill.SendMessage("OnBecameVisible");
+		Host.Run(30);
+		Assert.Equal(30f, windmill.transform.eulerAngles.y, 1);
+		windmill.SendMessage("OnBecameInvisible");
+		Host.Run(30);
+		Assert.Equal(30f, windmill.transform.eulerAngles.y, 1);
+
+		GameObject pivot = new GameObject("pivot");
+		pivot.transform.position = new Vector3(5f, 0f, 5f);
+		RotateAroundAxis bird = new GameObject("bird").AddComponent<RotateAroundAxis>();
+		bird.pivot = pivot.transform;
+		bird.angularSpeed = 90f;
+		bird.transform.position = new Vector3(5f, 0f, 0f);
+		Host.Run(30);
+		Assert.Equal(5f, Vector3.Distance(pivot.transform.position, bird.transform.position), 3);
+		Assert.Equal(new Vector3(0f, 0f, 5f), bird.transform.position);
+	}
+}
