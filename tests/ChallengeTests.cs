@@ -159,6 +159,12 @@ public class ChallengeTests : GameSceneTest
 		Assert.True(gameLogic.challangeInProgress);
 		RadarManager manager = hud.radarManager;
 		Assert.NotNull(manager);
+		GameObject pointer = new GameObject("cameraPointer");
+		pointer.transform.position = new Vector3(10f, 0f, 0f);
+		pointer.AddComponent<LookAtChekpoint>();
+		Host.Run(20);
+		Assert.Equal(-1f, pointer.transform.forward.x, 2);
+		Assert.Equal(pointer.transform.localRotation, gui.arrowTransform.localRotation);
 
 		gameLogic.carControl.rigidbody.velocity = gameLogic.currentCar.forward * 20f;
 		manager.radars[0].SendMessage("OnTriggerEnter", CarCollider());

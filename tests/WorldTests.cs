@@ -489,3 +489,47 @@ public class WorldPropsTests : HostTest
 		Assert.Equal(new Vector3(0f, 0f, 5f), bird.transform.position);
 	}
 }
+
+/// <summary>
+/// The on-foot character: input turned into a facing and a move, its health and its footsteps.
+/// </summary>
+public class OnFootTests : HostTest
+{
+	[Fact]
+	public void CharacterTurnsToTheStickRegainsHealthAndAlternatesItsSteps()
+	{
+		GameObject camera = new GameObject("MainCamera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		GameObject walker = new GameObject("walker");
+		walker.SetActive(false);
+		walker.AddComponent<CharacterController>();
+		walker.AddComponent<Animator>();
+		AudioSource steps = walker.AddComponent<AudioSource>();
+		NormalCharacterMotor motor = walker.AddComponent<NormalCharacterMotor>();
+		motor.HealthGUI = new GameObject("health").AddComponent<GUITexture>();
+		motor.health = 60f;
+		motor.step1c = new AudioClip();
+		motor.step2c = new AudioClip();
+		walker.AddComponent<PlatformCharacterController>();
+		walker.SetActive(true);
+
+		Host.SetAxis("Horizontal", 1f);
+		Host.Run(30);
+		Assert.Equal(1f, walker.transform.forward.x, 3);
+		Assert.Equal(70f, motor.health, 1);
+		Assert.Equal(0.3f, motor.HealthGUI.color.a, 2);
+		Assert.Equal(1f, motor.desiredMovementDirection.magnitude, 3);
+		Host.SetKey(KeyCode.LeftShift, true);
+		Host.Frame();
+		Assert.Equal(0.5f, motor.desiredMovementDirection.magnitude, 3);
+
+		walker.SendMessage("OnFootLift");
+		Assert.Same(motor.step2c, steps.clip);
+		walker.SendMessage("OnFootLift");
+		Assert.Same(motor.step2c, steps.clip);
+		steps.Stop();
+		walker.SendMessage("OnFootLift");
+		Assert.Same(motor.step1c, steps.clip);
+	}
+}
