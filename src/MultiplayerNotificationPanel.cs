@@ -24,11 +24,10 @@ public class MultiplayerNotificationPanel : MonoBehaviour
 	{
 		switch(t)
 		{
-			// The localized text is fetched but not assigned to lbMessage here.
 			case NotificationType.RoomFull:
 				
 				//Localization
-				Localization.Get("multiplayernotification_roomfull");
+				lbMessage.text = Localization.Get("multiplayernotification_roomfull");
 				//if we want to go back to Multiplayer Panel, we have to be connected in order to activate the FriendsPanel Objects
 				if(MySingleton<Manager>.Instance.networkManager.connected == true)
 					btButton.function = GUIMenuButton.MenuButtonFunction.GoToMultiplayerPanel;

@@ -15,7 +15,7 @@ public class MultiplayerTests : GameSceneTest
 	/// The menu with its connecting panel, the network car prefabs in Resources and a game scene
 	/// with the parts the network game looks up.
 	/// </summary>
-	private void BootToMultiplayerMenu()
+	protected void BootToMultiplayerMenu()
 	{
 		BootToTestMenu();
 		carPrefab = PlayerCarPrefab();
@@ -79,7 +79,7 @@ public class MultiplayerTests : GameSceneTest
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
 	}
 
-	private void StartMultiplayerGame()
+	protected void StartMultiplayerGame()
 	{
 		BootToMultiplayerMenu();
 		Manager.Instance.networkRooms.Play();
@@ -183,5 +183,94 @@ public class MultiplayerTests : GameSceneTest
 		Manager.Instance.networkFriends.RemoveFriend("upidbob");
 		Manager.Instance.networkFriends.LoadPlayerPrefsFriends();
 		Assert.Empty(Manager.Instance.networkFriends.friends);
+	}
+
+	[Fact]
+	public void TheRoomSearchFindsARoomMadeWithTheDefaultOptionsAndAFullRoomShowsItsNotice()
+	{
+		BootToMultiplayerMenu();
+		RoomOptions full = new RoomOptions { maxPlayers = 1, isOpen = true, isVisible = true };
+		PhotonStandIn.AddRoom("fullRoom", full, "upidann");
+		Manager.Instance.networkRooms.targetRoom = "fullRoom";
+		Manager.Instance.networkRooms.Play();
+		Host.Run(3);
+		Assert.True(menu.pnMultiplayerNotification.gameObject.activeSelf);
+		Assert.Equal("The room is full.", menu.pnMultiplayerNotification.lbMessage.text);
+		Assert.Null(Manager.Instance.networkRooms.targetRoom);
+		Assert.False(Manager.Instance.networkManager.inRoom);
+
+		PhotonStandIn.AddRoom("bobsRoom", Manager.Instance.networkRooms.defaultRoomOptions, "upidbob");
+		Manager.Instance.networkGame.miniGameSelected = GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType.Racing;
+		Manager.Instance.networkRooms.FindRoomByLatencyGroupAndPlay(1);
+		Assert.True(Host.RunUntil(() => Manager.Instance.networkManager.inRoom, 10));
+		Assert.Equal("bobsRoom", Manager.Instance.networkManager.currentRoom.name);
+		Assert.Equal(Manager.GameMode.Multiplayer, Manager.Instance.gameMode);
+	}
+
+	[Fact]
+	public void ALostConnectionTakesThePlayerBackToTheMenuMarkedAsLostInGame()
+	{
+		StartMultiplayerGame();
+		Assert.True(Manager.Instance.connection.averagePing >= 0);
+		PhotonStandIn.DropConnection(DisconnectCause.DisconnectByServerTimeout);
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_MENU, 30));
+		Assert.True(Manager.Instance.connection.connectionLost);
+		Assert.True(Manager.Instance.connection.lostInGame);
+		Assert.False(Manager.Instance.networkManager.connected);
+	}
+
+	[Fact]
+	public void AnIdleCarIsDisconnectedForInactivityAndGoesBackToTheMenu()
+	{
+		StartMultiplayerGame();
+		Host.Run(110, 1f);
+		Assert.Equal(Manager.SCENE_GAME, Application.loadedLevel);
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_MENU, 20, 1f));
+		Assert.Equal(DisconnectionCause.Inactivity, Manager.Instance.connection.connectionLostCause);
+		Assert.False(Manager.Instance.networkManager.connected);
+	}
+
+	[Fact]
+	public void ChatMessagesAreMaskedAndShownWithTheSendersNameExceptFromIgnoredPlayers()
+	{
+		BootToMultiplayerMenu();
+		SettingsManager.SetIsObsolete(true);
+		Manager.Instance.networkRooms.Play();
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 30));
+		Host.Run(40);
+		ChatPanel chat = gui.pnChat.GetComponent<ChatPanel>();
+		Assert.Contains(chat.textList.lines, line => line.Contains("A new version of the game is available."));
+		chat.inputNewMessage.value = "you idiot";
+		chat.OnSubmit();
+		Assert.EndsWith(SettingsManager.GetPlayername() + "[-][/c]: you *****", chat.textList.lines[chat.textList.lines.Count - 1]);
+		Assert.Equal("", chat.inputNewMessage.value);
+
+		PhotonPlayer bob = PhotonStandIn.AddRemotePlayer("upidbob", Bob());
+		PhotonView bobsView = gameLogic.instantiatedCar.GetComponent<PhotonView>();
+		PhotonStandIn.ReceiveRpc(bobsView, "RPC_SendMessageToChat", bob, "hi there");
+		Assert.EndsWith("Bob[-][/c]: hi there", chat.textList.lines[chat.textList.lines.Count - 1]);
+		Manager.Instance.networkGame.SetIgnorePlayer(new NetworkPlayer(bob), true);
+		int lines = chat.textList.lines.Count;
+		PhotonStandIn.ReceiveRpc(bobsView, "RPC_SendMessageToChat", bob, "still here");
+		Assert.Equal(lines, chat.textList.lines.Count);
+	}
+
+	[Fact]
+	public void TheNicknameLosesSymbolsAndBadWordsAndIsRefilledWhenLeftEmpty()
+	{
+		BootToMultiplayerMenu();
+		MultiplayerPanel multiplayer = panels["pnMultiplayer"].AddComponent<MultiplayerPanel>();
+		Wire(multiplayer);
+		CheckNicknameFocus focus = multiplayer.inputNickname.gameObject.AddComponent<CheckNicknameFocus>();
+		focus.multiplayerPanel = multiplayer;
+		Host.Frame();
+		multiplayer.inputNickname.value = "  Stupid Max_";
+		multiplayer.OnChangeNickname();
+		Assert.Equal("****** Max", SettingsManager.GetPlayername());
+		Assert.Equal("****** Max", Manager.Instance.networkManager.player.name);
+
+		multiplayer.inputNickname.value = " ";
+		focus.SendMessage("OnSelect", false);
+		Assert.Equal("New Player", multiplayer.inputNickname.value);
 	}
 }
