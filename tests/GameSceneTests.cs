@@ -21,7 +21,7 @@ public abstract class GameSceneTest : MenuTest
 	{
 		foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
 		{
-			if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false))
+			if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.IsDefined(typeof(HideInInspector), false))
 			{
 				continue;
 			}

@@ -6,16 +6,16 @@ using Xunit;
 /// Multiplayer on the Photon stand-in: connecting from the menu, the rooms, and the network game in
 /// the game scene with the player's car and a remote player's.
 /// </summary>
-public class MultiplayerTests : GameSceneTest
+public abstract class MultiplayerTest : GameSceneTest
 {
 	private GameObject carPrefab;
-	private Transform spawn;
+	protected Transform spawn;
 
 	/// <summary>
 	/// The menu with its connecting panel, the network car prefabs in Resources and a game scene
 	/// with the parts the network game looks up.
 	/// </summary>
-	private void BootToMultiplayerMenu()
+	protected void BootToMultiplayerMenu(System.Action addToScene = null)
 	{
 		BootToTestMenu();
 		carPrefab = PlayerCarPrefab();
@@ -45,6 +45,10 @@ public class MultiplayerTests : GameSceneTest
 			persistent.networkBounds = new GameObject[0];
 			gui.gameObject.AddComponent<Camera>();
 			AchievementTests.AchievementsList(gui.pnAchievements);
+			if (addToScene != null)
+			{
+				addToScene();
+			}
 		});
 		Wire(panels["pnConnecting"].AddComponent<ConnectToMultiplayeModePanel>());
 		Host.Frame();
@@ -52,6 +56,54 @@ public class MultiplayerTests : GameSceneTest
 		Assert.True(Host.RunUntil(() => Shown("pnMultiplayer"), 30));
 	}
 
+	protected void StartMultiplayerGame(System.Action addToScene = null, GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType miniGame = GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType.None)
+	{
+		BootToMultiplayerMenu(addToScene);
+		Manager.Instance.networkGame.miniGameSelected = miniGame;
+		Manager.Instance.networkRooms.Play();
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 30));
+		Host.Run(5);
+	}
+
+	/// <summary>
+	/// The radar, name and race icon markers that a remote car puts up.
+	/// </summary>
+	protected static void RegisterMarkers()
+	{
+		GameObject radarMarker = Host.CreatePrefab("Marker");
+		radarMarker.AddComponent<UITexture>();
+		Host.RegisterAsset("Marker", radarMarker);
+		foreach (string name in new[] { "PlayerNameMarker", "PlayerIconMarker" })
+		{
+			GameObject marker = Host.CreatePrefab(name);
+			marker.AddComponent<UILabel>();
+			marker.AddComponent<UIFollowTarget>();
+			Host.RegisterAsset(name, marker);
+		}
+	}
+
+	/// <summary>
+	/// The remote player's client instantiates his link object and sends its car to everyone.
+	/// </summary>
+	protected static GameObject RemoteCarArrives(PhotonPlayer player)
+	{
+		PhotonView linkView = Resources.Load<GameObject>("NetworkCarInstantiater").GetComponent<PhotonView>();
+		linkView.viewID = player.ID * PhotonNetwork.MAX_VIEW_IDS + 1;
+		GameObject link = (GameObject)Object.Instantiate(linkView.gameObject);
+		linkView.viewID = 0;
+		PhotonStandIn.ReceiveRpc(link.GetComponent<PhotonView>(), "InstantiateCarEveryWhere", player, GameStart.CAR_PREFAB, new Vector3(5f, 0f, 5f), Quaternion.identity, player.ID * PhotonNetwork.MAX_VIEW_IDS + 2, player);
+		Host.Run(2);
+		return Manager.Instance.networkGame.carsByPlayers[new NetworkPlayer(player)].gameObject;
+	}
+
+	protected static ExitGames.Client.Photon.Hashtable Bob()
+	{
+		return new ExitGames.Client.Photon.Hashtable { { NetworkPlayer.PLAYERPROP_PUBLIC_NAME, "Bob" }, { NetworkPlayer.PLAYERPROP_UPID, "upidbob" }, { NetworkPlayer.PLAYERPROP_COLOR, new[] { 1f, 0f, 0f, 1f } } };
+	}
+}
+
+public class MultiplayerTests : MultiplayerTest
+{
 	[Fact]
 	public void PlayCreatesARoomAndStartsTheNetworkGameWithThePlayersNetworkCar()
 	{
@@ -79,25 +131,11 @@ public class MultiplayerTests : GameSceneTest
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
 	}
 
-	private void StartMultiplayerGame()
-	{
-		BootToMultiplayerMenu();
-		Manager.Instance.networkRooms.Play();
-		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 30));
-		Host.Run(5);
-	}
-
 	[Fact]
 	public void ARemoteFriendsCarArrivesWithoutPhysicsInItsColourWithMarkersAndLeavesWithThePlayer()
 	{
 		StartMultiplayerGame();
-		GameObject radarMarker = Host.CreatePrefab("Marker");
-		radarMarker.AddComponent<UITexture>();
-		Host.RegisterAsset("Marker", radarMarker);
-		GameObject nameMarker = Host.CreatePrefab("PlayerNameMarker");
-		nameMarker.AddComponent<UILabel>();
-		nameMarker.AddComponent<UIFollowTarget>();
-		Host.RegisterAsset("PlayerNameMarker", nameMarker);
+		RegisterMarkers();
 		Manager.Instance.networkFriends.friends.Add(new Friend("upidbob", "Bob", false));
 
 		PhotonPlayer bob = PhotonStandIn.AddRemotePlayer("upidbob", Bob());
@@ -106,14 +144,7 @@ public class MultiplayerTests : GameSceneTest
 		Assert.Contains(chat.lines, line => line.Contains("Bob"));
 		Assert.Equal(1, SettingsManager.GetAchievement(AchievementManager.Achievement.MULTIPLAYER_PLAY_FACEBOOK_FRIEND.ToString()));
 
-		// Bob's client instantiates his link object and sends its car to everyone.
-		PhotonView linkView = Resources.Load<GameObject>("NetworkCarInstantiater").GetComponent<PhotonView>();
-		linkView.viewID = bob.ID * PhotonNetwork.MAX_VIEW_IDS + 1;
-		GameObject link = (GameObject)Object.Instantiate(linkView.gameObject);
-		linkView.viewID = 0;
-		PhotonStandIn.ReceiveRpc(link.GetComponent<PhotonView>(), "InstantiateCarEveryWhere", bob, GameStart.CAR_PREFAB, new Vector3(5f, 0f, 5f), Quaternion.identity, bob.ID * PhotonNetwork.MAX_VIEW_IDS + 2, bob);
-		Host.Run(2);
-		GameObject bobsCar = Manager.Instance.networkGame.carsByPlayers[new NetworkPlayer(bob)].gameObject;
+		GameObject bobsCar = RemoteCarArrives(bob);
 		Assert.NotSame(gameLogic.instantiatedCar, bobsCar);
 		Assert.Null(bobsCar.GetComponent<Rigidbody>());
 		Assert.Empty(bobsCar.GetComponentsInChildren<WheelCollider>());
@@ -131,11 +162,6 @@ public class MultiplayerTests : GameSceneTest
 		Assert.False(Manager.Instance.networkGame.carsByPlayers.ContainsKey(new NetworkPlayer(bob)));
 		Assert.Equal(2, chat.lines.FindAll(line => line.Contains("Bob")).Count);
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
-	}
-
-	private static ExitGames.Client.Photon.Hashtable Bob()
-	{
-		return new ExitGames.Client.Photon.Hashtable { { NetworkPlayer.PLAYERPROP_PUBLIC_NAME, "Bob" }, { NetworkPlayer.PLAYERPROP_UPID, "upidbob" }, { NetworkPlayer.PLAYERPROP_COLOR, new[] { 1f, 0f, 0f, 1f } } };
 	}
 
 	[Fact]
