@@ -46,10 +46,6 @@ namespace GaldaRa.Network.Minigames
         public UILabel lbReward;
         public UILabel lbResetCountdown;
         public GameObject rankingPositionPrefab;
-        /// <summary>
-        /// While true, currentCameraArrowTransform must be assigned, or LateUpdate throws every
-        /// frame.
-        /// </summary>
         [HideInInspector]public bool arrowIsActive;
         public Transform wayPointArrow;
 		[HideInInspector]public Transform currentCameraArrowTransform;
@@ -65,6 +61,7 @@ namespace GaldaRa.Network.Minigames
             // Registers this overlay with the shared GUI logic each time it is enabled, so callers
             // reach the current instance.
             MySingleton<Manager>.Instance.guiGameLogic.racingGUILogic = this;
+            currentCameraArrowTransform = MySingleton<Manager>.Instance.guiGameLogic.cameraPointerTransform;
             
             // Sorting is turned off so the grid keeps the order children are added in, which is
             // the ranking order.

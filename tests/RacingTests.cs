@@ -1,0 +1,114 @@
+using GaldaRa.Network;
+using GaldaRa.Network.Minigames;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The racing mini-game of the multiplayer game: its screen in the game scene's mini-game panel, and
+/// the additive scene with one track of two spawns, two waypoints and a goal.
+/// </summary>
+public class RacingTests : MultiplayerTest
+{
+	private GUIRacingMiniGameLogic screen;
+	private RacingMiniGameLogic race;
+	private Track track;
+
+	private void StartRace()
+	{
+		GameObject row = Host.CreatePrefab("rankingPosition");
+		Wire(row.AddComponent<RankingPosition>());
+		GameObject logic = Host.CreatePrefab("RacingMiniGame");
+		logic.AddComponent<PhotonView>().viewID = 7;
+		GameObject trackObject = GameStart.Child(GameStart.Child(logic, "Tracks"), "Track1");
+		trackObject.AddComponent<Track>();
+		foreach (string group in new[] { "SpawnPoints", "Waypoints", "Goals" })
+		{
+			GameObject parent = GameStart.Child(trackObject, group);
+			for (int i = 0; i < (group == "Goals" ? 1 : 2); i++)
+			{
+				GameObject point = GameStart.Child(parent, group + i);
+				point.transform.position = new Vector3(i * 4f, 0f, group.Length * 10f);
+				point.AddComponent<BoxCollider>();
+				if (group == "Waypoints")
+				{
+					point.AddComponent<Waypoint>();
+				}
+				else if (group == "Goals")
+				{
+					point.AddComponent<Goal>();
+				}
+			}
+		}
+		// The editor's Load Race Data, run on the scene's object before it is saved.
+		logic.AddComponent<RacingMiniGameLogic>().LoadRaceData();
+		Host.RegisterScene(9, NetworkGame.RACING_ADDITIVE_SCENE, delegate
+		{
+			race = ((GameObject)Object.Instantiate(logic)).GetComponent<RacingMiniGameLogic>();
+		});
+		StartMultiplayerGame(delegate
+		{
+			GameObject panel = GameStart.Child(gui.miniGamesParent.gameObject, "pnRacingMiniGame");
+			panel.SetActive(false);
+			screen = panel.AddComponent<GUIRacingMiniGameLogic>();
+			screen.rankingPositionPrefab = row;
+			Wire(screen);
+		}, MiniGameLogic.MiniGameType.Racing);
+		RegisterMarkers();
+		track = race.tracks[0];
+	}
+
+	[Fact]
+	public void TheRaceCountsDownLocksThePlacedCarsFollowsTheWaypointsAndRanksTheFinish()
+	{
+		StartRace();
+		Assert.Same(screen, gui.racingGUILogic);
+		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.Waiting, race.currentPhase);
+		Assert.True(screen.spWaitingForPlayers.gameObject.activeSelf);
+		Assert.True(Manager.Instance.networkManager.player.isReady);
+
+		ExitGames.Client.Photon.Hashtable props = Bob();
+		props[NetworkPlayer.PLAYERPROP_READY] = true;
+		PhotonPlayer bob = PhotonStandIn.AddRemotePlayer("upidbob", props);
+		RemoteCarArrives(bob);
+		Assert.True(screen.spWaitCountdown.gameObject.activeSelf);
+		Host.Run(300);
+		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.Preparing, race.currentPhase);
+		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.Preparing, (RacingMiniGameLogic.MiniGamePhase)Manager.Instance.networkRooms.GetGameStatus());
+		Assert.Equal(track.spawns[0].position, gameLogic.currentCar.position);
+		Assert.False(gameLogic.currentCar.GetComponent<CarControl>().enabled);
+		Assert.True(screen.spStartCountdown.gameObject.activeSelf);
+
+		Host.Run(100);
+		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.Running, race.currentPhase);
+		Assert.True(gameLogic.currentCar.GetComponent<CarControl>().enabled);
+		Assert.True(track.waypoints[0].gameObject.activeSelf);
+		Assert.True(screen.wayPointArrow.gameObject.activeSelf);
+		gui.cameraPointerTransform.localRotation = Quaternion.Euler(0f, 30f, 0f);
+		Host.Frame();
+		Assert.Equal(gui.cameraPointerTransform.localRotation, screen.wayPointArrow.localRotation);
+
+		Collider car = gameLogic.currentCar.GetComponent<CarVisuals>().colliderBase;
+		track.waypoints[0].SendMessage("OnTriggerEnter", car);
+		Assert.False(track.waypoints[0].gameObject.activeSelf);
+		Assert.True(track.waypoints[1].gameObject.activeSelf);
+		Assert.Same(track.waypoints[1].transform, screen.currentTargetArrowTransform);
+		track.waypoints[1].SendMessage("OnTriggerEnter", car);
+		track.goals[0].SendMessage("OnTriggerEnter", car);
+		Host.Run(2);
+		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.Finishing, race.currentPhase);
+		Assert.True(screen.pnFinalResults.gameObject.activeSelf);
+		Assert.False(screen.wayPointArrow.gameObject.activeSelf);
+		RankingPosition first = Assert.Single(screen.rankingGrid.GetComponentsInChildren<RankingPosition>());
+		Assert.Equal("1.", first.lbPosition.text);
+		Assert.Equal("50", screen.lbReward.text);
+
+		PhotonStandIn.ReceiveRpc(race.GetComponent<PhotonView>(), "RPC_GoalReached", bob, PhotonNetwork.time);
+		Host.Run(2);
+		Assert.Equal(2, screen.rankingGrid.GetComponentsInChildren<RankingPosition>().Length);
+		decimal credits = Unibiller.GetCurrencyBalance("credits");
+		Host.Run(340);
+		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.ShowingAds, race.currentPhase);
+		Assert.Equal(credits + 50, Unibiller.GetCurrencyBalance("credits"));
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
+	}
+}
