@@ -56,10 +56,11 @@ public abstract class MultiplayerTest : GameSceneTest
 		Assert.True(Host.RunUntil(() => Shown("pnMultiplayer"), 30));
 	}
 
-	protected void StartMultiplayerGame(System.Action addToScene = null, GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType miniGame = GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType.None)
+	protected void StartMultiplayerGame(System.Action addToScene = null, GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType miniGame = GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType.None, string room = null)
 	{
 		BootToMultiplayerMenu(addToScene);
 		Manager.Instance.networkGame.miniGameSelected = miniGame;
+		Manager.Instance.networkRooms.targetRoom = room;
 		Manager.Instance.networkRooms.Play();
 		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 30));
 		Host.Run(5);

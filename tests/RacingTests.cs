@@ -13,7 +13,7 @@ public class RacingTests : MultiplayerTest
 	private RacingMiniGameLogic race;
 	private Track track;
 
-	private void StartRace()
+	private void StartRace(string room = null)
 	{
 		GameObject row = Host.CreatePrefab("rankingPosition");
 		Wire(row.AddComponent<RankingPosition>());
@@ -52,9 +52,20 @@ public class RacingTests : MultiplayerTest
 			screen = panel.AddComponent<GUIRacingMiniGameLogic>();
 			screen.rankingPositionPrefab = row;
 			Wire(screen);
-		}, MiniGameLogic.MiniGameType.Racing);
+		}, MiniGameLogic.MiniGameType.Racing, room);
 		RegisterMarkers();
 		track = race.tracks[0];
+	}
+
+	private PhotonPlayer BobJoinsReadyAndTheCountdownRuns()
+	{
+		ExitGames.Client.Photon.Hashtable props = Bob();
+		props[NetworkPlayer.PLAYERPROP_READY] = true;
+		PhotonPlayer bob = PhotonStandIn.AddRemotePlayer("upidbob", props);
+		RemoteCarArrives(bob);
+		Assert.True(screen.spWaitCountdown.gameObject.activeSelf);
+		Host.Run(300);
+		return bob;
 	}
 
 	[Fact]
@@ -66,12 +77,7 @@ public class RacingTests : MultiplayerTest
 		Assert.True(screen.spWaitingForPlayers.gameObject.activeSelf);
 		Assert.True(Manager.Instance.networkManager.player.isReady);
 
-		ExitGames.Client.Photon.Hashtable props = Bob();
-		props[NetworkPlayer.PLAYERPROP_READY] = true;
-		PhotonPlayer bob = PhotonStandIn.AddRemotePlayer("upidbob", props);
-		RemoteCarArrives(bob);
-		Assert.True(screen.spWaitCountdown.gameObject.activeSelf);
-		Host.Run(300);
+		PhotonPlayer bob = BobJoinsReadyAndTheCountdownRuns();
 		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.Preparing, race.currentPhase);
 		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.Preparing, (RacingMiniGameLogic.MiniGamePhase)Manager.Instance.networkRooms.GetGameStatus());
 		Assert.Equal(track.spawns[0].position, gameLogic.currentCar.position);
@@ -110,5 +116,84 @@ public class RacingTests : MultiplayerTest
 		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.ShowingAds, race.currentPhase);
 		Assert.Equal(credits + 50, Unibiller.GetCurrencyBalance("credits"));
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
+	}
+
+	[Fact]
+	public void WhenAnotherPlayerWinsTheScreenNamesHimAndANonFinisherGetsNoReward()
+	{
+		StartRace();
+		PhotonPlayer bob = BobJoinsReadyAndTheCountdownRuns();
+		Host.Run(100);
+		PhotonStandIn.ReceiveRpc(race.GetComponent<PhotonView>(), "RPC_GoalReached", bob, PhotonNetwork.time);
+		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.Finishing, race.currentPhase);
+		Assert.True(screen.spPlayerWon.gameObject.activeSelf);
+		Assert.Contains("Bob", screen.lbPlayerWonText.text);
+		Assert.True(track.waypoints[0].gameObject.activeSelf);
+		Host.Run(90);
+		Assert.False(screen.spPlayerWon.gameObject.activeSelf);
+		Assert.True(screen.spFinalCountdown.gameObject.activeSelf);
+
+		decimal credits = Unibiller.GetCurrencyBalance("credits");
+		Host.Run(250);
+		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.ShowingAds, race.currentPhase);
+		Assert.Equal(credits, Unibiller.GetCurrencyBalance("credits"));
+	}
+
+	[Fact]
+	public void FourReadyPlayersFillTheRoomAndTheWaitingCountdownStopsWhenTheOthersLeave()
+	{
+		StartRace();
+		PhotonPlayer[] others = new PhotonPlayer[3];
+		for (int i = 0; i < others.Length; i++)
+		{
+			ExitGames.Client.Photon.Hashtable props = Bob();
+			props[NetworkPlayer.PLAYERPROP_READY] = true;
+			others[i] = PhotonStandIn.AddRemotePlayer("upid" + i, props);
+		}
+		Host.Frame();
+		Assert.True(Manager.Instance.networkRooms.GetCustomFull());
+		Assert.True(screen.spWaitCountdown.gameObject.activeSelf);
+
+		PhotonStandIn.RemoveRemotePlayer(others[0]);
+		Host.Frame();
+		Assert.False(Manager.Instance.networkRooms.GetCustomFull());
+		PhotonStandIn.RemoveRemotePlayer(others[1]);
+		PhotonStandIn.RemoveRemotePlayer(others[2]);
+		Host.Run(330);
+		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.Waiting, race.currentPhase);
+		Assert.True(screen.spWaitingForPlayers.gameObject.activeSelf);
+		Assert.False(screen.spWaitCountdown.gameObject.activeSelf);
+	}
+
+	/// <summary>
+	/// Alice's room, with her race in the given phase and its full flag.
+	/// </summary>
+	private void JoinAlicesRace(RacingMiniGameLogic.MiniGamePhase phase, byte customFull)
+	{
+		RoomOptions options = new RoomOptions();
+		options.customRoomProperties = new ExitGames.Client.Photon.Hashtable { { "lg", (byte)1 }, { "level", "2Game" }, { "customFull", customFull }, { "gameMode", 1 }, { "track", (byte)0 }, { "gameStatus", (byte)phase } };
+		PhotonStandIn.AddRoom("alicesrace", options, "Alice");
+		StartRace("alicesrace");
+	}
+
+	[Fact]
+	public void APlayerJoiningARaceAtItsStartWatchesAsASpectator()
+	{
+		JoinAlicesRace(RacingMiniGameLogic.MiniGamePhase.Preparing, 0);
+		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.Preparing, race.currentPhase);
+		NetworkPlayer player = Manager.Instance.networkManager.player;
+		Assert.True(player.isSpectator);
+		Assert.False(player.isReady);
+		Assert.True(screen.spSpectatorMode.gameObject.activeSelf);
+		Assert.False(screen.spStartCountdown.gameObject.activeSelf);
+		Assert.NotEqual(track.spawns[0].position, gameLogic.currentCar.position);
+	}
+
+	[Fact]
+	public void APlayerJoiningARoomMarkedFullLeavesIt()
+	{
+		JoinAlicesRace(RacingMiniGameLogic.MiniGamePhase.Waiting, 1);
+		Assert.False(Manager.Instance.networkManager.inRoom);
+		Assert.Equal(DisconnectionCause.DisconnectBecauseOfRoomIsFull, Manager.Instance.connection.connectionLostCause);
 	}
 }
