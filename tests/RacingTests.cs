@@ -69,7 +69,7 @@ public class RacingTests : MultiplayerTest
 	}
 
 	[Fact]
-	public void TheRaceCountsDownLocksThePlacedCarsFollowsTheWaypointsAndRanksTheFinish()
+	public void TheRaceCountsDownLocksThePlacedCarsFollowsTheWaypointsRanksTheFinishAndWaitsForTheNext()
 	{
 		StartRace();
 		Assert.Same(screen, gui.racingGUILogic);
@@ -112,9 +112,14 @@ public class RacingTests : MultiplayerTest
 		Host.Run(2);
 		Assert.Equal(2, screen.rankingGrid.GetComponentsInChildren<RankingPosition>().Length);
 		decimal credits = Unibiller.GetCurrencyBalance("credits");
+		Manager.Instance.ads.disabledAds = true;
 		Host.Run(340);
-		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.ShowingAds, race.currentPhase);
 		Assert.Equal(credits + 50, Unibiller.GetCurrencyBalance("credits"));
+		// With no ad to wait for, the player is ready again at once, and with everyone ready the
+		// break ends.
+		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.Waiting, race.currentPhase);
+		Assert.True(Manager.Instance.networkManager.player.isReady);
+		Assert.True(screen.spWaitCountdown.gameObject.activeSelf);
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
 	}
 
