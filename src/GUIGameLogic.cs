@@ -1041,6 +1041,12 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 
         MySingleton<Manager>.Instance.starterPopUpAlreadySeen = false;
 
+        // Leaving a multiplayer game leaves the room and the server too.
+        if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Multiplayer)
+        {
+            MySingleton<Manager>.Instance.connection.Disconnect(DisconnectionCause.DisconnectByClient);
+        }
+
         Application.LoadLevel(1);
     }
 

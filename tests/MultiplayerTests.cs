@@ -247,6 +247,17 @@ public class MultiplayerTests : MultiplayerTest
 	}
 
 	[Fact]
+	public void LeavingTheGameLeavesTheRoomAndTheServer()
+	{
+		StartMultiplayerGame();
+		PressGame(GUIGameButton.GameButtonFunction.Back);
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_MENU, 30));
+		Assert.False(Manager.Instance.networkManager.connected);
+		Assert.False(Manager.Instance.networkManager.inRoom);
+		Assert.False(Manager.Instance.connection.connectionLost);
+	}
+
+	[Fact]
 	public void AnIdleCarIsDisconnectedForInactivityAndGoesBackToTheMenu()
 	{
 		StartMultiplayerGame();
@@ -299,5 +310,35 @@ public class MultiplayerTests : MultiplayerTest
 		multiplayer.inputNickname.value = " ";
 		focus.SendMessage("OnSelect", false);
 		Assert.Equal("New Player", multiplayer.inputNickname.value);
+	}
+
+	[Fact]
+	public void TheCarsPositionGoesToTheOthersARemoteCarGlidesToWhatArrivesAndTheReconnectDataFollowsTheCar()
+	{
+		StartMultiplayerGame();
+		RegisterMarkers();
+		PhotonPlayer bob = PhotonStandIn.AddRemotePlayer("upidbob", Bob());
+		Host.Frame();
+		GameObject bobsCar = RemoteCarArrives(bob);
+
+		NetworkCarSynchronizer mine = gameLogic.instantiatedCar.GetComponent<NetworkCarSynchronizer>();
+		PhotonStream outgoing = new PhotonStream(true, null);
+		mine.OnPhotonSerializeView(outgoing, new PhotonMessageInfo(PhotonNetwork.player, PhotonNetwork.time, mine.GetComponent<PhotonView>()));
+		Assert.Equal(new object[] { gameLogic.currentCar.position, gameLogic.currentCar.rotation, 0 }, outgoing.ToArray());
+
+		NetworkCarSynchronizer remote = bobsCar.GetComponent<NetworkCarSynchronizer>();
+		PhotonView view = bobsCar.GetComponent<PhotonView>();
+		Vector3[] path = { new Vector3(5f, 0f, 6f), new Vector3(5f, 0f, 7f) };
+		for (int i = 0; i < path.Length; i++)
+		{
+			remote.OnPhotonSerializeView(new PhotonStream(false, new object[] { path[i], Quaternion.identity, i }), new PhotonMessageInfo(bob, PhotonNetwork.time + i * 0.1, view));
+		}
+		Host.Run(10);
+		Assert.InRange(Vector3.Distance(path[1], bobsCar.transform.position), 0f, 0.5f);
+
+		gameLogic.currentCar.position = new Vector3(40f, 0f, 40f);
+		Host.Run(3, 1f);
+		Assert.Equal(new Vector3(40f, 0f, 40f), Manager.Instance.connection.reconnectionData.position);
+		Assert.Equal(Manager.Instance.networkManager.currentRoom.name, Manager.Instance.connection.reconnectionData.roomName);
 	}
 }
