@@ -226,6 +226,13 @@ public class MultiplayerTests : MultiplayerTest
 		Assert.Null(Manager.Instance.networkRooms.targetRoom);
 		Assert.False(Manager.Instance.networkManager.inRoom);
 
+		PhotonStandIn.AddRoom("closedRoom", new RoomOptions { maxPlayers = 4, isOpen = false, isVisible = true }, "upidann");
+		Manager.Instance.networkRooms.targetRoom = "closedRoom";
+		Manager.Instance.networkRooms.Play();
+		Host.Run(3);
+		Assert.True(Shown("pnMultiplayer"));
+		Assert.False(Manager.Instance.networkManager.inRoom);
+
 		PhotonStandIn.AddRoom("bobsRoom", Manager.Instance.networkRooms.defaultRoomOptions, "upidbob");
 		Manager.Instance.networkGame.miniGameSelected = GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType.Racing;
 		Manager.Instance.networkRooms.FindRoomByLatencyGroupAndPlay(1);
