@@ -22,6 +22,11 @@ public static class GameStart
 		uiRootLoading.AddComponent<PnLoadingLogic>().spLoading = loadingBar;
 		GameObject pnLoadingPurchase = Host.CreatePrefab("pnLoadingPurchase");
 		GameObject pnAchievement = Host.CreatePrefab("pnAchievement");
+		GameObject notificationOK = Host.CreatePrefab("NotificationOK");
+		NotificationOKObject ok = notificationOK.AddComponent<NotificationOKObject>();
+		ok.lbMessage = Child(notificationOK, "lbMessage").AddComponent<UILabel>();
+		ok.lbOK = Child(notificationOK, "lbOK").AddComponent<UILabel>();
+		ok.btOK = Child(notificationOK, "btOK").AddComponent<UIButton>();
 
 		GameObject car = Host.CreatePrefab(CAR_PREFAB);
 		InfoCar infoCar = car.AddComponent<InfoCar>();
@@ -46,7 +51,7 @@ public static class GameStart
 			go.AddComponent<StatsManager>();
 			go.AddComponent<TaskManager>().dailyRewardCar = infoCar;
 			go.AddComponent<ChallangeManager>();
-			go.AddComponent<NotificationManager>();
+			go.AddComponent<NotificationManager>().notificationOKPrefab = notificationOK;
 			go.AddComponent<RemoteConfiguration>();
 			go.AddComponent<InternetTimeUtility>();
 			BillingManager billing = go.AddComponent<BillingManager>();

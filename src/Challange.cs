@@ -180,10 +180,10 @@ public class Challange : MonoBehaviour {
 		circuit.earnProportion = !circuit.completed;
 	}
 	/// <summary>
-	/// Refreshes stored bests, proportions and money for enabled circuits and then recomputes the
-	/// reward; SetReward needs a current circuit.
+	/// Refreshes stored bests, proportions and money for enabled circuits and then, while a circuit
+	/// is current, recomputes the reward.
 	/// </summary>
-	private void LoadPlayerPref() {		
+	public void LoadPlayerPref() {		
 
 		switch (scoringSystem) {
 			case ChallangeScoringSystem.AvgProportionOrMoney:
@@ -217,7 +217,9 @@ public class Challange : MonoBehaviour {
 				}
 				break;
 		}
-		SetReward();
+		if (IsInCircuit()) {
+			SetReward();
+		}
 	}
 	
 	/// <summary>

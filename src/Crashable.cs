@@ -109,14 +109,13 @@ public class Crashable : MonoBehaviour
         if (activeCrashables.Count > activeCrashablesLimit)
         {
             int removalAmount = activeCrashables.Count - activeCrashablesLimit;
-            // Destroyed props leave null entries. These are skipped without counting toward
-            // removalAmount, and the Count check stops the loop once the queue is empty.
+            // Destroyed props leave null entries. These count toward removalAmount as they leave
+            // the queue, and the Count check stops the loop once the queue is empty.
             for (int i = 0; i < removalAmount && activeCrashables.Count > 0; i++)
             {
                 Crashable removed = activeCrashables.Dequeue();
                 if (removed == null)
                 {
-                    i--;                   
                     continue;
                 }
 

@@ -112,10 +112,9 @@ public class CrossPromoPauseNEW : MonoBehaviour {
 
 	void InitPausePromoPomoted ()
 	{
-		// Reads from remote configuration data rather than the saved string, so a missing
-		// "pause_promo_promoted" entry gives null.
-		var promoted = MySingleton<Manager>.Instance.remoteConfiguration.data["pause_promo_promoted"] as Dictionary<string, object>;
-		elementPromoted.Init(promoted);
+		string jsonString = MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPausePromoted;
+		var jsonDataString = Json.Deserialize (jsonString) as Dictionary<string, object>;
+		elementPromoted.Init(jsonDataString["pause_promo_promoted"] as Dictionary<string, object>);
 	}
 
 	public void Init(){

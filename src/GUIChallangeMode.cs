@@ -89,7 +89,8 @@ public class GUIChallangeMode : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the activation zone panel while the car is in a circuit's zone and no run is going on.
+	/// Shows the activation zone panel while the car is in a circuit's zone and no run is going on,
+	/// with the reward a run would pay: money, or the circuit's share of the challenge.
 	/// </summary>
 	public void UpdateChallangeMode()
 	{
@@ -100,11 +101,11 @@ public class GUIChallangeMode : MonoBehaviour
 		if (show)
 		{
 			ChallangeCircuit circuit = circuits[0];
-			challange.LoadCircuitPlayerPref(circuit);
+			challange.LoadPlayerPref();
 			lbCircuitName.text = challange.GetCircuitName(circuit);
 			lbResume.text = challange.GetResume();
 			lbBestScore.text = BestScoreText(challange, circuit);
-			lbReward.text = circuit.completed ? ((int)circuit.money).ToString() : ((int)circuit.proportion) + "%";
+			lbReward.text = circuit.completed || challange.scoringSystem == ChallangeScoringSystem.Money ? ((int)circuit.money).ToString() : ((int)circuit.proportion) + "%";
 		}
 	}
 

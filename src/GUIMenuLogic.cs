@@ -9,11 +9,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// </summary>
 public class GUIMenuLogic : GUILogic
 {
-	/// <summary>
-	/// Price in credits of a car sold for credits, as in the store.
-	/// </summary>
-	public const int CAR_PRICE_CREDITS = 3500;
-
 	public GameObject pnMenu;
 	public GameObject pnGameMode;
 	public GameObject pnExit;
@@ -55,13 +50,18 @@ public class GUIMenuLogic : GUILogic
 	}
 
 	/// <summary>
-	/// The selected car is on show. Until consent is given the consent panel shows; once given, the
-	/// menu starts what Accept starts. A car unlocked elsewhere opens the garage on it.
+	/// The selected car is on show, and the rate button only while the configuration enables it.
+	/// Until consent is given the consent panel shows; once given, the menu starts what Accept
+	/// starts. A car unlocked elsewhere opens the garage on it.
 	/// </summary>
 	void Start()
 	{
 		ShowMenu();
 		ShowCar(manager.GetIndexArrayPosFromId(manager.indexCurrentCar));
+		if (!manager.remoteConfiguration.enableRateUs)
+		{
+			NGUITools.SetActive(rateButton.gameObject, false);
+		}
 		if (ObscuredPrefs.GetBool(Manager.COPPA_ALREADY_SHOWED))
 		{
 			InitStarterPackAndServices();
@@ -379,12 +379,12 @@ public class GUIMenuLogic : GUILogic
 		}
 		else if (info.purchasable)
 		{
-			if (Unibiller.GetCurrencyBalance("credits") < CAR_PRICE_CREDITS)
+			if (Unibiller.GetCurrencyBalance("credits") < BillingManager.SINGLE_CAR_PRICE)
 			{
 				ShowOffersPanel(true);
 				return;
 			}
-			Unibiller.DebitBalance("credits", CAR_PRICE_CREDITS);
+			Unibiller.DebitBalance("credits", BillingManager.SINGLE_CAR_PRICE);
 			info.isBought = true;
 			ManagerAnalytics.instance.FireCarUnlocked(info.idName, "currency_car");
 			ShowConfirmationBuyCar(false, false);

@@ -23,8 +23,18 @@ public class InternetTimeUtility : MonoBehaviour {
 
 	public static event InternetTimeIsReady OnInternetTimeIsReady;
 
+	/// <summary>
+	/// A launch that fetches no configuration file asks the servers stored by an earlier one; the
+	/// first launch waits for its file.
+	/// </summary>
+	void Start() {
+		if (Manager.Instance.remoteConfiguration.lastRefresh != DateTime.MinValue) {
+			Init();
+		}
+	}
+
 	public void Init() {
-		// Runs on every remote configuration load, starting a fresh query with the server list
+		// Runs on every remote configuration load too, starting a fresh query with the server list
 		// from that load.
 		servers = Manager.Instance.timeManager.GetTimeServers();
 		timeFromInternet = null;

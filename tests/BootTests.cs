@@ -20,7 +20,27 @@ public abstract class HostTest : IDisposable
 	public virtual void Dispose()
 	{
 		Host.Reset();
+		Environment.SetEnvironmentVariable("S3_STANDIN_DIR", null);
 		Directory.Delete(dataDir, true);
+	}
+
+	/// <summary>
+	/// A folder for the S3 stand-in holding the configuration file with this text (none if null).
+	/// </summary>
+	protected string ConfigFolder(string configText)
+	{
+		string bucket = Path.Combine(dataDir, "s3", "default-bucket");
+		Directory.CreateDirectory(bucket);
+		if (configText != null)
+		{
+			File.WriteAllText(Path.Combine(bucket, "gameconfig_ANDROID.json"), configText);
+		}
+		return Path.Combine(dataDir, "s3");
+	}
+
+	protected static string SampleConfig()
+	{
+		return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "S3StandIn", "default-bucket", "gameconfig_ANDROID.json"));
 	}
 
 	/// <summary>

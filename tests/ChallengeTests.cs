@@ -67,9 +67,7 @@ public class ChallengeTests : GameSceneTest
 	/// </summary>
 	private void EnterAndPlay()
 	{
-		GameObject carBody = new GameObject("carBody");
-		carBody.tag = Manager.TAG_CAR;
-		circuit.SendMessage("OnTriggerEnter", carBody.AddComponent<BoxCollider>());
+		circuit.SendMessage("OnTriggerEnter", CarCollider());
 		Host.Frame();
 		GameObject play = new GameObject("btPlay");
 		play.AddComponent<GUIGameButton>().function = GUIGameButton.GameButtonFunction.Play;
@@ -96,12 +94,11 @@ public class ChallengeTests : GameSceneTest
 		StartGameWithTrial();
 		InfoCar prize = Manager.Instance.carsInfoPrefabs[2];
 		UnityEngine.Object.FindObjectOfType<Challange>().infoCar = prize;
-		GameObject carBody = new GameObject("carBody");
-		carBody.tag = Manager.TAG_CAR;
-		circuit.SendMessage("OnTriggerEnter", carBody.AddComponent<BoxCollider>());
+		circuit.SendMessage("OnTriggerEnter", CarCollider());
 		Host.Frame();
 		Assert.True(hud.pnActivationZone.gameObject.activeSelf);
 		Assert.Equal("Trial 1", hud.lbCircuitName.text);
+		Assert.Equal("100%", hud.lbReward.text);
 
 		GameObject play = new GameObject("btPlay");
 		play.AddComponent<GUIGameButton>().function = GUIGameButton.GameButtonFunction.Play;
@@ -210,6 +207,62 @@ public class ChallengeTests : GameSceneTest
 		Assert.Equal(3, SettingsManager.GetChallangeBestCrashables(ChallangeKey.Crashable.ToString(), ChallangeSceneIndex._2Game_Crashable_01));
 		Assert.Equal("3", hud.lbResult.text);
 		Assert.Equal(credits + (decimal)ChallangeConfiguration.GetChallangeCircuit_Money(ChallangeKey.Crashable, ChallangeSceneIndex._2Game_Crashable_01), Unibiller.GetCurrencyBalance("credits"));
+	}
+
+	[Fact]
+	public void CrashZoneShowsItsMoneyAndARestartedRunScoresEachBoxOnce()
+	{
+		int limit = Crashable.activeCrashablesLimit;
+		Crashable.activeCrashablesLimit = 2;
+		Crashable.activeCrashables.Clear();
+		try
+		{
+			StartGameWithChallenge(ChallangeKey.Crashable, ChallangeType.Crashable, ChallangeSceneIndex._2Game_Crashable_01, delegate
+			{
+				GameObject track = new GameObject("2Game_Crashable_01");
+				track.SetActive(false);
+				for (int i = 0; i < 2; i++)
+				{
+					GameObject box = GameStart.Child(track, "box" + i);
+					box.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+					box.AddComponent<BoxCollider>();
+					ChallangeCrashable scored = box.AddComponent<ChallangeCrashable>();
+					scored.parts = new GameObject[0];
+					scored.lod = GameStart.Child(box, "lod");
+					Crashable crashable = box.AddComponent<Crashable>();
+					crashable.onCrash = new List<EventDelegate> { new EventDelegate(scored, "OnCrash") };
+					crashable.onReset = new List<EventDelegate>();
+				}
+				track.SetActive(true);
+			}, ChallangeScoringSystem.Money);
+			circuit.SendMessage("OnTriggerEnter", CarCollider());
+			Host.Frame();
+			Assert.Equal(((int)ChallangeConfiguration.GetChallangeCircuit_Money(ChallangeKey.Crashable, ChallangeSceneIndex._2Game_Crashable_01)).ToString(), hud.lbReward.text);
+
+			EnterAndPlay();
+			foreach (Crashable box in UnityEngine.Object.FindObjectsOfType<Crashable>())
+			{
+				HitTwice(box);
+			}
+			Assert.Equal("2 / 30", hud.lbCrashablesCounter.text);
+			PressGame(GUIGameButton.GameButtonFunction.RestartCircuit);
+			Host.Run(3);
+			HitTwice(UnityEngine.Object.FindObjectsOfType<Crashable>()[0]);
+			Assert.Equal("1 / 30", hud.lbCrashablesCounter.text);
+		}
+		finally
+		{
+			Crashable.activeCrashablesLimit = limit;
+		}
+	}
+
+	private static void HitTwice(Crashable box)
+	{
+		for (int i = 0; i < 2; i++)
+		{
+			box.SendMessage("OnTriggerEnter", CarCollider());
+			box.SendMessage("OnCollisionEnter", new Collision());
+		}
 	}
 
 	[Fact]

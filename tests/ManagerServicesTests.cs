@@ -108,26 +108,9 @@ public class RemoteServicesTests : HostTest
 		configurationLoads++;
 	}
 
-	private string ConfigFolder(string configText)
-	{
-		string bucket = Path.Combine(dataDir, "s3", "default-bucket");
-		Directory.CreateDirectory(bucket);
-		if (configText != null)
-		{
-			File.WriteAllText(Path.Combine(bucket, "gameconfig_ANDROID.json"), configText);
-		}
-		return Path.Combine(dataDir, "s3");
-	}
-
-	private static string SampleConfig()
-	{
-		return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "S3StandIn", "default-bucket", "gameconfig_ANDROID.json"));
-	}
-
 	public override void Dispose()
 	{
 		RemoteConfiguration.OnRemoteConfigurationLoad -= CountLoad;
-		Environment.SetEnvironmentVariable("S3_STANDIN_DIR", null);
 		NtpStandIn.NtpResponder.Stop();
 		base.Dispose();
 	}
@@ -169,6 +152,20 @@ public class RemoteServicesTests : HostTest
 		TimeManager time = Manager.Instance.timeManager;
 		Assert.True(GameStart.RunRealTime(time.HasTimeFromInternet, 10));
 		Assert.True(Math.Abs((time.GetTimeFromInternet() - DateTime.UtcNow).TotalSeconds) < 5);
+	}
+
+	[Fact]
+	public void SecondLaunchAsksTheStoredTimeServerWithoutAFreshFile()
+	{
+		NtpStandIn.NtpResponder.Start();
+		BootToMenu();
+		Assert.True(GameStart.RunRealTime(Manager.Instance.timeManager.HasTimeFromInternet, 10));
+		PlayerPrefs.Save();
+		Host.Reset();
+		RemoteConfiguration.OnRemoteConfigurationLoad += CountLoad;
+		BootToMenu();
+		Assert.True(GameStart.RunRealTime(Manager.Instance.timeManager.HasTimeFromInternet, 10));
+		Assert.Equal(0, configurationLoads);
 	}
 
 	[Fact]

@@ -112,6 +112,15 @@ public class MenuTests : MenuTest
 	}
 
 	[Fact]
+	public void RateButtonIsHiddenWhenTheConfigurationTurnsRatingOff()
+	{
+		Environment.SetEnvironmentVariable("S3_STANDIN_DIR", ConfigFolder(SampleConfig().Replace("\"enable_rate_us\": true", "\"enable_rate_us\": false")));
+		BootToTestMenu();
+		Assert.False(Manager.Instance.remoteConfiguration.enableRateUs);
+		Assert.False(menu.rateButton.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void EachPlayButtonSetsItsModeAndLoadsTheGameScene()
 	{
 		var modes = new[]

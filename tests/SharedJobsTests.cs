@@ -4,22 +4,11 @@ using Xunit;
 
 public class SharedJobsTests : HostTest
 {
-	private static GameObject NotificationOKPrefab()
-	{
-		GameObject prefab = Host.CreatePrefab("NotificationOK");
-		NotificationOKObject ok = prefab.AddComponent<NotificationOKObject>();
-		ok.lbMessage = GameStart.Child(prefab, "lbMessage").AddComponent<UILabel>();
-		ok.lbOK = GameStart.Child(prefab, "lbOK").AddComponent<UILabel>();
-		ok.btOK = GameStart.Child(prefab, "btOK").AddComponent<UIButton>();
-		return prefab;
-	}
-
 	[Fact]
 	public void NotificationsShowOneAtATimeUnderTheUIRootAndAgainAfterASceneLoad()
 	{
 		BootToMenu();
 		NotificationManager notifications = Manager.Instance.notificationManager;
-		notifications.notificationOKPrefab = NotificationOKPrefab();
 		notifications.RequestNotificationOK("first");
 		notifications.RequestNotificationOK("second", "Fine");
 
@@ -176,11 +165,12 @@ public class SharedJobsTests : HostTest
 	}
 
 	[Fact]
-	public void PauseCrossPromoFillsOneTilePerConfiguredPromo()
+	public void PauseCrossPromoFillsOneTilePerConfiguredPromoAndTheStoredPromotedOne()
 	{
 		BootToMenu();
 		RemoteConfiguration config = Manager.Instance.remoteConfiguration;
 		config.crossPromoPause = "{\"pause_promo\":[{\"icon\":\"a\",\"link\":\"market://a\",\"title\":\"A\"},{\"icon\":\"b\",\"link\":\"market://b\",\"title\":\"B\"}]}";
+		config.crossPromoPausePromoted = "{\"pause_promo_promoted\":{\"icon\":\"p\",\"link\":\"market://p\",\"title\":\"P\",\"promoted\":\"True\"}}";
 		GameObject pauseObject = new GameObject("CrossPromoPause");
 		pauseObject.SetActive(false);
 		CrossPromoPauseNEW pause = pauseObject.AddComponent<CrossPromoPauseNEW>();
@@ -195,7 +185,8 @@ public class SharedJobsTests : HostTest
 		Assert.Equal("A", pause.elements[0].lbTitle.text);
 		Assert.Equal("B", pause.elements[1].lbTitle.text);
 		Assert.False(pause.elements[2].gameObject.activeSelf);
-		Assert.False(pause.elementPromoted.gameObject.activeSelf);
+		Assert.True(pause.elementPromoted.gameObject.activeSelf);
+		Assert.Equal("P", pause.elementPromoted.lbTitle.text);
 	}
 
 	[Fact]
