@@ -113,11 +113,18 @@ public class Ads : MonoBehaviour
 	/// </summary>
 	public void ShowAdmobOrHeyzap(bool timed, bool admobPlacement, bool globalPlacement)
 	{
+		ShowAdmobOrHeyzap(timed ? config.timeBetween321Ads : config.timeBetweenRegularAds, admobPlacement, globalPlacement);
+	}
+
+	/// <summary>
+	/// Shows an interstitial at a placement that waits its own seconds since the last ad.
+	/// </summary>
+	public void ShowAdmobOrHeyzap(float wait, bool admobPlacement, bool globalPlacement)
+	{
 		if (disabledAds || !globalPlacement)
 		{
 			return;
 		}
-		float wait = timed ? config.timeBetween321Ads : config.timeBetweenRegularAds;
 		if (lastTimeAds > 0 && Time.realtimeSinceStartup - lastTimeAds < wait)
 		{
 			return;

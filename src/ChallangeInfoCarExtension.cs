@@ -34,10 +34,9 @@ public class ChallangeInfoCarExtension
             switch (challangeKey)
             {
                 case ChallangeKey.Crashable:
-                    int minimumCrashesLocal = Manager.Instance.guiChallangeModeLogic.crashableChallengeManager.minimumCrashesLocal;
                     // The track counts as done only when the crash count is strictly above the
-                    // local minimum. Reaching the minimum exactly is not enough.
-                    circuitsStatus.Add(sceneIndexs[i], _playerPref.totalCrashables > minimumCrashesLocal);
+                    // minimum score. Reaching the minimum exactly is not enough.
+                    circuitsStatus.Add(sceneIndexs[i], _playerPref.totalCrashables > CrashableChallangeManager.CRASHABLE_MINIMUM_SCORE);
                     break;
                 case ChallangeKey.Trial:
                     circuitsStatus.Add(sceneIndexs[i], _playerPref.bestTime > 0f);

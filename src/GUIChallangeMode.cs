@@ -42,6 +42,10 @@ public class GUIChallangeMode : MonoBehaviour
 
 	private bool finished;
 	/// <summary>
+	/// Fails and retries since the last ad they asked for.
+	/// </summary>
+	private int tries;
+	/// <summary>
 	/// The loaded circuit's checkpoints, found once its scene is in; null after it unloads.
 	/// </summary>
 	private CheckpointMaster master;
@@ -132,10 +136,18 @@ public class GUIChallangeMode : MonoBehaviour
 	/// </summary>
 	public void Play()
 	{
+		if (StartRun())
+		{
+			ShowAd(false);
+		}
+	}
+
+	private bool StartRun()
+	{
 		Challange challange = modeManager.GetChallangeInActivationZone();
 		if (challange == null || challange.GetCircuitsInActivationZone().Count == 0)
 		{
-			return;
+			return false;
 		}
 		ChallangeCircuit circuit = challange.GetCircuitsInActivationZone()[0];
 		Transform car = MySingleton<Manager>.Instance.gameLogic.currentCar;
@@ -163,6 +175,25 @@ public class GUIChallangeMode : MonoBehaviour
 			Chronometer.Reset();
 			Chronometer.Start();
 			break;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// A run's start and end ask for an ad; a fail or a retry asks once every maxChallengeTrysAds
+	/// tries.
+	/// </summary>
+	private void ShowAd(bool failOrRetry)
+	{
+		RemoteConfiguration config = MySingleton<Manager>.Instance.remoteConfiguration;
+		if (!failOrRetry)
+		{
+			MySingleton<Manager>.Instance.ads.ShowAdmobOrHeyzap(false, config.admobAdplacementStartEndChallenges, config.globalAdplacementStartEndChallenges);
+		}
+		else if (++tries >= config.maxChallengeTrysAds)
+		{
+			tries = 0;
+			MySingleton<Manager>.Instance.ads.ShowAdmobOrHeyzap(false, config.admobAdplacementFailRetryChallenges, config.globalAdplacementFailRetryChallenges);
 		}
 	}
 
@@ -210,11 +241,12 @@ public class GUIChallangeMode : MonoBehaviour
 
 	/// <summary>
 	/// The reward is the one the run was started for (saving the score works out the next one): a
-	/// car reward unlocks the challenge's car.
+	/// car reward unlocks the challenge's car. A run that leaves its circuit uncompleted is a fail.
 	/// </summary>
 	private void ShowResult(Challange challange, ChallangeReward reward, string score)
 	{
 		finished = true;
+		ShowAd(!challange.GetCurrentCircuit().completed);
 		if (reward.rewardType == ChallangeRewardType.Car && challange.infoCar != null)
 		{
 			challange.infoCar.isBought = true;
@@ -282,7 +314,8 @@ public class GUIChallangeMode : MonoBehaviour
 		if (circuit != null)
 		{
 			circuit.isInActivationZone = true;
-			Play();
+			StartRun();
+			ShowAd(true);
 		}
 	}
 

@@ -1159,24 +1159,6 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
         backButton.function = GUIGameButton.GameButtonFunction.Resume;
     }
 
-    /// <summary>
-    /// A null or empty title or text keeps the value already stored in storeInitData. The purchase
-    /// callbacks pass a single space, which is not empty, so it does replace the earlier text.
-    /// </summary>
-    public void ShowPanelInfo(string title, string info)
-    {
-        if (title != null && title != string.Empty)
-        {  
-            MySingleton<Manager>.Instance.storeInitData.titleInfo = title;
-        }
-        if (info != null && info != string.Empty)
-        {
-            MySingleton<Manager>.Instance.storeInitData.textInfo = info;
-        }
-        MySingleton<Manager>.Instance.storeInitData.InfoStore = true;
-        OpenStore(null);
-    }
-
     public void HidePanelInfo()
     {
         NGUITools.SetActive(pnPause.gameObject, true);
@@ -1463,22 +1445,11 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 
     #region billing_callback_implementations
     /// <summary>
-    /// A failed restore asks the player to check the connection. In both cases the remove-ads
-    /// buttons are checked again, since a restored purchase may hide them.
+    /// The remove-ads buttons are checked again, since a restored purchase may hide them.
     /// </summary>
     public override void PurchasesRestored(bool success)
     {
-        if (success)
-        {
-            string title = Localization.Get("billing_purchases_restored");
-            ShowPanelInfo(title, " ");
-        }
-        else
-        {
-            string title = Localization.Get("billing_could_not_restore");
-            string info = Localization.Get("check_internet");
-            ShowPanelInfo(title, info);
-        }
+        base.PurchasesRestored(success);
         HideRemoveAdsButtonIfBought();
     }
 
@@ -1488,23 +1459,8 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     public override void PurchaseCompleted(Unibill.PurchaseEvent purchase)
     {
-        string title = Localization.Get("billing_purchase_success");
-        ShowPanelInfo(title, " ");
+        base.PurchaseCompleted(purchase);
         HideRemoveAdsButtonIfBought();
-    }
-
-    public override void PurchaseCanceled(PurchasableItem item)
-    {
-        string title = Localization.Get("billing_purchase_cancelled");
-        string info = Localization.Get("billing_not_charged");
-        ShowPanelInfo(title, info);
-    }
-
-    public override void PurchaseFailed(PurchasableItem item)
-    {
-        string title = Localization.Get("billing_purchase_failed");
-        string info = Localization.Get("check_internet");
-        ShowPanelInfo(title, info);
     }
 
     public override void BillerInitialized(UnibillState state)

@@ -58,20 +58,60 @@ public abstract class GUILogic : MonoBehaviour
 	{
 	}
 
+	/// <summary>
+	/// A failed restore asks the player to check the connection.
+	/// </summary>
 	public virtual void PurchasesRestored(bool success)
 	{
+		if (success)
+		{
+			string title = Localization.Get("billing_purchases_restored");
+			ShowPanelInfo(title, " ");
+		}
+		else
+		{
+			string title = Localization.Get("billing_could_not_restore");
+			string info = Localization.Get("check_internet");
+			ShowPanelInfo(title, info);
+		}
 	}
 
 	public virtual void PurchaseCompleted(Unibill.PurchaseEvent purchase)
 	{
+		string title = Localization.Get("billing_purchase_success");
+		ShowPanelInfo(title, " ");
 	}
 
 	public virtual void PurchaseCanceled(PurchasableItem item)
 	{
+		string title = Localization.Get("billing_purchase_cancelled");
+		string info = Localization.Get("billing_not_charged");
+		ShowPanelInfo(title, info);
 	}
 
 	public virtual void PurchaseFailed(PurchasableItem item)
 	{
+		string title = Localization.Get("billing_purchase_failed");
+		string info = Localization.Get("check_internet");
+		ShowPanelInfo(title, info);
+	}
+
+	/// <summary>
+	/// A null or empty title or text keeps the value already stored in storeInitData. The purchase
+	/// callbacks pass a single space, which is not empty, so it does replace the earlier text.
+	/// </summary>
+	public void ShowPanelInfo(string title, string info)
+	{
+		if (title != null && title != string.Empty)
+		{
+			MySingleton<Manager>.Instance.storeInitData.titleInfo = title;
+		}
+		if (info != null && info != string.Empty)
+		{
+			MySingleton<Manager>.Instance.storeInitData.textInfo = info;
+		}
+		MySingleton<Manager>.Instance.storeInitData.InfoStore = true;
+		OpenStore(null);
 	}
 
 	/// <summary>

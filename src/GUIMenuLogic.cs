@@ -27,6 +27,10 @@ public class GUIMenuLogic : GUILogic
 	public GameObject coppaPanelPrefab;
 	public UIPanel pnSelectCar;
 	public UIButton rateButton;
+	/// <summary>
+	/// The row that the checklist of a challenge-reward car is cloned from, under its list.
+	/// </summary>
+	public UIWidget coChallangeChk;
 	public Transform carPosition;
 
 	[HideInInspector]
@@ -250,12 +254,12 @@ public class GUIMenuLogic : GUILogic
 	}
 
 	/// <summary>
-	/// What the consent unlocks: the starter-pack offer while it lasts, and sign-in to the game
-	/// services.
+	/// What the consent unlocks: the starter-pack offer while it lasts (neither bought nor past its
+	/// countdown), and sign-in to the game services.
 	/// </summary>
 	public void InitStarterPackAndServices()
 	{
-		if (!SettingsManager.GetStarterPackBoughtOrEnded() && !manager.starterPopUpAlreadySeen)
+		if (!SettingsManager.GetStarterPackBoughtOrEnded() && manager.localChrono.GetRemainingUnescaled(manager.startingTime) > 0 && !manager.starterPopUpAlreadySeen)
 		{
 			SetActive(pnStarterPack, true);
 			manager.starterPackPanelIsActive = true;
@@ -287,7 +291,7 @@ public class GUIMenuLogic : GUILogic
 	private void StartGame(Manager.GameMode mode)
 	{
 		manager.gameMode = mode;
-		manager.ads.ShowAdmobOrHeyzap(false, manager.remoteConfiguration.admobAdplacementGoToGame, manager.remoteConfiguration.globalAdplacementGoToGame);
+		manager.ads.ShowAdmobOrHeyzap((float)manager.remoteConfiguration.timeBetweenGoToGameAds, manager.remoteConfiguration.admobAdplacementGoToGame, manager.remoteConfiguration.globalAdplacementGoToGame);
 		Instantiate(manager.UIRootLoading);
 		Application.LoadLevel(Manager.SCENE_GAME);
 	}
@@ -306,7 +310,7 @@ public class GUIMenuLogic : GUILogic
 
 	/// <summary>
 	/// Shows the car at that position of Manager.carsInfoPrefabs, with its stored paint, and the
-	/// buy panel when it is not owned.
+	/// buy panel when it is not owned; a challenge-reward car not yet owned shows its checklist.
 	/// </summary>
 	public void ShowCar(int arrayPos)
 	{
@@ -324,6 +328,15 @@ public class GUIMenuLogic : GUILogic
 		}
 		currentCar.AddMissingComponent<InfoCar>().Initialize(info);
 		ShowConfirmationBuyCar(!info.isBought, false);
+		if (coChallangeChk != null)
+		{
+			bool challangeReward = info.isChallangeReward && !info.isBought;
+			if (challangeReward)
+			{
+				GUIMenuChallangeMode.MakeMenuItems(coChallangeChk, info);
+			}
+			SetActive(coChallangeChk.transform.parent.gameObject, challangeReward);
+		}
 	}
 
 	public void ShowNextCar()

@@ -44,7 +44,7 @@ public class AdsTests : HostTest
 		return Manager.Instance.ads;
 	}
 
-	private static int InterstitialsShown()
+	public static int InterstitialsShown()
 	{
 		return Host.Log.FindAll(line => line.Contains("interstitial") && line.Contains("shown")).Count;
 	}

@@ -186,9 +186,15 @@ public class ChallengeTests : GameSceneTest
 		{
 			new GameObject("2Game_Crashable_01");
 		}, ChallangeScoringSystem.Money);
+		RemoteConfiguration config = Manager.Instance.remoteConfiguration;
+		config.timeBetweenRegularAds = 0;
+		config.globalAdplacementStartEndChallenges = false;
+		config.maxChallengeTrysAds = 1;
+		int ads = AdsTests.InterstitialsShown();
 		decimal credits = Unibiller.GetCurrencyBalance("credits");
 		EnterAndPlay();
 		Assert.True(gameLogic.challangeInProgress);
+		Assert.Equal(ads, AdsTests.InterstitialsShown());
 		gameLogic.carControl.rigidbody.velocity = gameLogic.currentCar.forward * 10f;
 		Host.Run(2);
 		GameObject crashable = new GameObject("box");
@@ -206,6 +212,7 @@ public class ChallengeTests : GameSceneTest
 		Assert.True(hud.pnResult.gameObject.activeSelf);
 		Assert.Equal(3, SettingsManager.GetChallangeBestCrashables(ChallangeKey.Crashable.ToString(), ChallangeSceneIndex._2Game_Crashable_01));
 		Assert.Equal("3", hud.lbResult.text);
+		Assert.Equal(ads + 1, AdsTests.InterstitialsShown());
 		Assert.Equal(credits + (decimal)ChallangeConfiguration.GetChallangeCircuit_Money(ChallangeKey.Crashable, ChallangeSceneIndex._2Game_Crashable_01), Unibiller.GetCurrencyBalance("credits"));
 	}
 
@@ -263,6 +270,28 @@ public class ChallengeTests : GameSceneTest
 			box.SendMessage("OnTriggerEnter", CarCollider());
 			box.SendMessage("OnCollisionEnter", new Collision());
 		}
+	}
+
+	[Fact]
+	public void RunAsksForAnAdAtItsStartAndEndAndEveryFewRetries()
+	{
+		StartGameWithTrial();
+		RemoteConfiguration config = Manager.Instance.remoteConfiguration;
+		config.timeBetweenRegularAds = 0;
+		config.maxChallengeTrysAds = 2;
+		int ads = AdsTests.InterstitialsShown();
+		EnterAndPlay();
+		Assert.Equal(ads + 1, AdsTests.InterstitialsShown());
+		Host.Run(30);
+		DriveTo(120f);
+		DriveTo(140f);
+		Assert.Equal(ads + 2, AdsTests.InterstitialsShown());
+		PressGame(GUIGameButton.GameButtonFunction.RestartCircuit);
+		Host.Run(3);
+		Assert.Equal(ads + 2, AdsTests.InterstitialsShown());
+		PressGame(GUIGameButton.GameButtonFunction.RestartCircuit);
+		Host.Run(3);
+		Assert.Equal(ads + 3, AdsTests.InterstitialsShown());
 	}
 
 	[Fact]
@@ -371,31 +400,47 @@ public class ChallengeTests : GameSceneTest
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
 	}
 	[Fact]
-	public void RewardCarChecklistTicksTheTrialsDone()
+	public void GarageShowsTheChecklistOfAChallengeRewardCarNotYetOwned()
 	{
 		SettingsManager.SetChallangeCircuitBestTime(ChallangeKey.Trial.ToString(), ChallangeSceneIndex._2Game_Trial_02, 61f);
+		SettingsManager.SetChallangeBestCrashables(ChallangeKey.Crashable.ToString(), ChallangeSceneIndex._2Game_Crashable_03, 31);
 		BootToTestMenu();
-		InfoCar car = new GameObject("TrialPrize").AddComponent<InfoCar>();
-		car.challegeRewardType = InfoCar.ChallengeRewardType.TRIAL;
-		car.challangeExtension = new ChallangeInfoCarExtension { challangeKey = ChallangeKey.Trial };
-		GameObject list = new GameObject("checklist");
-		GameObject template = GameStart.Child(list, "row");
-		GameStart.Child(template, "spTick").AddComponent<UISprite>();
-		GameStart.Child(template, "lbDescription").AddComponent<UILabel>();
-		template.SetActive(false);
+		InfoCar trialPrize = CarPrefab("Car_TrialPrize", 12).GetComponent<InfoCar>();
+		trialPrize.challegeRewardType = InfoCar.ChallengeRewardType.TRIAL;
+		trialPrize.challangeExtension = new ChallangeInfoCarExtension { challangeKey = ChallangeKey.Trial };
+		InfoCar crashPrize = CarPrefab("Car_CrashPrize", 13).GetComponent<InfoCar>();
+		crashPrize.challegeRewardType = InfoCar.ChallengeRewardType.CRASHABLE;
+		crashPrize.challangeExtension = new ChallangeInfoCarExtension { challangeKey = ChallangeKey.Crashable };
+		Manager.Instance.carsInfoPrefabs = new[] { Manager.Instance.carsInfoPrefabs[0], trialPrize, crashPrize };
+		Transform checklist = menu.coChallangeChk.transform.parent;
 
-		Assert.False(GUIMenuChallangeMode.MakeMenuItems(template.AddComponent<UIWidget>(), car));
-		Assert.False(GUIMenuChallangeMode.Completed(car));
+		Press(GUIMenuButton.MenuButtonFunction.SelectCar);
+		Assert.False(checklist.gameObject.activeSelf);
+		Press(GUIMenuButton.MenuButtonFunction.NextCar);
+		Assert.True(checklist.gameObject.activeSelf);
+		Assert.Equal(new[] { "Trial 1:checkbox_not_marked", "Trial 2:checkbox_marked", "Trial 3:checkbox_not_marked", "Trial 4:checkbox_not_marked" }, Ticks(checklist));
+		Press(GUIMenuButton.MenuButtonFunction.NextCar);
+		Assert.Equal(new[] { "Destruction 1:checkbox_not_marked", "Destruction 2:checkbox_not_marked", "Destruction 3:checkbox_marked", "Destruction 4:checkbox_not_marked" }, Ticks(checklist));
+		crashPrize.isBought = true;
+		Press(GUIMenuButton.MenuButtonFunction.PreviousCar);
+		Press(GUIMenuButton.MenuButtonFunction.NextCar);
+		Assert.False(checklist.gameObject.activeSelf);
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
+	}
+
+	private static string[] Ticks(Transform checklist)
+	{
 		List<string> ticks = new List<string>();
-		foreach (Transform row in list.transform)
+		foreach (Transform row in checklist)
 		{
 			if (row.gameObject.activeSelf)
 			{
 				ticks.Add(row.Find("lbDescription").GetComponent<UILabel>().text + ":" + row.Find("spTick").GetComponent<UISprite>().spriteName);
 			}
 		}
-		Assert.Equal(new[] { "Trial 1:checkbox_not_marked", "Trial 2:checkbox_marked", "Trial 3:checkbox_not_marked", "Trial 4:checkbox_not_marked" }, ticks.ToArray());
+		return ticks.ToArray();
 	}
+
 	private static CollectablesInfoList Collection(Collectables.CollectableType type, params int[] ids)
 	{
 		GameObject listObject = new GameObject("collection" + type);

@@ -52,6 +52,11 @@ public abstract class MenuTest : HostTest
 			menu.pnMultiplayerNotification.btButton = GameStart.Child(notification, "btButton").AddComponent<GUIMenuButton>();
 			menu.pnSelectCar = GameStart.Child(uiRoot, "pnSelectCar").AddComponent<UIPanel>();
 			menu.rateButton = GameStart.Child(uiRoot, "btRate").AddComponent<UIButton>();
+			GameObject row = GameStart.Child(GameStart.Child(uiRoot, "checklist"), "row");
+			GameStart.Child(row, "spTick").AddComponent<UISprite>();
+			GameStart.Child(row, "lbDescription").AddComponent<UILabel>();
+			row.SetActive(false);
+			menu.coChallangeChk = row.AddComponent<UIWidget>();
 			menu.carPosition = GameStart.Child(uiRoot, "carPosition").transform;
 			menu.carPosition.position = new Vector3(5f, 0f, 0f);
 			menu.coppaPanelPrefab = consent;
@@ -118,6 +123,32 @@ public class MenuTests : MenuTest
 		BootToTestMenu();
 		Assert.False(Manager.Instance.remoteConfiguration.enableRateUs);
 		Assert.False(menu.rateButton.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void StarterPackOfferIsNotShownOnceItsCountdownHasRunOut()
+	{
+		PlayerPrefs.SetString("starterlocaltime", DateTime.Now.AddHours(-73).ToBinary().ToString());
+		BootToTestMenu();
+		Assert.False(Shown("pnStarterPack"));
+		Assert.False(Manager.Instance.starterPackPanelIsActive);
+	}
+
+	[Fact]
+	public void GoToGameAdWaitsTheConfiguredTimeSinceTheLastAd()
+	{
+		BootToTestMenu();
+		int shown = AdsTests.InterstitialsShown();
+		Press(GUIMenuButton.MenuButtonFunction.GoToGame);
+		Assert.Equal(shown + 1, AdsTests.InterstitialsShown());
+		Application.LoadLevel(Manager.SCENE_MENU);
+		Host.Run(180, 1f);
+		Press(GUIMenuButton.MenuButtonFunction.GoToGame);
+		Assert.Equal(shown + 1, AdsTests.InterstitialsShown());
+		Application.LoadLevel(Manager.SCENE_MENU);
+		Host.Run(1700, 1f);
+		Press(GUIMenuButton.MenuButtonFunction.GoToGame);
+		Assert.Equal(shown + 2, AdsTests.InterstitialsShown());
 	}
 
 	[Fact]

@@ -353,6 +353,23 @@ public class StoreBillingTests : StoreTest
 public class GameStoreTests : StoreTest
 {
 	[Fact]
+	public void PurchaseAndRestoreFromTheMenuShowTheirResultInTheStore()
+	{
+		BootToTestMenu();
+		RegisterStoreScene();
+		Press(GUIMenuButton.MenuButtonFunction.RemoveAds);
+		Host.Run(3);
+		Assert.True(Manager.Instance.currentLoadingPurchasePanel == null);
+		Assert.Equal("The purchase failed.", store.lbInfoTitle.text);
+		store.ExitStore();
+		Host.Run(2);
+		Press(GUIMenuButton.MenuButtonFunction.RestorePurchases);
+		Host.Run(3);
+		Assert.Equal("Your purchases have been restored.", store.lbInfoTitle.text);
+	}
+
+
+	[Fact]
 	public void FailedPurchaseInTheGameOpensTheStoreWithTheMessageOverThePause()
 	{
 		StartGame();
