@@ -140,7 +140,7 @@ public abstract class GameSceneTest : MenuTest
 		PlayerCarPrefab();
 		RegisterGameScene(addToScene);
 		Press(play);
-		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 10));
+		Assert.True(Host.RunUntil(() => gameLogic != null, 10));
 		Host.Run(5);
 	}
 }

@@ -53,12 +53,17 @@ namespace UnityEngine
 
 		internal static void ProcessLoads()
 		{
-			foreach (Load l in loads.ToArray())
+			List<Load> pass = new List<Load>(loads);
+			for (int i = 0; i < pass.Count; i++)
 			{
+				Load l = pass[i];
 				if (l.op != null && !l.op.allowSceneActivation) { l.op.prog = 0.9f; continue; }
 				loads.Remove(l);
 				DoLoad(l);
 				if (l.op != null) { l.op.prog = 1f; l.op.done = true; }
+				// An additive load asked for while this scene started (Awake, OnEnable, OnLevelWasLoaded)
+				// is delivered in this pass, so it is there by the next frame.
+				pass.AddRange(loads.FindAll(added => added.additive && !pass.Contains(added)));
 			}
 		}
 
