@@ -182,59 +182,143 @@ public class GameStartTests : GameSceneTest
 public class WorkshopTests : GameSceneTest
 {
 	private WorkshopDoorLogic door;
+	private GUIWorkshopLogic workshop;
 
+	/// <summary>
+	/// Workshop 7 stands inside the streamed zone Zone_City, as in the game's layout.
+	/// </summary>
 	private void StartGameWithWorkshop(bool paintable)
 	{
 		BootToTestMenu();
 		GameObject car = PlayerCarPrefab();
 		car.GetComponent<InfoCar>().paintable = paintable;
 		car.AddComponent<BoxCollider>();
+		Host.RegisterScene(5, "Zone_City", delegate
+		{
+			GameObject city = new GameObject("Zone_City");
+			GameObject building = GameStart.Child(city, "Workshop7");
+			building.AddComponent<InfoWorkshop>().Id = 7;
+			door = building.AddComponent<WorkshopDoorLogic>();
+			door.spawnPoint = GameStart.Child(building, "spawnPoint").transform;
+			door.spawnPoint.position = new Vector3(-40f, 0f, 5f);
+			building.AddComponent<BoxCollider>();
+			city.AddComponent<InfoZone>().infoWorkshopArray = new[] { building.GetComponent<InfoWorkshop>() };
+		});
 		RegisterGameScene(delegate
 		{
-			GameObject city = new GameObject("2Game_Persistent_Additive");
-			GameObject workshop = GameStart.Child(city, "Workshop7");
-			workshop.AddComponent<InfoWorkshop>().Id = 7;
-			door = workshop.AddComponent<WorkshopDoorLogic>();
-			door.spawnPoint = GameStart.Child(workshop, "spawnPoint").transform;
-			door.spawnPoint.position = new Vector3(-40f, 0f, 5f);
-			workshop.AddComponent<BoxCollider>();
-			city.AddComponent<InfoZone>().infoWorkshopArray = new[] { workshop.GetComponent<InfoWorkshop>() };
+			LevelZone zone = new GameObject("ZoneCity").AddComponent<LevelZone>();
+			zone.nameSceneZone = "Zone_City";
+			zone.isBigZone = true;
+			gameLogic.firstLevelZone = zone;
+			gameLogic.allZones = new[] { zone };
 		});
 		Host.RegisterScene(Manager.SCENE_WORKSHOP, "3Workshop", delegate
 		{
 			GameObject uiRoot = new GameObject("UI Root");
 			uiRoot.AddComponent<UIRoot>();
-			GUIWorkshopLogic workshop = GameStart.Child(uiRoot, "GUIWorkshopLogic").AddComponent<GUIWorkshopLogic>();
+			workshop = GameStart.Child(uiRoot, "GUIWorkshopLogic").AddComponent<GUIWorkshopLogic>();
 			workshop.colors = new[] { Color.red, Color.blue };
 			workshop.carPosition = GameStart.Child(uiRoot, "carPosition").transform;
+			workshop.pnPurchaseInfo = GameStart.Child(uiRoot, "pnPurchaseInfo").AddComponent<UIPanel>();
+			workshop.pnPurchaseInfo.gameObject.SetActive(false);
+			workshop.lbPurchaseInfo = GameStart.Child(workshop.pnPurchaseInfo.gameObject, "lbPurchaseInfo").AddComponent<UILabel>();
+			GameStart.Child(uiRoot, "btBack").AddComponent<BackButtonWorkshop>().function = GUIWorkshopButton.WorkshopButtonFunction.BackToDriving;
 		});
 		Press(GUIMenuButton.MenuButtonFunction.GoToGame);
-		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 10));
+		Assert.True(Host.RunUntil(() => gameLogic != null, 10));
 		Host.Run(5);
 	}
 
-	[Fact]
-	public void CarDrivesIntoTheWorkshopIsPaintedAndComesOutAtTheDoor()
+	private void DriveIntoTheWorkshop()
 	{
-		StartGameWithWorkshop(true);
 		door.SendMessage("OnTriggerEnter", gameLogic.instantiatedCar.GetComponent<Collider>());
 		Assert.True(door.GetStatusBoolOpen());
 		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_WORKSHOP, 60));
 		Host.Run(3);
-
-		GUIWorkshopLogic workshop = Manager.Instance.guiWorkshopLogic;
 		Assert.Same(workshop, Manager.Instance.guiCurrentLogic);
-		workshop.SelectColor(1);
-		new RewardPaintjob().GiveReward();
-		Assert.Equal(Color.blue, SettingsManager.GetCarColor(1, Color.white));
-		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 10));
-		Host.Run(5);
+	}
 
-		GameObject car = Manager.Instance.gameLogic.instantiatedCar;
-		Assert.Equal(new Vector3(-40f, 0f, 5f), car.transform.position);
-		Assert.Equal(Color.blue, car.GetComponent<CarVisuals>().Body.renderer.material.color);
+	/// <summary>
+	/// A tap on a workshop button, as NGUI sends it.
+	/// </summary>
+	private static void PressWorkshop(GUIWorkshopButton.WorkshopButtonFunction function, int colorIndex = 0)
+	{
+		GUIWorkshopButton button = new GameObject("bt" + function).AddComponent<GUIWorkshopButton>();
+		button.function = function;
+		button.colorIndex = colorIndex;
+		button.SendMessage("OnClick");
+	}
+
+	private static Color Paint(GameObject car)
+	{
+		return car.GetComponent<CarVisuals>().Body.renderer.material.color;
+	}
+
+	private void AssertCarComesOutAtTheDoor(Color paint)
+	{
+		Assert.True(Host.RunUntil(() => gameLogic != null, 10));
+		Host.Run(5);
+		Assert.NotNull(GameObject.Find("Zone_City"));
+		Assert.Equal(new Vector3(-40f, 0f, 5f), gameLogic.instantiatedCar.transform.position);
+		Assert.Equal(paint, Paint(gameLogic.instantiatedCar));
 		Assert.False(Manager.Instance.returningFromWorkshop);
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
+	}
+
+	[Fact]
+	public void TriedColourIsPaintedForCreditsAndTheCarComesOutAtTheDoorInItsZone()
+	{
+		StartGameWithWorkshop(true);
+		Unibiller.CreditBalance("credits", 60);
+		DriveIntoTheWorkshop();
+		PressWorkshop(GUIWorkshopButton.WorkshopButtonFunction.SelectColor, 0);
+		Assert.Equal(Color.red, Paint(workshop.currentCar));
+		PressWorkshop(GUIWorkshopButton.WorkshopButtonFunction.SelectColor, 1);
+		Assert.Equal(Color.blue, Paint(workshop.currentCar));
+		PressWorkshop(GUIWorkshopButton.WorkshopButtonFunction.PaintForCredits);
+		Assert.Equal(10m, Unibiller.GetCurrencyBalance("credits"));
+		Assert.Equal(Color.blue, SettingsManager.GetCarColor(1, Color.white));
+		AssertCarComesOutAtTheDoor(Color.blue);
+	}
+
+	[Fact]
+	public void PaintForTooFewCreditsIsRefusedWithTheShortfall()
+	{
+		StartGameWithWorkshop(true);
+		Unibiller.CreditBalance("credits", 20);
+		DriveIntoTheWorkshop();
+		PressWorkshop(GUIWorkshopButton.WorkshopButtonFunction.SelectColor, 1);
+		PressWorkshop(GUIWorkshopButton.WorkshopButtonFunction.PaintForCredits);
+		Assert.True(workshop.pnPurchaseInfo.gameObject.activeSelf);
+		Assert.Equal("You need 30 more credits.", workshop.lbPurchaseInfo.text);
+		Assert.Equal(20m, Unibiller.GetCurrencyBalance("credits"));
+		Host.Run(5);
+		Assert.Equal(Manager.SCENE_WORKSHOP, Application.loadedLevel);
+		Assert.Equal(Color.white, SettingsManager.GetCarColor(1, Color.white));
+		PressWorkshop(GUIWorkshopButton.WorkshopButtonFunction.HideOffersPanel);
+		Assert.False(workshop.pnPurchaseInfo.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void RewardedVideoPaintsTheCarAndItComesOutAtTheDoor()
+	{
+		StartGameWithWorkshop(true);
+		DriveIntoTheWorkshop();
+		PressWorkshop(GUIWorkshopButton.WorkshopButtonFunction.SelectColor, 1);
+		PressWorkshop(GUIWorkshopButton.WorkshopButtonFunction.ShowVideoRewardForPaint);
+		Assert.Equal(Color.blue, SettingsManager.GetCarColor(1, Color.white));
+		AssertCarComesOutAtTheDoor(Color.blue);
+	}
+
+	[Fact]
+	public void BackKeyLeavesWithoutPaintingAndTheCarComesOutAtTheDoor()
+	{
+		StartGameWithWorkshop(true);
+		Color paint = Paint(gameLogic.instantiatedCar);
+		DriveIntoTheWorkshop();
+		PressWorkshop(GUIWorkshopButton.WorkshopButtonFunction.SelectColor, 1);
+		BackKey();
+		AssertCarComesOutAtTheDoor(paint);
 	}
 
 	[Fact]
@@ -244,7 +328,7 @@ public class WorkshopTests : GameSceneTest
 		door.SendMessage("OnTriggerEnter", gameLogic.instantiatedCar.GetComponent<Collider>());
 		Host.Run(60);
 		Assert.False(door.GetStatusBoolOpen());
-		Assert.Equal(Manager.SCENE_GAME, Application.loadedLevel);
+		Assert.NotEqual(Manager.SCENE_WORKSHOP, Application.loadedLevel);
 		Assert.True(gui.pnCantPaint.gameObject.activeSelf);
 	}
 }
