@@ -56,6 +56,31 @@ public abstract class MultiplayerTest : GameSceneTest
 		Assert.True(Host.RunUntil(() => Shown("pnMultiplayer"), 30));
 	}
 
+	/// <summary>
+	/// The lobby's own panel, with the friend entry that its list is made of.
+	/// </summary>
+	protected MultiplayerPanel Lobby()
+	{
+		GameObject entryPrefab = Host.CreatePrefab("friendEntry");
+		entryPrefab.AddComponent<UISprite>();
+		Wire(entryPrefab.AddComponent<FriendEntry>());
+		panels["pnMultiplayer"].AddComponent<UIPanel>();
+		MultiplayerPanel lobby = panels["pnMultiplayer"].AddComponent<MultiplayerPanel>();
+		lobby.friendEntryPrefab = entryPrefab;
+		Wire(lobby);
+		Host.Frame();
+		return lobby;
+	}
+
+	/// <summary>
+	/// A tap on an NGUI button that the scene points at a method.
+	/// </summary>
+	protected static void Click(UIButton button, MonoBehaviour target, string method)
+	{
+		button.onClick.Add(new EventDelegate(target, method));
+		button.SendMessage("OnClick");
+	}
+
 	protected void StartMultiplayerGame(System.Action addToScene = null, GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType miniGame = GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType.None, string room = null)
 	{
 		BootToMultiplayerMenu(addToScene);
@@ -242,7 +267,7 @@ public class MultiplayerTests : MultiplayerTest
 	}
 
 	[Fact]
-	public void ALostConnectionTakesThePlayerBackToTheMenuMarkedAsLostInGame()
+	public void ALostConnectionTakesThePlayerBackToTheMenuMarkedAsLostInGameWhereTheMultiplayerButtonConnectsAgain()
 	{
 		StartMultiplayerGame();
 		Assert.True(Manager.Instance.connection.averagePing >= 0);
@@ -251,6 +276,12 @@ public class MultiplayerTests : MultiplayerTest
 		Assert.True(Manager.Instance.connection.connectionLost);
 		Assert.True(Manager.Instance.connection.lostInGame);
 		Assert.False(Manager.Instance.networkManager.connected);
+
+		Wire(panels["pnConnecting"].AddComponent<ConnectToMultiplayeModePanel>());
+		Host.Frame();
+		Press(GUIMenuButton.MenuButtonFunction.GoToConnectingToMultiplayerModePanel);
+		Assert.True(Host.RunUntil(() => Shown("pnMultiplayer"), 30));
+		Assert.True(Manager.Instance.networkManager.inLobby);
 	}
 
 	[Fact]
@@ -262,6 +293,22 @@ public class MultiplayerTests : MultiplayerTest
 		Assert.False(Manager.Instance.networkManager.connected);
 		Assert.False(Manager.Instance.networkManager.inRoom);
 		Assert.False(Manager.Instance.connection.connectionLost);
+	}
+
+	[Fact]
+	public void LoggingInToFacebookFromTheLobbyReconnectsWithItsIdAndListsTheFacebookFriendsWhoPlay()
+	{
+		FB.AddFriend("200000000000002", "Ann");
+		BootToMultiplayerMenu();
+		MultiplayerPanel lobby = Lobby();
+		Click(new GameObject("btLoginFacebook").AddComponent<UIButton>(), lobby, "LoginFacebook");
+		Host.Run(5);
+		Assert.True(Shown("pnMultiplayer"));
+		Assert.True(Manager.Instance.networkManager.inLobby);
+		Assert.Equal(Manager.Instance.facebookManager.ID, PhotonNetwork.player.name);
+		FriendEntry ann = Assert.Single(lobby.grid.GetComponentsInChildren<FriendEntry>());
+		Assert.Equal("Ann", ann.name.text);
+		Assert.True(ann.isFBFriend.gameObject.activeSelf);
 	}
 
 	[Fact]

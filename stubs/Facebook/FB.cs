@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK 6.x: a plain sign-in stand-in. Init and Login succeed for a local user; AppRequest and the Graph calls answer with well-formed results built from what was sent. Not the real SDK; see README.
+// Stand-in for the Facebook SDK 6.x: a plain sign-in stand-in. Init and Login succeed for a local user; AppRequest and the Graph calls answer with well-formed results built from what was sent and the friends the host registers. Not the real SDK; see README.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -68,11 +68,17 @@ public static class FB
 	/// <summary>The host's side: while set, Graph calls get no answer, as on a network that drops them.</summary>
 	public static bool Unreachable;
 
+	static readonly List<object> friends = new List<object>();
+
+	/// <summary>The host's side: a friend of the local user who plays the game, as me/friends lists them.</summary>
+	public static void AddFriend(string id, string name) { friends.Add(new Dictionary<string, object> { { "id", id }, { "name", name } }); }
+
 	internal static void Reset()
 	{
 		initialized = false;
 		loggedIn = false;
 		Unreachable = false;
+		friends.Clear();
 	}
 
 	public abstract class CompiledFacebookLoader : MonoBehaviour
@@ -124,7 +130,7 @@ public static class FB
 		callback(new FBResult(Json(new Dictionary<string, object> { { "request", NextId() }, { "to", recipients } })));
 	}
 
-	/// <summary>The Graph calls the game makes: its first name, its friends (none here) and a photo post.</summary>
+	/// <summary>The Graph calls the game makes: its first name, its friends and a photo post.</summary>
 	public static void API(string query, HttpMethod method, FacebookDelegate callback = null, WWWForm formData = null)
 	{
 		Debug.Log("FB.API " + method + " " + query);
@@ -137,7 +143,7 @@ public static class FB
 		string path = query.TrimStart('/');
 		Dictionary<string, object> answer;
 		if (path.StartsWith("me/friends"))
-			answer = new Dictionary<string, object> { { "data", new object[0] }, { "summary", new Dictionary<string, object> { { "total_count", 0 } } } };
+			answer = new Dictionary<string, object> { { "data", friends }, { "summary", new Dictionary<string, object> { { "total_count", friends.Count } } } };
 		else if (path.StartsWith("me/photos") && method == HttpMethod.POST)
 		{
 			string id = NextId();

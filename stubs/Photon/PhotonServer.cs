@@ -97,8 +97,8 @@ internal static class PhotonServer
 		}
 		if (offline)
 		{
-			Debug.LogWarning("ConnectUsingSettings: offline mode is on");
-			return false;
+			Debug.LogWarning("ConnectUsingSettings: offline mode is switched off");
+			SetOffline(false);
 		}
 		connecting = true;
 		Later(() =>
@@ -146,12 +146,12 @@ internal static class PhotonServer
 			return;
 		}
 		if (!connected && !connecting) return;
+		connected = connecting = inLobby = false;
 		Later(() =>
 		{
 			bool wasInRoom = currentRoom != null;
 			LeaveCurrentRoom();
 			if (wasInRoom) Broadcast("OnLeftRoom", null, false);
-			connected = connecting = inLobby = false;
 			Broadcast("OnDisconnectedFromPhoton", null, false);
 		});
 	}
