@@ -248,6 +248,13 @@ public class GUIMenuButton : MonoBehaviour
 		case MenuButtonFunction.RefreshFriendList:
 			logic.RefreshFriendList();
 			break;
+		case MenuButtonFunction.GoToConnectionTestPanel:
+			logic.ShowConnectionTestPanel();
+			break;
+		case MenuButtonFunction.GoToRaceMode:
+			MySingleton<Manager>.Instance.networkGame.miniGameSelected = GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType.Racing;
+			logic.ShowConnectingToMultiplayerModePanel();
+			break;
 		}
 	}
 

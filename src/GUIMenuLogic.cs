@@ -24,6 +24,7 @@ public class GUIMenuLogic : GUILogic
 	public GameObject pnMultiplayer;
 	public GameObject pnConnecting;
 	public MultiplayerNotificationPanel pnMultiplayerNotification;
+	public ConnectionTestPanel pnConnectionTest;
 	public GameObject coppaPanelPrefab;
 	public UIPanel pnSelectCar;
 	public UIButton rateButton;
@@ -51,6 +52,11 @@ public class GUIMenuLogic : GUILogic
 	{
 		base.OnEnable();
 		manager.guiMenuLogic = this;
+		// The menu is no multiplayer game: the car it shows sets up no network parts.
+		if (manager.gameMode == Manager.GameMode.Multiplayer)
+		{
+			manager.gameMode = Manager.GameMode.Free;
+		}
 	}
 
 	/// <summary>
@@ -83,7 +89,7 @@ public class GUIMenuLogic : GUILogic
 
 	private void ShowOnly(GameObject panel)
 	{
-		foreach (GameObject each in new GameObject[] { pnMenu, pnGameMode, pnExit, pnRate, pnMoreGames, pnMultiplayer, pnConnecting, pnMultiplayerNotification != null ? pnMultiplayerNotification.gameObject : null })
+		foreach (GameObject each in new GameObject[] { pnMenu, pnGameMode, pnExit, pnRate, pnMoreGames, pnMultiplayer, pnConnecting, pnMultiplayerNotification != null ? pnMultiplayerNotification.gameObject : null, pnConnectionTest != null ? pnConnectionTest.gameObject : null })
 		{
 			if (each != null)
 			{
@@ -436,9 +442,23 @@ public class GUIMenuLogic : GUILogic
 		ShowOnly(pnConnecting);
 	}
 
+	/// <summary>
+	/// Already connected, the connecting panel goes back to the menu, so the target room is joined
+	/// from here.
+	/// </summary>
 	public void GoToConnectingPanel()
 	{
 		ShowConnectingToMultiplayerModePanel();
+		if (manager.connection.connected)
+		{
+			manager.networkRooms.Play();
+		}
+	}
+
+	public void ShowConnectionTestPanel()
+	{
+		ShowOnly(pnConnectionTest.gameObject);
+		pnConnectionTest.Show(true);
 	}
 
 	public void ShowMultiplayerNotification(MultiplayerNotificationPanel.NotificationType type)

@@ -15,7 +15,7 @@ public abstract class MultiplayerTest : GameSceneTest
 	/// The menu with its connecting panel, the network car prefabs in Resources and a game scene
 	/// with the parts the network game looks up.
 	/// </summary>
-	protected void BootToMultiplayerMenu(System.Action addToScene = null)
+	protected void BootToMultiplayerMenu(System.Action addToScene = null, GUIMenuButton.MenuButtonFunction button = GUIMenuButton.MenuButtonFunction.GoToConnectingToMultiplayerModePanel)
 	{
 		BootToTestMenu();
 		carPrefab = PlayerCarPrefab();
@@ -52,7 +52,7 @@ public abstract class MultiplayerTest : GameSceneTest
 		});
 		Wire(panels["pnConnecting"].AddComponent<ConnectToMultiplayeModePanel>());
 		Host.Frame();
-		Press(GUIMenuButton.MenuButtonFunction.GoToConnectingToMultiplayerModePanel);
+		Press(button);
 		Assert.True(Host.RunUntil(() => Shown("pnMultiplayer"), 30));
 	}
 
@@ -285,14 +285,17 @@ public class MultiplayerTests : MultiplayerTest
 	}
 
 	[Fact]
-	public void LeavingTheGameLeavesTheRoomAndTheServer()
+	public void LeavingTheGameLeavesTheRoomTheServerAndTheMultiplayerMode()
 	{
 		StartMultiplayerGame();
 		PressGame(GUIGameButton.GameButtonFunction.Back);
 		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_MENU, 30));
+		Host.Run(3);
 		Assert.False(Manager.Instance.networkManager.connected);
 		Assert.False(Manager.Instance.networkManager.inRoom);
 		Assert.False(Manager.Instance.connection.connectionLost);
+		Assert.Equal(Manager.GameMode.Free, Manager.Instance.gameMode);
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
 	}
 
 	[Fact]
@@ -309,6 +312,46 @@ public class MultiplayerTests : MultiplayerTest
 		FriendEntry ann = Assert.Single(lobby.grid.GetComponentsInChildren<FriendEntry>());
 		Assert.Equal("Ann", ann.name.text);
 		Assert.True(ann.isFBFriend.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void JoinOnAFriendsEntryTakesThePlayerIntoHisRoomAndGame()
+	{
+		BootToMultiplayerMenu();
+		MultiplayerPanel lobby = Lobby();
+		Manager.Instance.networkFriends.AddFriend("upidbob", "Bob", false);
+		RoomOptions options = new RoomOptions { maxPlayers = 6, customRoomProperties = new ExitGames.Client.Photon.Hashtable { { "gameMode", 0 } } };
+		PhotonStandIn.AddRoom("bobsRoom", options, "upidbob");
+		Press(GUIMenuButton.MenuButtonFunction.RefreshFriendList);
+		Host.Run(3);
+		FriendEntry bob = Assert.Single(lobby.grid.GetComponentsInChildren<FriendEntry>());
+		Click(bob.btJoin, bob, "OnClickJoin");
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 30));
+		Assert.Equal("bobsRoom", Manager.Instance.networkManager.currentRoom.name);
+		Assert.Equal(Manager.GameMode.Multiplayer, Manager.Instance.gameMode);
+	}
+
+	[Fact]
+	public void TheRaceModeButtonSelectsTheRaceAndGoesToTheLobby()
+	{
+		BootToMultiplayerMenu(null, GUIMenuButton.MenuButtonFunction.GoToRaceMode);
+		Assert.Equal(GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType.Racing, Manager.Instance.networkGame.miniGameSelected);
+		Assert.True(Manager.Instance.networkManager.inLobby);
+	}
+
+	[Fact]
+	public void TheConnectionTestButtonRunsTheTestAndAGoodResultJoinsAGame()
+	{
+		BootToMultiplayerMenu();
+		GameObject panel = GameStart.Child(panels["pnMenu"].transform.parent.gameObject, "pnConnectionTest");
+		panel.SetActive(false);
+		menu.pnConnectionTest = panel.AddComponent<ConnectionTestPanel>();
+		Wire(menu.pnConnectionTest);
+		Press(GUIMenuButton.MenuButtonFunction.GoToConnectionTestPanel);
+		Assert.True(panel.activeSelf);
+		Assert.False(Shown("pnMultiplayer"));
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 200));
+		Assert.Equal((byte)1, Manager.Instance.networkManager.currentRoom.customProperties[NetworkRooms.ROOMPROP_LATENCYGROUP]);
 	}
 
 	[Fact]

@@ -195,10 +195,13 @@ public class RacingTests : MultiplayerTest
 	}
 
 	[Fact]
-	public void APlayerJoiningARoomMarkedFullLeavesIt()
+	public void APlayerJoiningARoomMarkedFullLeavesItForTheMenu()
 	{
 		JoinAlicesRace(RacingMiniGameLogic.MiniGamePhase.Waiting, 1);
 		Assert.False(Manager.Instance.networkManager.inRoom);
 		Assert.Equal(DisconnectionCause.DisconnectBecauseOfRoomIsFull, Manager.Instance.connection.connectionLostCause);
+		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_MENU, 10));
+		Host.Run(3);
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
 	}
 }
