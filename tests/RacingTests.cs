@@ -124,7 +124,7 @@ public class RacingTests : MultiplayerTest
 	}
 
 	[Fact]
-	public void WhenAnotherPlayerWinsTheScreenNamesHimAndANonFinisherGetsNoReward()
+	public void WhenAnotherPlayerWinsTheScreenNamesHimANonFinisherGetsNoRewardAndAfterAnAdWaitsForTheNext()
 	{
 		StartRace();
 		PhotonPlayer bob = BobJoinsReadyAndTheCountdownRuns();
@@ -139,9 +139,13 @@ public class RacingTests : MultiplayerTest
 		Assert.True(screen.spFinalCountdown.gameObject.activeSelf);
 
 		decimal credits = Unibiller.GetCurrencyBalance("credits");
-		Host.Run(250);
-		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.ShowingAds, race.currentPhase);
+		Assert.True(Host.RunUntil(() => race.currentPhase == RacingMiniGameLogic.MiniGamePhase.ShowingAds, 250));
 		Assert.Equal(credits, Unibiller.GetCurrencyBalance("credits"));
+		// With ads on, the break shows an interstitial, and its end readies the player for the next race.
+		Host.Run(5);
+		Assert.Contains(Host.Log, line => line.Contains("interstitial") && line.Contains("shown"));
+		Assert.True(Manager.Instance.networkManager.player.isReady);
+		Assert.Equal(RacingMiniGameLogic.MiniGamePhase.Waiting, race.currentPhase);
 	}
 
 	[Fact]

@@ -831,13 +831,22 @@ namespace GaldaRa.Network.Minigames
 			}
 			else
 			{
-				// When ads are disabled, the ad end is triggered immediately, since no ad will
-				// call it.
-				if(Manager.Instance.ads.disabledAds)
-				{
-					OnAdEnded();
-				}
+				// The break's interstitial comes from the Ads scheduler, which shows none when ads
+				// are disabled or too soon.
+				Manager.Instance.ads.ShowAdmobOrHeyzap(false, true, true);
+				StartCoroutine("WaitForTheAdToEnd");
 			}
+		}
+
+		IEnumerator WaitForTheAdToEnd()
+		{
+			// A shown ad holds the time still until Manager.AdsEnded gives it back.
+			do
+			{
+				yield return null;
+			}
+			while (Time.timeScale == 0f);
+			OnAdEnded();
 		}
 		#endregion GAME PHASES
 
