@@ -243,6 +243,7 @@ public class GUIMenuButton : MonoBehaviour
 			logic.ShowMultiplayerPanel();
 			break;
 		case MenuButtonFunction.GoToConnectingToMultiplayerModePanel:
+			MySingleton<Manager>.Instance.networkGame.miniGameSelected = GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType.None;
 			logic.ShowConnectingToMultiplayerModePanel();
 			break;
 		case MenuButtonFunction.RefreshFriendList:

@@ -337,6 +337,8 @@ public class MultiplayerTests : MultiplayerTest
 		BootToMultiplayerMenu(null, GUIMenuButton.MenuButtonFunction.GoToRaceMode);
 		Assert.Equal(GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType.Racing, Manager.Instance.networkGame.miniGameSelected);
 		Assert.True(Manager.Instance.networkManager.inLobby);
+		Press(GUIMenuButton.MenuButtonFunction.GoToConnectingToMultiplayerModePanel);
+		Assert.Equal(GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType.None, Manager.Instance.networkGame.miniGameSelected);
 	}
 
 	[Fact]
