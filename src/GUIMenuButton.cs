@@ -243,8 +243,7 @@ public class GUIMenuButton : MonoBehaviour
 			logic.ShowMultiplayerPanel();
 			break;
 		case MenuButtonFunction.GoToConnectingToMultiplayerModePanel:
-			MySingleton<Manager>.Instance.networkGame.miniGameSelected = GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType.None;
-			logic.ShowConnectingToMultiplayerModePanel();
+			logic.GoToMultiplayer(GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType.None);
 			break;
 		case MenuButtonFunction.RefreshFriendList:
 			logic.RefreshFriendList();
@@ -253,8 +252,7 @@ public class GUIMenuButton : MonoBehaviour
 			logic.ShowConnectionTestPanel();
 			break;
 		case MenuButtonFunction.GoToRaceMode:
-			MySingleton<Manager>.Instance.networkGame.miniGameSelected = GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType.Racing;
-			logic.ShowConnectingToMultiplayerModePanel();
+			logic.GoToMultiplayer(GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType.Racing);
 			break;
 		}
 	}

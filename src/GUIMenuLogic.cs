@@ -443,6 +443,15 @@ public class GUIMenuLogic : GUILogic
 	}
 
 	/// <summary>
+	/// Goes into multiplayer for that mini-game (None for driving freely).
+	/// </summary>
+	public void GoToMultiplayer(GaldaRa.Network.Minigames.MiniGameLogic.MiniGameType miniGame)
+	{
+		manager.networkGame.miniGameSelected = miniGame;
+		ShowConnectingToMultiplayerModePanel();
+	}
+
+	/// <summary>
 	/// Already connected, the connecting panel goes back to the menu, so the target room is joined
 	/// from here.
 	/// </summary>
