@@ -40,7 +40,8 @@ public class Billboard : MonoBehaviour {
 	
 	
 	// Private vars
-	private int index = 0;
+	// -1 so the first tick steps to frame 0.
+	private int index = -1;
 	private bool isPing = true;
 	private float randomZAngle;
 	private Mesh mesh;
@@ -64,7 +65,7 @@ public class Billboard : MonoBehaviour {
 		mainCamera = Camera.main;
 
 		if(!saveStateOnDisable) {
-			index = 0;
+			index = -1;
 			isPing = true;
 		}
 
@@ -79,8 +80,11 @@ public class Billboard : MonoBehaviour {
 
 
 	private void Start () {
-		// Starts at zero scale; only BillboardInAngle grows it through UpdateSize.
-		transform.localScale = Vector3.zero;
+		// BillboardInAngle starts at zero scale and grows through UpdateSize; the other modes keep
+		// their own scale.
+		if(billboardingMode == BillboardingMode.BillboardInAngle) {
+			transform.localScale = Vector3.zero;
+		}
 		
 		if(randomRotation) {
 			randomZAngle = Random.Range(-180f, 180f);
@@ -121,15 +125,13 @@ public class Billboard : MonoBehaviour {
 					if(isPing == true) {
 						// PingPong turns at both ends without repeating the end frame. For
 						// example, with 4 sprites: 0,1,2,3,2,1,0,1...
-						if(++index == spriteCount) {
-							--index;
+						if(++index == spriteCount - 1) {
 							isPing = false;
 						}
 					}
 					else {
 						if(--index == 0) {
 							if(loop == true) {
-								++index;
 								isPing = true;
 							}
 							else {

@@ -97,7 +97,7 @@ public class CarController : MonoBehaviour
     public float speed;
     float wantedRPM;
     float curRotation;
-    float brackF;
+    float brackF = 1;
 
     public AudioClip brakeSound;
     float accel;
@@ -807,7 +807,7 @@ public class CarController : MonoBehaviour
                 }
                 else
                 {
-                    brackF = Mathf.Lerp(brackF, 0, 0.01f);
+                    brackF = Mathf.Lerp(brackF, 1, 0.01f);
                 }
                 curRotation = wheel.rotation;
             }
@@ -815,10 +815,9 @@ public class CarController : MonoBehaviour
             curve.asymptoteValue = 5000.0f;
             curve.extremumSlip = 2f;
             curve.asymptoteSlip = 20f;
-            // Friction stiffness is divided by brackF. brackF is close to 1 at speed, 3 at low
-            // speed and up to 10 under hard braking, so the tyres lose grip as brackF rises. If
-            // brackF is at or near 0, for example while standing still, the division gives a very
-            // large stiffness.
+            // Friction stiffness is divided by brackF. brackF starts at 1 and is close to 1 at speed
+            // and standing still, 3 at low speed and up to 10 under hard braking, so the tyres lose
+            // grip as brackF rises.
             curve.stiffness = stiffness / brackF;
             col.forwardFriction = curve;
 

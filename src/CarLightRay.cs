@@ -16,7 +16,7 @@ public class CarLightRay : MonoBehaviour {
 	public float lampStartOffset = -5.0f;
 	public float lampRayDistance = 5.0f;
 	public LayerMask layerMask;
-	public LayerMask lampsLayerMask = LayerMask.NameToLayer("LampLight");
+	public LayerMask lampsLayerMask;
 
 	float objetiveLightValue = 1.0f;
 	float speedInterpolation = 3.0f;
@@ -47,6 +47,8 @@ public class CarLightRay : MonoBehaviour {
 
 	void Start ()
 	{
+		// The layer lookup is not allowed in a field initializer; the linecast needs a mask.
+		lampsLayerMask = 1 << LayerMask.NameToLayer("LampLight");
 		objetiveLightValue = referenceLightValue;
 		// Takes whichever Light the scene search returns first; LaunchRay casts against its
 		// direction.

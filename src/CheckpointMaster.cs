@@ -132,7 +132,8 @@ public class CheckpointMaster : MonoBehaviour
     private void DoCheckSecuentialMode(Vector3 position, Vector3 radius)
     {
         //Si no ha pasado por checkpoints, debe pasar por el primero para comenzar a avanzar
-        if (IsInCurrentCheckpoint(position, radius) || IsInGoalCheckpoint(position, radius))
+        // Any goal box counts only once a goal is the current checkpoint.
+        if (IsInCurrentCheckpoint(position, radius) || (GetCurrent().isGoal && IsInGoalCheckpoint(position, radius)))
         {
             PlayDoneAudio();
 

@@ -6,6 +6,7 @@ using UnityEngine;
 public class Chronometer
 {
     private static float _last;		// Time.time de la última vez que se actualizó _elapsed
+    private static float _lastRemaining;	// Time.time de la última vez que se actualizó _remaining
     private static float _elapsed;	// Segundos que han pasado desde Start
     private static float _remaining;	// Segundos restantes
     private static bool _paused;		// ¿Estamos en pausa?
@@ -29,7 +30,7 @@ public class Chronometer
             _paused = false;
 
         _running = true;
-        _last = Time.time;
+        _last = _lastRemaining = Time.time;
     }
 
     // El cronómetro retoma desde donde acabó
@@ -44,7 +45,7 @@ public class Chronometer
         _paused = false;
 
         _running = true;
-        _last = Time.time;
+        _last = _lastRemaining = Time.time;
     }
 
     // Cuando ejecutemos Pause, el cronómetro se quedará en pausa
@@ -78,7 +79,7 @@ public class Chronometer
 
         _elapsed = 0;
         _remaining = 0;
-        _last = 0;
+        _last = _lastRemaining = 0;
     }
 
 
@@ -119,9 +120,8 @@ public class Chronometer
         if (!_running)
             return;
 
-        // Elapsed and remaining share _last, so each update moves it and the other value loses
-        // that span; e.g. GetElapsed then GetRemaining in one frame leaves remaining almost
-        // unchanged.
+        // Elapsed and remaining keep their own timestamps, so reading one does not take time from
+        // the other.
         _elapsed += Time.time - _last;
         _last = Time.time;
     }
@@ -131,7 +131,7 @@ public class Chronometer
         if (!_running)
             return;
 
-        _remaining -= (Time.time - _last);
-        _last = Time.time;
+        _remaining -= (Time.time - _lastRemaining);
+        _lastRemaining = Time.time;
     }
 }

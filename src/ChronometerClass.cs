@@ -7,6 +7,8 @@ using UnityEngine;
 public class ChronometerClass
 {
     private float _last;		// Time.time de la última vez que se actualizó _elapsed
+    private float _lastRemaining;	// Time.time de la última vez que se actualizó _remaining
+    private float _lastUnscaled;	// realtimeSinceStartup de la última vez que se actualizó _remainingUnescaled
     private float _elapsed;	// Segundos que han pasado desde Start
     private float _remaining;	// Segundos restantes
     private float _remainingUnescaled;	// Segundos restantes en tiempo real
@@ -28,7 +30,8 @@ public class ChronometerClass
             _paused = false;
 
         _running = true;
-        _last = Time.time;
+        _last = _lastRemaining = Time.time;
+        _lastUnscaled = Time.realtimeSinceStartup;
     }
 
     // El cronómetro retoma desde donde acabó
@@ -43,7 +46,8 @@ public class ChronometerClass
         _paused = false;
 
         _running = true;
-        _last = Time.time;
+        _last = _lastRemaining = Time.time;
+        _lastUnscaled = Time.realtimeSinceStartup;
     }
 
     // Cuando ejecutemos Pause, el cronómetro se quedará en pausa
@@ -76,7 +80,7 @@ public class ChronometerClass
         _elapsed = 0;
         _remaining = 0;
         _remainingUnescaled = 0;
-        _last = 0;
+        _last = _lastRemaining = _lastUnscaled = 0;
     }
 
 
@@ -139,10 +143,9 @@ public class ChronometerClass
         if (!_running)
             return;
 
-        // Each update subtracts the scaled time since the last update of any kind and then moves
-        // _last.
-        _remaining -= (Time.time - _last);
-        _last = Time.time;
+        // Each update subtracts the scaled time since the last update of the countdown.
+        _remaining -= (Time.time - _lastRemaining);
+        _lastRemaining = Time.time;
     }
 
     private void UpdateRemainingUnscaled()
@@ -150,9 +153,8 @@ public class ChronometerClass
         if (!_running)
             return;
 
-        // _last comes from Time.time in Start and the other updates but from realtimeSinceStartup
-        // here; mixing the two clocks on one instance gives wrong steps.
-        _remainingUnescaled -= (Time.realtimeSinceStartup - _last);
-        _last = Time.realtimeSinceStartup;
+        // The real-time countdown keeps its own realtimeSinceStartup stamp.
+        _remainingUnescaled -= (Time.realtimeSinceStartup - _lastUnscaled);
+        _lastUnscaled = Time.realtimeSinceStartup;
     }
 }

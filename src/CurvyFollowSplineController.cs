@@ -124,9 +124,9 @@ public class CurvyFollowSplineController : MonoBehaviour
                     }
                     else
                     {
-                        // Once easing ends the speed goes back to this segment's desireSpeed, not
-                        // the next one.
-                        _followSpline.Speed = _desireSpeed;
+                        // Once easing ends the speed stays at the next speed for the rest of the
+                        // segment.
+                        _followSpline.Speed = _nextDesireSpeed;
                     }
                 }
                 else

@@ -29,7 +29,7 @@ public class Lifeguard : MonoBehaviour
 	private void OnDisable()
 	{
 		isLifeguardActive = false;
-		StopCoroutine(CheckYPosition());
+		StopAllCoroutines();
 	}
 
 	private IEnumerator CheckYPosition()
@@ -54,7 +54,8 @@ public class Lifeguard : MonoBehaviour
 				yield return null;
 			}
 			myTransform.rotation = Quaternion.identity;
-			myTransform.position = currentZone.spawnTransformZone.position;
+			// Without a current zone the body goes back to the game's first spawn point.
+			myTransform.position = currentZone ? currentZone.spawnTransformZone.position : MySingleton<Manager>.Instance.gameLogic.firstSpawnPoint.position;
 		}
 		yield return new WaitForSeconds(1f);
 		if (isLifeguardActive)

@@ -1,11 +1,11 @@
 using UnityEngine;
 
 public class LightsControlIluminateCar : MonoBehaviour {
-	private int layerMask = LayerMask.NameToLayer("Car");
+	private int layerMask;
 
 	// Use this for initialization
 	void Start () {
-	
+		layerMask = LayerMask.NameToLayer("Car");
 	}
 	
 	// Update is called once per frame
@@ -21,11 +21,9 @@ public class LightsControlIluminateCar : MonoBehaviour {
 			Transform padre = myTrigger.transform.parent;
 
 			if (padre != null){
-				// Assumes a grandparent exists; a collider whose parent is the root hits a null
-				// here.
 				padre = padre.transform.parent;
 
-				if(padre.gameObject.layer == layerMask)
+				if(padre != null && padre.gameObject.layer == layerMask)
 				{
 				}
 			}
@@ -43,7 +41,7 @@ public class LightsControlIluminateCar : MonoBehaviour {
 			if (padre != null){
 				padre = padre.transform.parent;
 
-				if(padre.gameObject.layer == layerMask)
+				if(padre != null && padre.gameObject.layer == layerMask)
 				{
 				}
 			}

@@ -182,9 +182,9 @@ public class NormalCharacterMotor : CharacterMotor
                                 if (carVelocity.magnitude > 1)
                                 {
                                     hiter.audio.Play();
-                                    // Damage scales with the hit rigidbody's spin: an angular
-                                    // velocity of 0.1 costs 30 health.
-                                    health -= (hit.rigidbody.angularVelocity.magnitude) * 300;
+                                    // Damage scales with the car's spin: an angular velocity of
+                                    // 0.1 costs 30 health.
+                                    health -= (item.transform.root.rigidbody.angularVelocity.magnitude) * 300;
                                 }
                             }
 

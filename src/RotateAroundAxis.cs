@@ -16,7 +16,7 @@ public class RotateAroundAxis : MonoBehaviour  {
 	// Update is called once per frame
 	void Update () {
 		transform.position = pivot.position;
-		transform.Rotate(pivot.up, angularSpeed * Time.deltaTime);
+		transform.Rotate(pivot.up, angularSpeed * Time.deltaTime, Space.World);
 		// The object is placed on the pivot, turned, then stepped back along its new forward by
 		// the radius.
 		transform.position -= transform.forward * defaultDistance;

@@ -178,7 +178,7 @@ public class TSNoPhysicCar : MonoBehaviour {
 			}
 		}
 
-		if(Mathf.Abs(transform.localRotation.x) >= 20.0f)
+		if(Mathf.Abs(Mathf.DeltaAngle(0f, transform.localEulerAngles.x)) >= 20.0f)
 			Debug.LogError ("inclinacion excesiva - error");
 	}
 
@@ -187,7 +187,7 @@ public class TSNoPhysicCar : MonoBehaviour {
 		// Acceleration is engineTorque times throttle, minus brakeTorque times brake only while
 		// speed is positive, and is capped above by maxAcceleration. For example, engineTorque 4
 		// and throttle 0.5 give a = 2, so with deltaTime 0.02 a speed of 10 becomes 10.04, which
-		// is then capped at maxSpeed.
+		// is then kept between 0, where braking stops the car, and maxSpeed.
 		a=0;
 		v0 = speed;
 		if (throttle > 0) {
@@ -204,7 +204,7 @@ public class TSNoPhysicCar : MonoBehaviour {
 		t =  Time.deltaTime;
 		v =  v0 + a * t;
 
-		v =  Mathf.Min(v,commonProperties.maxSpeed);
+		v =  Mathf.Clamp(v,0,commonProperties.maxSpeed);
 
 		return v;
 	}

@@ -34,9 +34,10 @@ public class VehicleCamera : MonoBehaviour
 			{
 				Vector3 sped = target.rigidbody.velocity;
 				sped.y = 0;
-				// Signed angle between heading and flat velocity. Reversing gives about 180, which
-				// swings the camera to face the direction of travel.
-				float myAngle = Vector3.Angle(target.forward, sped) * Mathf.Sign(Vector3.Dot(target.forward, sped));
+				// Signed angle between heading and flat velocity, negative when the car slides to its
+				// left. Reversing gives about 180, which swings the camera to face the direction of
+				// travel.
+				float myAngle = Vector3.Angle(target.forward, sped) * Mathf.Sign(Vector3.Dot(target.right, sped));
 				yAngle += myAngle;
 			}			
 		}

@@ -126,6 +126,35 @@ public class ChallengeTests : GameSceneTest
 		Assert.Null(GameObject.Find("2Game_Trial_01"));
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
 	}
+
+	[Fact]
+	public void TrialWhoseGoalIsAtTheStartEndsOnlyBackAtTheGoalAfterEveryCheckpoint()
+	{
+		StartGameWithChallenge(ChallangeKey.Trial, ChallangeType.Trial, ChallangeSceneIndex._2Game_Trial_01, delegate
+		{
+			GameObject track = new GameObject("2Game_Trial_01");
+			track.SetActive(false);
+			float[] places = { 120f, 140f, 100f };
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject checkpoint = GameStart.Child(track, (i + 1).ToString());
+				checkpoint.transform.position = new Vector3(places[i], 0f, 0f);
+				checkpoint.AddComponent<CheckpointScript>().isGoal = i == 2;
+			}
+			track.AddComponent<CheckpointMaster>();
+			track.SetActive(true);
+		});
+		EnterAndPlay();
+		Host.Run(30);
+		Assert.False(hud.pnResult.gameObject.activeSelf);
+		DriveTo(120f);
+		DriveTo(100f);
+		Assert.False(hud.pnResult.gameObject.activeSelf);
+		DriveTo(140f);
+		DriveTo(100f);
+		Assert.True(hud.pnResult.gameObject.activeSelf);
+	}
+
 	[Fact]
 	public void RadarRunAddsTheSpeedsAtTheCamerasAndKeepsTheBest()
 	{

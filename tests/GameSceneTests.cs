@@ -588,5 +588,10 @@ public class CarMotionTests : GameSceneTest
 		Host.Run(10);
 		Assert.True(camera.fieldOfView > 60f);
 		Assert.True(follow.distance < 5f);
+
+		// Sliding to the left swings the camera to the left of the heading.
+		gameLogic.carControl.rigidbody.velocity = gameLogic.currentCar.forward * 20f - gameLogic.currentCar.right * 10f;
+		Host.Run(30);
+		Assert.True(Mathf.DeltaAngle(gameLogic.currentCar.eulerAngles.y, cameraObject.transform.eulerAngles.y) < -10f);
 	}
 }

@@ -207,6 +207,15 @@ public class PropsTests : HostTest
 		master.SetEnableAll(false);
 		Assert.False(path.IsFinalized());
 		Assert.False(flyCamera.gameObject.activeSelf);
+
+		// An easing that ends before the segment does holds the next speed to its end.
+		CurvyFollowSplineController quick = Follower("quick", 0.1f, 0f, 3f, 1f);
+		FollowSpline quickFollow = quick.GetComponent<FollowSpline>();
+		quick.Play();
+		Assert.True(Host.RunUntil(() => quickFollow.CurrentSegmentF > 0.9f, 200));
+		Host.Run(5);
+		Assert.Equal("cp0", quickFollow.CurrentSegment.name);
+		Assert.Equal(1f, quickFollow.Speed);
 	}
 
 	[Fact]

@@ -92,6 +92,7 @@ public class TrafficTests : GameSceneTest
 		Assert.Equal(3, pool.numCars);
 		CarController parked = System.Array.Find(active, car => car.transform.position == parking.transform.position).GetComponent<CarController>();
 		Assert.Equal(CarMode.Empty, parked.carMode);
+		Assert.All(active, car => Assert.True(float.IsFinite(car.GetComponentInChildren<WheelCollider>().forwardFriction.stiffness)));
 		CarController driving = System.Array.Find(active, car => car.GetComponent<CarController>().currentPoint == first.transform).GetComponent<CarController>();
 		Assert.Equal(CarMode.AICar, driving.carMode);
 		Assert.Same(second.transform, driving.next_point);
@@ -195,6 +196,14 @@ public class TrafficTests : GameSceneTest
 		Assert.True(car.speed > 0f && car.throttle > 0f);
 		Assert.True(car.transform.position.z > start.z);
 		Assert.Null(car.GetComponent<Rigidbody>());
+
+		// Braking to a slow road speed stops at zero, not below.
+		car.GetComponent<TSCommonProperties>().brakeTorque = 100f;
+		car.GetComponent<TSTrafficAI>().maxSpeed = 1f;
+		car.speed = 2f;
+		Host.Frame();
+		Assert.True(car.brake > 0f);
+		Assert.Equal(0f, car.speed);
 
 		TestSwitcher detector = gameLogic.currentCar.GetComponentInChildren<TestSwitcher>();
 		Collider body = car.transform.Find("body").collider;

@@ -107,6 +107,12 @@ public class ZoneTests : GameSceneTest
 		Assert.Equal(Vector3.zero, car.rigidbody.velocity);
 		Assert.Equal(2, builds["Zone_City"]);
 		Assert.NotNull(GameObject.Find("Zone_City"));
+
+		Manager.Instance.levelZone = null;
+		car.position = new Vector3(50f, -90f, 50f);
+		Host.Run(40);
+		Assert.Equal(gameLogic.firstSpawnPoint.position, car.position);
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
 	}
 }
 
@@ -407,6 +413,41 @@ public class CarEffectsTests : GameSceneTest
 		Assert.Equal(toCar.normalized.x, sign.transform.forward.x, 3);
 		Assert.Equal(toCar.normalized.z, sign.transform.forward.z, 3);
 	}
+
+	/// <summary>
+	/// The frame a sprite sheet of one row shows, one per tick (ten a second).
+	/// </summary>
+	private static string Frames(Billboard.PlayMode mode, bool loop, int ticks)
+	{
+		GameObject spriteObject = new GameObject("sprite");
+		spriteObject.SetActive(false);
+		Billboard sprite = spriteObject.AddComponent<Billboard>();
+		sprite.material = new Material(Shader.Find("Sprite"));
+		sprite.billboardingMode = Billboard.BillboardingMode.Horizontal;
+		sprite.playMode = mode;
+		sprite.loop = loop;
+		sprite.rows = 1;
+		sprite.columns = 4;
+		sprite.spriteCount = mode == Billboard.PlayMode.Linear ? 3 : 4;
+		sprite.framesPerSecond = 10;
+		spriteObject.SetActive(true);
+		string frames = "";
+		for (int i = 0; i < ticks && spriteObject.activeSelf; i++)
+		{
+			Host.Frame(0.1f);
+			frames += Mathf.RoundToInt(sprite.renderer.material.GetTextureOffset("_MainTex").x * 4);
+		}
+		Assert.Equal(Vector3.one, spriteObject.transform.localScale);
+		return frames + (spriteObject.activeSelf ? "" : " off");
+	}
+
+	[Fact]
+	public void AnimatedSpritesPlayFromTheirFirstFrame()
+	{
+		StartGame();
+		Assert.Equal("0123210123", Frames(Billboard.PlayMode.PingPong, true, 10));
+		Assert.Equal("0122 off", Frames(Billboard.PlayMode.Linear, false, 10));
+	}
 }
 
 /// <summary>
@@ -487,6 +528,25 @@ public class WorldPropsTests : HostTest
 		Host.Run(30);
 		Assert.Equal(5f, Vector3.Distance(pivot.transform.position, bird.transform.position), 3);
 		Assert.Equal(new Vector3(0f, 0f, 5f), bird.transform.position);
+
+		// Looking down at the pivot, the orbit stays level at its height.
+		bird.transform.rotation = Quaternion.Euler(30f, 90f, 0f);
+		Host.Run(30);
+		Assert.Equal(2.5f, bird.transform.position.y, 3);
+		Assert.Equal(5f, Vector3.Distance(pivot.transform.position, bird.transform.position), 3);
+	}
+
+	[Fact]
+	public void LampTriggerTakesACarColliderAtTheTopOfItsCar()
+	{
+		GameObject lamp = new GameObject("lamp");
+		lamp.AddComponent<LightsControlIluminateCar>();
+		Host.Frame();
+		Collider car = Car("car");
+		car.gameObject.layer = LayerMask.NameToLayer("Car");
+		lamp.SendMessage("OnTriggerEnter", car);
+		lamp.SendMessage("OnTriggerExit", car);
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
 	}
 }
 
