@@ -141,7 +141,8 @@ public class ChallengePullDownBehaviour : MonoBehaviour
         DisableButtons();
 
         // Only siblings below this category move. Each tween re-enables all colliders when it
-        // finishes; if this is the last category, no tween runs and the colliders stay disabled.
+        // finishes; if this is the last category, no tween runs and the colliders are enabled at
+        // once.
         for (int i = (myindex + 1); i < categoryList.Count; i++)
         {
             oldPos = categoryList[i].localPosition;
@@ -150,6 +151,8 @@ public class ChallengePullDownBehaviour : MonoBehaviour
             TweenPosition tmp = TweenPosition.Begin(categoryList[i].gameObject, 0.5f, newPos);
             tmp.AddOnFinished(EnableButtons);
         }
+        if (myindex + 1 >= categoryList.Count)
+            EnableButtons();
 
         toogle = true;
     }
@@ -162,7 +165,8 @@ public class ChallengePullDownBehaviour : MonoBehaviour
 
     /// <summary>
     /// Does nothing when already closed, so repeated calls cannot move the siblings twice. With
-    /// inmediate set, the siblings jump into place and no tween re-enables the colliders.
+    /// inmediate set, the siblings jump into place and no tween re-enables the colliders; the last
+    /// category has no siblings below and re-enables them at once.
     /// </summary>
     public void HidePullDown(bool inmediate = false)
     {
@@ -237,6 +241,8 @@ public class ChallengePullDownBehaviour : MonoBehaviour
                     categoryList[i].transform.localPosition = newPos;
                 }
             }
+            if (myindex + 1 >= categoryList.Count)
+                EnableButtons();
         }
         toogle = false;
     }

@@ -136,9 +136,12 @@ public void ShowPullDown () {
 		targetPosition = new Vector3(origin.x,origin.y-displacementOffset,origin.z);
 		TweenPosition tweenPos = TweenPosition.Begin(((Transform)categoryList[j]).gameObject, 0.5f,targetPosition);
 		// Each moving category re-enables every collider when it finishes. With no category below,
-		// nothing re-enables them here.
+		// they are re-enabled at once.
 		tweenPos.AddOnFinished (EnableButtons);
 
+	}
+	if (indexCaller+1 >= categoryList.Count) {
+		EnableButtons ();
 	}
 	
 	// Set last, so the HidePullDown calls above see this category as still closed.
@@ -205,6 +208,10 @@ public void ShowPullDown () {
 				}
 			
 
+			}
+			// With no category below, no tween re-enables the buttons.
+			if (indexCaller+1 >= categoryList.Count) {
+				EnableButtons ();
 			}
 		}
 

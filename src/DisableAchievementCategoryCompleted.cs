@@ -15,6 +15,11 @@ public class DisableAchievementCategoryCompleted : MonoBehaviour {
 		}
 	}
 
+	void OnDestroy()
+	{
+		MySingleton<AchievementManager>.Instance.AchievementCategoryCompleted -= AchievementCategoryCompleted;
+	}
+
 	void AchievementCategoryCompleted (AchievementManager.AchievementCategory category)
 	{
 		if(category == categoryToCheck)

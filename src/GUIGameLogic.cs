@@ -537,7 +537,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
         // stops while the screen is disabled.
         MySingleton<Manager>.Instance.billingManager.StarterPackBoughtEvent -= StarterPackWasBought;
         CancelInvoke("CheckForNewCarAvailable");
-        StopCoroutine(RefreshCrono());
+        StopCoroutine("RefreshCrono");
     }
 
 	/// <summary>
@@ -1223,7 +1223,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 
             NGUITools.SetActive(spNextCar.gameObject, true);
 
-            btNextToUnlock.GetComponent<GUIGameButton>().function = GUIGameButton.GameButtonFunction.NewCar;
+            if (btNextToUnlock) btNextToUnlock.GetComponent<GUIGameButton>().function = GUIGameButton.GameButtonFunction.NewCar;
 
             if (nextCarByDistance.price > 0)
             {
@@ -1308,7 +1308,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 
         lbToUnlock.text = Localization.Get(OTHER_GAME);
 
-        btNextToUnlock.GetComponent<GUIGameButton>().function = GUIGameButton.GameButtonFunction.GoToIsland;
+        if (btNextToUnlock) btNextToUnlock.GetComponent<GUIGameButton>().function = GUIGameButton.GameButtonFunction.GoToIsland;
     }
 
     /// <summary>
@@ -1582,19 +1582,20 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     
     /// <summary>
     /// Swaps the store icon back to the plain one, clears the Manager flag for the starter-pack
-    /// popup and re-lays out the packs grid after its element is hidden.
+    /// popup and re-lays out the packs grid after its element is hidden. Start destroys the store
+    /// icons and the packs grid, so they are skipped once gone.
     /// </summary>
     public void HideStarterPack()
     {
         NGUITools.SetActive(starterPackElement, false);
-        NGUITools.SetActive(spStoreStarterPack.gameObject, false);
-        NGUITools.SetActive(spStore.gameObject, true);
+        if (spStoreStarterPack) NGUITools.SetActive(spStoreStarterPack.gameObject, false);
+        if (spStore) NGUITools.SetActive(spStore.gameObject, true);
   
         NGUITools.SetActive(pnStarterPack.gameObject, false);
         MySingleton<Manager>.Instance.starterPackPanelIsActive = false;
-        packsGrid.Reposition();
+        if (packsGrid) packsGrid.Reposition();
         
-        StopCoroutine(RefreshCrono());  
+        StopCoroutine("RefreshCrono");  
     }
 
     /// <summary>
@@ -1627,10 +1628,10 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
         if (!SettingsManager.GetStarterPackBoughtOrEnded())
         {
           NGUITools.SetActive(starterPackElement, true);
-          NGUITools.SetActive(spStoreStarterPack.gameObject, true);
-          NGUITools.SetActive(spStore.gameObject, false);
-          packsGrid.Reposition();
-            StartCoroutine(RefreshCrono());
+          if (spStoreStarterPack) NGUITools.SetActive(spStoreStarterPack.gameObject, true);
+          if (spStore) NGUITools.SetActive(spStore.gameObject, false);
+          if (packsGrid) packsGrid.Reposition();
+            StartCoroutine("RefreshCrono");
            
         }
         else

@@ -120,7 +120,7 @@ public class GUIStoreLogic : GUILogic
     }
     // The countdown runs only while the offer is still available. When the countdown ends,
     // RefreshCrono marks the offer ended and hides it.
-    this.StartCoroutine(this.RefreshCrono());
+    this.StartCoroutine("RefreshCrono");
   }
   else
   {
@@ -160,9 +160,7 @@ private void OnDisable()
   NGUITools.SetActive(this.currentUIRootDisabled.gameObject, true);
   this.currentUIRootDisabled = (GameObject) null;
   Manager.Instance.billingManager.StarterPackBoughtEvent -= new BillingManager.StarterPackBought(this.StarterPackWasBought);
-  // StopCoroutine is given a new enumerator instance here, so the running countdown can keep going
-  // until its own check ends it.
-  this.StopCoroutine(this.RefreshCrono());
+  this.StopCoroutine("RefreshCrono");
 }
 
     public void ShowStarterPackBought()
@@ -992,7 +990,7 @@ public void ShowOffersPanel(bool show, bool isPack = false)
         NGUITools.SetActive(this.leftArrow.gameObject, this.arrowIndex != 0);
         NGUITools.SetActive(this.rigthArrow.gameObject, this.arrowIndex != this.currentCars.Length - 1);
         if ((bool) (Object) this.currentCars[this.arrowIndex])
-          NGUITools.SetActive(this.btBuyCar.gameObject, this.currentCars[this.arrowIndex].GetComponent<InfoCar>().purchasable);
+          NGUITools.SetActive(this.btBuyCar.gameObject, this.currentCars[this.arrowIndex].GetComponent<InfoCar>().purchasable && !this.currentCars[this.arrowIndex].GetComponent<InfoCar>().isBought);
         InfoCar component = this.currentCars[this.arrowIndex].GetComponent<InfoCar>();
         this.HideSoloPackButton(component.isBought || component.purchasable);
         break;

@@ -124,9 +124,12 @@ public class NotificationManager : MonoBehaviour {
 
     /// <summary>
     /// A scene load can destroy the parented notification, so it is shown again from the queue once
-    /// a UI root exists.
+    /// a UI root exists; one that survived the load stays as it is.
     /// </summary>
     void OnLevelWasLoaded(int level) {
+        if (currentNotification) {
+            return;
+        }
         if (!Manager.Instance.currentUIRoot) {
             StartCoroutine(this.WaitAndSearchUIRoot());
         } else {

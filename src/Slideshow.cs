@@ -72,6 +72,7 @@ public class Slideshow : MonoBehaviour
 	public void OnElementPress()
 	{
 		StopCoroutine("DoSlide");
+		StopCoroutine("OnReleaseLogic");
 	}
 	
 	public void OnElementRelease()
@@ -87,6 +88,7 @@ public class Slideshow : MonoBehaviour
 		// Auto-advance resumes two slide intervals after release; restarting the coroutine resets
 		// that delay on each release.
 		yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(slideTime*2));
+		StopCoroutine("DoSlide");
 		StartCoroutine("DoSlide");
 	}
 	

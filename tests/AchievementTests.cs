@@ -27,6 +27,25 @@ public class AchievementTests : MenuTest
 	}
 
 	[Fact]
+	public void ACategoryBadgeHidesWhenItsCategoryCompletesAndLeavesWithItsScene()
+	{
+		BootToTestMenu();
+		AchievementManager achievements = MySingleton<AchievementManager>.Instance;
+		DisableAchievementCategoryCompleted leaving = new GameObject("badge").AddComponent<DisableAchievementCategoryCompleted>();
+		Host.Frame();
+		Application.LoadLevel(Manager.SCENE_MENU);
+		Host.Run(3);
+		DisableAchievementCategoryCompleted badge = new GameObject("badge").AddComponent<DisableAchievementCategoryCompleted>();
+		badge.categoryToCheck = AchievementManager.AchievementCategory.MULTIPLAYER;
+		Host.Frame();
+		achievements.ApplyAchivement(AchievementManager.Achievement.MULTIPLAYER_PLAY_FACEBOOK_FRIEND);
+		achievements.ApplyAchivement(AchievementManager.Achievement.MULTIPLAYER_PLAY_FACEBOOK_FRIEND_FULL_ROOM);
+		Assert.False(badge.gameObject.activeSelf);
+		System.Delegate handlers = (System.Delegate)typeof(AchievementManager).GetField("AchievementCategoryCompleted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(achievements);
+		Assert.DoesNotContain(handlers.GetInvocationList(), handler => handler.Target == (object)leaving);
+	}
+
+	[Fact]
 	public void OneMultiplayerAchievementLeavesItsCategoryOpen()
 	{
 		BootToTestMenu();

@@ -45,6 +45,19 @@ public class PullDownTests : HostTest
 		return result;
 	}
 
+	/// <summary>
+	/// The last category has nothing below it to move; the list stays clickable.
+	/// </summary>
+	private static void OpenAndCloseTheLast(System.Action click, Component first)
+	{
+		for (int i = 0; i < 2; i++)
+		{
+			click();
+			Host.Run(30);
+			Assert.True(first.GetComponent<BoxCollider2D>().enabled);
+		}
+	}
+
 	[Fact]
 	public void ChallengeCategoryOpensItsRowsAndMovesTheNextOneDown()
 	{
@@ -63,6 +76,8 @@ public class PullDownTests : HostTest
 		Host.Run(30);
 		Assert.Equal(ChallengePullDownBehaviour.pullDownButtonSpriteName, categories[0].pullDownButtonSprite.spriteName);
 		Assert.Equal(closed, categories[1].transform.localPosition.y, 2);
+
+		OpenAndCloseTheLast(categories[1].OnButtonPullDownClicked, categories[0]);
 	}
 
 	[Fact]
@@ -78,5 +93,33 @@ public class PullDownTests : HostTest
 		categories[0].OnButtonPullDownClicked();
 		Host.Run(30);
 		Assert.Equal(closed, categories[1].transform.localPosition.y, 2);
+
+		OpenAndCloseTheLast(categories[1].OnButtonPullDownClicked, categories[0]);
+	}
+
+	[Fact]
+	public void PackSlideshowAdvancesByItselfAndWaitsWhileHeld()
+	{
+		GameObject slidesObject = new GameObject("packs");
+		slidesObject.SetActive(false);
+		slidesObject.AddComponent<UIGrid>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameStart.Child(slidesObject, "pack" + i);
+		}
+		Slideshow slides = slidesObject.AddComponent<Slideshow>();
+		slidesObject.SetActive(true);
+		UICenterOnChild centerer = slidesObject.GetComponent<UICenterOnChild>();
+		Host.Run(2);
+		Assert.Equal("pack1", centerer.centeredObject.name);
+		Host.Run(33);
+		Assert.Equal("pack2", centerer.centeredObject.name);
+
+		slides.OnElementPress();
+		slides.OnElementRelease();
+		Host.Run(30);
+		slides.OnElementPress();
+		Host.Run(90);
+		Assert.Equal("pack2", centerer.centeredObject.name);
 	}
 }

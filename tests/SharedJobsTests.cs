@@ -27,6 +27,11 @@ public class SharedJobsTests : HostTest
 		current = Assert.Single(Object.FindObjectsOfType<NotificationOKObject>());
 		Assert.Equal("second", current.lbMessage.text);
 		Assert.Same(Manager.Instance.currentUIRoot.transform, current.transform.parent);
+
+		// A scene added on top leaves the shown notification in place.
+		Application.LoadLevelAdditive(Manager.SCENE_STORE);
+		Host.Run(3);
+		Assert.Same(current, Assert.Single(Object.FindObjectsOfType<NotificationOKObject>()));
 	}
 
 	[Fact]

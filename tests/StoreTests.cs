@@ -117,6 +117,7 @@ public class StorePackTests : StoreTest
 				pack[i].purchasable = true;
 			}
 			Manager.Instance.carsInfoPrefabs = new[] { Manager.Instance.carsInfoPrefabs[0], pack[0], pack[1], pack[2] };
+			pack[1].isBought = true;
 		}, InfoCar.PurchasablePack.pack3);
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
 		for (int i = 0; i < 3; i++)
@@ -124,8 +125,10 @@ public class StorePackTests : StoreTest
 			Assert.Equal(20 + i, store.currentCars[i].GetComponent<InfoCar>().id);
 		}
 		Assert.Equal(21, store.currentCar.GetComponent<InfoCar>().id);
+		Host.Run(60);
 		store.UpDownArrow(1);
 		Host.Run(60);
+		Assert.False(store.btBuyCar.gameObject.activeSelf);
 		store.SelectCar(1);
 		Host.Run(60);
 		Assert.Equal(22, store.currentCar.GetComponent<InfoCar>().id);
