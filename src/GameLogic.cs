@@ -263,8 +263,8 @@ public class GameLogic : MonoBehaviour
         // (FindGameLogic) looks it up.
         MySingleton<Manager>.Instance.gameLogic = this;
 
-        // This already starts InitGame once. InitializeNetworkGame starts another InitGame, so in
-        // network play it can run twice.
+        // This starts InitGame, except in network play, where InitializeNetworkGame starts it for
+        // the network car.
         InstantiateCar();
 
         musicAudioSource = gameObject.GetComponent<AudioSource>();
@@ -822,12 +822,15 @@ public class GameLogic : MonoBehaviour
         carSound = currentCar.GetComponent<CarSound>();
 
         // The car is kept inactive while its components are wired, and InitGame reactivates it as
-        // its last step.
+        // its last step. In network play it stays inactive until Start replaces it.
         instantiatedCar.SetActive(false);
         carComponents = new List<Transform>();
         carControl.FindGameLogic();
 
-        StartCoroutine(InitGame());
+        if (MySingleton<Manager>.Instance.gameMode != Manager.GameMode.Multiplayer)
+        {
+            StartCoroutine(InitGame());
+        }
     }
 
     /// <summary>

@@ -133,7 +133,14 @@ public class MultiplayerTests : MultiplayerTest
 	[Fact]
 	public void PlayCreatesARoomAndStartsTheNetworkGameWithThePlayersNetworkCar()
 	{
-		BootToMultiplayerMenu();
+		int zoneBuilds = 0;
+		Host.RegisterScene(5, "Zone_City", delegate { zoneBuilds++; });
+		BootToMultiplayerMenu(delegate
+		{
+			LevelZone zone = new GameObject("ZoneCity").AddComponent<LevelZone>();
+			zone.nameSceneZone = "Zone_City";
+			gameLogic.firstLevelZone = zone;
+		});
 		Assert.True(Manager.Instance.networkManager.inLobby);
 		Assert.Equal(SettingsManager.GetPlayername(), Manager.Instance.networkManager.player.name);
 		Assert.Equal(SettingsManager.GetUPID(), PhotonNetwork.player.name);
@@ -154,6 +161,7 @@ public class MultiplayerTests : MultiplayerTest
 		Assert.True(car.GetComponent<CarControl>().enabled);
 		Assert.True(gui.exclusiveNetworkElements.activeSelf);
 		Assert.False(gui.exclusiveFreeElements.activeSelf);
+		Assert.Equal(1, zoneBuilds);
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
 	}
 
