@@ -1263,12 +1263,11 @@ public class GameLogic : MonoBehaviour
         if (MySingleton<Manager>.Instance.selectedGame != Manager.SelectedGame.MultiplayerDriving)
         {
             int numberPlayersFriends = 0;
-            // The loop runs playersCount + 1 times but checks the same networkPlayer each time. A
-            // friend therefore adds one to the count per pass, and the full-room achievement
-            // depends on that count.
-            for (int i = 0; i <= MySingleton<Manager>.Instance.networkManager.playersCount; i++)
+            // Each player in the room is checked once, so the count is the friends in the room.
+            // The full-room achievement asks for every other place of a full room to hold one.
+            for (int i = 0; i < MySingleton<Manager>.Instance.networkManager.playersCount; i++)
             {
-                if (MySingleton<Manager>.Instance.networkFriends.IsFriend(networkPlayer))
+                if (MySingleton<Manager>.Instance.networkFriends.IsFriend(MySingleton<Manager>.Instance.networkManager.playerList[i]))
                 {
                     numberPlayersFriends ++;
 
@@ -1277,7 +1276,7 @@ public class GameLogic : MonoBehaviour
                         MySingleton<AchievementManager>.Instance.ApplyAchivement(AchievementManager.Achievement.MULTIPLAYER_PLAY_FACEBOOK_FRIEND);
                         MySingleton<Manager>.Instance.guiGameLogic.ActiveAchievementPanel(true);
 
-                        if (numberPlayersFriends >= MySingleton<Manager>.Instance.connection.maxPlayersPerRoom)
+                        if (numberPlayersFriends >= MySingleton<Manager>.Instance.connection.maxPlayersPerRoom - 1)
                         {
                             MySingleton<AchievementManager>.Instance.ApplyAchivement(AchievementManager.Achievement.MULTIPLAYER_PLAY_FACEBOOK_FRIEND_FULL_ROOM);
                             MySingleton<Manager>.Instance.guiGameLogic.ActiveAchievementPanel(true);

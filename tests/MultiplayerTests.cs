@@ -199,6 +199,21 @@ public class MultiplayerTests : MultiplayerTest
 	}
 
 	[Fact]
+	public void TheFullRoomFriendAchievementComesOnlyWhenFriendsFillTheRoom()
+	{
+		StartMultiplayerGame();
+		string fullRoom = AchievementManager.Achievement.MULTIPLAYER_PLAY_FACEBOOK_FRIEND_FULL_ROOM.ToString();
+		for (int i = 1; i < Manager.Instance.connection.maxPlayersPerRoom; i++)
+		{
+			Assert.Equal(0, SettingsManager.GetAchievement(fullRoom));
+			Manager.Instance.networkFriends.friends.Add(new Friend("upid" + i, "Friend" + i, false));
+			PhotonStandIn.AddRemotePlayer("upid" + i, new ExitGames.Client.Photon.Hashtable { { NetworkPlayer.PLAYERPROP_UPID, "upid" + i } });
+			Host.Frame();
+		}
+		Assert.Equal(1, SettingsManager.GetAchievement(fullRoom));
+	}
+
+	[Fact]
 	public void ThePlayerListAddsAFriendWhoStaysSavedAndIgnoresAPlayer()
 	{
 		StartMultiplayerGame();
