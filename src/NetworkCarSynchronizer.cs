@@ -208,7 +208,7 @@ public class NetworkCarSynchronizer : NetworkBehaviour
                         // Hay un nuevo estado para interpolar
                         float tikInt = 0.02f;
                         // Each segment lasts a fixed 20 ms minus the spare, so it can reach zero
-                        // or go negative when syncDelay is large.
+                        // or go negative when syncDelay is large; such a segment ends at once.
                         interpolationBackTime = tikInt - spareLerp;
                         syncTime = 0f;
                         t = 0f;
@@ -224,7 +224,7 @@ public class NetworkCarSynchronizer : NetworkBehaviour
                     syncTime += Time.deltaTime;
                     // With no clamp, t may go past 1, and the unclamped lerp then extrapolates
                     // past the target for that frame.
-                    t = syncTime / interpolationBackTime;
+                    t = interpolationBackTime > 0 ? syncTime / interpolationBackTime : 1f;
 					
                     sharedTransform.position = Vector3LerpUnclamped(lastState.syncPosition, targetState.syncPosition, t);
                     sharedTransform.rotation = Quaternion.Slerp(lastState.syncRotation, targetState.syncRotation, t);

@@ -458,6 +458,14 @@ public class MultiplayerTests : MultiplayerTest
 		Host.Run(10);
 		Assert.InRange(Vector3.Distance(path[1], bobsCar.transform.position), 0f, 0.5f);
 
+		remote.syncDelay = 0.03f;
+		for (int i = 2; i < 6; i++)
+		{
+			remote.OnPhotonSerializeView(new PhotonStream(false, new object[] { new Vector3(5f, 0f, 6f + i), Quaternion.identity, i }), new PhotonMessageInfo(bob, PhotonNetwork.time + i * 0.1, view));
+		}
+		Host.Run(10);
+		Assert.InRange(Vector3.Distance(new Vector3(5f, 0f, 11f), bobsCar.transform.position), 0f, 0.5f);
+
 		gameLogic.currentCar.position = new Vector3(40f, 0f, 40f);
 		Host.Run(3, 1f);
 		Assert.Equal(new Vector3(40f, 0f, 40f), Manager.Instance.connection.reconnectionData.position);
