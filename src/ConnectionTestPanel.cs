@@ -92,7 +92,6 @@ public class ConnectionTestPanel : MonoBehaviour
     {
         connection = MySingleton<Manager>.Instance.connection;
         autoQualityChooser = connection.gameObject.GetComponent<AutoQualityChooser>();
-        MySingleton<Manager>.Instance.networkManager.OnAIMFailedToConnect += OnFailedToConnectCallback;
     }
 
     public void Show(bool startProccess = false)
@@ -308,6 +307,8 @@ public class ConnectionTestPanel : MonoBehaviour
 
     void OnEnable()
     {
+        // Subscribed on each enable, since OnDisable unsubscribes.
+        MySingleton<Manager>.Instance.networkManager.OnAIMFailedToConnect += OnFailedToConnectCallback;
         ResetPanel();
     }
 

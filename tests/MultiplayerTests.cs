@@ -375,6 +375,14 @@ public class MultiplayerTests : MultiplayerTest
 		Press(GUIMenuButton.MenuButtonFunction.GoToConnectionTestPanel);
 		Assert.True(panel.activeSelf);
 		Assert.False(Shown("pnMultiplayer"));
+		Press(GUIMenuButton.MenuButtonFunction.GoToMultiplayerPanel);
+		Assert.False(panel.activeSelf);
+		Press(GUIMenuButton.MenuButtonFunction.GoToConnectionTestPanel);
+		Manager.Instance.networkManager.SendMessage("OnFailedToConnectToPhoton", DisconnectCause.ExceptionOnConnect);
+		Assert.True(menu.pnConnectionTest.lbBack.gameObject.activeSelf);
+		Assert.Equal(Localization.Get("minimum_req_connection"), menu.pnConnectionTest.lbResume.text);
+
+		Press(GUIMenuButton.MenuButtonFunction.GoToConnectionTestPanel);
 		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 200));
 		Assert.Equal((byte)1, Manager.Instance.networkManager.currentRoom.customProperties[NetworkRooms.ROOMPROP_LATENCYGROUP]);
 	}
