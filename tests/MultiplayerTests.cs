@@ -343,11 +343,16 @@ public class MultiplayerTests : MultiplayerTest
 		BootToMultiplayerMenu();
 		MultiplayerPanel lobby = Lobby();
 		Manager.Instance.networkFriends.AddFriend("upidbob", "Bob", false);
+		Manager.Instance.networkFriends.AddFriend("upidann", "Ann", false);
 		RoomOptions options = new RoomOptions { maxPlayers = 6, customRoomProperties = new ExitGames.Client.Photon.Hashtable { { "gameMode", 0 } } };
 		PhotonStandIn.AddRoom("bobsRoom", options, "upidbob");
+		PhotonStandIn.AddRoom("annsRoom", new RoomOptions { maxPlayers = 1, customRoomProperties = options.customRoomProperties }, "upidann");
 		Press(GUIMenuButton.MenuButtonFunction.RefreshFriendList);
 		Host.Run(3);
-		FriendEntry bob = Assert.Single(lobby.grid.GetComponentsInChildren<FriendEntry>());
+		FriendEntry[] entries = lobby.grid.GetComponentsInChildren<FriendEntry>();
+		Assert.False(System.Array.Find(entries, entry => entry.name.text == "Ann").btJoin.isEnabled);
+		FriendEntry bob = System.Array.Find(entries, entry => entry.name.text == "Bob");
+		Assert.True(bob.btJoin.isEnabled);
 		Click(bob.btJoin, bob, "OnClickJoin");
 		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 30));
 		Assert.Equal("bobsRoom", Manager.Instance.networkManager.currentRoom.name);

@@ -146,6 +146,8 @@ namespace GaldaRa.Network
                     byte customFull = (byte)roomProperties["customFull"];
                     isRoomFull = customFull == 1;
                 }
+                else
+                    isRoomFull = playersInRoom.x == playersInRoom.y;
             }
             else
                 isRoomFull = playersInRoom.x == playersInRoom.y;
