@@ -325,6 +325,7 @@ public class MultiplayerTests : MultiplayerTest
 	public void LoggingInToFacebookFromTheLobbyReconnectsWithItsIdAndListsTheFacebookFriendsWhoPlay()
 	{
 		FB.AddFriend("200000000000002", "Ann");
+		FB.AddFriend("200000000000003", "Jean-Luc Picard");
 		BootToMultiplayerMenu();
 		MultiplayerPanel lobby = Lobby();
 		Click(new GameObject("btLoginFacebook").AddComponent<UIButton>(), lobby, "LoginFacebook");
@@ -332,9 +333,9 @@ public class MultiplayerTests : MultiplayerTest
 		Assert.True(Shown("pnMultiplayer"));
 		Assert.True(Manager.Instance.networkManager.inLobby);
 		Assert.Equal(Manager.Instance.facebookManager.ID, PhotonNetwork.player.name);
-		FriendEntry ann = Assert.Single(lobby.grid.GetComponentsInChildren<FriendEntry>());
-		Assert.Equal("Ann", ann.name.text);
-		Assert.True(ann.isFBFriend.gameObject.activeSelf);
+		FriendEntry[] entries = lobby.grid.GetComponentsInChildren<FriendEntry>();
+		Assert.Equal(new[] { "Ann", "Jean-Luc" }, System.Array.ConvertAll(entries, entry => entry.name.text));
+		Assert.All(entries, entry => Assert.True(entry.isFBFriend.gameObject.activeSelf));
 	}
 
 	[Fact]

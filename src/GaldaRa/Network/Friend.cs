@@ -89,8 +89,8 @@ namespace GaldaRa.Network
             string rawData = string.Empty;
             for (int i = 0; i < friends.Length; i++)
             {
-                // Saved as upid-name-flag joined by '_'. A '-' or '_' inside a name or upid would
-                // break parsing on load.
+                // Saved as upid-name-flag joined by '_'. A '-' inside a name is read back whole; a
+                // '_' inside a name or upid would break parsing on load.
                 rawData += friends[i].upid + "-" + friends[i].lastKnownUsername + "-" + (friends[i].isFBFriend ? 1 : 0);
                 if (i < friends.Length - 1)
                     rawData += "_";
@@ -106,7 +106,8 @@ namespace GaldaRa.Network
         public static Friend[] StringToFriends(string rawData)
         {
             // "none", or the empty string that an emptied list saves, means no saved friends. Any
-            // other string is split and needs three '-' fields per entry.
+            // other string is split and needs at least three '-' fields per entry: the first is the
+            // upid, the last the flag, and those between make the name.
             if (rawData == "none" || rawData.Length == 0)
                 return new Friend[] { };
             string[] friends = rawData.Split('_');
@@ -115,7 +116,7 @@ namespace GaldaRa.Network
             {
                 string[] data = friends[i].Split('-');
                 // Only "1" reads as a Facebook friend; anything else reads as false.
-                friendsConverted[i] = new Friend(data[0], data[1], (data[2] == "1"));
+                friendsConverted[i] = new Friend(data[0], string.Join("-", data, 1, data.Length - 2), (data[data.Length - 1] == "1"));
             }
             return friendsConverted;
         }
