@@ -53,7 +53,7 @@ public class NetworkCarInstantiater : GaldaRa.Network.NetworkBehaviour
 		else
 		{
 			//Transfer ownership of this car
-			prefab.GetComponent<PhotonView>().TransferOwnership(sender);
+			newCar.GetComponent<PhotonView>().TransferOwnership(sender);
 		}
 		
 		// The link becomes a child of the car, so it goes away with it.
