@@ -1,4 +1,5 @@
 using GaldaRa.SocialPlugin;
+using GaldaRa.SocialPlugin.Adapters;
 using UnityEngine;
 using Xunit;
 
@@ -54,6 +55,25 @@ public class SocialTests : HostTest
 		Assert.Equal(1, posted);
 		Assert.Equal(0, failed);
 		Assert.Contains(Host.Log, line => line.StartsWith("[Log] FB.API POST me/photos"));
+	}
+
+	[Fact]
+	public void TheSignInAdaptersInitializeAgainAndLogInWithoutACallback()
+	{
+		FacebookAdapter facebook = new FacebookAdapter();
+		facebook.Init(null);
+		Host.Frame();
+		facebook.Login();
+		Host.Frame();
+		Assert.True(facebook.IsLoggedIn());
+		ISocial[] others = { new GooglePlayAdapter(), new GameCenterAdapter() };
+		foreach (ISocial social in others)
+		{
+			social.Init(null);
+			social.Init(null);
+			Assert.True(social.IsInitialized());
+		}
+		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
 	}
 
 	[Fact]

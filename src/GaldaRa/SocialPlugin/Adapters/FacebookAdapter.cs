@@ -35,8 +35,6 @@ namespace GaldaRa.SocialPlugin.Adapters
             if (FB.IsInitialized)
             {
                 ISocialEventArgs socialEventArgs = SocialEventArgsFactory.Create(SocialEventType.Initialized);
-                // The callback may be null when already initialized, but OnInitCompleteCallback
-                // calls the stored one without a null check.
                 if (initializedCallback != null)
                     initializedCallback(socialEventArgs);
             }
@@ -130,7 +128,8 @@ namespace GaldaRa.SocialPlugin.Adapters
         {
             Requesting = false;
             ISocialEventArgs socialEventArgs = SocialEventArgsFactory.Create(SocialEventType.Initialized);
-            _socialInitializedCallback(socialEventArgs);
+            if (_socialInitializedCallback != null)
+                _socialInitializedCallback(socialEventArgs);
         }
 
         private void OnHideUnityCallback(bool isGameShown)
@@ -173,8 +172,8 @@ namespace GaldaRa.SocialPlugin.Adapters
                 socialEventArgs.Message = result.Error;
             }
 
-            // Called without a null check, so Login needs a callback despite its null default.
-            _socialLoginCallback(socialEventArgs);
+            if (_socialLoginCallback != null)
+                _socialLoginCallback(socialEventArgs);
         }
 
         private void OnAppRequestCallback(FBResult result)

@@ -52,9 +52,10 @@ namespace GaldaRa.SocialPlugin.Adapters
             if (IsInitialized())
             {
                 Requesting = false;
-                // On repeat init the callback is called without a null check, unlike the first
-                // init.
-                initializedCallback(socialEventArgs);
+                if (initializedCallback != null)
+                {
+                    initializedCallback(socialEventArgs);
+                }
             }
             else
             {

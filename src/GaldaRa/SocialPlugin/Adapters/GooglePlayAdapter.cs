@@ -100,8 +100,10 @@ namespace GaldaRa.SocialPlugin.Adapters
             if (IsInitialized())
             {
                 Requesting = false;
-                // On repeat init the callback is called without a null check.
-                initializedCallback(socialEventArgs);
+                if (initializedCallback != null)
+                {
+                    initializedCallback(socialEventArgs);
+                }
             }
             else
             {
