@@ -46,8 +46,8 @@ public class FacebookManager : MonoBehaviour {
 	}
 
     /// <summary>
-    /// An already-initialized session reports Initialized locally instead of calling Init again;
-    /// that local event goes to InitializeCallback, not to the passed delegate.
+    /// An already-initialized session reports Initialized locally to the passed delegate instead
+    /// of calling Init again.
     /// </summary>
     private void Initialize(SocialInitializedCallbackDelegate initializeCallback)
     {
@@ -58,7 +58,7 @@ public class FacebookManager : MonoBehaviour {
         else
         {
             ISocialEventArgs args = SocialEventArgsFactory.Create(SocialEventType.Initialized);
-            InitializeCallback(args);        
+            initializeCallback(args);        
         }
     }
 
