@@ -46,8 +46,9 @@ public class NetworkPlayer
 	{
 		get {
 			string ignorePlayers = SettingsManager.GetIgnorePlayers ();
-			// Substring check on the stored list, so a short name can match inside a longer entry.
-			return ignorePlayers.Contains(name) || ignorePlayers.Contains(UPID);
+			// Each entry ends in "-", so with a leading "-" only a whole entry matches.
+			ignorePlayers = "-" + ignorePlayers;
+			return ignorePlayers.Contains("-" + name + "-") || ignorePlayers.Contains("-" + UPID + "-");
 		}
 	}
 	public bool isLocal{get{return player.isLocal;}}

@@ -161,14 +161,14 @@ namespace GaldaRa.Network
             {
                 if (UPID != "none")
                 {
-                    // Contains is a substring test, so an id that is part of one already listed is
-                    // never added; there are no duplicates but also no exact match.
-                    if (!ignorePlayers.Contains(UPID))
+                    // With a leading "-", Contains matches only a whole entry, so an id already
+                    // listed is not added twice.
+                    if (!("-" + ignorePlayers).Contains("-" + UPID + "-"))
                     {
                         ignorePlayers += UPID + "-";
                     }
                 }
-                else if (player.name != "New Player" && !ignorePlayers.Contains(player.name))
+                else if (player.name != "New Player" && !("-" + ignorePlayers).Contains("-" + player.name + "-"))
                 {
                     ignorePlayers += player.name + "-";
                 }
@@ -177,9 +177,9 @@ namespace GaldaRa.Network
             {
                 // Unblocking removes both the id and the name form, because the entry may have
                 // been stored either way; the "none" case removes "none-" harmlessly only if never
-                // stored.
-                ignorePlayers = ignorePlayers.Replace(UPID + "-", string.Empty);
-                ignorePlayers = ignorePlayers.Replace(player.name + "-", string.Empty);
+                // stored. A leading "-" makes each match a whole entry.
+                ignorePlayers = ("-" + ignorePlayers).Replace("-" + UPID + "-", "-").Substring(1);
+                ignorePlayers = ("-" + ignorePlayers).Replace("-" + player.name + "-", "-").Substring(1);
             }
 
             //Save the ignore list.
