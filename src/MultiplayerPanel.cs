@@ -38,8 +38,7 @@ public class MultiplayerPanel : MonoBehaviour
 	/*****************/
 	private void Start()
 	{
-		// Both subscriptions reach the Manager singleton; only the friend list handler is removed
-		// in OnDestroy.
+		// Both subscriptions reach the Manager singleton and are removed in OnDestroy.
 		MySingleton<Manager>.Instance.networkFriends.OnRefreshFriendList += OnFriendListRefreshedCallback;
 		MySingleton<Manager>.Instance.networkManager.OnAIMJoinedLobby += OnJoinedLobbyCallback;
 		
@@ -291,6 +290,7 @@ public class MultiplayerPanel : MonoBehaviour
 		if(MySingleton<Manager>.Instance != null)
 		{
 			MySingleton<Manager>.Instance.networkFriends.OnRefreshFriendList -= OnFriendListRefreshedCallback;
+			MySingleton<Manager>.Instance.networkManager.OnAIMJoinedLobby -= OnJoinedLobbyCallback;
 		}	
 	}
 }
