@@ -133,7 +133,14 @@ public class MultiplayerTests : MultiplayerTest
 	[Fact]
 	public void PlayCreatesARoomAndStartsTheNetworkGameWithThePlayersNetworkCar()
 	{
-		BootToMultiplayerMenu();
+		int zoneBuilds = 0;
+		Host.RegisterScene(5, "Zone_City", delegate { zoneBuilds++; });
+		BootToMultiplayerMenu(delegate
+		{
+			LevelZone zone = new GameObject("ZoneCity").AddComponent<LevelZone>();
+			zone.nameSceneZone = "Zone_City";
+			gameLogic.firstLevelZone = zone;
+		});
 		Assert.True(Manager.Instance.networkManager.inLobby);
 		Assert.Equal(SettingsManager.GetPlayername(), Manager.Instance.networkManager.player.name);
 		Assert.Equal(SettingsManager.GetUPID(), PhotonNetwork.player.name);
@@ -154,6 +161,7 @@ public class MultiplayerTests : MultiplayerTest
 		Assert.True(car.GetComponent<CarControl>().enabled);
 		Assert.True(gui.exclusiveNetworkElements.activeSelf);
 		Assert.False(gui.exclusiveFreeElements.activeSelf);
+		Assert.Equal(1, zoneBuilds);
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
 	}
 
@@ -188,6 +196,21 @@ public class MultiplayerTests : MultiplayerTest
 		Assert.False(Manager.Instance.networkGame.carsByPlayers.ContainsKey(new NetworkPlayer(bob)));
 		Assert.Equal(2, chat.lines.FindAll(line => line.Contains("Bob")).Count);
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
+	}
+
+	[Fact]
+	public void TheFullRoomFriendAchievementComesOnlyWhenFriendsFillTheRoom()
+	{
+		StartMultiplayerGame();
+		string fullRoom = AchievementManager.Achievement.MULTIPLAYER_PLAY_FACEBOOK_FRIEND_FULL_ROOM.ToString();
+		for (int i = 1; i < Manager.Instance.connection.maxPlayersPerRoom; i++)
+		{
+			Assert.Equal(0, SettingsManager.GetAchievement(fullRoom));
+			Manager.Instance.networkFriends.friends.Add(new Friend("upid" + i, "Friend" + i, false));
+			PhotonStandIn.AddRemotePlayer("upid" + i, new ExitGames.Client.Photon.Hashtable { { NetworkPlayer.PLAYERPROP_UPID, "upid" + i } });
+			Host.Frame();
+		}
+		Assert.Equal(1, SettingsManager.GetAchievement(fullRoom));
 	}
 
 	[Fact]
@@ -302,6 +325,7 @@ public class MultiplayerTests : MultiplayerTest
 	public void LoggingInToFacebookFromTheLobbyReconnectsWithItsIdAndListsTheFacebookFriendsWhoPlay()
 	{
 		FB.AddFriend("200000000000002", "Ann");
+		FB.AddFriend("200000000000003", "Jean-Luc Picard");
 		BootToMultiplayerMenu();
 		MultiplayerPanel lobby = Lobby();
 		Click(new GameObject("btLoginFacebook").AddComponent<UIButton>(), lobby, "LoginFacebook");
@@ -309,9 +333,9 @@ public class MultiplayerTests : MultiplayerTest
 		Assert.True(Shown("pnMultiplayer"));
 		Assert.True(Manager.Instance.networkManager.inLobby);
 		Assert.Equal(Manager.Instance.facebookManager.ID, PhotonNetwork.player.name);
-		FriendEntry ann = Assert.Single(lobby.grid.GetComponentsInChildren<FriendEntry>());
-		Assert.Equal("Ann", ann.name.text);
-		Assert.True(ann.isFBFriend.gameObject.activeSelf);
+		FriendEntry[] entries = lobby.grid.GetComponentsInChildren<FriendEntry>();
+		Assert.Equal(new[] { "Ann", "Jean-Luc" }, System.Array.ConvertAll(entries, entry => entry.name.text));
+		Assert.All(entries, entry => Assert.True(entry.isFBFriend.gameObject.activeSelf));
 	}
 
 	[Fact]
@@ -320,11 +344,16 @@ public class MultiplayerTests : MultiplayerTest
 		BootToMultiplayerMenu();
 		MultiplayerPanel lobby = Lobby();
 		Manager.Instance.networkFriends.AddFriend("upidbob", "Bob", false);
+		Manager.Instance.networkFriends.AddFriend("upidann", "Ann", false);
 		RoomOptions options = new RoomOptions { maxPlayers = 6, customRoomProperties = new ExitGames.Client.Photon.Hashtable { { "gameMode", 0 } } };
 		PhotonStandIn.AddRoom("bobsRoom", options, "upidbob");
+		PhotonStandIn.AddRoom("annsRoom", new RoomOptions { maxPlayers = 1, customRoomProperties = options.customRoomProperties }, "upidann");
 		Press(GUIMenuButton.MenuButtonFunction.RefreshFriendList);
 		Host.Run(3);
-		FriendEntry bob = Assert.Single(lobby.grid.GetComponentsInChildren<FriendEntry>());
+		FriendEntry[] entries = lobby.grid.GetComponentsInChildren<FriendEntry>();
+		Assert.False(System.Array.Find(entries, entry => entry.name.text == "Ann").btJoin.isEnabled);
+		FriendEntry bob = System.Array.Find(entries, entry => entry.name.text == "Bob");
+		Assert.True(bob.btJoin.isEnabled);
 		Click(bob.btJoin, bob, "OnClickJoin");
 		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 30));
 		Assert.Equal("bobsRoom", Manager.Instance.networkManager.currentRoom.name);
@@ -352,6 +381,14 @@ public class MultiplayerTests : MultiplayerTest
 		Press(GUIMenuButton.MenuButtonFunction.GoToConnectionTestPanel);
 		Assert.True(panel.activeSelf);
 		Assert.False(Shown("pnMultiplayer"));
+		Press(GUIMenuButton.MenuButtonFunction.GoToMultiplayerPanel);
+		Assert.False(panel.activeSelf);
+		Press(GUIMenuButton.MenuButtonFunction.GoToConnectionTestPanel);
+		Manager.Instance.networkManager.SendMessage("OnFailedToConnectToPhoton", DisconnectCause.ExceptionOnConnect);
+		Assert.True(menu.pnConnectionTest.lbBack.gameObject.activeSelf);
+		Assert.Equal(Localization.Get("minimum_req_connection"), menu.pnConnectionTest.lbResume.text);
+
+		Press(GUIMenuButton.MenuButtonFunction.GoToConnectionTestPanel);
 		Assert.True(Host.RunUntil(() => Application.loadedLevel == Manager.SCENE_GAME, 200));
 		Assert.Equal((byte)1, Manager.Instance.networkManager.currentRoom.customProperties[NetworkRooms.ROOMPROP_LATENCYGROUP]);
 	}
@@ -434,6 +471,14 @@ public class MultiplayerTests : MultiplayerTest
 		}
 		Host.Run(10);
 		Assert.InRange(Vector3.Distance(path[1], bobsCar.transform.position), 0f, 0.5f);
+
+		remote.syncDelay = 0.03f;
+		for (int i = 2; i < 6; i++)
+		{
+			remote.OnPhotonSerializeView(new PhotonStream(false, new object[] { new Vector3(5f, 0f, 6f + i), Quaternion.identity, i }), new PhotonMessageInfo(bob, PhotonNetwork.time + i * 0.1, view));
+		}
+		Host.Run(10);
+		Assert.InRange(Vector3.Distance(new Vector3(5f, 0f, 11f), bobsCar.transform.position), 0f, 0.5f);
 
 		gameLogic.currentCar.position = new Vector3(40f, 0f, 40f);
 		Host.Run(3, 1f);
