@@ -163,8 +163,8 @@ public class Challange : MonoBehaviour {
 
 	/// <summary>
 	/// A circuit counts as completed for crash challenges once the stored crash count reaches the
-	/// minimum score, otherwise once any best time is stored. Only uncompleted circuits still earn
-	/// a proportion.
+	/// minimum score, otherwise once any best time or speed is stored. Only uncompleted circuits
+	/// still earn a proportion.
 	/// </summary>
 	public void LoadCircuitPlayerPref(ChallangeCircuit circuit)
 	{
@@ -175,7 +175,7 @@ public class Challange : MonoBehaviour {
 		if(type == ChallangeType.Crashable){
 			circuit.completed = (_playerPref.totalCrashables >= CrashableChallangeManager.CRASHABLE_MINIMUM_SCORE);
 		}else{
-			circuit.completed = _playerPref.bestTime > 0f;
+			circuit.completed = _playerPref.bestTime > 0f || _playerPref.totalSpeed > 0f;
 		}
 		circuit.earnProportion = !circuit.completed;
 	}
@@ -190,30 +190,28 @@ public class Challange : MonoBehaviour {
 				// Every enabled circuit gets an equal share of 100, e.g. 4 circuits gives 25 each.
 				// Throws nothing on zero circuits but yields infinity.
 				float proportion = 100f / enabledCircuits.Count;
-				// Loops over the count of enabledCircuits but indexes the full circuits array, so
-				// it relies on enabled circuits being the first entries of circuits in order.
 				for (var i = 0; i < enabledCircuits.Count; i++) {
-					LoadCircuitPlayerPref(circuits[i]);
+					LoadCircuitPlayerPref(enabledCircuits[i]);
 				
-					circuits[i].proportion = proportion;
-					circuits[i].money = ChallangeConfiguration.GetChallangeCircuit_Money(key, circuits[i].sceneIndex);
+					enabledCircuits[i].proportion = proportion;
+					enabledCircuits[i].money = ChallangeConfiguration.GetChallangeCircuit_Money(key, enabledCircuits[i].sceneIndex);
 				}
 				break;
 			case ChallangeScoringSystem.ProportionOrMoney:
 				for (var i = 0; i < enabledCircuits.Count; i++) {
-					LoadCircuitPlayerPref(circuits[i]);
+					LoadCircuitPlayerPref(enabledCircuits[i]);
 						
-					circuits[i].proportion = ChallangeConfiguration.GetChallangeCircuit_Proportion(key, circuits[i].sceneIndex);
-					circuits[i].money = ChallangeConfiguration.GetChallangeCircuit_Money(key, circuits[i].sceneIndex);
+					enabledCircuits[i].proportion = ChallangeConfiguration.GetChallangeCircuit_Proportion(key, enabledCircuits[i].sceneIndex);
+					enabledCircuits[i].money = ChallangeConfiguration.GetChallangeCircuit_Money(key, enabledCircuits[i].sceneIndex);
 				}
 				break;
 			case ChallangeScoringSystem.Proportion:
 				throw new System.NotImplementedException("Falta programar lógica para ChallangeScoringSystem.Proportion");
 			case ChallangeScoringSystem.Money:
 				for (var i = 0; i < enabledCircuits.Count; i++) {
-					LoadCircuitPlayerPref(circuits[i]);
+					LoadCircuitPlayerPref(enabledCircuits[i]);
 					
-					circuits[i].money = ChallangeConfiguration.GetChallangeCircuit_Money(key, circuits[i].sceneIndex);
+					enabledCircuits[i].money = ChallangeConfiguration.GetChallangeCircuit_Money(key, enabledCircuits[i].sceneIndex);
 				}
 				break;
 		}
@@ -292,11 +290,11 @@ public class Challange : MonoBehaviour {
 				for (var i = 0; i < enabledCircuits.Count; i++) {				
 					// Skips the current circuit so its share is added once below, whether or not
 					// it was already completed.
-					if (i == _currentCircuitIndex) {
+					if (enabledCircuits[i] == circuits[_currentCircuitIndex]) {
 						continue;
 					}				
-					if (circuits[i].completed) {					
-						progress += circuits[i].proportion;
+					if (enabledCircuits[i].completed) {					
+						progress += enabledCircuits[i].proportion;
 					} else {
 						allCompleted = false;
 					}

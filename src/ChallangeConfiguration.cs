@@ -137,7 +137,7 @@ public static class ChallangeConfiguration
     }
     public static int GetChallangeCircuit_Proportion(ChallangeKey key, ChallangeSceneIndex sceneIndex)
     {
-        if (key == ChallangeKey.Trial)
+        if (Array.IndexOf(GetChallangeCircuitsSceneIndex(key), sceneIndex) >= 0)
         {
             switch (sceneIndex)
             {
@@ -147,11 +147,9 @@ public static class ChallangeConfiguration
                 case ChallangeSceneIndex._2Game_Trial_04:
                     return 25;
                 case ChallangeSceneIndex._2Game_Radar_01:
-                    return 0;
+                case ChallangeSceneIndex._2Game_Radar_02:
                 case ChallangeSceneIndex._2Game_Radar_03:
-                    return 0;
                 case ChallangeSceneIndex._2Game_Radar_04:
-                    return 0;
                 case ChallangeSceneIndex._2Game_Crashable_01:
                 case ChallangeSceneIndex._2Game_Crashable_02:
                 case ChallangeSceneIndex._2Game_Crashable_03:

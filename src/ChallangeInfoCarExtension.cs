@@ -23,7 +23,7 @@ public class ChallangeInfoCarExtension
     /// </summary>
     public void LoadPlayerPref()
     {
-        // Starts as true and is cleared by any track that has no positive best time.
+        // Starts as true and is cleared by any track not yet beaten.
         completed = true;
         circuitsStatus = new Dictionary<ChallangeSceneIndex, bool>();
 
@@ -34,16 +34,18 @@ public class ChallangeInfoCarExtension
             switch (challangeKey)
             {
                 case ChallangeKey.Crashable:
-                    // The track counts as done only when the crash count is strictly above the
-                    // minimum score. Reaching the minimum exactly is not enough.
-                    circuitsStatus.Add(sceneIndexs[i], _playerPref.totalCrashables > CrashableChallangeManager.CRASHABLE_MINIMUM_SCORE);
+                    // The track counts as done once the crash count reaches the minimum score.
+                    circuitsStatus.Add(sceneIndexs[i], _playerPref.totalCrashables >= CrashableChallangeManager.CRASHABLE_MINIMUM_SCORE);
+                    break;
+                case ChallangeKey.Radar:
+                    circuitsStatus.Add(sceneIndexs[i], _playerPref.totalSpeed > 0f);
                     break;
                 case ChallangeKey.Trial:
                     circuitsStatus.Add(sceneIndexs[i], _playerPref.bestTime > 0f);
                     break;
             }
 
-            if (!(_playerPref.bestTime > 0f))
+            if (!circuitsStatus[sceneIndexs[i]])
             {
                 completed = false;
             }

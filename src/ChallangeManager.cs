@@ -141,8 +141,7 @@ public class ChallangeManager : MonoBehaviour
         string leaderboardID = ChallangeConfiguration.GetChallangeCircuit_LeaderboardId(key, sceneIndex);
         ChallangePlayerPref playerPref = Manager.Instance.challangeManager.GetPlayerPref(key, sceneIndex);
 
-        // Uses the shared CRASHABLE_MINIMUM_SCORE with ">=", while the completion status uses the
-        // local minimum with ">".
+        // Uses the shared CRASHABLE_MINIMUM_SCORE with ">=", as the completion status does.
         if (playerPref.totalCrashables >= CrashableChallangeManager.CRASHABLE_MINIMUM_SCORE)
         {
             Manager.Instance.gameServicesManager.ShareLeaderboardScore(leaderboardID, ChallangeConfiguration.FormatCrashablesToGameServices(playerPref.totalCrashables));

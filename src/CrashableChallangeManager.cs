@@ -79,7 +79,7 @@ public class CrashableChallangeManager : MonoBehaviour
 
 	private void UpdateGUI()
 	{
-		MySingleton<Manager>.Instance.guiChallangeModeLogic.lbCrashablesCounter.text = crashableCounterLocal.ToString() + " / 30";
+		MySingleton<Manager>.Instance.guiChallangeModeLogic.lbCrashablesCounter.text = crashableCounterLocal.ToString() + " / " + minimumCrashesLocal;
 	}
 
 	private void TimeCounter()
@@ -118,7 +118,7 @@ public class CrashableChallangeManager : MonoBehaviour
 
 	private void LateUpdate()
 	{
-		crashable_time_left = localChrono.GetRemaining(CRASHABLE_REMAINING_TIME);
+		crashable_time_left = localChrono.GetRemaining(total_chrono_time);
 		
 		// The timeover flag makes the zero display and the TimeOver event happen once, until Init
 		// or ResetValues clears it.

@@ -127,6 +127,30 @@ public class ChallengeTests : GameSceneTest
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
 	}
 	[Fact]
+	public void CircuitAfterAnInactiveOneShowsItsShareAndItsRunPaysTheCar()
+	{
+		StartGameWithTrial();
+		Challange trial = UnityEngine.Object.FindObjectOfType<Challange>();
+		GameObject closed = GameStart.Child(trial.gameObject, "circuit0");
+		closed.SetActive(false);
+		ChallangeCircuit first = closed.AddComponent<ChallangeCircuit>();
+		first.sceneIndex = ChallangeSceneIndex._2Game_Trial_02;
+		trial.circuits = new[] { first, circuit };
+		InfoCar prize = Manager.Instance.carsInfoPrefabs[2];
+		trial.infoCar = prize;
+		circuit.SendMessage("OnTriggerEnter", CarCollider());
+		Host.Frame();
+		Assert.Equal("100%", hud.lbReward.text);
+
+		EnterAndPlay();
+		Host.Run(60);
+		DriveTo(120f);
+		DriveTo(140f);
+		Assert.True(hud.pnResult.gameObject.activeSelf);
+		Assert.True(prize.isBought);
+	}
+
+	[Fact]
 	public void RadarRunAddsTheSpeedsAtTheCamerasAndKeepsTheBest()
 	{
 		StartGameWithChallenge(ChallangeKey.Radar, ChallangeType.Radar, ChallangeSceneIndex._2Game_Radar_01, delegate
@@ -177,6 +201,19 @@ public class ChallengeTests : GameSceneTest
 		Assert.InRange(best, 99f, 101f);
 		Assert.Equal(2, hud.radarScoresMPS.Length);
 		Assert.Equal(credits + (decimal)ChallangeConfiguration.GetChallangeCircuit_Money(ChallangeKey.Radar, ChallangeSceneIndex._2Game_Radar_01), Unibiller.GetCurrencyBalance("credits"));
+		Assert.True(circuit.completed);
+	}
+
+	[Fact]
+	public void RadarZoneScoredByTrackShowsTheTrackShare()
+	{
+		StartGameWithChallenge(ChallangeKey.Radar, ChallangeType.Radar, ChallangeSceneIndex._2Game_Radar_02, delegate
+		{
+			new GameObject("2Game_Radar_02");
+		}, ChallangeScoringSystem.ProportionOrMoney);
+		circuit.SendMessage("OnTriggerEnter", CarCollider());
+		Host.Frame();
+		Assert.Equal("25%", hud.lbReward.text);
 	}
 
 	[Fact]
@@ -214,6 +251,22 @@ public class ChallengeTests : GameSceneTest
 		Assert.Equal("3", hud.lbResult.text);
 		Assert.Equal(ads + 1, AdsTests.InterstitialsShown());
 		Assert.Equal(credits + (decimal)ChallangeConfiguration.GetChallangeCircuit_Money(ChallangeKey.Crashable, ChallangeSceneIndex._2Game_Crashable_01), Unibiller.GetCurrencyBalance("credits"));
+	}
+
+	[Fact]
+	public void CrashRunEndsAfterTheDurationItIsGiven()
+	{
+		StartGameWithChallenge(ChallangeKey.Crashable, ChallangeType.Crashable, ChallangeSceneIndex._2Game_Crashable_01, delegate
+		{
+			new GameObject("2Game_Crashable_01");
+		}, ChallangeScoringSystem.Money);
+		circuit.SendMessage("OnTriggerEnter", CarCollider());
+		Host.Frame();
+		PressGame(GUIGameButton.GameButtonFunction.Play);
+		crashes.Init(20f, 5);
+		gameLogic.carControl.rigidbody.velocity = gameLogic.currentCar.forward * 10f;
+		Host.Run(25, 1f);
+		Assert.True(hud.pnResult.gameObject.activeSelf);
 	}
 
 	[Fact]
