@@ -52,9 +52,8 @@ public class PanelChallengeScores : MonoBehaviour {
 		List<ChallengeEntryInfo> entryList2 = challengesList[0];
 		ChallengeEntryInfo entryInfo2 = entryList2[0];
 		bool buttonSprite2=false;
-		// For category 0 the button shows whenever a reward exists, even if the car is already
-		// bought.
-		if (entryInfo2.carRewardInfo==null){
+		// For category 0, as for the others, the button shows only for a car reward not yet bought.
+		if (entryInfo2.carRewardInfo==null || entryInfo2.carRewardInfo.isBought){
 			buttonSprite2 =false;
 		}
 		else{

@@ -67,6 +67,10 @@ public class ProgressScreenTests : GameSceneTest
 		manager.collectablesZone2 = new System.Collections.Generic.List<CollectablesInfoList>();
 		manager.collectablesZone3 = new System.Collections.Generic.List<CollectablesInfoList>();
 		MySingleton<AchievementManager>.Instance.ApplyAchivement(AchievementManager.Achievement.GENERAL_SHARE_SCREENSHOT_CAR_ON_FACEBOOK);
+		InfoCar trialPrize = manager.carsInfoPrefabs[2];
+		trialPrize.challegeRewardType = InfoCar.ChallengeRewardType.TRIAL;
+		trialPrize.challangeExtension = new ChallangeInfoCarExtension { challangeKey = ChallangeKey.Trial };
+		trialPrize.isBought = true;
 		Press(GUIMenuButton.MenuButtonFunction.OpenProgressPanel);
 		Host.Run(3);
 		Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Exception]"));
@@ -80,6 +84,7 @@ public class ProgressScreenTests : GameSceneTest
 		Assert.Equal("1/2", collectables.progressLabel.text);
 		Assert.Equal(3, screen.panelCars.carEntryArray.Length);
 		Assert.NotEmpty(screen.panelScores.challengeCategoryArray);
+		Assert.False(screen.panelScores.challengeCategoryArray[0].GetComponent<ChallengeCategoryBehaviour>().carButtonEnable);
 
 		Press(GUIMenuButton.MenuButtonFunction.CloseProgressPanel);
 		Assert.Null(menu.pnProgressPanelReference);
