@@ -183,7 +183,8 @@ public class ChallangeCircuit : MonoBehaviour {
 	}
 	public void ShowLeaderboard(ChallangeKey key) {
 
-		// Subscribes on every call and never unsubscribes, so repeated calls add more handlers.
+		// Unsubscribes first, so repeated calls keep one handler.
+		MySingleton<Manager>.Instance.gameServicesManager.loginSucceedBeforeShowLeaderboardEvent -= OnLoginSucceedBeforeShowLeaderboard;
 		MySingleton<Manager>.Instance.gameServicesManager.loginSucceedBeforeShowLeaderboardEvent += OnLoginSucceedBeforeShowLeaderboard;
 		Debug.Log(ChallangeConfiguration.GetChallangeCircuit_LeaderboardId(key, sceneIndex));
 		MySingleton<Manager>.Instance.gameServicesManager.ShowLeaderboardOrLogin(ChallangeConfiguration.GetChallangeCircuit_LeaderboardId(key, sceneIndex));

@@ -18,8 +18,8 @@ public class ChallengeEntryBehaviour : MonoBehaviour
     private ChallengeEntryInfo challengeInfo;
 
     /// <summary>
-    /// The row's GameObject is renamed to the challenge name. Crash and Radar scores are rounded to
-    /// int before they are formatted, while Trial keeps the float for time formatting.
+    /// The row's GameObject is renamed to the challenge name. Crash scores are rounded to int before
+    /// they are formatted, while Radar and Trial keep the float for speed and time formatting.
     /// </summary>
     public void Init(ChallengeEntryInfo info)
     {
@@ -34,7 +34,7 @@ public class ChallengeEntryBehaviour : MonoBehaviour
                 break;
 
             case ChallengeKind.Radar:
-                InitRadar(info.challengeName, Convert.ToInt32(info.challengeScore), info.challengeCompleted);
+                InitRadar(info.challengeName, info.challengeScore, info.challengeCompleted);
                 break;
 
             case ChallengeKind.Trial:
@@ -72,9 +72,6 @@ public class ChallengeEntryBehaviour : MonoBehaviour
         challengeScore.text = "" + chrasheables;
     }
 
-    /// <summary>
-    /// The int from Init is widened back to float here, so the radar value arrives already rounded.
-    /// </summary>
     private void InitRadar(string challengename, float radar, bool completed)
     {
         if (completed)
