@@ -70,8 +70,8 @@ public class InternetTimeUtility : MonoBehaviour {
 
 	public DateTime GetTimeFromInternetPlusLocalTimenZone() {
 		DateTime time = GetTimeFromInternet();
-		// Only the whole-hour part of the local UTC offset is added, so a +5:30 zone adds 5 hours.
-		return time.AddHours(DateTime.Now.Subtract(DateTime.UtcNow).Hours);
+		// The local UTC offset is added in whole minutes, so a +5:30 zone adds 5 hours 30 minutes.
+		return time.AddMinutes(Math.Round(DateTime.Now.Subtract(DateTime.UtcNow).TotalMinutes));
 	}
 
 	IEnumerator UpdateTimeFromInternet() {
@@ -97,7 +97,7 @@ public class InternetTimeUtility : MonoBehaviour {
 						OnInternetTimeIsReady(GetTimeFromInternet());
 					}
 					StopCoroutine(UpdateTimeFromInternet());
-					yield return null;
+					yield break;
 				}
 			}
 			yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(TIME_FOR_TRY_AGAIN));

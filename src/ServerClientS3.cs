@@ -67,10 +67,9 @@ public class ServerClientS3 : MonoBehaviour
             {
                 resultText += "Got Exception \n";
             }
+            Debug.Log("RESULTADO:\n" + resultText);
         }
         );
-
-        Debug.Log("RESULTADO:\n" + resultText);
     }
 
     private void GetListObjects() 

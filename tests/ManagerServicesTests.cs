@@ -147,11 +147,22 @@ public class RemoteServicesTests : HostTest
 	[Fact]
 	public void InternetTimeComesFromTheTimeServerTheConfigurationNames()
 	{
+		Environment.SetEnvironmentVariable("S3_STANDIN_DIR", ConfigFolder(SampleConfig().Replace("\"127.0.0.1\"", "\"127.0.0.1\", \"127.0.0.1\"")));
 		NtpStandIn.NtpResponder.Start();
 		BootToMenu();
 		TimeManager time = Manager.Instance.timeManager;
 		Assert.True(GameStart.RunRealTime(time.HasTimeFromInternet, 10));
 		Assert.True(Math.Abs((time.GetTimeFromInternet() - DateTime.UtcNow).TotalSeconds) < 5);
+		GameStart.RunRealTime(() => false, 2);
+		Assert.Single(Host.Log.FindAll(line => line.StartsWith("[Log] Son las")));
+	}
+
+	[Fact]
+	public void BucketListingLogsTheBucketsTheServerHolds()
+	{
+		new GameObject("S3").AddComponent<ServerClientS3>().GetListBuckets();
+		Host.Run(2);
+		Assert.Contains(Host.Log, line => line.Contains("bucket = default-bucket"));
 	}
 
 	[Fact]

@@ -89,6 +89,9 @@ public class DailyRewardTests : StoreTest
 	[Fact]
 	public void DaysAreClaimedOncePerDayInTurnAndAMissedDayStartsAgain()
 	{
+		string zone = Environment.GetEnvironmentVariable("TZ");
+		Environment.SetEnvironmentVariable("TZ", "Asia/Kolkata");
+		TimeZoneInfo.ClearCachedData();
 		NtpStandIn.NtpResponder.Start();
 		try
 		{
@@ -100,6 +103,7 @@ public class DailyRewardTests : StoreTest
 			Assert.Equal(credits + TaskManager.DAILY_REWARD_CREDITS_DAY_1, Unibiller.GetCurrencyBalance("credits"));
 			Assert.Equal(1, SettingsManager.GetDayForDailyReward());
 			Assert.Equal(Now().Date, SettingsManager.GetTime(LAST_CLAIMED).Date);
+			Assert.True(Math.Abs((SettingsManager.GetTime(LAST_CLAIMED) - DateTime.Now).TotalMinutes) < 1);
 
 			store.ClaimReward();
 			Assert.Equal(credits + TaskManager.DAILY_REWARD_CREDITS_DAY_1, Unibiller.GetCurrencyBalance("credits"));
@@ -118,6 +122,8 @@ public class DailyRewardTests : StoreTest
 		finally
 		{
 			NtpStandIn.NtpResponder.Stop();
+			Environment.SetEnvironmentVariable("TZ", zone);
+			TimeZoneInfo.ClearCachedData();
 		}
 	}
 
