@@ -43,6 +43,7 @@ public class Admob_Universal : MonoBehaviour {
     {
         if (!MySingleton<Manager>.Instance.ads.disabledAds && MySingleton<Manager>.Instance.remoteConfiguration.globalBanner)
         {
+            if (bannerView != null) bannerView.Destroy();
             bannerView = new BannerView(ADMOB_BANNER_ID,
                                         AdSize.SmartBanner,
                                         AdPosition.Bottom);

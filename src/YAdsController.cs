@@ -88,24 +88,22 @@ public class YAdsController : MonoBehaviour
 
 
     /// <summary>
-    /// The three checks are independent, so several ads can be requested in the same frame.
-    /// Example: with maxInsertVideoTime 120 and tempShowTime 0, the first interstitial goes out on
-    /// the first frame after Time.time passes 120, and the next one about 120 seconds after that.
+    /// Each ad sent sets tempShowTime, so ads go out at least 30 seconds apart, also while the
+    /// intervals are still 0. Example: with maxInsertVideoTime 120, the first interstitial goes out
+    /// on the first frame after Time.time passes 120, and the next one about 120 seconds after that.
     /// </summary>
     public void Update()
     {
-        // None of the branches below write tempShowTime, so one firing does not hold back the
-        // others in the same frame.
         if (Time.time - currentInsertVideoTime > maxInsertVideoTime && Time.time - tempShowTime > 30)
         {
             // The timer is reset before the call, so even if ShowInsert throws, the next attempt
             // waits a full interval.
-            currentInsertVideoTime = Time.time;
+            currentInsertVideoTime = tempShowTime = Time.time;
             ShowInsert(2, "两分钟插屏");
         }
         if (Time.time - currentGameInspireVideoTime > maxGameInspireVideoTime && Time.time - tempShowTime > 30)
         {
-            currentGameInspireVideoTime = Time.time;
+            currentGameInspireVideoTime = tempShowTime = Time.time;
             // The "" argument selects the private string overload, which leaves OnRewardSuccess as
             // it is, so a callback set by an earlier ShowVideo call still runs if this video
             // reports success.
@@ -113,7 +111,7 @@ public class YAdsController : MonoBehaviour
         }
         if (Time.time - curentGameFullVideoTime > maxGameFullVideoTime && Time.time - tempShowTime > 30)
         {
-            curentGameFullVideoTime = Time.time;
+            curentGameFullVideoTime = tempShowTime = Time.time;
             ShowFullVideo(1, "五分钟全屏");
         }
     }

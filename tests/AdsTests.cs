@@ -169,6 +169,14 @@ public class AdsTests : HostTest
 	}
 
 	[Fact]
+	public void AndroidBridgeAdsKeepThirtySecondsApartWithoutTheirSetting()
+	{
+		BootWithAds();
+		Host.Run(240, 0.5f);
+		Assert.InRange(Host.Log.FindAll(line => line.Contains("showInteractionAD")).Count, 0, 4);
+	}
+
+	[Fact]
 	public void TimedAdComesAfterTheCountdownWhileDriving()
 	{
 		Ads ads = BootWithAds();
