@@ -27,11 +27,8 @@ public class CrossPromoMenuPopupNEW : MonoBehaviour {
 	public void Init(Dictionary<string, object> data)
 	{
 
-		// Once set, disabled is never cleared, so a later load with a real icon still keeps the
-		// popup hidden.
-		if(data["icon"].ToString().Equals("DEFAULT")){
-			disabled = true;
-		}
+		// Each load sets disabled afresh, so a later load with a real icon shows the popup again.
+		disabled = data["icon"].ToString().Equals("DEFAULT");
 		// MustShow counts a showing as a side effect, so each Init, including every remote reload,
 		// advances the counter.
 		standardMoreGame.SetActive(MustShow());

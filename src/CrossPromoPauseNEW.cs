@@ -103,10 +103,13 @@ public class CrossPromoPauseNEW : MonoBehaviour {
 		}
 
 		// elements must have at least promos.Count entries or indexing throws. Elements past the
-		// list are not deactivated here.
+		// list are deactivated, so promos a reload removed are neither shown nor saved.
 		for(int i = 0; i<promos.Count; i++){
 			elements[i].gameObject.SetActive(true);
 			elements[i].Init((Dictionary<string, object>)promos[i]);
+		}
+		for(int i = promos.Count; i<elements.Length; i++){
+			elements[i].gameObject.SetActive(false);
 		}
 	}
 

@@ -187,6 +187,12 @@ public class SharedJobsTests : HostTest
 		Assert.False(pause.elements[2].gameObject.activeSelf);
 		Assert.True(pause.elementPromoted.gameObject.activeSelf);
 		Assert.Equal("P", pause.elementPromoted.lbTitle.text);
+
+		pauseObject.SetActive(false);
+		config.crossPromoPause = "{\"pause_promo\":[{\"icon\":\"c\",\"link\":\"market://c\",\"title\":\"C\"}]}";
+		pauseObject.SetActive(true);
+		Assert.Equal("C", pause.elements[0].lbTitle.text);
+		Assert.False(pause.elements[1].gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -194,15 +200,19 @@ public class SharedJobsTests : HostTest
 	{
 		BootToMenu();
 		RemoteConfiguration config = Manager.Instance.remoteConfiguration;
-		config.crossPromoMenuPopup = "{\"menu_promo_popup\":{\"icon\":\"game_icon\",\"link\":\"market://details?id=other.game\",\"title\":\"Other\"}}";
-		config.menuPopupFirstTime = 2;
-		config.menuPopupFrequency = 3;
-
+		config.crossPromoMenuPopup = "{\"menu_promo_popup\":{\"icon\":\"DEFAULT\",\"link\":\"\",\"title\":\"\"}}";
 		GameObject popupObject = new GameObject("CrossPromoPopup");
 		popupObject.SetActive(false);
 		CrossPromoMenuPopupNEW popup = popupObject.AddComponent<CrossPromoMenuPopupNEW>();
 		popup.standardMoreGame = GameStart.Child(popupObject, "pnPopup");
 		popup.element = CrossPromoTile(popupObject);
+		popupObject.SetActive(true);
+		Assert.False(popup.standardMoreGame.activeSelf);
+		popupObject.SetActive(false);
+
+		config.crossPromoMenuPopup = "{\"menu_promo_popup\":{\"icon\":\"game_icon\",\"link\":\"market://details?id=other.game\",\"title\":\"Other\"}}";
+		config.menuPopupFirstTime = 2;
+		config.menuPopupFrequency = 3;
 
 		List<bool> shown = new List<bool>();
 		for (int visit = 1; visit <= 5; visit++)
