@@ -44,9 +44,9 @@ public class MoreGames : MonoBehaviour
                 break;
 		}
 		
-		// For Game.None this gives the bare prefix, so the empty check below never matches and the
-		// prefix alone is opened.
-		gameURL = GOOGLE_PLAY_URL + gameURL;
+		// For Game.None the id stays empty, so the check below opens nothing.
+		if(gameURL != string.Empty)
+			gameURL = GOOGLE_PLAY_URL + gameURL;
 		
 		ShowGameInStore(gameURL);
 	}

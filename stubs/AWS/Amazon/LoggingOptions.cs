@@ -27,6 +27,6 @@ namespace Amazon
         /// <summary>
         /// Use the logging built in to unity.
         /// </summary>
-        UnityLogger = 3
+        UnityLogger = 4
     }
 }
