@@ -125,8 +125,9 @@ public class CurvyFollowSplineController : MonoBehaviour
                     else
                     {
                         // Once easing ends the speed stays at the next speed for the rest of the
-                        // segment.
-                        _followSpline.Speed = _nextDesireSpeed;
+                        // segment; toward the final control point, whose next speed is 0, it goes
+                        // back to this segment's desireSpeed so the follower reaches the end.
+                        _followSpline.Speed = _nextControlPoint.IsLastControlPoint ? _desireSpeed : _nextDesireSpeed;
                     }
                 }
                 else

@@ -169,7 +169,8 @@ public class PropsTests : HostTest
 	[Fact]
 	public void SplineCamerasFlyAtTheControlPointsSpeedsAndReportTheEnd()
 	{
-		CurvyFollowSplineController path = Follower("camera", 1f, 0f, 10f, 2f);
+		// Its easing toward 0 at the last control point ends before the segment does.
+		CurvyFollowSplineController path = Follower("camera", 0.5f, 0f, 10f, 3f);
 		Camera flyCamera = path.gameObject.AddComponent<Camera>();
 		CurvyFollowSplineController target = Follower("target", 0f, 0f, 20f, 20f);
 		GameObject masterObject = new GameObject("CircuitSplineMaster");
