@@ -21,10 +21,9 @@ public class GamePersistentInfo : MonoBehaviour
 	/// </summary>
 	public void EnableNetworkBounds()
 	{
-		GameObject[] array = networkBounds;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject networkBound in networkBounds)
 		{
-			gameObject.gameObject.SetActive(true);
+			networkBound.SetActive(true);
 		}
 	}
 }

@@ -337,8 +337,8 @@ public class Manager : MySingleton<Manager>
 		// exists.
 		if(GameObject.Find("AndroidCallUnity") == null)
 		{
-	        GameObject account = new GameObject("AndroidCallUnity");
-	       	YAdsController yAds = account.AddComponent<YAdsController>();
+	        GameObject androidCallUnity = new GameObject("AndroidCallUnity");
+	       	androidCallUnity.AddComponent<YAdsController>();
 		}
 	}
 
@@ -348,7 +348,6 @@ public class Manager : MySingleton<Manager>
 	/// </summary>
 	private void Start()
 	{
-		bool COPPAAlreadyShowed = ObscuredPrefs.GetBool(COPPA_ALREADY_SHOWED);
 		// This coroutine is started by name, so it can be stopped with the same string; it never
 		// ends on its own.
 		StartCoroutine("WaitOneSecondForHourlyReward");//WaitOneSecondForHourlyReward
@@ -412,11 +411,11 @@ public class Manager : MySingleton<Manager>
 	/// </summary>
 	public int GetIndexArrayPosFromId(int id)
 	{
-		for(int aux = 0; aux < (MySingleton<Manager>.Instance.carsInfoPrefabs.Length); aux++)
+		for(int index = 0; index < MySingleton<Manager>.Instance.carsInfoPrefabs.Length; index++)
 		{
-			InfoCar currentChild = MySingleton<Manager>.Instance.carsInfoPrefabs[aux];
+			InfoCar currentChild = MySingleton<Manager>.Instance.carsInfoPrefabs[index];
 			if(currentChild.id == id)
-			return aux;
+			return index;
 		}
 		
 		return 0;
@@ -478,15 +477,14 @@ public class Manager : MySingleton<Manager>
 
 		// Cars are preloaded only on the first launch; the flag defaults to true and is cleared
 		// afterwards, so later launches go straight to the menu.
-		if(SettingsManager.GetBool("keyCarsNeedFirstLoad",true))
+		if(SettingsManager.GetBool(SettingsManager.KEY_CARS_NEED_FIRST_PRECACHED,true))
 		{
 			foreach(InfoCar carInfo in this.carsInfoPrefabs)
 			{
 					actual++;	
 					// The fill is set before each car loads: with 20 cars, the bar shows 0.05
 					// while the first loads and 1.0 while the last loads.
-					float c=actual/total;
-					spLoading.fillAmount=c;
+					spLoading.fillAmount=actual/total;
 					yield return null;
 															
 					// Each car is loaded from Resources by its idName, and the next one starts
@@ -501,7 +499,7 @@ public class Manager : MySingleton<Manager>
 			
 			// Set only after every car has loaded, so quitting halfway repeats the preload on the
 			// next launch.
-			SettingsManager.SetBool("keyCarsNeedFirstLoad",false);
+			SettingsManager.SetBool(SettingsManager.KEY_CARS_NEED_FIRST_PRECACHED,false);
 		}	
 		// The load is started but not awaited, so this coroutine ends here while the menu loads in
 		// the background.
@@ -590,11 +588,11 @@ public class Manager : MySingleton<Manager>
 			bool allTrials = true;
 			// The loop stops at the first missing level, because the condition checks allTrials
 			// before each pass.
-			for(int aux = 1; allTrials && aux <= 4; aux++)
+			for(int level = 1; allTrials && level <= 4; level++)
 			{
 				// Builds keys for levels 1 to 4 by appending the number to a fixed prefix; only
 				// whether the key exists is checked, not the saved best value.
-				string levelKey = "chgBest_Trial_" + "_2Game_Trial_0" + aux; 
+				string levelKey = "chgBest_Trial_" + "_2Game_Trial_0" + level; 
 				if(!ObscuredPrefs.HasKey(levelKey))
 				{
 					allTrials = false;
@@ -612,9 +610,9 @@ public class Manager : MySingleton<Manager>
 		if(!ObscuredPrefs.HasKey(CHALLENGE_RADAR_COMPLETED_FLAG_KEY_PLAYERPREFS))
 		{
 			bool allRadars = true;
-			for(int aux = 1; allRadars && aux <= 4; aux++)
+			for(int level = 1; allRadars && level <= 4; level++)
 			{
-				string levelKey = "chgBest_Radar_" +  "_2Game_Radar_0" + aux; 
+				string levelKey = "chgBest_Radar_" +  "_2Game_Radar_0" + level; 
 				if(!ObscuredPrefs.HasKey(levelKey))
 				{
 					allRadars = false;
@@ -634,9 +632,9 @@ public class Manager : MySingleton<Manager>
 			bool allCrashables = true;
 			// Unlike trial and radar, a crashable level counts only if its saved score also
 			// reaches CrashableChallangeManager.CRASHABLE_MINIMUM_SCORE.
-			for(int aux = 1; allCrashables && aux <= 4; aux++)
+			for(int level = 1; allCrashables && level <= 4; level++)
 			{
-				string levelKey = "chgBest_Crashable_" +  "_2Game_Crashable_0" + aux; 
+				string levelKey = "chgBest_Crashable_" +  "_2Game_Crashable_0" + level; 
 				if(!ObscuredPrefs.HasKey(levelKey))
 				{
 					allCrashables = false;

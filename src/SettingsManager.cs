@@ -259,23 +259,23 @@ public static class SettingsManager
 
     public static Manager.Controls GetControl()
     {
-        var tmpControl = Manager.Controls.Wheel;
+        var control = Manager.Controls.Wheel;
 
         // The default 2 maps to Buttons. Values outside 0..2 leave the initial Wheel.
         switch (PlayerPrefs.GetInt(CONTROL, 2))
         {
             case 0:
-                tmpControl = Manager.Controls.Wheel;
+                control = Manager.Controls.Wheel;
                 break;
             case 1:
-                tmpControl = Manager.Controls.Accelerometer;
+                control = Manager.Controls.Accelerometer;
                 break;
             case 2:
-                tmpControl = Manager.Controls.Buttons;
+                control = Manager.Controls.Buttons;
                 break;
         }
 
-        return tmpControl;
+        return control;
     }
 
     public static int GetMetersDrove()
@@ -356,9 +356,7 @@ public static class SettingsManager
 
     public static Units GetUnits()
     {
-        var tmpUnits = PlayerPrefs.GetInt(KEY_UNITS, (int) Units.KMH);
-
-        return (Units)tmpUnits;
+        return (Units)PlayerPrefs.GetInt(KEY_UNITS, (int) Units.KMH);
     }
 
     public static void SetUnits(Units units)
@@ -621,8 +619,8 @@ public static class SettingsManager
     public static bool GetBool(string key, bool defaultValue)
     {
         // Any stored value other than 0 or 1 is logged and replaced by the default.
-        var tmpBool = ObscuredPrefs.GetInt(key, !defaultValue ? 0 : 1);
-        switch (tmpBool)
+        var storedValue = ObscuredPrefs.GetInt(key, !defaultValue ? 0 : 1);
+        switch (storedValue)
         {
             case 0:
                 return false;

@@ -9,15 +9,15 @@ public class Utils {
 		float g = color.g * 255;
 		float b = color.b * 255;
 		
-	    string firstCharR = GetHex ( ( int ) Mathf.FloorToInt ( r / 16 ) );
+	    string firstCharR = GetHex ( Mathf.FloorToInt ( r / 16 ) );
 		// The low digit is rounded, so 255 gives 15 and F, but 15.6 rounds up to 16, which GetHex
 		// clamps to F.
 		string secondCharR = GetHex ( Mathf.RoundToInt ( r % 16 ) );
 		
-		string firstCharG = GetHex ( (int)Mathf.FloorToInt ( g / 16 ) );
+		string firstCharG = GetHex ( Mathf.FloorToInt ( g / 16 ) );
 		string secondCharG = GetHex ( Mathf.RoundToInt ( g % 16 ) );
 		
-		string firstCharB = GetHex ( (int)Mathf.FloorToInt ( b / 16 ) );
+		string firstCharB = GetHex ( Mathf.FloorToInt ( b / 16 ) );
 		string secondCharB = GetHex ( Mathf.RoundToInt ( b % 16 ) );
 		
 		string finalHex = firstCharR + secondCharR + firstCharG + secondCharG + firstCharB + secondCharB;

@@ -36,7 +36,7 @@ namespace GaldaRa.UnityHelpers
 			return ImageHelper.GetBytesTexture2DImage((UnityEngine.Texture2D) res);
 		}
 		
-		public static byte[] GetBytesImageURL(string url, float secondsTimeout=(float)0)
+		public static byte[] GetBytesImageURL(string url, float secondsTimeout=0)
 		{
 			float timeStart = UnityEngine.Time.realtimeSinceStartup;
 			UnityEngine.WWW www = new UnityEngine.WWW(url);
