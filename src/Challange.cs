@@ -60,8 +60,7 @@ public class Challange : MonoBehaviour {
 	public void LeaveCircuit () {
 		ExitCircuit(_currentCircuitIndex);
 		UnsetCurrentCircuit();
-		var kc = MySingleton<Manager>.Instance.challangeModeManager.GetChallangeInActivationZone().key;
-		switch(kc)
+		switch(MySingleton<Manager>.Instance.challangeModeManager.GetChallangeInActivationZone().key)
 		{
 			case ChallangeKey.Trial: break;
 			case ChallangeKey.Radar:				//No hubiera sido necesario este switch si	
@@ -315,9 +314,9 @@ public class Challange : MonoBehaviour {
 				}
 				break;
 			case ChallangeScoringSystem.ProportionOrMoney:
-				throw new System.NotImplementedException("Falta programar lógica para ChallangeScoringSystem.AverangeAboutCircuit");
+				throw new System.NotImplementedException("Falta programar lógica para ChallangeScoringSystem.ProportionOrMoney");
 			case ChallangeScoringSystem.Proportion:
-				throw new System.NotImplementedException("Falta programar lógica para ChallangeScoringSystem.OnlyCircuitValue");
+				throw new System.NotImplementedException("Falta programar lógica para ChallangeScoringSystem.Proportion");
 			case ChallangeScoringSystem.Money:
 				_challangeReward.money  = circuits[_currentCircuitIndex].money;
 				_challangeReward.rewardType = ChallangeRewardType.Money;

@@ -323,6 +323,6 @@ public static class ChallangeConfiguration
     public static long FormatCrashablesToGameServices(int totalCrashables)
     {
         //NOTE: GameServices espera recbir esta información sin alterar valores
-        return (long)totalCrashables;
+        return totalCrashables;
     }
 }

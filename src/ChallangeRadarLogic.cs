@@ -44,9 +44,9 @@ public class ChallangeRadarLogic : MonoBehaviour
 
 
     /// <summary>
-    /// The flag.
+    /// Whether a pass can be handled now.
     /// </summary>
-    private bool flag = true;
+    private bool ready = true;
 
     /// <summary>
     /// Start this instance.
@@ -124,13 +124,13 @@ public class ChallangeRadarLogic : MonoBehaviour
     /// <param name="col">Col.</param>
     void OnTriggerEnter(Collider col)
     {
-        // The flag blocks re-entry while this trigger is being handled.
-        if (flag) 
+        // The ready flag blocks re-entry while this trigger is being handled.
+        if (ready) 
 		{
             // Only colliders tagged "Car" count.
             if (col.tag == "Car") 
 			{
-                flag = false;
+                ready = false;
 
                 SaveScores(index);
                 PointNextRadar(index);
@@ -140,7 +140,7 @@ public class ChallangeRadarLogic : MonoBehaviour
                 this.aura.SetActive(false);
                 this.gameObject.GetComponent<Collider>().enabled = false;
 
-                flag = true;
+                ready = true;
             }
         }
     }

@@ -39,14 +39,14 @@ public class ChallengeCategoryBehaviour : MonoBehaviour
         carButtonEnable = carButton;
         challengeCategorySprite.spriteName = categorySpriteName;
 
-        ChallengeEntryInfo infoTmp = entryList[0];
+        ChallengeEntryInfo firstEntry = entryList[0];
 
         if (carButton)
         {
             InitCarButton(infoCarReward);
         }
 
-        switch (infoTmp.challengeCategory)
+        switch (firstEntry.challengeCategory)
         {
             case ChallengeKind.Crash:
                 challengeCategoryNameLabel.text = Localization.Get(CRASH_NAME);
@@ -92,8 +92,7 @@ public class ChallengeCategoryBehaviour : MonoBehaviour
 
         progressLabel.text = "" + challengesCompleted + "/" + challengesNumber;
         // For example 2 of 5 completed gives 0.4.
-        float progressTmp = (float)challengesCompleted / (float)challengesNumber;
-        challengeCategoryProgressBar.value = progressTmp;
+        challengeCategoryProgressBar.value = (float)challengesCompleted / challengesNumber;
     }
 
     public void SetToDefault()
@@ -107,14 +106,14 @@ public class ChallengeCategoryBehaviour : MonoBehaviour
 
         // Only the clones are destroyed. The source in slot 0 is kept and reset so the next Init
         // can clone it again.
-        GameObject challengeSouce = challengeEntryArray[0];
+        GameObject challengeSource = challengeEntryArray[0];
         for (int i = 1, size = challengeEntryArray.Length; i < size; i++)
         {
             DestroyImmediate(challengeEntryArray[i], true);
         }
         challengeEntryArray = null;
-        challengeSouce.GetComponent<ChallengeEntryBehaviour>().SetToDefault();
-        challengeEntrySource = challengeSouce;
+        challengeSource.GetComponent<ChallengeEntryBehaviour>().SetToDefault();
+        challengeEntrySource = challengeSource;
 
         challengeCategoryProgressBar.value = 0;
 

@@ -23,9 +23,8 @@ public class ChallengeEntryBehaviour : MonoBehaviour
     /// </summary>
     public void Init(ChallengeEntryInfo info)
     {
-        challengeInfo = new ChallengeEntryInfo();
         challengeInfo = info;
-        this.transform.gameObject.name = info.challengeName;
+        this.gameObject.name = info.challengeName;
 
         switch (info.challengeCategory)
         {
@@ -56,7 +55,7 @@ public class ChallengeEntryBehaviour : MonoBehaviour
         leaderBoardsButton.SetActive(true);
     }
 
-    private void InitCrasheables(string challengename, int chrasheables, bool completed)
+    private void InitCrasheables(string challengename, int crashables, bool completed)
     {
         if (completed)
         {
@@ -69,7 +68,7 @@ public class ChallengeEntryBehaviour : MonoBehaviour
             resultOK.SetActive(false);
         }
         challengeName.text = challengename;
-        challengeScore.text = "" + chrasheables;
+        challengeScore.text = "" + crashables;
     }
 
     private void InitRadar(string challengename, float radar, bool completed)
@@ -85,7 +84,7 @@ public class ChallengeEntryBehaviour : MonoBehaviour
             resultOK.SetActive(false);
         }
         challengeName.text = challengename;
-        challengeScore.text = "" + Converter.MSToCurrentUnits(radar, true);
+        challengeScore.text = Converter.MSToCurrentUnits(radar, true);
     }
 
     private void InitTrial(string challengename, float timeTrial, bool completed)
@@ -101,7 +100,7 @@ public class ChallengeEntryBehaviour : MonoBehaviour
             resultOK.SetActive(false);
         }
         challengeName.text = challengename;
-        challengeScore.text = "" + Converter.GetRaceTimeFromSeconds(timeTrial, true);
+        challengeScore.text = Converter.GetRaceTimeFromSeconds(timeTrial, true);
     }
 
     /// <summary>

@@ -74,8 +74,6 @@ public class ChallengePullDownBehaviour : MonoBehaviour
 
         float cellHeight = challengeGrid.cellHeight;
 
-        float height = categoryButton.height;
-
         bool carbuttonVisibility = false;
 
         buttonCarReward.MakePixelPerfect();
@@ -148,8 +146,8 @@ public class ChallengePullDownBehaviour : MonoBehaviour
             oldPos = categoryList[i].localPosition;
             newPos = new Vector3(oldPos.x, oldPos.y - heightToMove, oldPos.z);
 
-            TweenPosition tmp = TweenPosition.Begin(categoryList[i].gameObject, 0.5f, newPos);
-            tmp.AddOnFinished(EnableButtons);
+            TweenPosition tween = TweenPosition.Begin(categoryList[i].gameObject, 0.5f, newPos);
+            tween.AddOnFinished(EnableButtons);
         }
         if (myindex + 1 >= categoryList.Count)
             EnableButtons();
@@ -177,8 +175,6 @@ public class ChallengePullDownBehaviour : MonoBehaviour
             int count = childList.Count;
 
             float cellHeight = challengeGrid.cellHeight;
-
-            float height = categoryButton.height;
 
             buttonCarReward.MakePixelPerfect();
 
@@ -233,8 +229,8 @@ public class ChallengePullDownBehaviour : MonoBehaviour
 
                 if (!inmediate)
                 {
-                    TweenPosition tmp = TweenPosition.Begin(categoryList[i].gameObject, 0.5f, newPos);
-                    tmp.AddOnFinished(EnableButtons);
+                    TweenPosition tween = TweenPosition.Begin(categoryList[i].gameObject, 0.5f, newPos);
+                    tween.AddOnFinished(EnableButtons);
                 }
                 else
                 {

@@ -51,7 +51,7 @@ public static class GUIMenuChallangeMode
 				sprite.spriteName = !infoCar.challangeExtension.circuitsStatus[key] ? "checkbox_not_marked" : "checkbox_marked";
 				UILabel label = item.transform.Find(DYNAMIC_INSTANCE_LABEL_DESCRIPTION_NAME).GetComponent<UILabel>();
 				label.text = ChallangeConfiguration.GetChallangeCircuitName(infoCar.challangeExtension.challangeKey, key);
-				NGUITools.SetActive(item.gameObject, true);
+				NGUITools.SetActive(item, true);
 			}
 			// An unfinished trial set returns false here, so the crashable rows below are never
 			// built.
@@ -68,13 +68,13 @@ public static class GUIMenuChallangeMode
 			for (int i = 1; i <= 4; i++) {
 				GameObject item = NGUITools.AddChild (coChallangeChk.transform.parent.gameObject, coChallangeChk.gameObject);
 				item.name = DYNAMIC_INSTANCE_NAME;
-				string cname = "chgBest_Crashable__2Game_Crashable_0" + i;
-				float cstatus = ObscuredPrefs.GetInt (cname);
+				string levelKey = "chgBest_Crashable__2Game_Crashable_0" + i;
+				int bestScore = ObscuredPrefs.GetInt (levelKey);
 				UISprite sprite = item.transform.Find (DYNAMIC_INSTANCE_SPRITE_TICK_NAME).GetComponent <UISprite> ();
-				sprite.spriteName = cstatus >= CrashableChallangeManager.CRASHABLE_MINIMUM_SCORE ? "checkbox_marked" : "checkbox_not_marked";
+				sprite.spriteName = bestScore >= CrashableChallangeManager.CRASHABLE_MINIMUM_SCORE ? "checkbox_marked" : "checkbox_not_marked";
 				UILabel label = item.transform.Find (DYNAMIC_INSTANCE_LABEL_DESCRIPTION_NAME).GetComponent<UILabel> ();
 				label.text = Localization.Get ("challange_crashable_name") + " " + i.ToString();
-				NGUITools.SetActive (item.gameObject, true);
+				NGUITools.SetActive (item, true);
 			}
 		}
 

@@ -49,20 +49,20 @@ public class PanelChallengeScores : MonoBehaviour {
 			challengeCategoryArray[i].GetComponent<ChallengeCategoryBehaviour>().Init(challengesList[i],entryList[0].challengeCategoryIconName, buttonSprite,entryInfo.carRewardInfo );
 			
 		}
-		List<ChallengeEntryInfo> entryList2 = challengesList[0];
-		ChallengeEntryInfo entryInfo2 = entryList2[0];
-		bool buttonSprite2=false;
+		List<ChallengeEntryInfo> firstEntryList = challengesList[0];
+		ChallengeEntryInfo firstEntryInfo = firstEntryList[0];
+		bool firstButtonSprite=false;
 		// For category 0, as for the others, the button shows only for a car reward not yet bought.
-		if (entryInfo2.carRewardInfo==null || entryInfo2.carRewardInfo.isBought){
-			buttonSprite2 =false;
+		if (firstEntryInfo.carRewardInfo==null || firstEntryInfo.carRewardInfo.isBought){
+			firstButtonSprite =false;
 		}
 		else{
-		buttonSprite2=true;
+		firstButtonSprite=true;
 		}
 		
 		
 		challengeCategoryArray [0] = challengeCategorySource;
-		challengeCategoryArray [0].GetComponent<ChallengeCategoryBehaviour> ().Init (challengesList [0],entryList2[0].challengeCategoryIconName,buttonSprite2, entryInfo2.carRewardInfo);
+		challengeCategoryArray [0].GetComponent<ChallengeCategoryBehaviour> ().Init (challengesList [0],firstEntryList[0].challengeCategoryIconName,firstButtonSprite, firstEntryInfo.carRewardInfo);
 		// The grid is sorted alphabetically, so the on-screen order follows the object names, not
 		// the list order.
 		challengeCategoryGrid.sorting = UIGrid.Sorting.Alphabetic;
@@ -84,17 +84,17 @@ public class PanelChallengeScores : MonoBehaviour {
 	
 	  // Init must have run, or the array is null.
 	  int numberCategories= challengeCategoryArray.Length ;
-		GameObject one= challengeCategoryArray[0] as GameObject;
+		GameObject source= challengeCategoryArray[0];
 		for (int i=1; i<numberCategories;i++) {
 			
 			// The clones are destroyed at once. The source object is kept, reset and reused by the
 			// next Init.
-			GameObject.DestroyImmediate(challengeCategoryArray[i].gameObject, true);
+			GameObject.DestroyImmediate(challengeCategoryArray[i], true);
 		}
 		challengeCategoryArray = null;
-		((GameObject)one).GetComponent<ChallengeCategoryBehaviour>().SetToDefault();
-		((GameObject)one).GetComponent<ChallengeCategoryBehaviour>().carButtonEnable=false;
-		challengeCategorySource=one;
+		source.GetComponent<ChallengeCategoryBehaviour>().SetToDefault();
+		source.GetComponent<ChallengeCategoryBehaviour>().carButtonEnable=false;
+		challengeCategorySource=source;
 		challengeCategoryGrid.repositionNow = true;
 		challengesList=null;
 	}
