@@ -52,34 +52,22 @@ public class AchievementsPanelLogic : MonoBehaviour {
 	private void OnEnable()
 	{
 		trialLeaderboards = new List<string>();
-		string scort0 = ChallangeManager.LEADERBOARDID_TRIAL_1;
-		string scort1 = ChallangeManager.LEADERBOARDID_TRIAL_2;
-		string scort2 = ChallangeManager.LEADERBOARDID_TRIAL_3;
-		string scort3 = ChallangeManager.LEADERBOARDID_TRIAL_4;
-		trialLeaderboards.Add(scort0);
-		trialLeaderboards.Add(scort1);
-		trialLeaderboards.Add(scort2);
-		trialLeaderboards.Add(scort3);
+		trialLeaderboards.Add(ChallangeManager.LEADERBOARDID_TRIAL_1);
+		trialLeaderboards.Add(ChallangeManager.LEADERBOARDID_TRIAL_2);
+		trialLeaderboards.Add(ChallangeManager.LEADERBOARDID_TRIAL_3);
+		trialLeaderboards.Add(ChallangeManager.LEADERBOARDID_TRIAL_4);
 
 		radarLeaderboards = new List<string>();
-		string scor4 = ChallangeManager.LEADERBOARDID_RADAR_1;
-		string scor5 = ChallangeManager.LEADERBOARDID_RADAR_2;
-		string scor6 = ChallangeManager.LEADERBOARDID_RADAR_3;
-		string scor7 = ChallangeManager.LEADERBOARDID_RADAR_4;
-		radarLeaderboards.Add(scor4);
-		radarLeaderboards.Add(scor5);
-		radarLeaderboards.Add(scor6);
-		radarLeaderboards.Add(scor7);
+		radarLeaderboards.Add(ChallangeManager.LEADERBOARDID_RADAR_1);
+		radarLeaderboards.Add(ChallangeManager.LEADERBOARDID_RADAR_2);
+		radarLeaderboards.Add(ChallangeManager.LEADERBOARDID_RADAR_3);
+		radarLeaderboards.Add(ChallangeManager.LEADERBOARDID_RADAR_4);
 
 		crashLeaderboards = new List<string>();
-		string scor8 = ChallangeManager.LEADERBOARDID_CRASHABLE_1;
-		string scor9 = ChallangeManager.LEADERBOARDID_CRASHABLE_2;
-		string scor10 = ChallangeManager.LEADERBOARDID_CRASHABLE_3;
-		string scor11 = ChallangeManager.LEADERBOARDID_CRASHABLE_4;
-		crashLeaderboards.Add(scor8);
-		crashLeaderboards.Add(scor9);
-		crashLeaderboards.Add(scor10);
-		crashLeaderboards.Add(scor11);
+		crashLeaderboards.Add(ChallangeManager.LEADERBOARDID_CRASHABLE_1);
+		crashLeaderboards.Add(ChallangeManager.LEADERBOARDID_CRASHABLE_2);
+		crashLeaderboards.Add(ChallangeManager.LEADERBOARDID_CRASHABLE_3);
+		crashLeaderboards.Add(ChallangeManager.LEADERBOARDID_CRASHABLE_4);
 
 		ReadCollectablesProgress();
 
@@ -192,10 +180,9 @@ public class AchievementsPanelLogic : MonoBehaviour {
 				carentry.infoCar = car;
 				carentry.entryView = CarEntryView.BuyPackAndChallenge;
 
-				carentry.unlockInfo[0].carPrice = Convert.ToInt32(5500M);
+				carentry.unlockInfo[0].carPrice = 5500;
 				// The credits balance is cast to int, so any fractional part is dropped.
-				int playerMMoney = (int) Unibiller.GetCurrencyBalance ("credits");
-				carentry.unlockInfo[0].playerMoney = playerMMoney;
+				carentry.unlockInfo[0].playerMoney = (int) Unibiller.GetCurrencyBalance ("credits");
 				
 				// If the reward type matches none of these cases, slot 1 keeps its default values.
 				switch (car.challegeRewardType)
@@ -227,9 +214,8 @@ public class AchievementsPanelLogic : MonoBehaviour {
 				carentry.carID = car.id;
 				carentry.infoCar = car;
 				carentry.entryView = CarEntryView.BuyPack;
-				carentry.unlockInfo[0].carPrice = Convert.ToInt32(3500M);
-				int playerMMoney = (int) Unibiller.GetCurrencyBalance ("credits");
-				carentry.unlockInfo[0].playerMoney = playerMMoney;
+				carentry.unlockInfo[0].carPrice = 3500;
+				carentry.unlockInfo[0].playerMoney = (int) Unibiller.GetCurrencyBalance ("credits");
 				result.Add(carentry);
 			}
 			else if (car.purchasable && car.purchasablePack == InfoCar.PurchasablePack.none)
@@ -239,9 +225,8 @@ public class AchievementsPanelLogic : MonoBehaviour {
 				carentry.carID = car.id;
 				carentry.infoCar = car;
 				carentry.entryView = CarEntryView.BuyOption;
-				carentry.unlockInfo[0].carPrice = Convert.ToInt32 (3500M);
-				int playerMoney = (int) Unibiller.GetCurrencyBalance ("credits");
-				carentry.unlockInfo[0].playerMoney = playerMoney;
+				carentry.unlockInfo[0].carPrice = 3500;
+				carentry.unlockInfo[0].playerMoney = (int) Unibiller.GetCurrencyBalance ("credits");
 				result.Add(carentry);
 			}
 			else if (car.purchasablePack != InfoCar.PurchasablePack.none)
@@ -253,9 +238,8 @@ public class AchievementsPanelLogic : MonoBehaviour {
 				carentry.entryView = CarEntryView.BuyPack;
 
 
-				carentry.unlockInfo[0].carPrice = Convert.ToInt32(5500M);
-				int playerMMoney = (int) Unibiller.GetCurrencyBalance ("credits");
-				carentry.unlockInfo[0].playerMoney = playerMMoney;
+				carentry.unlockInfo[0].carPrice = 5500;
+				carentry.unlockInfo[0].playerMoney = (int) Unibiller.GetCurrencyBalance ("credits");
 
 				result.Add(carentry);
 			}
@@ -325,100 +309,100 @@ public class AchievementsPanelLogic : MonoBehaviour {
 	{
 		List<List<ChallengeEntryInfo>> result = new List<List<ChallengeEntryInfo>>();
 
-		ChallengeEntryInfo c;
+		ChallengeEntryInfo entry;
 		List<ChallengeEntryInfo> trial = new List<ChallengeEntryInfo>();
 		for (int j = 1; j <= TOTAL_TRIAL_CHALLENGES; ++j)
 		{
-			c = new ChallengeEntryInfo();
+			entry = new ChallengeEntryInfo();
 
 			// The challenge number is appended to the base key. For example, j = 1 gives the base
 			// key followed by "1".
 			string trialChallengeName = TRIAL_CHALLENGE_NAMEBASE_KEY + j;
 			float score = ObscuredPrefs.GetFloat(trialChallengeName);
-			c.challengeCategory = ChallengeKind.Trial;
+			entry.challengeCategory = ChallengeKind.Trial;
 			// A trial counts as done once any positive score is stored. A missing key reads as 0
 			// and stays not completed.
 			if (score > 0)
 			{
-				c.challengeCompleted = true;
+				entry.challengeCompleted = true;
 				trialChallengesCompleted++;
 			}
 			else
 			{
-				c.challengeCompleted = false;
+				entry.challengeCompleted = false;
 			}
 
 			// The counters add up on every call and are never reset here.
 			trialChallengesTotal++;
 
-			c.challengeName = Localization.Get(TRIAL_NAME) +" "+ j;
-			c.challengeCategoryIconName = TRIAL_NAME_ICON;
-			c.challengeScore = score;
-			c.carRewardInfo = trialCarReward;
+			entry.challengeName = Localization.Get(TRIAL_NAME) +" "+ j;
+			entry.challengeCategoryIconName = TRIAL_NAME_ICON;
+			entry.challengeScore = score;
+			entry.carRewardInfo = trialCarReward;
 			// Challenges are numbered from 1, but the leaderboard list is indexed from 0. The list
 			// must hold at least TOTAL_TRIAL_CHALLENGES keys.
-			c.challengeLeaderboardKey = trialLeaderboards[j-1];
+			entry.challengeLeaderboardKey = trialLeaderboards[j-1];
 
-			trial.Add(c);
+			trial.Add(entry);
 		}
 
 		List<ChallengeEntryInfo> radar = new List<ChallengeEntryInfo>();
 		for (int j = 1; j <= TOTAL_RADAR_CHALLENGES; ++j)
 		{
-			c = new ChallengeEntryInfo();
+			entry = new ChallengeEntryInfo();
 
 			string radarChallengeName = RADAR_CHALLENGE_NAMEBASE_KEY + j;
 			float score = ObscuredPrefs.GetFloat(radarChallengeName);
-			c.challengeCategory = ChallengeKind.Radar;
+			entry.challengeCategory = ChallengeKind.Radar;
 			if (score > 0)
 			{
-				c.challengeCompleted = true;
+				entry.challengeCompleted = true;
 				radarChallengesCompleted++;
 			}
 			else
 			{
-				c.challengeCompleted = false;
+				entry.challengeCompleted = false;
 			}
 
 			radarChallengesTotal++;
 
-			c.challengeName = Localization.Get(RADAR_NAME) +" "+ j;
-			c.challengeCategoryIconName = RADAR_NAME_ICON;
-			c.challengeScore = score;
-			c.carRewardInfo = radarCarReward;
-			c.challengeLeaderboardKey = radarLeaderboards[j-1];
+			entry.challengeName = Localization.Get(RADAR_NAME) +" "+ j;
+			entry.challengeCategoryIconName = RADAR_NAME_ICON;
+			entry.challengeScore = score;
+			entry.carRewardInfo = radarCarReward;
+			entry.challengeLeaderboardKey = radarLeaderboards[j-1];
 
-			radar.Add(c);
+			radar.Add(entry);
 		}
 
 		List<ChallengeEntryInfo> crash = new List<ChallengeEntryInfo>();
 		for (int j = 1; j <= TOTAL_CRASHABLES_CHALLENGES; ++j)
 		{
-			c = new ChallengeEntryInfo();
+			entry = new ChallengeEntryInfo();
 
 			string crashableChallengeName = CRASHABLES_CHALLENGE_NAMEBASE_KEY + j;
 			// Crash scores are stored as ints. They count as done only at or above the crashable
 			// minimum, not just above zero.
 			float score = ObscuredPrefs.GetInt(crashableChallengeName);
-			c.challengeCategory = ChallengeKind.Crash;
+			entry.challengeCategory = ChallengeKind.Crash;
 			if (score >= CrashableChallangeManager.CRASHABLE_MINIMUM_SCORE)
 			{
-				c.challengeCompleted = true;
+				entry.challengeCompleted = true;
 				crashChallengesCompleted++;
 			}
 			else
 			{
-				c.challengeCompleted = false;
+				entry.challengeCompleted = false;
 			}
 
 			crashChallengesTotal++;
 
-			c.challengeName = Localization.Get(CRASH_NAME) +" "+ j;
-			c.challengeCategoryIconName = CRASH_NAME_ICON;
-			c.challengeScore = score;
-			c.carRewardInfo = crashableCarReward;
-			c.challengeLeaderboardKey = crashLeaderboards[j-1];
-			crash.Add(c);
+			entry.challengeName = Localization.Get(CRASH_NAME) +" "+ j;
+			entry.challengeCategoryIconName = CRASH_NAME_ICON;
+			entry.challengeScore = score;
+			entry.carRewardInfo = crashableCarReward;
+			entry.challengeLeaderboardKey = crashLeaderboards[j-1];
+			crash.Add(entry);
 		}
 
 		//Aqui se sirven los 3 arrays en orden de aparicion.
@@ -448,7 +432,7 @@ public class AchievementsPanelLogic : MonoBehaviour {
 		{
 			int CollectablesGeneral = MySingleton<Manager>.Instance.collectablesCollection.Count;
 			
-			CollectablesEntryInfo CEgeneral = new CollectablesEntryInfo();
+			CollectablesEntryInfo generalEntry = new CollectablesEntryInfo();
 
 			for (int i=0; i < CollectablesGeneral; i++)
 			{
@@ -456,17 +440,17 @@ public class AchievementsPanelLogic : MonoBehaviour {
 				// ReadCollectablesProgress.
 				MySingleton<Manager>.Instance.collectablesCollection[i].countdata();
 
-				CEgeneral.categoryName = Localization.Get(COLLECTION_CATEGORY_NAME);
+				generalEntry.categoryName = Localization.Get(COLLECTION_CATEGORY_NAME);
 				// The icon comes from the first collectable, so each group needs at least one
 				// item.
-				CEgeneral.collectableIconName = MySingleton<Manager>.Instance.collectablesCollection[i].collectablesList[0].collectableIconName;
-				CEgeneral.collectablesGot = MySingleton<Manager>.Instance.collectablesCollection[i].numberCollected;
-				CEgeneral.collectablesTotal = MySingleton<Manager>.Instance.collectablesCollection[i].totalCollectables; 
+				generalEntry.collectableIconName = MySingleton<Manager>.Instance.collectablesCollection[i].collectablesList[0].collectableIconName;
+				generalEntry.collectablesGot = MySingleton<Manager>.Instance.collectablesCollection[i].numberCollected;
+				generalEntry.collectablesTotal = MySingleton<Manager>.Instance.collectablesCollection[i].totalCollectables; 
 
-				listGeneral.Add(CEgeneral);
+				listGeneral.Add(generalEntry);
 				
 				//to avoid repeating data in each occurrence. 
-				CEgeneral = new CollectablesEntryInfo();
+				generalEntry = new CollectablesEntryInfo();
 			}
 			collectables.Add(listGeneral);
 		}
@@ -482,23 +466,23 @@ public class AchievementsPanelLogic : MonoBehaviour {
 		{
 			int CollectablesZone1 = MySingleton<Manager>.Instance.collectablesZone1.Count;
 			
-			CollectablesEntryInfo CEcenter = new CollectablesEntryInfo();
+			CollectablesEntryInfo zone1Entry = new CollectablesEntryInfo();
 
 			for (int i=0; i < CollectablesZone1; i++)
 			{
 				//read stats to display.
 				MySingleton<Manager>.Instance.collectablesZone1[i].countdata();
 
-				CEcenter.categoryName = Localization.Get(MySingleton<Manager>.Instance.collectablesZone1[i].categoryName);
-				CEcenter.categoryIconName = MySingleton<Manager>.Instance.collectablesZone1[i].categoryIconName;
-				CEcenter.collectableIconName = MySingleton<Manager>.Instance.collectablesZone1[i].collectablesList[0].collectableIconName;
-				CEcenter.collectablesGot = MySingleton<Manager>.Instance.collectablesZone1[i].numberCollected;
-				CEcenter.collectablesTotal = MySingleton<Manager>.Instance.collectablesZone1[i].totalCollectables; 
+				zone1Entry.categoryName = Localization.Get(MySingleton<Manager>.Instance.collectablesZone1[i].categoryName);
+				zone1Entry.categoryIconName = MySingleton<Manager>.Instance.collectablesZone1[i].categoryIconName;
+				zone1Entry.collectableIconName = MySingleton<Manager>.Instance.collectablesZone1[i].collectablesList[0].collectableIconName;
+				zone1Entry.collectablesGot = MySingleton<Manager>.Instance.collectablesZone1[i].numberCollected;
+				zone1Entry.collectablesTotal = MySingleton<Manager>.Instance.collectablesZone1[i].totalCollectables; 
 
-				listZone1.Add(CEcenter);
+				listZone1.Add(zone1Entry);
 				
 				//to avoid repeating data in each occurrence. 
-				CEcenter = new CollectablesEntryInfo();
+				zone1Entry = new CollectablesEntryInfo();
 			}
 			collectables.Add(listZone1);
 		}
@@ -515,23 +499,23 @@ public class AchievementsPanelLogic : MonoBehaviour {
 		{
 			int CollectablesZone2 = MySingleton<Manager>.Instance.collectablesZone2.Count;
 			
-			CollectablesEntryInfo CEright = new CollectablesEntryInfo();
+			CollectablesEntryInfo zone2Entry = new CollectablesEntryInfo();
 			
 			for (int i=0; i < CollectablesZone2; i++)
 			{
 				//read stats to display.
 				MySingleton<Manager>.Instance.collectablesZone2[i].countdata();
 				
-				CEright.categoryName = Localization.Get(MySingleton<Manager>.Instance.collectablesZone2[i].categoryName);
-				CEright.categoryIconName = MySingleton<Manager>.Instance.collectablesZone2[i].categoryIconName;
-				CEright.collectableIconName = MySingleton<Manager>.Instance.collectablesZone2[i].collectablesList[0].collectableIconName;
-				CEright.collectablesGot = MySingleton<Manager>.Instance.collectablesZone2[i].numberCollected;
-				CEright.collectablesTotal = MySingleton<Manager>.Instance.collectablesZone2[i].totalCollectables; 
+				zone2Entry.categoryName = Localization.Get(MySingleton<Manager>.Instance.collectablesZone2[i].categoryName);
+				zone2Entry.categoryIconName = MySingleton<Manager>.Instance.collectablesZone2[i].categoryIconName;
+				zone2Entry.collectableIconName = MySingleton<Manager>.Instance.collectablesZone2[i].collectablesList[0].collectableIconName;
+				zone2Entry.collectablesGot = MySingleton<Manager>.Instance.collectablesZone2[i].numberCollected;
+				zone2Entry.collectablesTotal = MySingleton<Manager>.Instance.collectablesZone2[i].totalCollectables; 
 				
-				listZone2.Add(CEright);
+				listZone2.Add(zone2Entry);
 				
 				//to avoid repeating data in each occurrence. 
-				CEright = new CollectablesEntryInfo();
+				zone2Entry = new CollectablesEntryInfo();
 			}
 			collectables.Add(listZone2);
 		}
@@ -539,31 +523,31 @@ public class AchievementsPanelLogic : MonoBehaviour {
 		/* ----------------------------------------------------------------
 		 *  	   (4) ZONE 3 COLLECTABLES
 		 * ----------------------------------------------------------------*/
-		List<CollectablesEntryInfo> listUnknown = new List<CollectablesEntryInfo>();
+		List<CollectablesEntryInfo> listZone3 = new List<CollectablesEntryInfo>();
 		
 		if (MySingleton<Manager>.Instance.collectablesZone3.Count != 0)
 		{
 			int CollectablesZone3 = MySingleton<Manager>.Instance.collectablesZone3.Count;
 			
-			CollectablesEntryInfo CEunknown = new CollectablesEntryInfo();
+			CollectablesEntryInfo zone3Entry = new CollectablesEntryInfo();
 			
 			for (int i=0; i < CollectablesZone3; i++)
 			{
 				//read stats to display.
 				MySingleton<Manager>.Instance.collectablesZone3[i].countdata();
 				
-				CEunknown.categoryName = Localization.Get(MySingleton<Manager>.Instance.collectablesZone3[i].categoryName);
-				CEunknown.categoryIconName = MySingleton<Manager>.Instance.collectablesZone3[i].categoryIconName;
-				CEunknown.collectableIconName = MySingleton<Manager>.Instance.collectablesZone3[i].collectablesList[0].collectableIconName;
-				CEunknown.collectablesGot = MySingleton<Manager>.Instance.collectablesZone3[i].numberCollected;
-				CEunknown.collectablesTotal = MySingleton<Manager>.Instance.collectablesZone3[i].totalCollectables; 
+				zone3Entry.categoryName = Localization.Get(MySingleton<Manager>.Instance.collectablesZone3[i].categoryName);
+				zone3Entry.categoryIconName = MySingleton<Manager>.Instance.collectablesZone3[i].categoryIconName;
+				zone3Entry.collectableIconName = MySingleton<Manager>.Instance.collectablesZone3[i].collectablesList[0].collectableIconName;
+				zone3Entry.collectablesGot = MySingleton<Manager>.Instance.collectablesZone3[i].numberCollected;
+				zone3Entry.collectablesTotal = MySingleton<Manager>.Instance.collectablesZone3[i].totalCollectables; 
 				
-				listUnknown.Add(CEunknown);
+				listZone3.Add(zone3Entry);
 				
 				//to avoid repeating data in each occurrence. 
-				CEunknown = new CollectablesEntryInfo();
+				zone3Entry = new CollectablesEntryInfo();
 			}
-			collectables.Add(listUnknown);
+			collectables.Add(listZone3);
 		}
 
 		return collectables;
@@ -578,19 +562,19 @@ public class AchievementsPanelLogic : MonoBehaviour {
 	{
 		foreach(CollectablesInfoList pick in MySingleton<Manager>.Instance.collectablesCollection)
 		{
-			List<int> p = new List<int>();
+			List<int> foundIds = new List<int>();
 				
-			// TryGetValue sets p to null when the type has no saved entry, which is why p is
+			// TryGetValue sets foundIds to null when the type has no saved entry, which is why foundIds is
 			// checked before use.
-			MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out p);
+			MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out foundIds);
 				
-			foreach(CollectablesInfo a in pick.collectablesList)
+			foreach(CollectablesInfo collectable in pick.collectablesList)
 			{
-				if(p != null)
+				if(foundIds != null)
 				{
-					if(p.Contains (a.collectableID))
+					if(foundIds.Contains (collectable.collectableID))
 					{
-						a.collected = true;
+						collectable.collected = true;
 					}
 				}
 			}
@@ -602,17 +586,17 @@ public class AchievementsPanelLogic : MonoBehaviour {
 		{
 			foreach(CollectablesInfoList pick in MySingleton<Manager>.Instance.collectablesZone1)
 			{
-				List<int> p = new List<int>();
+				List<int> foundIds = new List<int>();
 				
-				MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out p);
+				MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out foundIds);
 				
-				foreach(CollectablesInfo a in pick.collectablesList)
+				foreach(CollectablesInfo collectable in pick.collectablesList)
 				{
-					if(p != null)
+					if(foundIds != null)
 					{
-						if(p.Contains (a.collectableID))
+						if(foundIds.Contains (collectable.collectableID))
 						{
-							a.collected = true;
+							collectable.collected = true;
 						}
 					}
 				}
@@ -625,17 +609,17 @@ public class AchievementsPanelLogic : MonoBehaviour {
 		{
 			foreach(CollectablesInfoList pick in MySingleton<Manager>.Instance.collectablesZone2)
 			{
-				List<int> p = new List<int>();
+				List<int> foundIds = new List<int>();
 				
-				MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out p);
+				MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out foundIds);
 				
-				foreach(CollectablesInfo a in pick.collectablesList)
+				foreach(CollectablesInfo collectable in pick.collectablesList)
 				{
-					if(p != null)
+					if(foundIds != null)
 					{
-						if(p.Contains (a.collectableID))
+						if(foundIds.Contains (collectable.collectableID))
 						{
-							a.collected = true;
+							collectable.collected = true;
 						}
 					}
 				}
@@ -648,17 +632,17 @@ public class AchievementsPanelLogic : MonoBehaviour {
 		{
 			foreach(CollectablesInfoList pick in MySingleton<Manager>.Instance.collectablesZone3)
 			{
-				List<int> p = new List<int>();
+				List<int> foundIds = new List<int>();
 				
-				MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out p);
+				MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out foundIds);
 				
-				foreach(CollectablesInfo a in pick.collectablesList)
+				foreach(CollectablesInfo collectable in pick.collectablesList)
 				{
-					if(p != null)
+					if(foundIds != null)
 					{
-						if(p.Contains (a.collectableID))
+						if(foundIds.Contains (collectable.collectableID))
 						{
-							a.collected = true;
+							collectable.collected = true;
 						}
 					}
 				}

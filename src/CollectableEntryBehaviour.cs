@@ -11,15 +11,10 @@ public class CollectableEntryBehaviour : MonoBehaviour
     {
         carIcon.spriteName = info.collectableIconName;
 
-        int progressTmp = info.collectablesGot;
-        int targetTmp = info.collectablesTotal;
-
-        progress.text = "" + progressTmp + " / " + targetTmp;
+        progress.text = "" + info.collectablesGot + " / " + info.collectablesTotal;
 
         // A zero total gives NaN or Infinity on the bar.
-        float progressFromRange = (float)progressTmp / (float)targetTmp;
-
-        progressBar.value = progressFromRange;
+        progressBar.value = (float)info.collectablesGot / info.collectablesTotal;
 
     }
 }

@@ -80,7 +80,6 @@ public void ShowPullDown () {
 	int numberOfCollectables=collectableList.Count;
 	
 	float heightPerCollectable=collectableGrid.cellHeight;
-	float heightOfCategory=categoryButton.height;
 
 
 
@@ -92,7 +91,7 @@ public void ShowPullDown () {
 		categoryBackground.height = categoryButton.height + System.Convert.ToInt32 (heightoffset*2 + numberOfCollectables*heightPerCollectable);
 		                                                                    
 		//we set the delays of the tweens
-		((Transform)collectableGrid.transform).GetComponent<TweenScale> ().delay = tweenscaleDelay;
+		collectableGrid.transform.GetComponent<TweenScale> ().delay = tweenscaleDelay;
 		// The background grows at once. The collectables wait tweenscaleDelay, so they appear
 		// inside an already growing box. HidePullDown reverses this order.
 		categoryBackgroundTween.delay = 0;
@@ -101,7 +100,7 @@ public void ShowPullDown () {
 		DisableButtons ();
                                                                     
 		//we play the tweens forward
-		((Transform)collectableGrid.transform).GetComponent<TweenScale> ().PlayForward ();
+		collectableGrid.transform.GetComponent<TweenScale> ().PlayForward ();
 		categoryBackgroundTween.PlayForward ();
                                                                     
 		//we will reposition the grid after the animation finishes, to align the collectables 
@@ -119,7 +118,7 @@ public void ShowPullDown () {
 		int i;
 		for (i=0; i<categoryList.Count; i++) {
 			if (i!=indexCaller) {
-				((Transform)categoryList[i]).GetComponent<CollectablePullDownBehaviour> ().HidePullDown (true);
+				categoryList[i].GetComponent<CollectablePullDownBehaviour> ().HidePullDown (true);
 			}
 
 		}
@@ -131,10 +130,10 @@ public void ShowPullDown () {
 	DisableButtons();
 	// Only categories after this one in the grid move down. Those above keep their place.
 	for (int j=indexCaller+1;j<categoryList.Count;j++){
-		origin= ((Transform)categoryList[j]).localPosition;
+		origin= categoryList[j].localPosition;
 	
 		targetPosition = new Vector3(origin.x,origin.y-displacementOffset,origin.z);
-		TweenPosition tweenPos = TweenPosition.Begin(((Transform)categoryList[j]).gameObject, 0.5f,targetPosition);
+		TweenPosition tweenPos = TweenPosition.Begin(categoryList[j].gameObject, 0.5f,targetPosition);
 		// Each moving category re-enables every collider when it finishes. With no category below,
 		// they are re-enabled at once.
 		tweenPos.AddOnFinished (EnableButtons);
@@ -166,14 +165,13 @@ public void ShowPullDown () {
 			int numberOfCollectables = collectableList.Count;
 		
 			float heightPerCollectable = collectableGrid.cellHeight;
-			float heightOfCategory = categoryButton.height;
 		
 
 			//we change the sprite of the Display Pull Down Button
 			pullDownButtonSprite.spriteName = pullDownButtonSpriteName;
 		
 			//we set the delays of the tweens
-			((Transform)collectableGrid.transform).GetComponent<TweenScale> ().delay = 0;
+			collectableGrid.transform.GetComponent<TweenScale> ().delay = 0;
 			// This reverses the order used when opening. The collectables shrink first, then the
 			// background follows after the delay.
 			categoryBackgroundTween.delay = tweenscaleDelay;
@@ -182,7 +180,7 @@ public void ShowPullDown () {
 			DisableButtons ();
 		
 			//we play the tweens in reverse
-			((Transform)collectableGrid.transform).GetComponent<TweenScale> ().PlayReverse ();
+			collectableGrid.transform.GetComponent<TweenScale> ().PlayReverse ();
 			categoryBackgroundTween.PlayReverse ();
 		
 			
@@ -195,16 +193,16 @@ public void ShowPullDown () {
 			if(!inmediate){
 				DisableButtons();}
 			for (int j=indexCaller+1; j<categoryList.Count; j++) {
-				origin = ((Transform)categoryList [j]).localPosition;
+				origin = categoryList [j].localPosition;
 				// This moves the categories back up by the same amount they were lowered when the
 				// list opened.
 				targetPosition = new Vector3 (origin.x, origin.y + displacementOffset, origin.z);
 				if(!inmediate){
-					TweenPosition tweenPos = TweenPosition.Begin (((Transform)categoryList [j]).gameObject, 0.5f, targetPosition);
+					TweenPosition tweenPos = TweenPosition.Begin (categoryList [j].gameObject, 0.5f, targetPosition);
 					tweenPos.AddOnFinished (EnableButtons);
 				}
 				else{
-					((Transform)categoryList[j]).transform.localPosition = targetPosition;
+					categoryList[j].localPosition = targetPosition;
 				}
 			
 
@@ -231,7 +229,7 @@ public void DisableButtons () {
 	
 	// Every category needs a BoxCollider2D, or GetComponent returns null and this throws.
 	foreach (Transform category in categoryList) {
-		((Transform)category).GetComponent<BoxCollider2D> ().enabled = false;
+		category.GetComponent<BoxCollider2D> ().enabled = false;
 	}
 }
 
@@ -245,7 +243,7 @@ public void EnableButtons () {
 	List<Transform> categoryList=categoryGrid.GetChildList();
 	
 	foreach (Transform category in categoryList) {
-		((Transform)category).GetComponent<BoxCollider2D> ().enabled = true;
+		category.GetComponent<BoxCollider2D> ().enabled = true;
 	}
 }
 

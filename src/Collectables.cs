@@ -37,7 +37,7 @@ public class Collectables : MonoBehaviour
     /// Set on the first car contact, so a second trigger in the same life cannot record, save or
     /// unlock twice.
     /// </summary>
-    bool flagHited = false;
+    bool alreadyHit = false;
 
     /// <summary>
     /// This is a field, not a local, so every call to GetInfoCarFor appends to the same list.
@@ -75,8 +75,7 @@ public class Collectables : MonoBehaviour
         // The inner list is created on first use, so later lookups by type never miss.
         if (!maxCollectables.ContainsKey(collectableType))
         {
-            List<int> a = new List<int>();
-            maxCollectables.Add(collectableType, a);
+            maxCollectables.Add(collectableType, new List<int>());
         }
 
         // The Contains guard keeps the maximum free of duplicates when a scene reloads or two
@@ -99,16 +98,16 @@ public class Collectables : MonoBehaviour
         // Only colliders tagged "Car" count. Any other trigger contact is ignored.
         if (other.CompareTag("Car"))
         {
-            if (!flagHited)
+            if (!alreadyHit)
             {
                 // Analytics fires before anything else, and it reads the spawned car's InfoCar. If
                 // there is no instantiated car, this throws before the flag is set.
                 ManagerAnalytics.instance.FireBlueprintFound(collectableType + "_" + collectableId, MySingleton<Manager>.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, MySingleton<Manager>.Instance.levelZone.gameObject.name, MySingleton<Manager>.Instance.gameMode.ToString(), MySingleton<Manager>.Instance.gameLogic.jump.ToString());
-                flagHited = true;
+                alreadyHit = true;
 
                 // The object is hidden right away so it disappears in the same frame it is
                 // touched.
-                transform.gameObject.SetActive(false);
+                gameObject.SetActive(false);
 
                 UpdateCollectablesNUEVO();
 
@@ -137,10 +136,10 @@ public class Collectables : MonoBehaviour
         }
         else
         {
-            List<int> l = new List<int>();
-            l.Add(collectableId);
+            List<int> collectedIds = new List<int>();
+            collectedIds.Add(collectableId);
 
-            collectablesCounter.Add(collectableType, l);
+            collectablesCounter.Add(collectableType, collectedIds);
         }
 
         // Saves the shared dictionary itself. Since the local variable refers to the same object,

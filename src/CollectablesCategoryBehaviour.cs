@@ -55,8 +55,7 @@ public class CollectablesCategoryBehaviour : MonoBehaviour {
 		
 		progressLabel.text = string.Empty + collectableCompleted + "/" + collectableNumber;
 		// When every entry has collectablesTotal 0, this is 0/0, which gives NaN.
-		float value = (float)collectableCompleted/(float)collectableNumber;
-		collectableCategoryProgressBar.value =value;
+		collectableCategoryProgressBar.value = (float)collectableCompleted/collectableNumber;
 		
 	}
 	// Use this for initialization

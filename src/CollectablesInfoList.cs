@@ -63,8 +63,8 @@ public void countdata(){
 // inspector is overwritten.
 totalCollectables=collectablesList.Count;
 numberCollected=0;
-	foreach(CollectablesInfo foo in collectablesList){
-if(foo.collected){
+	foreach(CollectablesInfo collectable in collectablesList){
+if(collectable.collected){
 ++numberCollected;
 }
 }

@@ -33,10 +33,10 @@ public class CollectablesManagerInfo : MonoBehaviour
     public void CheckCollectables()
     {
 
-        // a is the running total of collectables and b is the running count collected, summed over
-        // every collection.
-        int a = 0;
-        int b = 0;
+        // total is the running total of collectables and collected the running count collected,
+        // summed over every collection.
+        int total = 0;
+        int collected = 0;
 
         foreach (var item in MySingleton<Manager>.Instance.collectablesCollection)
         {
@@ -45,25 +45,25 @@ public class CollectablesManagerInfo : MonoBehaviour
             // the loop checks for null. Each collection takes its type from its first element, so
             // an empty collectablesList throws here.
             MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(item.collectablesList[0].collectableType, out localGameCollectables);
-            foreach (var blue in item.collectablesList)
+            foreach (var collectable in item.collectablesList)
             {
                 // Flags are only ever set to true, never cleared, so an entry stays collected
                 // across repeated calls.
-                if (localGameCollectables != null && localGameCollectables.Contains(blue.collectableID))
-                    blue.collected = true;
+                if (localGameCollectables != null && localGameCollectables.Contains(collectable.collectableID))
+                    collectable.collected = true;
             }
 
             // countdata refreshes totalCollectables and numberCollected, so it has to run after
             // the flags are marked.
             item.countdata();
 
-            a += item.totalCollectables;
-            b += item.numberCollected;
+            total += item.totalCollectables;
+            collected += item.numberCollected;
         }
 
-        // Example: 12 collectables with 12 found gives b >= a. The PlayerPrefs key limits this to
-        // the first time only.
-        if (b >= a && !PlayerPrefs.HasKey(ALL_COLLECTABLES_COMPLETED_FLAG_KEY_PLAYERPREFS))
+        // Example: 12 collectables with 12 found gives collected >= total. The PlayerPrefs key
+        // limits this to the first time only.
+        if (collected >= total && !PlayerPrefs.HasKey(ALL_COLLECTABLES_COMPLETED_FLAG_KEY_PLAYERPREFS))
         {
             PlayerPrefs.SetInt(ALL_COLLECTABLES_COMPLETED_FLAG_KEY_PLAYERPREFS, 1);
         }
@@ -77,26 +77,21 @@ public class CollectablesManagerInfo : MonoBehaviour
         // an empty zone.
         if (MySingleton<Manager>.Instance.collectablesZone1.Count > 0)
         {
-            string tempZone = "ZONE-1";
             foreach (var item in MySingleton<Manager>.Instance.collectablesZone1)
             {
                 List<int> localGameCollectables = new List<int>();
                 MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(item.collectablesList[0].collectableType, out localGameCollectables);
 
-                foreach (var blue in item.collectablesList)
+                foreach (var collectable in item.collectablesList)
                 {
-                    if (localGameCollectables != null && localGameCollectables.Contains(blue.collectableID))
-                        blue.collected = true;
+                    if (localGameCollectables != null && localGameCollectables.Contains(collectable.collectableID))
+                        collectable.collected = true;
                 }
 
                 item.countdata();
 
                 localGameCollectablesZone += item.totalCollectables;
                 localCollectablesZone += item.numberCollected;
-
-                // Takes the zone name from the enum value of each collection's first element, so
-                // the last collection in the loop decides it.
-                tempZone = Enum.GetName(typeof(CollectableZone), item.collectablesList[0].zone);
             }
 
             if (localCollectablesZone >= localGameCollectablesZone && !PlayerPrefs.HasKey(ALL_COLLECTABLES_ZONE1_COMPLETED_FLAG_KEY_PLAYERPREFS))
@@ -110,24 +105,21 @@ public class CollectablesManagerInfo : MonoBehaviour
         var localCollectablesZone2 = 0;
         if (MySingleton<Manager>.Instance.collectablesZone2.Count > 0)
         {
-            string tempZone = "ZONE-2";
             foreach (var item in MySingleton<Manager>.Instance.collectablesZone2)
             {
                 List<int> localGameCollectables = new List<int>();
                 MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(item.collectablesList[0].collectableType, out localGameCollectables);
 
-                foreach (var blue in item.collectablesList)
+                foreach (var collectable in item.collectablesList)
                 {
-                    if (localGameCollectables != null && localGameCollectables.Contains(blue.collectableID))
-                        blue.collected = true;
+                    if (localGameCollectables != null && localGameCollectables.Contains(collectable.collectableID))
+                        collectable.collected = true;
                 }
 
                 item.countdata();
 
                 localGameCollectablesZone2 += item.totalCollectables;
                 localCollectablesZone2 += item.numberCollected;
-
-                tempZone = Enum.GetName(typeof(CollectableZone), item.collectablesList[0].zone);
             }
 
             if (localCollectablesZone2 >= localGameCollectablesZone2 && !PlayerPrefs.HasKey(ALL_COLLECTABLES_ZONE2_COMPLETED_FLAG_KEY_PLAYERPREFS))
@@ -141,24 +133,21 @@ public class CollectablesManagerInfo : MonoBehaviour
         var localCollectablesZone3 = 0;
         if (MySingleton<Manager>.Instance.collectablesZone3.Count > 0)
         {
-            string tempZone = "ZONE-3";
             foreach (var item in MySingleton<Manager>.Instance.collectablesZone3)
             {
                 List<int> localGameCollectables = new List<int>();
                 MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(item.collectablesList[0].collectableType, out localGameCollectables);
 
-                foreach (var blue in item.collectablesList)
+                foreach (var collectable in item.collectablesList)
                 {
-                    if (localGameCollectables != null && localGameCollectables.Contains(blue.collectableID))
-                        blue.collected = true;
+                    if (localGameCollectables != null && localGameCollectables.Contains(collectable.collectableID))
+                        collectable.collected = true;
                 }
 
                 item.countdata();
 
                 localGameCollectablesZone3 += item.totalCollectables;
                 localCollectablesZone3 += item.numberCollected;
-
-                tempZone = Enum.GetName(typeof(CollectableZone), item.collectablesList[0].zone);
             }
 
             if (localCollectablesZone3 >= localGameCollectablesZone3 && !PlayerPrefs.HasKey(ALL_COLLECTABLES_ZONE3_COMPLETED_FLAG_KEY_PLAYERPREFS))

@@ -15,7 +15,7 @@ public class LocalNotificationManager : MonoBehaviour {
         RewardReady,
     }
 
-    private int flag {
+    private int notificationsActive {
         get { return ObscuredPrefs.GetInt(KEY_LOCAL_NOTIFICATION_FLAG, -1); }
         set { ObscuredPrefs.SetInt(KEY_LOCAL_NOTIFICATION_FLAG, value); }
     }
@@ -30,12 +30,12 @@ public class LocalNotificationManager : MonoBehaviour {
     private void Awake() {
         // A stored flag of -1 means no choice has been made yet. After that the flag stays 1 or 0,
         // and later runs only read it.
-        bool firstRun = flag == -1;
+        bool firstRun = notificationsActive == -1;
         // if is first run, then set flag
         if (firstRun) {
             // Debug builds always turn notifications on so they can be tested.
             if (Debug.isDebugBuild) {
-                flag = 1;
+                notificationsActive = 1;
             } else {
                 //Decides 50% whether notifications will be sent or not
                 DecideIfNotificationsAreActive();
@@ -47,7 +47,7 @@ public class LocalNotificationManager : MonoBehaviour {
 	// Return: void
 	private void Start() {
         // if notifications are disabled, disable this script
-        if (flag == 0) {
+        if (notificationsActive == 0) {
             if (HasPassedAWeek()) {
             }
 			// Players without notifications turn this component off, so OnApplicationQuit is not
@@ -71,9 +71,9 @@ public class LocalNotificationManager : MonoBehaviour {
     // Return: void
     private void DecideIfNotificationsAreActive() {
         if (Random.Range(0f, 1f) < 0.5f) {
-            flag = 1;
+            notificationsActive = 1;
         } else {
-            flag = 0;
+            notificationsActive = 0;
         }
     }
 

@@ -207,9 +207,9 @@ public class NotificationOKObject : NotificationObject {
     /// its first frame.
     /// </summary>
     public void Awake() {
-        EventDelegate temp = new EventDelegate(OK);
+        EventDelegate ok = new EventDelegate(OK);
 
-        EventDelegate.Add(btOK.onClick, temp);
+        EventDelegate.Add(btOK.onClick, ok);
     }
 
     void OK() {
@@ -234,9 +234,9 @@ public class NotificationOKRequest : NotificationRequest {
         // Se instancia el Prefab
         this.notificationObject = GameObject.Instantiate(notificationPrefab) as GameObject;
 
-        NotificationOKObject temp = notificationObject.GetComponent<NotificationOKObject>();
-        temp.lbMessage.text = this.message;
-        temp.lbOK.text = this.okMessage;
+        NotificationOKObject okObject = notificationObject.GetComponent<NotificationOKObject>();
+        okObject.lbMessage.text = this.message;
+        okObject.lbOK.text = this.okMessage;
 
         // Se le establece la notificación creada como parámetro de salida.
         gameObject = this.notificationObject;
@@ -267,7 +267,7 @@ public class NotificationYesNoObject : NotificationObject {
     /// and only Start runs late enough.
     /// </summary>
     public void Start() {
-        EventDelegate temp = new EventDelegate(Close);
+        EventDelegate close = new EventDelegate(Close);
 
         // Set replaces any handlers from the prefab; Close is added after, so the caller's
         // function runs before the notification closes.
@@ -275,8 +275,8 @@ public class NotificationYesNoObject : NotificationObject {
         // With no noFunction the prefab's existing No handlers are kept, and Close is still added.
         if (noFunction != null) EventDelegate.Set(btNo.onClick, noFunction);
 
-        EventDelegate.Add(btYes.onClick, temp);
-        EventDelegate.Add(btNo.onClick, temp);
+        EventDelegate.Add(btYes.onClick, close);
+        EventDelegate.Add(btNo.onClick, close);
     }
 
     void Close() {
@@ -327,38 +327,38 @@ public class NotificationYesNoRequest : NotificationRequest {
         // Se instancia el Prefab
         this.notificationObject = GameObject.Instantiate(notificationPrefab) as GameObject;
 
-        NotificationYesNoObject temp = notificationObject.GetComponent<NotificationYesNoObject>();
-        temp.lbTitle.text = this.title;
-        temp.lbMessage.text = this.message;
-        temp.lbYes.text = this.yesText;
-        temp.lbNo.text = this.noText;
+        NotificationYesNoObject yesNoObject = notificationObject.GetComponent<NotificationYesNoObject>();
+        yesNoObject.lbTitle.text = this.title;
+        yesNoObject.lbMessage.text = this.message;
+        yesNoObject.lbYes.text = this.yesText;
+        yesNoObject.lbNo.text = this.noText;
 
-        temp.lbTitle.color = textColor;
-        temp.lbMessage.color = textColor;
+        yesNoObject.lbTitle.color = textColor;
+        yesNoObject.lbMessage.color = textColor;
 
-        temp.background.color = backgroundColor;
+        yesNoObject.background.color = backgroundColor;
 
         // Inverting draws the button fill in the text color and the label in the background color;
         // otherwise the fill is clear.
         if (invertColorsOfYes) {
-            temp.backgroundYes.color = textColor;
-            temp.lbYes.color = backgroundColor;
+            yesNoObject.backgroundYes.color = textColor;
+            yesNoObject.lbYes.color = backgroundColor;
         }
         else {
-            temp.backgroundYes.color = Color.clear;
-            temp.lbYes.color = textColor;
+            yesNoObject.backgroundYes.color = Color.clear;
+            yesNoObject.lbYes.color = textColor;
         }
         if (invertColorsOfNo) {
-            temp.backgroundNo.color = textColor;
-            temp.lbNo.color = backgroundColor;
+            yesNoObject.backgroundNo.color = textColor;
+            yesNoObject.lbNo.color = backgroundColor;
         }
         else {
-            temp.backgroundNo.color = Color.clear;
-            temp.lbNo.color = textColor;
+            yesNoObject.backgroundNo.color = Color.clear;
+            yesNoObject.lbNo.color = textColor;
         }
 
-        temp.yesFunction = this.yesFunction;
-        temp.noFunction = this.noFunction;
+        yesNoObject.yesFunction = this.yesFunction;
+        yesNoObject.noFunction = this.noFunction;
 
         // Se le establece la notificación creada como parámetro de salida.
         gameObject = this.notificationObject;

@@ -46,12 +46,12 @@ public class PanelCollectables : MonoBehaviour {
 		}
 		// With only the global category, the source object has no data, so it is hidden.
 		if (categoryNumber > 1 && collectionCategorySource != null){
-			List<CollectablesEntryInfo> entryList2 = collectablesList[1];
+			List<CollectablesEntryInfo> sourceEntryList = collectablesList[1];
 			
 		
 			collectionCategoryArray [1] = collectionCategorySource;
 
-			collectionCategoryArray [1].GetComponent<CollectablesCategoryBehaviour> ().Init (collectablesList [1], entryList2 [0].categoryIconName);
+			collectionCategoryArray [1].GetComponent<CollectablesCategoryBehaviour> ().Init (collectablesList [1], sourceEntryList [0].categoryIconName);
 		} else if (collectionCategorySource != null) {
 			collectionCategorySource.SetActive (false);
 		}

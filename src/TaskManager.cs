@@ -113,16 +113,13 @@ public class TaskManager : MonoBehaviour {
 				reward = DAILY_REWARD_CREDITS_DAY_5_MIN;
 			} else {
 				// The car task returns early with a rewardAmount of 0.
-				Task taskCar = new Task ( TaskId.keyTaskDailyReward.ToString (), new RewardCar ( dailyRewardCar ) );
-				return taskCar;
+				return new Task ( TaskId.keyTaskDailyReward.ToString (), new RewardCar ( dailyRewardCar ) );
 			}
 			
 			break;
 		}
 		
-		Task task = new Task ( TaskId.keyTaskDailyReward.ToString (), new RewardCredit ( reward ) );
-		
-		return task;
+		return new Task ( TaskId.keyTaskDailyReward.ToString (), new RewardCredit ( reward ) );
 	}
 
 	public void SaveAllTasks () {

@@ -97,7 +97,7 @@ panelAchievements.Init(achievementsList);
 				}
 				// Runs once for every panel, so the clicked one ends up active no matter where it
 				// sits in the array.
-				origen.gameObject.SetActive(true);
+				origen.SetActive(true);
 			}
 		}
 		/// <summary>
@@ -107,8 +107,8 @@ panelAchievements.Init(achievementsList);
 		public void OnButtonTabClicked(GameObject Button){
 			
 			// Every tab is reset first, so only the clicked one stays raised.
-			foreach (GameObject sprite in TabsButtons){
-				sprite.GetComponent<UISprite>().height = tabButtonStandarHeight;
+			foreach (GameObject tabButton in TabsButtons){
+				tabButton.GetComponent<UISprite>().height = tabButtonStandarHeight;
 			}
 			Button.GetComponent<UISprite> ().height = tabButtonStandarHeight + tabButtonSelectedHeight;
 		}
@@ -138,7 +138,7 @@ panelAchievements.Init(achievementsList);
 				}
 
 				// Passing true hides the other UI Root and camera. Passing false shows them again.
-				NGUITools.SetActive( currentUIRootDisabled.gameObject, !active );
+				NGUITools.SetActive( currentUIRootDisabled, !active );
 
 				NGUITools.SetActive( MainCameraGame2, !active );
 				
