@@ -11,10 +11,10 @@ public class AutoScroll : MonoBehaviour {
 	{
 		mScrollView = GetComponent <UIScrollView> ();
 		// Spring pull-back would fight the scroll at the edges, so only momentum is kept.
-		if ( mScrollView.dragEffect == global::UIScrollView.DragEffect.MomentumAndSpring )
-			mScrollView.dragEffect = global::UIScrollView.DragEffect.Momentum;
+		if ( mScrollView.dragEffect == UIScrollView.DragEffect.MomentumAndSpring )
+			mScrollView.dragEffect = UIScrollView.DragEffect.Momentum;
 
-		if ( mScrollView.movement == global::UIScrollView.Movement.Horizontal )
+		if ( mScrollView.movement == UIScrollView.Movement.Horizontal )
 			scrollDirection = Vector3.right;
 		else
 			scrollDirection = Vector3.down;

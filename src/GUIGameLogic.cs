@@ -506,17 +506,17 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 
         Debug.Log(":::::::::::ChallangeModeManager.Start()::::::::::");
         int i = 0;
-        GameObject[] GameObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
-        for (i = 0; i < GameObjects.Length; i++)
+        GameObject[] allObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+        for (i = 0; i < allObjects.Length; i++)
         {
-            string path = GameObjects[i].gameObject.name;
+            string path = allObjects[i].name;
             Transform parent;
-            for (parent = GameObjects[i].transform.parent; parent != null; parent = parent.transform.parent)
+            for (parent = allObjects[i].transform.parent; parent != null; parent = parent.transform.parent)
             {
                 path = parent.gameObject.name + "/" + path;
             }
             Debug.Log(" Gameobj name path: " + path);
-            Component[] components = GameObjects[i].transform.GetComponents<Component>();
+            Component[] components = allObjects[i].transform.GetComponents<Component>();
             int j;
 
 
@@ -1023,10 +1023,10 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
         if (MySingleton<Manager>.Instance.gameLogic.challangeInProgress)
         {
             string sceneString = MySingleton<Manager>.Instance.challangeModeManager.currentChallange.GetCurrentCircuit().sceneIndex.ToString ();
-            string[] array = sceneString.Split('_');
+            string[] sceneIndexParts = sceneString.Split('_');
 
 
-            ManagerAnalytics.instance.FireChallengeEnds(array[3], Chronometer.GetElapsed().ToString(), MySingleton<Manager>.Instance.challangeModeManager.currentChallange.key.ToString(), MySingleton<Manager>.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, MySingleton<Manager>.Instance.levelZone.gameObject.name, "car_unlocked_leave");
+            ManagerAnalytics.instance.FireChallengeEnds(sceneIndexParts[3], Chronometer.GetElapsed().ToString(), MySingleton<Manager>.Instance.challangeModeManager.currentChallange.key.ToString(), MySingleton<Manager>.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, MySingleton<Manager>.Instance.levelZone.gameObject.name, "car_unlocked_leave");
         }
         else
         {

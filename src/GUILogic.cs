@@ -19,12 +19,12 @@ public abstract class GUILogic : MonoBehaviour
 		// Registering here on enable makes the most recently enabled screen logic the one the
 		// manager routes callbacks to.
 		MySingleton<Manager>.Instance.guiCurrentLogic = this;
-		uiRoot = base.transform.root.gameObject;
+		uiRoot = transform.root.gameObject;
 		// The root is taken from the transform hierarchy, so a screen not parented under a UIRoot
 		// is only logged and never becomes the current UI root.
 		if (!uiRoot.GetComponent<UIRoot>())
 		{
-			Debug.LogError(base.gameObject.name + " no tiene como padre raiz un componente UI Root.¿Esto deberia pasar?");
+			Debug.LogError(gameObject.name + " no tiene como padre raiz un componente UI Root.¿Esto deberia pasar?");
 		}
 		else
 		{
@@ -143,21 +143,21 @@ public abstract class GUILogic : MonoBehaviour
 		{
 			MySingleton<Manager>.Instance.guiGameLogic.ActivePauseMenu(true);
 		}
-		if ((bool)MySingleton<Manager>.Instance.guiStoreLogic.mainCamera)
+		if (MySingleton<Manager>.Instance.guiStoreLogic.mainCamera)
 		{
 			NGUITools.SetActive(MySingleton<Manager>.Instance.guiStoreLogic.mainCamera.gameObject, true);
 		}
 		MySingleton<Manager>.Instance.storeInitData.storeAlreadyLoaded = false;
-		if ((bool)MySingleton<Manager>.Instance.guiStoreLogic.mainCamera)
+		if (MySingleton<Manager>.Instance.guiStoreLogic.mainCamera)
 		{
 			MySingleton<Manager>.Instance.guiStoreLogic.mainCamera.enabled = true;
 			// Cleared after re-enabling so a second exit does not touch the same camera again.
 			MySingleton<Manager>.Instance.guiStoreLogic.mainCamera = null;
 		}
-		GameObject gameObject = GameObject.Find("4Store");
-		if ((bool)gameObject)
+		GameObject store = GameObject.Find(Manager.SCENE_STORE_NAME_FOR_DESTROY);
+		if (store)
 		{
-			Object.Destroy(gameObject);
+			Object.Destroy(store);
 		}
 		MySingleton<Manager>.Instance.storeInitData.storeFromCarPacks = false;
 		MySingleton<Manager>.Instance.alreadyLoaded = false;

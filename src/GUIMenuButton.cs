@@ -168,7 +168,7 @@ public class GUIMenuButton : MonoBehaviour
 		case MenuButtonFunction.ShowCar:
 			// Needs a CarButtonInfo on this same object, or the next line throws. After the car at
 			// that array position is shown, its new-car badge is hidden.
-			CarButtonInfo carButtonInfo = transform.gameObject.GetComponent<CarButtonInfo>();
+			CarButtonInfo carButtonInfo = GetComponent<CarButtonInfo>();
 			logic.ShowCar(carButtonInfo.arrayPos);
 			carButtonInfo.newCarUnlocked.SetActive(false);
 			break;

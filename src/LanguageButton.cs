@@ -19,10 +19,10 @@ public class LanguageButton : MonoBehaviour
         // lowercased enum names.
         languagesSupported = System.Enum.GetNames(typeof(SettingsManager.Language));
         
-        string currentLanguenge = Manager.Instance.language.ToString();
+        string currentLanguage = Manager.Instance.language.ToString();
         for (int i = 0, imax = languagesSupported.Length; i != imax; ++i)
         {
-            if (currentLanguenge == languagesSupported[i])
+            if (currentLanguage == languagesSupported[i])
             {
                 currentIndex = i;
                 break;
@@ -49,23 +49,23 @@ public class LanguageButton : MonoBehaviour
         // the second.
         string selectedLanguage = languagesSupported[currentIndex % languagesSupported.Length];
         
-        SettingsManager.SetLanguage((SettingsManager.Language)(int)System.Enum.Parse(typeof(SettingsManager.Language), selectedLanguage, true));
+        SettingsManager.SetLanguage((SettingsManager.Language)System.Enum.Parse(typeof(SettingsManager.Language), selectedLanguage, true));
         Localization.language = selectedLanguage;
     }
 
     void UpdateGUI()
     {
-        string _name = string.Empty;
+        string spriteName = string.Empty;
         switch (type)
         {
             case Type.Flag:
                 {
-                    _name = PREFIX_SPRITE + languagesSupported[currentIndex % languagesSupported.Length].ToLower();
+                    spriteName = PREFIX_SPRITE + languagesSupported[currentIndex % languagesSupported.Length].ToLower();
                 }
                 break;
             case Type.Title:
                 {
-                    _name = PREFIX_TITLE + languagesSupported[currentIndex % languagesSupported.Length].ToLower();
+                    spriteName = PREFIX_TITLE + languagesSupported[currentIndex % languagesSupported.Length].ToLower();
                 }
                 break;
             case Type.Store:
@@ -74,20 +74,20 @@ public class LanguageButton : MonoBehaviour
                     // normal title sprite.
                     if (languagesSupported[currentIndex % languagesSupported.Length].ToLower() == "english")
                     {
-                        _name = PREFIX_TITLE_STORE + languagesSupported[currentIndex % languagesSupported.Length].ToLower();
+                        spriteName = PREFIX_TITLE_STORE + languagesSupported[currentIndex % languagesSupported.Length].ToLower();
                     }
                     else
                     {
-                        _name = PREFIX_TITLE + languagesSupported[currentIndex % languagesSupported.Length].ToLower();
+                        spriteName = PREFIX_TITLE + languagesSupported[currentIndex % languagesSupported.Length].ToLower();
                     }
                 }
                 break;
             default:
                 {
-                    _name = PREFIX_SPRITE + languagesSupported[currentIndex % languagesSupported.Length].ToLower();
+                    spriteName = PREFIX_SPRITE + languagesSupported[currentIndex % languagesSupported.Length].ToLower();
                 }
                 break;
         }
-        spLanguage.spriteName = _name;
+        spLanguage.spriteName = spriteName;
     }
 }

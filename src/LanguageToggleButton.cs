@@ -40,9 +40,9 @@ public class LanguageToggleButton : MonoBehaviour
 
     void UpdateLanguagesSprites()
     {
-        Manager.Instance.allLanguages.ForEach((language) =>
+        Manager.Instance.allLanguages.ForEach((toggle) =>
         {
-            language.UpdateSprite();
+            toggle.UpdateSprite();
         });
     }
 }

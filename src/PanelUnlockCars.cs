@@ -51,10 +51,8 @@ public class PanelUnlockCars : MonoBehaviour {
 			
 		}
 		// Filled after the clones, so the source object is copied before its own data is applied.
-		CarEntryInfo carInfoo = carList[0];
-		
 		carEntryArray [0] = carEntrySource;
-		carEntryArray [0].GetComponent<CarEntryBehaviour> ().Init (carInfoo);
+		carEntryArray [0].GetComponent<CarEntryBehaviour> ().Init (carList[0]);
 		
 		carEntryGrid.repositionNow=true;
 	}
@@ -71,16 +69,16 @@ public class PanelUnlockCars : MonoBehaviour {
 		
 		// Init must have run, or the array is null.
 		int carNumber= carEntryArray.Length ;
-		GameObject one= carEntryArray[0] as GameObject;
+		GameObject source= carEntryArray[0];
 		for (int i=1; i<carNumber;i++) {
 			
 			// The clones are destroyed at once. The source object is kept, reset and reused by the
 			// next Init.
-			GameObject.DestroyImmediate(carEntryArray[i].gameObject, true);
+			GameObject.DestroyImmediate(carEntryArray[i], true);
 		}
 		carEntryArray = null;
-		((GameObject)one).GetComponent<CarEntryBehaviour>().SetToDefault();
-		carEntrySource= one;
+		source.GetComponent<CarEntryBehaviour>().SetToDefault();
+		carEntrySource= source;
 
 	}
 

@@ -17,7 +17,7 @@ public class PnLoadingLogic : MonoBehaviour {
 		}
 		if(currentUIRootDisabled != null)
 		{
-			NGUITools.SetActive(currentUIRootDisabled.gameObject, false);
+			NGUITools.SetActive(currentUIRootDisabled, false);
 		}
 	}
 
@@ -25,7 +25,7 @@ public class PnLoadingLogic : MonoBehaviour {
 	{
 		if(currentUIRootDisabled != null)
 		{
-			NGUITools.SetActive(currentUIRootDisabled.gameObject, true);
+			NGUITools.SetActive(currentUIRootDisabled, true);
 		}
 		// Cleared so that a second disable does not re-enable a root that this object no longer
 		// owns.
