@@ -276,9 +276,9 @@ namespace GaldaRa.Network.Minigames
 
 					// Name and icon markers on a spectating car are shown only to a viewer who is
 					// also spectating.
-					bool icon = yourPlayer.isSpectator;
-					visuals.nameMarker.SetActive(icon);
-					visuals.iconMarker.SetActive(icon);
+					bool showMarkers = yourPlayer.isSpectator;
+					visuals.nameMarker.SetActive(showMarkers);
+					visuals.iconMarker.SetActive(showMarkers);
 				}
 				else
 				{
@@ -931,10 +931,10 @@ namespace GaldaRa.Network.Minigames
 
 		void OnRoomPropertiesChanged(ExitGames.Client.Photon.Hashtable propertiesThatChanged)
 		{
-			bool phase = propertiesThatChanged.ContainsKey("gameStatus");
-			bool track = propertiesThatChanged.ContainsKey("track");
+			bool phaseChanged = propertiesThatChanged.ContainsKey("gameStatus");
+			bool trackChanged = propertiesThatChanged.ContainsKey("track");
 
-			if (phase)
+			if (phaseChanged)
 			{
 				MiniGamePhase newPhase = (MiniGamePhase)Manager.Instance.networkRooms.GetGameStatus();
 				// When a client still in the ad break sees the room move to Preparing without
@@ -958,7 +958,7 @@ namespace GaldaRa.Network.Minigames
 				}
 			}
 
-			if (track)
+			if (trackChanged)
 			{
 				selectedTrack = Manager.Instance.networkRooms.GetSelectedTrack();
 			}
@@ -981,17 +981,17 @@ namespace GaldaRa.Network.Minigames
 		{
 			NetworkPlayer player = new NetworkPlayer((PhotonPlayer)codeAndMsg[0]);
 			ExitGames.Client.Photon.Hashtable hash = codeAndMsg[1] as ExitGames.Client.Photon.Hashtable;
-			bool spectator = hash.ContainsKey("spectator");
-			bool ready = hash.ContainsKey("ready");
+			bool spectatorChanged = hash.ContainsKey("spectator");
+			bool readyChanged = hash.ContainsKey("ready");
 
-			if (spectator)
+			if (spectatorChanged)
 			{
 				SetPlayerAsSpectator(player, player.isSpectator);
 				if (yourPlayer.isMaster)
 					CheckCustomFull();
 			}
 
-			if (ready)
+			if (readyChanged)
 			{
 				DecideWhatToDoOnPlayerCountChanged();
 			}
