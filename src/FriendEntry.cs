@@ -80,8 +80,8 @@ public class FriendEntry : MonoBehaviour
     {
         // Rechecks the room's counts at click time rather than trusting the data shown. It joins
         // only while x is below y.
-        Vector2 data = MySingleton<Manager>.Instance.networkRooms.GetPlayersInRoom(friend.roomName);
-        if ( data.x < data.y )
+        Vector2 playersInRoom = MySingleton<Manager>.Instance.networkRooms.GetPlayersInRoom(friend.roomName);
+        if ( playersInRoom.x < playersInRoom.y )
         {
             // The target room and minigame are set before moving to the connecting panel.
             MySingleton<Manager>.Instance.networkRooms.targetRoom = friend.roomName;
@@ -96,18 +96,18 @@ public class FriendEntry : MonoBehaviour
 
     public void OnClickRemoveFriend()
     {
-        string m = string.Format(Localization.Get("multiplayer_friend_remove_confirmation"), friend.lastKnownUsername);
+        string message = string.Format(Localization.Get("multiplayer_friend_remove_confirmation"), friend.lastKnownUsername);
         // On yes, RemoveFriend is called by name through the EventDelegate. No is given no action.
-        MySingleton<Manager>.Instance.notificationManager.RequestNotificationYesNo(m, Localization.Get("yes"), Localization.Get("no"), new EventDelegate(this, "RemoveFriend"), null);
+        MySingleton<Manager>.Instance.notificationManager.RequestNotificationYesNo(message, Localization.Get("yes"), Localization.Get("no"), new EventDelegate(this, "RemoveFriend"), null);
     }
 
     void RemoveFriend()
     {
         MySingleton<Manager>.Instance.networkFriends.RemoveFriend(friend.upid);
         // The list is refreshed only in scene 1, where guiCurrentLogic is cast to GUIMenuLogic.
-        if (Application.loadedLevel == 1)
+        if (Application.loadedLevel == Manager.SCENE_MENU)
         {
-            ((GUIMenuLogic)(object)MySingleton<Manager>.Instance.guiCurrentLogic).RefreshFriendList();
+            ((GUIMenuLogic)MySingleton<Manager>.Instance.guiCurrentLogic).RefreshFriendList();
         }
     }
 }

@@ -20,16 +20,16 @@ public class MultiplayerNotificationPanel : MonoBehaviour
 		SetNotification(MultiplayerNotificationPanel.NotificationType.RoomFull);
 	}
 	
-	public void SetNotification(MultiplayerNotificationPanel.NotificationType t)
+	public void SetNotification(MultiplayerNotificationPanel.NotificationType type)
 	{
-		switch(t)
+		switch(type)
 		{
 			case NotificationType.RoomFull:
 				
 				//Localization
 				lbMessage.text = Localization.Get("multiplayernotification_roomfull");
 				//if we want to go back to Multiplayer Panel, we have to be connected in order to activate the FriendsPanel Objects
-				if(MySingleton<Manager>.Instance.networkManager.connected == true)
+				if(MySingleton<Manager>.Instance.networkManager.connected)
 					btButton.function = GUIMenuButton.MenuButtonFunction.GoToMultiplayerPanel;
 				else
 					btButton.function = GUIMenuButton.MenuButtonFunction.GoToConnectingToMultiplayerModePanel;

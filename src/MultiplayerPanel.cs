@@ -265,8 +265,7 @@ public class MultiplayerPanel : MonoBehaviour
 
 	private void AddEntry(GaldaRa.Network.Friend friend)
 	{
-		GameObject obj = NGUITools.AddChild(grid.gameObject, friendEntryPrefab);
-		FriendEntry entry = obj.GetComponent<FriendEntry>();
+		FriendEntry entry = NGUITools.AddChild(grid.gameObject, friendEntryPrefab).GetComponent<FriendEntry>();
 		entry.SetFriend(friend);
 	}
 	

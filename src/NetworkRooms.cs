@@ -143,7 +143,7 @@ public class NetworkRooms : MonoBehaviour {
 	public bool GetCustomFull() {
 		byte customFull = (byte)currentRoom.customProperties[ROOMPROP_CUSTOMFULL];
 		// Only exactly 1 counts as full; any other value reads as not full.
-		return customFull == 1?true:false;
+		return customFull == 1;
 	}
 	
 	public void SetCustomFull(bool isFull) {
@@ -151,10 +151,10 @@ public class NetworkRooms : MonoBehaviour {
 		if(isFull) {
 			customFull = 1;
 		}
-		Hashtable track = new Hashtable();
-		track.Add(ROOMPROP_CUSTOMFULL,customFull);
+		Hashtable props = new Hashtable();
+		props.Add(ROOMPROP_CUSTOMFULL,customFull);
 
-		currentRoom.SetCustomProperties(track);
+		currentRoom.SetCustomProperties(props);
 	}
 	
 	public byte GetGameStatus() {
@@ -162,10 +162,10 @@ public class NetworkRooms : MonoBehaviour {
 	}
 	
 	public void SetGameStatus(byte status) {
-		Hashtable track = new Hashtable();
-		track.Add(ROOMPROP_GAMESTATUS,status);
+		Hashtable props = new Hashtable();
+		props.Add(ROOMPROP_GAMESTATUS,status);
 
-		currentRoom.SetCustomProperties(track);
+		currentRoom.SetCustomProperties(props);
 			
 	}
 	
@@ -217,7 +217,7 @@ public class NetworkRooms : MonoBehaviour {
 	void OnJoinedRoomCallback() {
 		Manager.Instance.gameMode = Manager.GameMode.Multiplayer;
 		// Scene index 2 is loaded for every successful join or create.
-		Manager.Instance.networkManager.LoadLevel(2);
+		Manager.Instance.networkManager.LoadLevel(Manager.SCENE_GAME);
 	}
 	
 	void OnCreateRoomFailedCallback(object[] codeAndMsg) {

@@ -85,7 +85,7 @@ namespace GaldaRa.Network
             // whether it happened in multiplayer mode. Scene 1 is then loaded.
             connectionLost = true;
             lostInGame = MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Multiplayer;    connectionLostCause = cause;
-            Application.LoadLevel(1);
+            Application.LoadLevel(Manager.SCENE_MENU);
         }
         void OnConnectCallback()
         {
@@ -98,7 +98,7 @@ namespace GaldaRa.Network
             // Only multiplayer mode reloads scene 1; the offline flag is set in every case.
             if(MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Multiplayer)
             {
-                Application.LoadLevel(1);
+                Application.LoadLevel(Manager.SCENE_MENU);
             }
             MySingleton<Manager>.Instance.networkManager.offline = true;
         }

@@ -143,7 +143,7 @@ namespace GaldaRa.Network
                 if (minigameType == MiniGameLogic.MiniGameType.Racing)
                 {
                     // Racing rooms are capped at 4 players whatever the general limit is.
-                    playersInRoom.y = 4f;
+                    playersInRoom.y = RacingMiniGameLogic.MAX_REAL_PLAYER_COUNT;
                     byte customFull = (byte)roomProperties["customFull"];
                     isRoomFull = customFull == 1;
                 }

@@ -106,8 +106,7 @@ namespace GaldaRa.Network
 			carExterior.gameObject.layer = LayerMask.NameToLayer("RemoteCar");
 			ReplaceLayerHierarchically(carExterior, "Car", "RemoteCar");
 			
-			NetworkPlayer o = owner;
-			Color playerColor = o.GetColor();
+			Color playerColor = owner.GetColor();
 			
 			// The NullCar placeholder keeps its own colours.
 			if(!isNullCar)

@@ -83,12 +83,12 @@ namespace GaldaRa.Network
 			{
 				// Photon's list is read once per index; if it changes size mid-loop, the indexes
 				// can go out of step.
-				NetworkPlayer[] v = new NetworkPlayer[PhotonNetwork.playerList.Length];
+				NetworkPlayer[] players = new NetworkPlayer[PhotonNetwork.playerList.Length];
                 for (int i = 0; i < PhotonNetwork.playerList.Length; i++)
                 {
-                    v[i] = new NetworkPlayer(PhotonNetwork.playerList[i]);
+                    players[i] = new NetworkPlayer(PhotonNetwork.playerList[i]);
                 }
-                return v;
+                return players;
 			}
 		}
 
@@ -142,8 +142,8 @@ namespace GaldaRa.Network
 		{
 			// With no fallback options given, the default room options from the rooms manager are
 			// used if the room has to be created.
-			RoomOptions roomToUse = (fallbackRoomOptions != null) ? fallbackRoomOptions : Manager.Instance.networkRooms.defaultRoomOptions;
-			PhotonNetwork.JoinOrCreateRoom(roomName, roomToUse, TypedLobby.Default);
+			RoomOptions optionsToUse = (fallbackRoomOptions != null) ? fallbackRoomOptions : Manager.Instance.networkRooms.defaultRoomOptions;
+			PhotonNetwork.JoinOrCreateRoom(roomName, optionsToUse, TypedLobby.Default);
 		}
 
 		public void JoinRandomRoom()

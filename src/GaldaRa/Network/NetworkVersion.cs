@@ -62,8 +62,6 @@ namespace GaldaRa.Network {
 			int newestVersion = int.Parse(version[1]);
 			string dateVersion = version[2];
 			
-			int currentVersion = SettingsManager.GetNewestVersion();
-			
 			// The newest version and date are kept in settings, and the current-version getters
 			// read them back.
 			SettingsManager.SetMultiplayerVersion(newestVersion);		
@@ -76,8 +74,6 @@ namespace GaldaRa.Network {
 		 */
 		public static void CheckPlayerVersionOf(NetworkPlayer player) {			
 			// Reads the version and date that the other player reports.
-			Hashtable props = player.properties;
-			
 			Debug.LogWarning ("Chequeando version del jugador " + player.name + " version " + player.GetVersion ());
 			
 			int playerVersion = player.GetVersion();			
