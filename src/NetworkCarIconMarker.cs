@@ -30,8 +30,6 @@ public class NetworkCarIconMarker : GaldaRa.Network.NetworkBehaviour
 		GameObject prefab = Resources.Load("PlayerIconMarker") as GameObject;
 		iconMarker = NGUITools.AddChild(uiRoot, prefab);
 		
-		NetworkPlayer player = new NetworkPlayer(this.networkView.owner);
-		
 		// Setup is deferred one frame; the marker object exists at once and is returned so the
 		// caller can hide it.
 		StartCoroutine("WaitAndInitialize",color);

@@ -51,9 +51,8 @@ public class NetworkCarNameMarker : NetworkBehaviour
         center.transform.SetParent(transform);
         this.followTarget.SetTarget(center.transform);
         this.followTarget.uiCamera = root.GetComponentInChildren<Camera>();
-        ((UILabel)(object)this.followTarget.widget).text = "[c][" + Utils.ColorRBGAToHex(color) + "]" + remote.name + "[-][/c]";
+        ((UILabel)this.followTarget.widget).text = "[c][" + Utils.ColorRBGAToHex(color) + "]" + remote.name + "[-][/c]";
         this.followTarget.disableIfInvisible = true;
-        yield break;
     }
 
     void OnDestroy()

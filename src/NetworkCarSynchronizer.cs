@@ -206,10 +206,10 @@ public class NetworkCarSynchronizer : NetworkBehaviour
                     if (nextSnapshotAvailable)
                     {
                         // Hay un nuevo estado para interpolar
-                        float tikInt = 0.02f;
+                        float tickInterval = 0.02f;
                         // Each segment lasts a fixed 20 ms minus the spare, so it can reach zero
                         // or go negative when syncDelay is large; such a segment ends at once.
-                        interpolationBackTime = tikInt - spareLerp;
+                        interpolationBackTime = tickInterval - spareLerp;
                         syncTime = 0f;
                         t = 0f;
                         lastSnapshotReached = false;
@@ -283,10 +283,10 @@ public class NetworkCarSynchronizer : NetworkBehaviour
 
         // The jitter sample is the absolute change from the previous ping; the first sample
         // compares against 0.
-        double squareDiff = lastPing - newPing;
-        if(squareDiff < 0)
-            squareDiff *= -1;
-        averageJitter = (jitterSamples * averageJitter + (squareDiff)) / (jitterSamples + 1);
+        double pingDiff = lastPing - newPing;
+        if(pingDiff < 0)
+            pingDiff *= -1;
+        averageJitter = (jitterSamples * averageJitter + (pingDiff)) / (jitterSamples + 1);
         jitterSamples = jitterSamples + 1;
 
         lastPing = newPing;

@@ -25,11 +25,11 @@ public class PlayerEntry : MonoBehaviour
 		// The label shows the name as it was at this call; a later rename needs another SetPlayer.
 		lbPlayerName.text=this.player.name;
 		
-		Color tmpColor = this.player.GetColor();
+		Color nameColor = this.player.GetColor();
 		// Player colours may carry transparency, so alpha is forced to 1 to keep the name fully
 		// opaque.
-		tmpColor.a = 1;
-		lbPlayerName.color = tmpColor;
+		nameColor.a = 1;
+		lbPlayerName.color = nameColor;
 		
 		if(!player.isLocal)
 		{

@@ -45,9 +45,7 @@ public class PlayersPanel : MonoBehaviour
 
 	void AddEntry(NetworkPlayer player)
 	{
-	   	GameObject tmp = NGUITools.AddChild (grid.gameObject, playerEntryPrefab);
-	
-		PlayerEntry playerEntry = tmp.GetComponent<PlayerEntry>();
+		PlayerEntry playerEntry = NGUITools.AddChild (grid.gameObject, playerEntryPrefab).GetComponent<PlayerEntry>();
 		playerEntry.SetPlayer(player);
 		
 		if(player.isLocal)
