@@ -150,8 +150,8 @@ public class FacebookManager : MonoBehaviour {
         if (_social.IsLoggedIn())
         {
             byte[] bytesImage = ImageHelper.GetBytesImage(texture);
-            WWWForm dictionaryImage = new WWWForm();
-            ((FacebookAdapter)_social).FeedImage(bytesImage, message, dictionaryImage, TakeScreenshotCallback, string.Empty);
+            WWWForm form = new WWWForm();
+            ((FacebookAdapter)_social).FeedImage(bytesImage, message, form, TakeScreenshotCallback, string.Empty);
         }        
     }
 

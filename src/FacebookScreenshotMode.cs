@@ -296,7 +296,7 @@ public class FacebookScreenshotMode : MonoBehaviour {
     }
 
     // Captura el pantallazo y invoca el callback
-    public IEnumerator TakeScreenshotCoroutine(FacebookScreenshotCallback onTokenScreenshotCallback) {
+    public IEnumerator TakeScreenshotCoroutine(FacebookScreenshotCallback onTakenScreenshotCallback) {
         // Reading the screen has to wait for the end of the frame, after rendering, so that the
         // capture includes the antialiasing and bloom enabled just before.
         yield return new WaitForEndOfFrame();
@@ -316,7 +316,7 @@ public class FacebookScreenshotMode : MonoBehaviour {
         }
 
         // Invocar callback
-        onTokenScreenshotCallback();
+        onTakenScreenshotCallback();
     }
 
     void OnTakenScreenshotCallback() {

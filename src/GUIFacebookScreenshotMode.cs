@@ -55,7 +55,7 @@ public class GUIFacebookScreenshotMode : MonoBehaviour
 		if (!instance) 
 		{
 			// attempt to locate an instance of the class
-			instance = (GUIFacebookScreenshotMode)FindObjectOfType(typeof(GUIFacebookScreenshotMode)) as GUIFacebookScreenshotMode;
+			instance = FindObjectOfType(typeof(GUIFacebookScreenshotMode)) as GUIFacebookScreenshotMode;
 			if (!instance) 
 			{
 				// if it still fails, give an error message

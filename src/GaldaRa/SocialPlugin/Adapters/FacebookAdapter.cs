@@ -192,15 +192,15 @@ namespace GaldaRa.SocialPlugin.Adapters
                 // {"cancelled":true}
                 var responseObject = Json.Deserialize(result.Text) as Dictionary<string, object>;
                 // Neither key present still reports success, with no recipients set.
-                object obj = 0;
+                object value = 0;
 
-                if (responseObject.TryGetValue("cancelled", out obj))
+                if (responseObject.TryGetValue("cancelled", out value))
                 {
                     UnityEngine.Debug.Log("FacebookAdapter >> OnAppRequestCallback >> cancelled");
                     socialEventArgs.Error = true;
                     socialEventArgs.Message = "The application request was cancelled.";
                 }
-                else if (responseObject.TryGetValue("request", out obj))
+                else if (responseObject.TryGetValue("request", out value))
                 {
                     UnityEngine.Debug.Log("FacebookAdapter >> OnAppRequestCallback >> request");
                     object idsInvited;
@@ -276,12 +276,12 @@ namespace GaldaRa.SocialPlugin.Adapters
             {
                 var dict = Json.Deserialize(result.Text) as System.Collections.IDictionary;
                 // Throws if the response has no first_name field.
-                string s = dict["first_name"].ToString();
+                string firstName = dict["first_name"].ToString();
 
-                UnityEngine.Debug.Log(s);
+                UnityEngine.Debug.Log(firstName);
 
                 if (_socialRequestFirstNameCallback != null)
-                    _socialRequestFirstNameCallback(s);
+                    _socialRequestFirstNameCallback(firstName);
             }
         }
         #endregion
@@ -313,14 +313,14 @@ namespace GaldaRa.SocialPlugin.Adapters
             {
                 var dict = Json.Deserialize(result.Text) as System.Collections.IDictionary;
                 // Expects a "data" list whose entries hold "id" and "name"; a missing key throws.
-                var arrTemp = dict["data"] as List<object>;
+                var friendsData = dict["data"] as List<object>;
 
-                FBFriend[] arrFriends = new FBFriend[arrTemp.Count];
+                FBFriend[] arrFriends = new FBFriend[friendsData.Count];
 
-                for (int i = 0; i < arrTemp.Count; i++)
+                for (int i = 0; i < friendsData.Count; i++)
                 {
-                    var dictTemp = arrTemp[i] as System.Collections.IDictionary;
-                    arrFriends[i] = new FBFriend(dictTemp["id"] as string, dictTemp["name"] as string);
+                    var friendData = friendsData[i] as System.Collections.IDictionary;
+                    arrFriends[i] = new FBFriend(friendData["id"] as string, friendData["name"] as string);
                 }
 
                 if (_socialFriendsRequestCallback != null)
