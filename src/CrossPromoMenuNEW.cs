@@ -47,10 +47,8 @@ public class CrossPromoMenuNEW : MonoBehaviour {
 		menu["title"] = element.crossPromoData.title;
 		menu["promoted"] = element.crossPromoData.promoted;
 		
-		object menuJson = menu;
-		
 		// Stored under "menu_promo" so LoadData can read the same key back on the next enable.
-		menuPromoDict["menu_promo"] = menuJson;
+		menuPromoDict["menu_promo"] = menu;
 		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenu = Json.Serialize(menuPromoDict);
 	}
 
@@ -61,9 +59,9 @@ public class CrossPromoMenuNEW : MonoBehaviour {
 	void LoadData()
 	{
 		string jsonString = MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenu;
-		var jsonDataString = (Dictionary<string, object>)GaldaRa.Utils.MiniJSON.Json.Deserialize (jsonString);
+		var jsonData = (Dictionary<string, object>)GaldaRa.Utils.MiniJSON.Json.Deserialize (jsonString);
 		
-		var pauseData = (Dictionary<string, object>)jsonDataString["menu_promo"];
-		Init (pauseData);
+		var menuData = (Dictionary<string, object>)jsonData["menu_promo"];
+		Init (menuData);
 	}
 }

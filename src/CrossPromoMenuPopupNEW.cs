@@ -53,19 +53,17 @@ public class CrossPromoMenuPopupNEW : MonoBehaviour {
 		menu["title"] = element.crossPromoData.title;
 		menu["promoted"] = element.crossPromoData.promoted;
 		
-		object menuJson = menu;
-		
-		menuPromoDict["menu_promo_popup"] = menuJson;
+		menuPromoDict["menu_promo_popup"] = menu;
 		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenuPopup = Json.Serialize(menuPromoDict);
 	}
 
 	void LoadData()
 	{
 		string jsonString = MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenuPopup;
-		var jsonDataString = (Dictionary<string, object>)GaldaRa.Utils.MiniJSON.Json.Deserialize (jsonString);
+		var jsonData = (Dictionary<string, object>)GaldaRa.Utils.MiniJSON.Json.Deserialize (jsonString);
 		
-		var pauseData = (Dictionary<string, object>)jsonDataString["menu_promo_popup"];
-		Init (pauseData);
+		var popupData = (Dictionary<string, object>)jsonData["menu_promo_popup"];
+		Init (popupData);
 	}
 
 

@@ -21,7 +21,7 @@ public class CrossPromoNEW : MonoBehaviour {
 			this.title = data["title"].ToString();
 			if (data.ContainsKey("promoted"))
 			{
-				this.promoted = (data["promoted"].ToString() == "True") ? true : false;
+				this.promoted = (data["promoted"].ToString() == "True");
 			}
 		}
 		public CrossPromoNEWData(string icon, string link, string title, bool promoted){

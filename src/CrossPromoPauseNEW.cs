@@ -74,9 +74,7 @@ public class CrossPromoPauseNEW : MonoBehaviour {
 		pauseElementPromoted["title"] = elementPromoted.crossPromoData.title;
 		pauseElementPromoted["promoted"] = elementPromoted.crossPromoData.promoted.ToString();
 		
-		object pausePromoJson = pauseElementPromoted;
-		
-		pausePromotedDict["pause_promo_promoted"] = pausePromoJson;
+		pausePromotedDict["pause_promo_promoted"] = pauseElementPromoted;
 		
 		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPausePromoted = Json.Serialize(pausePromotedDict);
 	}
@@ -84,9 +82,9 @@ public class CrossPromoPauseNEW : MonoBehaviour {
 	void LoadData ()
 	{
 		string jsonString = MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPause;
-		var jsonDataString = GaldaRa.Utils.MiniJSON.Json.Deserialize (jsonString) as Dictionary<string, object>;
+		var jsonData = GaldaRa.Utils.MiniJSON.Json.Deserialize (jsonString) as Dictionary<string, object>;
 		
-		var pauseData = (List<object>)jsonDataString["pause_promo"];
+		var pauseData = (List<object>)jsonData["pause_promo"];
 				Init (pauseData);
 	}
 
@@ -116,8 +114,8 @@ public class CrossPromoPauseNEW : MonoBehaviour {
 	void InitPausePromoPomoted ()
 	{
 		string jsonString = MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPausePromoted;
-		var jsonDataString = Json.Deserialize (jsonString) as Dictionary<string, object>;
-		elementPromoted.Init(jsonDataString["pause_promo_promoted"] as Dictionary<string, object>);
+		var jsonData = Json.Deserialize (jsonString) as Dictionary<string, object>;
+		elementPromoted.Init(jsonData["pause_promo_promoted"] as Dictionary<string, object>);
 	}
 
 	public void Init(){

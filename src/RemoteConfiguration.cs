@@ -726,7 +726,7 @@ public class RemoteConfiguration : MonoBehaviour
   void RequestConfigurationFile (){
     // amazonJsonSuccess guards against a second fetch once one file has loaded in this session;
     // IsTimeToRefresh gates on the stored refresh period.
-    if(IsTimeToRefresh () && amazonJsonSuccess == false){
+    if(IsTimeToRefresh () && !amazonJsonSuccess){
       try{
         GameObject go = new GameObject ();
         ServerClientS3 serverClientS3 = go.AddComponent<ServerClientS3> ();
@@ -746,14 +746,14 @@ public class RemoteConfiguration : MonoBehaviour
         // block.
         serverClientS3.LoadJson (key, BUCKET_NAME, filename, OnConfigurationFileReceived);  
         // Only the first call schedules the retry, so at most two requests are made per session.
-        if (secondAttempt == false) {
+        if (!secondAttempt) {
           // Started by name so the string must match the coroutine method exactly.
           StartCoroutine ("WaitAndCheckOneMoreTime");
         }
       }catch (Exception exception){
         Debug.LogError("Error al cargar archivo de configuración remoto de Amazon.");
         Debug.LogException(exception, this);
-        if (secondAttempt == true && alreadyInit == true){
+        if (secondAttempt && alreadyInit){
           //We already give the remote configuration a little chance. We go on locally. 
         }
       }
@@ -803,7 +803,7 @@ public class RemoteConfiguration : MonoBehaviour
     yield return new WaitForSeconds (60);
     // If the first file arrived within the minute nothing more is done; otherwise the refresh
     // check is repeated, now possibly against internet time.
-    if (amazonJsonSuccess == false) {
+    if (!amazonJsonSuccess) {
       secondAttempt = true;
       RequestConfigurationFile ();
     }
@@ -872,7 +872,7 @@ public class RemoteConfiguration : MonoBehaviour
     crossPromoPausePromoted = ParsePauseCrossPromoPromoted (json);
     timeServers = ParseTimeServers (json);
     // Only hides the button; turning the flag back on in a later file does not show it again here.
-    if (enableRateUs == false && MySingleton<Manager>.Instance.guiMenuLogic!=null) {
+    if (!enableRateUs && MySingleton<Manager>.Instance.guiMenuLogic!=null) {
         NGUITools.SetActive(MySingleton<Manager>.Instance.guiMenuLogic.rateButton.gameObject,false);
     }
 
@@ -897,8 +897,7 @@ public class RemoteConfiguration : MonoBehaviour
     // MiniJSON returns whole numbers as long, so the unboxing must be to long before narrowing; a
     // float value in the file or a missing key throws and aborts the whole load. Values beyond int
     // range wrap silently.
-    int amazonRefreshRate = (int)(long)json [KEY_AMAZON_REFRESH_RATE];
-    return amazonRefreshRate;
+    return (int)(long)json [KEY_AMAZON_REFRESH_RATE];
   }
 
   /// <summary>
@@ -1239,8 +1238,7 @@ public class RemoteConfiguration : MonoBehaviour
       // If the value is not an object the as-cast gives null and the stored JSON becomes
       // {"menu_promo":null}.
       Dictionary<string, object> menuDictionary = json [KEY_CROSSPROMO_MENU] as Dictionary<string, object>;
-      object crossPromo_Json_Menu = menuDictionary;
-      crossPromo_json [KEY_CROSSPROMO_MENU] = crossPromo_Json_Menu;
+      crossPromo_json [KEY_CROSSPROMO_MENU] = menuDictionary;
       jsonString = Json.Serialize (crossPromo_json);
     } else {
       jsonString = fallbackCrossPromoMenu;
@@ -1258,8 +1256,7 @@ public class RemoteConfiguration : MonoBehaviour
     if (json.ContainsKey (KEY_CROSSPROMO_PAUSE_PROMOTED)) {
       Dictionary<string, object> crossPromoPromoted_json = new Dictionary<string, object> ();
       Dictionary<string, object> menuPromotedDictionary = json [KEY_CROSSPROMO_PAUSE_PROMOTED] as Dictionary<string, object>;
-      object crossPromo_Json_PausePromoted = menuPromotedDictionary;
-      crossPromoPromoted_json [KEY_CROSSPROMO_PAUSE_PROMOTED] = crossPromo_Json_PausePromoted;
+      crossPromoPromoted_json [KEY_CROSSPROMO_PAUSE_PROMOTED] = menuPromotedDictionary;
       jsonString = Json.Serialize (crossPromoPromoted_json);
     } else {
       // The fallback here is an empty string, not JSON, so readers of crossPromoPausePromoted must
@@ -1279,8 +1276,7 @@ public class RemoteConfiguration : MonoBehaviour
     if (json.ContainsKey (KEY_CROSSPROMO_MENU_POPUP)) {
       Dictionary<string, object> crossPromoPopup_json = new Dictionary<string, object> ();
       Dictionary<string, object> menuPopupDictionary = json [KEY_CROSSPROMO_MENU_POPUP] as Dictionary<string, object>;
-      object crossPromoPopup_Json_Menu = menuPopupDictionary;
-      crossPromoPopup_json [KEY_CROSSPROMO_MENU_POPUP] = crossPromoPopup_Json_Menu;
+      crossPromoPopup_json [KEY_CROSSPROMO_MENU_POPUP] = menuPopupDictionary;
       jsonString = Json.Serialize (crossPromoPopup_json);
     } else {
       jsonString = fallbackCrossPromoMenuPopup;
