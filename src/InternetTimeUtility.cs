@@ -107,7 +107,7 @@ public class InternetTimeUtility : MonoBehaviour {
 	IEnumerator GetNetworkTime(string server) {
 		bool receivedPackage = false;
 		bool starvation = false;
-		Socket s = null;
+		Socket socket = null;
 
 
 		// NTP message size - 16 bytes of the digest (RFC 2030)
@@ -121,11 +121,11 @@ public class InternetTimeUtility : MonoBehaviour {
 			IPAddress[] addresses = Dns.GetHostEntry(server).AddressList;
 			IPEndPoint ipEndPoint = new IPEndPoint(addresses[0], 123);
 		
-			s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-			s.Connect(ipEndPoint);
-			s.SendTimeout = 3500;
-			s.Send(ntpData);
-			s.ReceiveTimeout = 3500;
+			socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+			socket.Connect(ipEndPoint);
+			socket.SendTimeout = 3500;
+			socket.Send(ntpData);
+			socket.ReceiveTimeout = 3500;
 
 
 
@@ -134,12 +134,12 @@ public class InternetTimeUtility : MonoBehaviour {
 			receiving = true;
 			starvation = false;
 			currentTimeStartTimeOut = Time.realtimeSinceStartup;
-			s.BeginReceive(ntpData, 0, ntpData.Length, SocketFlags.None, new AsyncCallback(ReceiveCallback), ntpData);
+			socket.BeginReceive(ntpData, 0, ntpData.Length, SocketFlags.None, new AsyncCallback(ReceiveCallback), ntpData);
 
 		} catch (System.Exception ex) {
 
-			if (s != null) {
-				s.Close ();
+			if (socket != null) {
+				socket.Close ();
 			}
 
 			print(server + " ERROR En primer catch" + ex.ToString());
@@ -169,7 +169,7 @@ public class InternetTimeUtility : MonoBehaviour {
 			{
 				try {
 
-					s.Close();
+					socket.Close();
 
 					//Offset to get to the "Transmit Timestamp" field (time at which the reply 
 					//departed the server for the client, in 64-bit timestamp format."
@@ -195,8 +195,8 @@ public class InternetTimeUtility : MonoBehaviour {
 
 				} catch (System.Exception ex) {
 
-					if (s != null) {
-						s.Close ();
+					if (socket != null) {
+						socket.Close ();
 					}
 
 					print(server + " ERROR en el segundo catch" + ex.ToString());

@@ -77,7 +77,7 @@ public class ServerClientS3 : MonoBehaviour
         //display information from the results of the call
         string resultText = null;
 
-        string bucketnam =      "sample-bucket";
+        string bucketName =      "sample-bucket";
 
         string IdentityPoolId = "IDENTITY_POOL_ID_PLACEHOLDER";
         var region = RegionEndpoint.EUWest1;
@@ -87,11 +87,11 @@ public class ServerClientS3 : MonoBehaviour
         var s3 = new AmazonS3Client(credentials, region);
 
 
-        resultText = "Fetching all the Objects from " + bucketnam;
+        resultText = "Fetching all the Objects from " + bucketName;
 
         
         ListObjectsRequest request = new ListObjectsRequest();
-        request.BucketName = bucketnam;
+        request.BucketName = bucketName;
 
         s3.ListObjectsAsync(request,
         (responseObject) =>
