@@ -188,13 +188,13 @@ public class CarController : MonoBehaviour
         wheels = new WheelData[4];
         // Front wheels are powered for Front and All drive; rear wheels for Back and All. Only the
         // front wheels steer.
-        bool isMotor = wheelDrive == JWheelDrive.Front || wheelDrive == JWheelDrive.All;
-        bool isSteerMotor = wheelDrive == JWheelDrive.Back || wheelDrive == JWheelDrive.All;
+        bool isFrontMotor = wheelDrive == JWheelDrive.Front || wheelDrive == JWheelDrive.All;
+        bool isRearMotor = wheelDrive == JWheelDrive.Back || wheelDrive == JWheelDrive.All;
 
-        wheels[0] = SetWheelParams(wheelFR_LOD0, maxSteerAngle, isMotor, wheelFR_LOD0.localPosition.y);
-        wheels[1] = SetWheelParams(wheelFL_LOD0, maxSteerAngle, isMotor, wheelFL_LOD0.localPosition.y);
-        wheels[2] = SetWheelParams(wheelRR_LOD0, 0, isSteerMotor, wheelRR_LOD0.localPosition.y);
-        wheels[3] = SetWheelParams(wheelRL_LOD0, 0, isSteerMotor, wheelRL_LOD0.localPosition.y);
+        wheels[0] = SetWheelParams(wheelFR_LOD0, maxSteerAngle, isFrontMotor, wheelFR_LOD0.localPosition.y);
+        wheels[1] = SetWheelParams(wheelFL_LOD0, maxSteerAngle, isFrontMotor, wheelFL_LOD0.localPosition.y);
+        wheels[2] = SetWheelParams(wheelRR_LOD0, 0, isRearMotor, wheelRR_LOD0.localPosition.y);
+        wheels[3] = SetWheelParams(wheelRL_LOD0, 0, isRearMotor, wheelRL_LOD0.localPosition.y);
 
         // Values that are overriden ones, otherwise they use whatever they have
         // on the wheel collider itself
@@ -357,8 +357,8 @@ public class CarController : MonoBehaviour
             // Three feelers start at -10, 0 and +10 along hitFront's x axis. The two side rays
             // reach 6 units and steer away from the car they hit; the centre ray reaches 3 units
             // and brakes.
-            Debug.DrawRay(hitFront.TransformPoint(((Mathf.Repeat((float)i, 3f) - 1f) * 10f), 0f, 0f), hitFront.TransformDirection(z, 0f, y), lineColor);
-            if (Physics.Raycast(hitFront.TransformPoint(((Mathf.Repeat((float)i, 3f) - 1f) * 10f), 0f, 0f), hitFront.TransformDirection(z, 0f, y), out carHit, y) && carHit.transform.CompareTag("Car"))
+            Debug.DrawRay(hitFront.TransformPoint(((Mathf.Repeat(i, 3f) - 1f) * 10f), 0f, 0f), hitFront.TransformDirection(z, 0f, y), lineColor);
+            if (Physics.Raycast(hitFront.TransformPoint(((Mathf.Repeat(i, 3f) - 1f) * 10f), 0f, 0f), hitFront.TransformDirection(z, 0f, y), out carHit, y) && carHit.transform.CompareTag("Car"))
             {
                 CarController carCon = carHit.transform.GetComponent<CarController>();
                 if (i == 0)
@@ -392,7 +392,7 @@ public class CarController : MonoBehaviour
 
         if (next_point == null)
             return;
-        Vector3 vector3 = transform.InverseTransformPoint(next_point.position);
+        Vector3 nextPointLocal = transform.InverseTransformPoint(next_point.position);
 
         if (next_point != null && next_point.GetComponent<TrafficWaypoint>() != null && next_point.GetComponent<TrafficWaypoint>().onlyOneWay)
         {
@@ -405,8 +405,8 @@ public class CarController : MonoBehaviour
         // Target angle runs from the car's forward axis to the next point, pushed sideways by
         // sideLength: 0 on one-way roads, 4 on two-way roads. The avoidance steer is added, the
         // result is clamped to ±65 degrees, and it is scaled so that 60 degrees gives full steer.
-        targetAngle = Mathf.Atan2(vector3.x + sideLength, vector3.z);
-        targetAngle *= 57.29578f;
+        targetAngle = Mathf.Atan2(nextPointLocal.x + sideLength, nextPointLocal.z);
+        targetAngle *= Mathf.Rad2Deg;
         targetAngle = Mathf.Clamp(targetAngle + steerEvent, -60f - 5f, 60f + 5f);
         steer = Mathf.SmoothStep(steer, targetAngle / 60f, steerSpeed / 3f);
     }
@@ -646,9 +646,9 @@ public class CarController : MonoBehaviour
 
         rigidbody.centerOfMass = shiftCentre;
 
-        if (gameObject.activeSelf == true)
+        if (gameObject.activeSelf)
         {
-            if (checkForActive == null || checkForActive.activeSelf == true)
+            if (checkForActive == null || checkForActive.activeSelf)
             {
                 if (carMode == CarMode.Player)
                 {
@@ -785,13 +785,11 @@ public class CarController : MonoBehaviour
             {
                 if (accel == 0)
                 {
-                    float brake = 200;
-                    col.brakeTorque = brake;
+                    col.brakeTorque = 200;
                 }
                 else
                 {
-                    float brake = 1f;
-                    col.brakeTorque = brake;
+                    col.brakeTorque = 1f;
                 }
 
                 if (speed > 1)
