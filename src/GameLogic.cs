@@ -733,8 +733,7 @@ public class GameLogic : MonoBehaviour
 
     public float GetSpeedMS(Vector3 velocity)
     {
-        float speedMS = Vector3.Dot(velocity, carControl.transform.forward);
-        return speedMS;
+        return Vector3.Dot(velocity, carControl.transform.forward);
     }
 
     /// <summary>
@@ -754,7 +753,7 @@ public class GameLogic : MonoBehaviour
             int display = (int)carSound.currentGear;
 
             // Don't show gear higher than available gears
-            display = Mathf.Clamp((int)display, 1, carSound.gearCount);
+            display = Mathf.Clamp(display, 1, carSound.gearCount);
 
             return display.ToString();
         }
@@ -770,9 +769,9 @@ public class GameLogic : MonoBehaviour
         // The bottom of the range sits 500 RPM below idle, so idle reads above 0. With idle 800
         // and upshift 6300, the floor is 300: 800 RPM gives about 0.083 and 6300 gives 1. The
         // result is not clamped and can exceed 1.
-        float IdleRPM = carSound.engineIdleRPM - 500;
+        float floorRPM = carSound.engineIdleRPM - 500;
 
-        return (rpm - IdleRPM) / (upshiftRPM - IdleRPM);
+        return (rpm - floorRPM) / (upshiftRPM - floorRPM);
     }
 
     /// <summary>
@@ -888,7 +887,7 @@ public class GameLogic : MonoBehaviour
             // The flag is cleared before any waiting, so a later scene load spawns normally.
             MySingleton<Manager>.Instance.returningFromWorkshop = false;
         
-            if (allZones != null ? allZones.Length > 0 : false)
+            if (allZones != null && allZones.Length > 0)
             {
                 //We need first load the zone the second time only browse the actual id world building
                 foreach (LevelZone zone in allZones)
@@ -1032,15 +1031,15 @@ public class GameLogic : MonoBehaviour
             CarVisuals carVisuals = instantiatedCar.GetComponent<CarVisuals>();
             if (carVisuals.PositionLights != null && carVisuals.Flares != null)
             {
-                FrontFlares flaresAndProyectors = carVisuals.Flares.GetComponent<FrontFlares>();
+                FrontFlares frontFlares = carVisuals.Flares.GetComponent<FrontFlares>();
 
-                if (flaresAndProyectors != null)
+                if (frontFlares != null)
                 {
-                    if (flaresAndProyectors.flares.Length > 0)
+                    if (frontFlares.flares.Length > 0)
                     {
                         flares.Clear();
 
-                        flares.AddRange(flaresAndProyectors.flares);
+                        flares.AddRange(frontFlares.flares);
                         positionLights = carVisuals.PositionLights;                        
                     }
                 }
