@@ -15,7 +15,7 @@ public class LightsControl : MonoBehaviour
 		{
 			light = Object.FindObjectOfType<RealTimeLight>();
 		}
-		if ((bool)light)
+		if (light)
 		{
 			light.OnLightChange += SwitchLight;
 			// Starts matching the current light state and then follows OnLightChange.

@@ -1,11 +1,11 @@
 using UnityEngine;
 
 public class LightsControlIluminateCar : MonoBehaviour {
-	private int layerMask;
+	private int carLayer;
 
 	// Use this for initialization
 	void Start () {
-		layerMask = LayerMask.NameToLayer("Car");
+		carLayer = LayerMask.NameToLayer("Car");
 	}
 	
 	// Update is called once per frame
@@ -16,14 +16,14 @@ public class LightsControlIluminateCar : MonoBehaviour {
 	private void OnTriggerEnter(Collider myTrigger )
 	{
 		// Compares the layer against the index taken from the "Car" name.
-		if(myTrigger.gameObject.layer == layerMask)
+		if(myTrigger.gameObject.layer == carLayer)
 		{
 			Transform padre = myTrigger.transform.parent;
 
 			if (padre != null){
 				padre = padre.transform.parent;
 
-				if(padre != null && padre.gameObject.layer == layerMask)
+				if(padre != null && padre.gameObject.layer == carLayer)
 				{
 				}
 			}
@@ -34,14 +34,14 @@ public class LightsControlIluminateCar : MonoBehaviour {
 
 	void OnTriggerExit(Collider myTrigger)
 	{
-		if(myTrigger.gameObject.layer == layerMask )
+		if(myTrigger.gameObject.layer == carLayer )
 		{
 			Transform padre = myTrigger.transform.parent;
 			
 			if (padre != null){
 				padre = padre.transform.parent;
 
-				if(padre != null && padre.gameObject.layer == layerMask)
+				if(padre != null && padre.gameObject.layer == carLayer)
 				{
 				}
 			}
