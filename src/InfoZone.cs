@@ -14,8 +14,7 @@ public class InfoZone : MonoBehaviour
 
 	public void DisableWorkshops()
 	{
-		InfoWorkshop[] array = infoWorkshopArray;
-		foreach (InfoWorkshop infoWorkshop in array)
+		foreach (InfoWorkshop infoWorkshop in infoWorkshopArray)
 		{
 			infoWorkshop.gameObject.SetActive(false);
 		}
@@ -28,7 +27,7 @@ public class InfoZone : MonoBehaviour
 		if (MySingleton<Manager>.Instance.isChallangeAvailable)
 		{
 			// Zone collectables are hidden while a challenge runs.
-			if (MySingleton<Manager>.Instance.gameLogic.challangeInProgress && (bool)collectablesZoneParent)
+			if (MySingleton<Manager>.Instance.gameLogic.challangeInProgress && collectablesZoneParent)
 			{
 				collectablesZoneParent.SetActive(false);
 			}
@@ -36,16 +35,16 @@ public class InfoZone : MonoBehaviour
 			{
 				// The challenge AI controller is taken from the traffic prefab only with the old
 				// traffic system.
-				if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Traffic && (bool)MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab)
+				if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Traffic && MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab)
 				{
 					MySingleton<Manager>.Instance.challangeModeManager._aiContollerCity = MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab.GetComponent<AIContoller>();
 				}
 			}
-			if ((bool)MySingleton<Manager>.Instance.guiGameLogic && (bool)MySingleton<Manager>.Instance.guiGameLogic.pnLevelLoading)
+			if (MySingleton<Manager>.Instance.guiGameLogic && MySingleton<Manager>.Instance.guiGameLogic.pnLevelLoading)
 			{
 				NGUITools.SetActive(MySingleton<Manager>.Instance.guiGameLogic.pnLevelLoading.gameObject, false);
 			}
-			if ((bool)MySingleton<Manager>.Instance.guiChallangeModeLogic)
+			if (MySingleton<Manager>.Instance.guiChallangeModeLogic)
 			{
 				MySingleton<Manager>.Instance.guiChallangeModeLogic.signs = signs;
 			}
@@ -54,11 +53,11 @@ public class InfoZone : MonoBehaviour
 		// geometry.
 		if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Traffic && MySingleton<Manager>.Instance.trafficSystem == Manager.TrafficSystem.ITStraffic && !MySingleton<Manager>.Instance.gameLogic.challangeInProgress)
 		{
-			GameObject gameObject = GameObject.Find("TrafficITSZoneActivation");
-			if (gameObject != null)
+			GameObject trafficActivation = GameObject.Find("TrafficITSZoneActivation");
+			if (trafficActivation != null)
 			{
-				gameObject.GetComponent<TrafficITSZoneActivation>().DeleteTraffic();
-				gameObject.GetComponent<TrafficITSZoneActivation>().CreateTraffic();
+				trafficActivation.GetComponent<TrafficITSZoneActivation>().DeleteTraffic();
+				trafficActivation.GetComponent<TrafficITSZoneActivation>().CreateTraffic();
 			}
 		}
 	}

@@ -86,7 +86,7 @@ public class LevelZone : MonoBehaviour
 	public void ForceLoadLevel()
 	{
 		statusLevel = StatusLevel.Loaded;
-		if ((bool)lod)
+		if (lod)
 		{
 			lod.gameObject.SetActive(false);
 		}
@@ -108,8 +108,7 @@ public class LevelZone : MonoBehaviour
 
 	public static void UnloadAllZones(LevelZone[] allZones)
 	{
-		LevelZone[] array = allZones;
-		foreach (LevelZone levelZone in array)
+		foreach (LevelZone levelZone in allZones)
 		{
 			levelZone.UnloadZone();
 		}
@@ -185,26 +184,25 @@ public class LevelZone : MonoBehaviour
 	/// </summary>
 	private void UnloadZone()
 	{
-		if ((bool)lod)
+		if (lod)
 		{
 			lod.gameObject.SetActive(true);
 		}
-		GameObject gameObject = GameObject.Find(nameSceneZone);
-		if ((bool)gameObject)
+		GameObject zoneRoot = GameObject.Find(nameSceneZone);
+		if (zoneRoot)
 		{
 			if (childsZones != null && childsZones.Length > 0)
 			{
-				string[] array = childsZones;
-				foreach (string text in array)
+				foreach (string childZoneName in childsZones)
 				{
-					GameObject gameObject2 = GameObject.Find(text);
-					if ((bool)gameObject2)
+					GameObject childZoneRoot = GameObject.Find(childZoneName);
+					if (childZoneRoot)
 					{
-						Object.Destroy(gameObject2);
+						Object.Destroy(childZoneRoot);
 					}
 				}
 			}
-			Object.Destroy(gameObject);
+			Object.Destroy(zoneRoot);
 			statusLevel = StatusLevel.Unloaded;
 			Resources.UnloadUnusedAssets();
 		}
@@ -218,16 +216,16 @@ public class LevelZone : MonoBehaviour
 		{
 			return;
 		}
-		Transform transform = MySingleton<Manager>.Instance.gameLogic.instantiatedCar.transform.FindChild("TrafficITSZoneActivation");
-		if (transform != null)
+		Transform trafficActivation = MySingleton<Manager>.Instance.gameLogic.instantiatedCar.transform.FindChild("TrafficITSZoneActivation");
+		if (trafficActivation != null)
 		{
-			transform.GetComponent<TrafficITSZoneActivation>().DeleteTraffic();
+			trafficActivation.GetComponent<TrafficITSZoneActivation>().DeleteTraffic();
 		}
 	}
 
 	private IEnumerator LoadZone()
 	{
-		if ((bool)lod)
+		if (lod)
 		{
 			lod.SetActive(false);
 		}
@@ -289,10 +287,10 @@ public class LevelZone : MonoBehaviour
 		}
 		if (isBigZone && MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Traffic && MySingleton<Manager>.Instance.trafficSystem == Manager.TrafficSystem.ITStraffic && MySingleton<Manager>.Instance.gameLogic.challangeInProgress)
 		{
-			Transform transform = MySingleton<Manager>.Instance.gameLogic.instantiatedCar.transform.FindChild("TrafficITSZoneActivation");
-			if (transform != null)
+			Transform trafficActivation = MySingleton<Manager>.Instance.gameLogic.instantiatedCar.transform.FindChild("TrafficITSZoneActivation");
+			if (trafficActivation != null)
 			{
-				transform.GetComponent<TrafficITSZoneActivation>().DeleteTraffic();
+				trafficActivation.GetComponent<TrafficITSZoneActivation>().DeleteTraffic();
 			}
 		}
 	}

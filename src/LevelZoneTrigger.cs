@@ -56,21 +56,21 @@ public class LevelZoneTrigger : MonoBehaviour
 
 	private void OnTriggerExit(Collider other)
 	{
-		LevelZone component = base.transform.parent.GetComponent<LevelZone>();
+		LevelZone levelZone = base.transform.parent.GetComponent<LevelZone>();
 		// Trims global lightmaps to the first 3 before the zone is unloaded; fewer entries are
 		// kept as they are.
-		if (isTriggerForUnload && component.isBigZone)
+		if (isTriggerForUnload && levelZone.isBigZone)
 		{
-			List<LightmapData> list = new List<LightmapData>();
-			for (int i = 0; i < 3; i++)
+			List<LightmapData> keptLightmaps = new List<LightmapData>();
+			for (int i = 0; i < MAX_SIZE_LIGHTMAPSTEMP; i++)
 			{
 				if (i >= LightmapSettings.lightmaps.Length)
 				{
 					break;
 				}
-				list.Add(LightmapSettings.lightmaps[i]);
+				keptLightmaps.Add(LightmapSettings.lightmaps[i]);
 			}
-			LightmapSettings.lightmaps = list.ToArray();
+			LightmapSettings.lightmaps = keptLightmaps.ToArray();
 		}
 		base.transform.parent.GetComponent<LevelZone>().ProcessTriggerEvent(this, other, false);
 	}

@@ -42,7 +42,7 @@ public class Lifeguard : MonoBehaviour
 			// Waits two frames after stopping the body before zones are unloaded.
 			yield return null;
 			yield return null;
-			if ((bool)currentZone)
+			if (currentZone)
 			{
 				LevelZone.UnloadAllZones(MySingleton<Manager>.Instance.gameLogic.allZones);
 				yield return null;

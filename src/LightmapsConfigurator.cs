@@ -57,28 +57,27 @@ public class LightmapsConfigurator : MonoBehaviour
 		{
 			// Reset for each renderer but not for each slot, so a slot with neither property
 			// reuses the previous slot's path, and with no earlier match loads an empty path.
-			string empty = string.Empty;
-			string empty2 = string.Empty;
-			int num = modifiedRenderer.sharedMaterials.Length;
-			Material[] array = new Material[num];
-			for (int i = 0; i < num; i++)
+			string materialName = string.Empty;
+			string materialPath = string.Empty;
+			int slotCount = modifiedRenderer.sharedMaterials.Length;
+			Material[] materials = new Material[slotCount];
+			for (int i = 0; i < slotCount; i++)
 			{
 				if (modifiedRenderer.sharedMaterials[i].HasProperty("_Lightmap1") && modifiedRenderer.sharedMaterials[i].HasProperty("_Lightmap2"))
 				{
-					empty = modifiedRenderer.sharedMaterials[i].name;
+					materialName = modifiedRenderer.sharedMaterials[i].name;
 					// For example a material "Road" in scene "Zone1" loads
 					// "Zone1_Materials/Road_Zone1".
-					empty2 = sceneName + "_Materials/" + empty + "_" + sceneName;
+					materialPath = sceneName + "_Materials/" + materialName + "_" + sceneName;
 				}
 				else if (modifiedRenderer.sharedMaterials[i].HasProperty("_DayNight"))
 				{
-					empty = modifiedRenderer.sharedMaterials[i].name;
-					empty2 = "Common_Materials/" + empty + "_Common";
+					materialName = modifiedRenderer.sharedMaterials[i].name;
+					materialPath = "Common_Materials/" + materialName + "_Common";
 				}
-				Material material = (Material)Resources.Load(empty2);
-				array[i] = material;
+				materials[i] = (Material)Resources.Load(materialPath);
 			}
-			modifiedRenderer.sharedMaterials = array;
+			modifiedRenderer.sharedMaterials = materials;
 		}
 	}
 
