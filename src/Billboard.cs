@@ -111,7 +111,7 @@ public class Billboard : MonoBehaviour {
 					// Linear plays 0 to spriteCount-1; without loop the object deactivates after
 					// the last frame.
 					if(++index == spriteCount) {
-						if(loop == true) {
+						if(loop) {
 							index = 0;
 						}
 						else {
@@ -122,7 +122,7 @@ public class Billboard : MonoBehaviour {
 				}
 	
 				else if(playMode == PlayMode.PingPong) {
-					if(isPing == true) {
+					if(isPing) {
 						// PingPong turns at both ends without repeating the end frame. For
 						// example, with 4 sprites: 0,1,2,3,2,1,0,1...
 						if(++index == spriteCount - 1) {
@@ -131,7 +131,7 @@ public class Billboard : MonoBehaviour {
 					}
 					else {
 						if(--index == 0) {
-							if(loop == true) {
+							if(loop) {
 								isPing = true;
 							}
 							else {

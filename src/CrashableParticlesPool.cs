@@ -65,10 +65,10 @@ public class CrashableParticlesPool: MonoBehaviour
 		if(type == ParticleSystemCrasherType.None)
 			return;
 
-		GameObject emptyPool = Instantiate(particlesPrefabByType[type], inactivePosition, Quaternion.identity) as GameObject;
-		emptyPool.SetActive(false);
-		emptyPool.transform.SetParent(myTransform);
-		pools[type].Push(emptyPool.particleSystem);
+		GameObject particlesObject = Instantiate(particlesPrefabByType[type], inactivePosition, Quaternion.identity) as GameObject;
+		particlesObject.SetActive(false);
+		particlesObject.transform.SetParent(myTransform);
+		pools[type].Push(particlesObject.particleSystem);
 	}
 
 

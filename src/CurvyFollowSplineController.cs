@@ -103,7 +103,7 @@ public class CurvyFollowSplineController : MonoBehaviour
 
         if (_interpolationTime > 0)
         {
-            if (_nextControlPoint.GetComponent<CurvySplineSegmentExtension>().ignoreTimeToCome == false)
+            if (!_nextControlPoint.GetComponent<CurvySplineSegmentExtension>().ignoreTimeToCome)
             {
                 // Easing starts in the last 10% of the segment, e.g. CurrentSegmentF 0.95.
                 if (1.0f - _followSpline.CurrentSegmentF < 0.1f)

@@ -29,11 +29,11 @@ public class LookAtChekpoint : MonoBehaviour {
 			// Figure out the vector to the target
 			Vector3 relativePos = MySingleton<Manager>.Instance.guiChallangeModeLogic.radarManager.nextRadar.position - mTrans.position;
 			// This is the plain distance, not the squared one.
-			float relativeSquareDistToTarget = relativePos.magnitude;
+			float distToTarget = relativePos.magnitude;
 		
 			// LookRotation needs a non-zero vector; this skips the case where the pointer sits on
 			// the target.
-			if (relativeSquareDistToTarget > 0.001f)
+			if (distToTarget > 0.001f)
 			{
 				Quaternion tarRot = Quaternion.LookRotation(relativePos);
 				// The turn per frame is clamped so that large frame times snap to the target and
