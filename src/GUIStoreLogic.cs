@@ -85,16 +85,12 @@ public class GUIStoreLogic : GUILogic
   public UILabel lbCounterofferPopup;
   public UILabel lbCounterofferStore;
 
-  public GUIStoreLogic()
-  {
-  }
-
   private void Awake()
   {
     Manager.Instance.guiStoreLogic = this;
     // Registers a video task worth 75 credits. ShowVideoRewardForCredits builds its own task with
     // the same amount, so change both together.
-    Manager.Instance.taskManager.taskWatchVideoForCredits = new Task(TaskManager.TaskId.WatchVideoForCredits.ToString(), (RewardItem) new RewardCredit(75));
+    Manager.Instance.taskManager.taskWatchVideoForCredits = new Task(TaskManager.TaskId.WatchVideoForCredits.ToString(), new RewardCredit(BillingManager.VIDEO_REWARD_CREDITS));
     if (!SettingsManager.GetStarterPackBoughtOrEnded())
     {
       NGUITools.SetActive(this.gridStarterPack, true);
@@ -135,8 +131,8 @@ protected override void OnEnable()
   // Looks up by literal name, not by the UI_ROOT_NAME_GAME_OBJECT constant. The menu's UI root is
   // hidden while the store is open and restored in OnDisable.
   this.currentUIRootDisabled = GameObject.Find("UI Root");
-  if (!(bool) (Object) this.currentUIRootDisabled)
-    Debug.LogError((object) "Revisar que el UI Root de la escena se llama como indica la constante UI_ROOT_NAME_GAME_OBJECT");
+  if (!this.currentUIRootDisabled)
+    Debug.LogError("Revisar que el UI Root de la escena se llama como indica la constante UI_ROOT_NAME_GAME_OBJECT");
   // When no root is found, the error is logged but this line still throws.
   NGUITools.SetActive(this.currentUIRootDisabled.gameObject, false);
   this.UpdateGUI();
@@ -158,7 +154,7 @@ protected override void OnEnable()
 private void OnDisable()
 {
   NGUITools.SetActive(this.currentUIRootDisabled.gameObject, true);
-  this.currentUIRootDisabled = (GameObject) null;
+  this.currentUIRootDisabled = null;
   Manager.Instance.billingManager.StarterPackBoughtEvent -= new BillingManager.StarterPackBought(this.StarterPackWasBought);
   this.StopCoroutine("RefreshCrono");
 }
@@ -186,8 +182,8 @@ private void OnDisable()
             this.lbInfoText.text = info;
         // The init data is one-shot. It is cleared after use so the next store opening does not
         // show the same message again.
-        Manager.Instance.storeInitData.titleInfo = (string) null;
-        Manager.Instance.storeInitData.textInfo = (string) null;
+        Manager.Instance.storeInitData.titleInfo = null;
+        Manager.Instance.storeInitData.textInfo = null;
         Manager.Instance.storeInitData.InfoStore = false;
         // A pending starter pack purchase takes priority over the info panel and is consumed here.
         if (show && !Manager.Instance.starterPackBought)
@@ -208,10 +204,10 @@ private void OnDisable()
   public void ShowInfoRewardPanel(string amount)
   {
     this.lbQuantity.text = amount;
-    Debug.Log((object) "Label sin UIAutoResizable", (Object) this.lbQuantity);
-    UIAutoResizeLabel component = this.lbQuantity.GetComponent<UIAutoResizeLabel>();
-    if ((bool) (Object) component)
-      component.RecenterInParent();
+    Debug.Log("Label sin UIAutoResizable", this.lbQuantity);
+    UIAutoResizeLabel resize = this.lbQuantity.GetComponent<UIAutoResizeLabel>();
+    if (resize)
+      resize.RecenterInParent();
     this.rewardClaimedSound.ignoreListenerVolume = true;
     this.rewardClaimedSound.Play();
     this.backButton.function = GUIStoreButton.StoreButtonFunction.HideInfoPanel;
@@ -296,12 +292,12 @@ public void UpdateRewards()
     }
     else
     {
-      TweenColor component1 = this.btClaimDailyReward.GetComponent<TweenColor>();
-      component1.enabled = false;
+      TweenColor claimTweenColor = this.btClaimDailyReward.GetComponent<TweenColor>();
+      claimTweenColor.enabled = false;
       this.btClaimDailyReward.GetComponent<TweenScale>().enabled = false;
       // Stopping the tweens freezes them mid-animation. The color and scale are reset by hand to
       // their rest values.
-      this.btClaimDailyReward.GetComponent<UISprite>().color = component1.from;
+      this.btClaimDailyReward.GetComponent<UISprite>().color = claimTweenColor.from;
       this.btClaimDailyReward.transform.localScale = Vector3.one;
       this.lbDailyReward.text = Localization.Get("view");
     }
@@ -316,13 +312,13 @@ public void UpdateRewards()
     // Does nothing when no video is ready. The button is hidden in that state anyway.
     if (!Manager.Instance.ads.heyzapController.IsVideoRewardAvailable())
       return;
-    Manager.Instance.ads.heyzapController.ShowVideoReward(new Task(TaskManager.TaskId.WatchVideoForCredits.ToString(), (RewardItem) new RewardCredit(75)));
+    Manager.Instance.ads.heyzapController.ShowVideoReward(new Task(TaskManager.TaskId.WatchVideoForCredits.ToString(), new RewardCredit(BillingManager.VIDEO_REWARD_CREDITS)));
     ManagerAnalytics.instance.FireRewardedVideo("IAP_shop");
   }
 
   public void ShowInternetFailedPanel(bool show)
   {
-    if (show && (bool) (Object) this.backButton)
+    if (show && this.backButton)
       this.backButton.function = GUIStoreButton.StoreButtonFunction.HideInternetFailPanel;
     NGUITools.SetActive(this.pnNoInternet.gameObject, show);
   }
@@ -346,10 +342,10 @@ public void UpdateRewards()
     Manager.Instance.carUnlockedId = this.dailyRewardCarID;
     this.ExitStore();
     // Scene 2 returns to the menu through the game logic. Any other scene loads level 1 directly.
-    if (Manager.Instance.storeInitData.lastSceneLoaded == 2)
+    if (Manager.Instance.storeInitData.lastSceneLoaded == Manager.SCENE_GAME)
       Manager.Instance.guiGameLogic.BackToMenu();
     else
-      Application.LoadLevel(1);
+      Application.LoadLevel(Manager.SCENE_MENU);
   }
 
   public void ClaimReward()
@@ -479,17 +475,17 @@ public void UpdateRewards()
     {
         // A packID of 0 means no pack was requested. Both the id and the pack are cleared after
         // showing it so it opens only once.
-        if ((int)Manager.Instance.storeInitData.packID != 0)
+        if (Manager.Instance.storeInitData.packID != InfoCar.PurchasablePack.none)
         {
             NGUITools.SetActive(this.pnStore.gameObject, false);
             NGUITools.SetActive(this.pnPackStore.gameObject, true);
-            if ((Object)this.mainCamera == (Object)null)
+            if (this.mainCamera == null)
                 this.mainCamera = GameObject.FindGameObjectWithTag("MainCamera").camera;
             // The main camera is turned off so the store's pack camera renders the cars.
             NGUITools.SetActive(this.mainCamera.gameObject, false);
             this.ShowThisPack(Manager.Instance.storeInitData.packID, true, false);
             Manager.Instance.storeInitData.packID = InfoCar.PurchasablePack.none;
-            Manager.Instance.storeInitData.pack = (InfoPack) null;
+            Manager.Instance.storeInitData.pack = null;
         }
         if (Manager.Instance.starterPackPanelIsActive)
             this.backButton.function = GUIStoreButton.StoreButtonFunction.CloseStarterPack;
@@ -502,7 +498,7 @@ public void UpdateRewards()
     Manager.Instance.storeInitData.storeFromCarPacks = true;
     this.fromStore = fromStore;
     this.currentPack = pack;
-    if ((bool) (Object) this.lbPackName)
+    if (this.lbPackName)
     {
       NGUITools.SetActive(this.lbPackName.gameObject, true);
       this.lbPackName.text = Localization.Get(Manager.Instance.GetPackNameKey(this.currentPack));
@@ -516,7 +512,7 @@ public void UpdateRewards()
     }
 
         int index = 0;
-        bool flag1 = true;
+        bool spawnCar = true;
         bool flag2 = true;
         foreach (InfoCar carsInfoPrefab in Manager.Instance.carsInfoPrefabs)
         {
@@ -534,13 +530,13 @@ public void UpdateRewards()
                 // Only the first matching car is spawned, unless the store was reopened from
                 // pause. That path forces a spawn for every car, and the flag is cleared on the
                 // first one.
-                if (flag1 && reloadCar != false || Manager.Instance.storeInitData.packStoreFromPause)
+                if (spawnCar && reloadCar || Manager.Instance.storeInitData.packStoreFromPause)
                 {
                     if (Manager.Instance.selectedGame == Manager.SelectedGame.SanFrancisco)
                         this.PutCarSpinnerNew(pack);
                     else
                         this.PutCarSpinner(carsInfoPrefab.id);
-                    flag1 = false;
+                    spawnCar = false;
                     Manager.Instance.storeInitData.packStoreFromPause = false;
                 }
                 // The pack counts as owned only when every car in it is bought. An empty pack
@@ -561,10 +557,10 @@ public void UpdateRewards()
     Manager.Instance.storeInitData.storeFromCarPacks = true;
     this.fromStore = fromStore;
     this.currentPack = infoPack.packId;
-    if ((bool) (Object) this.lbPackName)
+    if (this.lbPackName)
     {
       NGUITools.SetActive(this.lbPackName.gameObject, false);
-      if ((bool) (Object) this.lbPackName)
+      if (this.lbPackName)
       {
         NGUITools.SetActive(this.lbPackName.gameObject, true);
         this.lbPackName.text = Localization.Get(infoPack.packNameKey);
@@ -574,7 +570,7 @@ public void UpdateRewards()
       child.gameObject.SetActive(false);
 
         int index = 0;
-        bool flag1 = true;
+        bool spawnCar = true;
         bool flag2 = true;
         foreach (InfoCar carsInfoPrefab in Manager.Instance.carsInfoPrefabs)
         {
@@ -584,13 +580,13 @@ public void UpdateRewards()
                 this.carsGrid.GetChild(index).GetComponentInChildren<UISprite>().atlas = Manager.Instance.atlasCar;
                 this.carsGrid.GetChild(index).GetComponentInChildren<UISprite>().spriteName = carsInfoPrefab.iconName;
                 this.carsGrid.GetChild(index).GetComponentInChildren<GUICarId>().carId = carsInfoPrefab.id;
-                if (flag1 && reloadCar != false || Manager.Instance.storeInitData.packStoreFromPause)
+                if (spawnCar && reloadCar || Manager.Instance.storeInitData.packStoreFromPause)
                 {
                     if (Manager.Instance.selectedGame == Manager.SelectedGame.SanFrancisco)
                         this.PutCarSpinnerNew(this.currentPack);
                     else
                         this.PutCarSpinner(carsInfoPrefab.id);
-                    flag1 = false;
+                    spawnCar = false;
                     Manager.Instance.storeInitData.packStoreFromPause = false;
                 }
                 if (!carsInfoPrefab.isBought)
@@ -671,13 +667,13 @@ public void ShowOffersPanel(bool show, bool isPack = false)
     Manager.Instance.indexLastCarInstantiate = carId;
     // Keeps the spawned car when it is the same id, so reselecting a car does not reload its
     // prefab.
-    if ((bool) (Object) this.currentCar && this.currentCar.GetComponent<InfoCar>().id != carId)
-      NGUITools.Destroy((Object) this.currentCar);
-    if (!(bool) (Object) this.currentCar || (bool) (Object) this.currentCar && this.currentCar.GetComponent<InfoCar>().id != carId)
+    if (this.currentCar && this.currentCar.GetComponent<InfoCar>().id != carId)
+      NGUITools.Destroy(this.currentCar);
+    if (!this.currentCar || this.currentCar && this.currentCar.GetComponent<InfoCar>().id != carId)
     {
       InfoCar carsInfoPrefab = Manager.Instance.carsInfoPrefabs[Manager.Instance.GetIndexArrayPosFromId(carId)];
-      GameObject gameObject = Resources.Load(carsInfoPrefab.idName) as GameObject;
-      this.currentCar = Object.Instantiate((Object) gameObject, this.spinner[0].position, this.spinner[0].rotation) as GameObject;
+      GameObject carPrefab = Resources.Load(carsInfoPrefab.idName) as GameObject;
+      this.currentCar = Object.Instantiate(carPrefab, this.spinner[0].position, this.spinner[0].rotation) as GameObject;
       // Only vertical movement is allowed, so the car can settle on the spinner without sliding
       // off.
       this.currentCar.rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
@@ -689,8 +685,8 @@ public void ShowOffersPanel(bool show, bool isPack = false)
       this.HideBuyCarButton(infoCar.isBought || !infoCar.purchasable);
       this.HideSoloPackButton(infoCar.isBought || infoCar.purchasable);
       // Cameras inside the car prefab are turned off so they do not render over the store.
-      foreach (Component componentsInChild in this.currentCar.GetComponentsInChildren<Camera>())
-        componentsInChild.gameObject.SetActive(false);
+      foreach (Camera carCamera in this.currentCar.GetComponentsInChildren<Camera>())
+        carCamera.gameObject.SetActive(false);
       // Parenting to the spinner makes the car turn with it.
       this.currentCar.transform.parent = this.spinner[0].transform;
     }
@@ -702,56 +698,56 @@ public void ShowOffersPanel(bool show, bool isPack = false)
         // A pack value of 0 means nothing was loaded yet. Only a switch to a different pack
         // destroys the old cars and forces a reload. Reopening the same pack reuses the cars
         // through alreadyLoaded.
-        if ((int)Manager.Instance.indexLastPackInstantiate != 0 && Manager.Instance.indexLastPackInstantiate != pack)
+        if (Manager.Instance.indexLastPackInstantiate != InfoCar.PurchasablePack.none && Manager.Instance.indexLastPackInstantiate != pack)
         {
-            foreach (GameObject gameObject in this.currentCars)
-                NGUITools.Destroy((Object)gameObject);
+            foreach (GameObject car in this.currentCars)
+                NGUITools.Destroy(car);
             Manager.Instance.alreadyLoaded = false;
         }
         if (!Manager.Instance.alreadyLoaded)
         {
-            int num = 0;
-            int index1 = -1;
+            int packCount = 0;
+            int firstNotPurchasable = -1;
             // The array is sized by currentCars, not by how many cars the pack holds. The loop
             // below loads every slot, so the pack must fill exactly currentCars.Length entries or
             // a slot stays null.
-            InfoCar[] infoCarArray = new InfoCar[this.currentCars.Length];
+            InfoCar[] packCars = new InfoCar[this.currentCars.Length];
             foreach (InfoCar carsInfoPrefab in Manager.Instance.carsInfoPrefabs)
             {
                 if (carsInfoPrefab.purchasablePack == pack)
                 {
-                    infoCarArray[num] = carsInfoPrefab;
-                    if (index1 == -1 && !carsInfoPrefab.purchasable)
-                        index1 = num;
-                    ++num;
+                    packCars[packCount] = carsInfoPrefab;
+                    if (firstNotPurchasable == -1 && !carsInfoPrefab.purchasable)
+                        firstNotPurchasable = packCount;
+                    ++packCount;
                 }
             }
             // Moves the first car that is not purchasable into slot 1, the slot the camera falls
             // back to when no car matches the garage car. If every car in the pack is purchasable,
             // nothing is moved.
-            if (index1 != -1 && index1 != 1)
+            if (firstNotPurchasable != -1 && firstNotPurchasable != 1)
             {
-                InfoCar infoCar = infoCarArray[1];
-                infoCarArray[1] = infoCarArray[index1];
-                infoCarArray[index1] = infoCar;
+                InfoCar infoCar = packCars[1];
+                packCars[1] = packCars[firstNotPurchasable];
+                packCars[firstNotPurchasable] = infoCar;
             }
-            for (int index2 = 0; index2 < infoCarArray.Length; ++index2)
+            for (int slot = 0; slot < packCars.Length; ++slot)
             {
-                GameObject gameObject = Resources.Load(infoCarArray[index2].idName) as GameObject;
-                this.currentCars[index2] = Object.Instantiate((Object)gameObject, this.spinner[index2].position, this.spinner[index2].rotation) as GameObject;
-                this.currentCars[index2].rigidbody.constraints = RigidbodyConstraints.FreezeAll;
-                GUIStoreLogic.SetLayerCulled(this.currentCars[index2], LayerMask.NameToLayer("Store"), LayerMask.NameToLayer("Interior"));
-                InfoCar infoCar = NGUITools.AddMissingComponent<InfoCar>(this.currentCars[index2]);
-                infoCar.Initialize(infoCarArray[index2]);
-                foreach (Component componentsInChild in this.currentCars[index2].GetComponentsInChildren<Camera>())
-                    componentsInChild.gameObject.SetActive(false);
-                this.currentCars[index2].transform.parent = this.spinner[index2].transform;
+                GameObject carPrefab = Resources.Load(packCars[slot].idName) as GameObject;
+                this.currentCars[slot] = Object.Instantiate(carPrefab, this.spinner[slot].position, this.spinner[slot].rotation) as GameObject;
+                this.currentCars[slot].rigidbody.constraints = RigidbodyConstraints.FreezeAll;
+                GUIStoreLogic.SetLayerCulled(this.currentCars[slot], LayerMask.NameToLayer("Store"), LayerMask.NameToLayer("Interior"));
+                InfoCar infoCar = NGUITools.AddMissingComponent<InfoCar>(this.currentCars[slot]);
+                infoCar.Initialize(packCars[slot]);
+                foreach (Camera carCamera in this.currentCars[slot].GetComponentsInChildren<Camera>())
+                    carCamera.gameObject.SetActive(false);
+                this.currentCars[slot].transform.parent = this.spinner[slot].transform;
                 // When opened from the garage, the camera starts in front of the car the player
                 // currently has selected. This reads guiMenuLogic without a null check, so that
                 // menu object must exist on this path.
-                if (!this.fromStore && (Object)Manager.Instance.guiMenuLogic.currentCar != (Object)null && this.currentCars[index2].GetComponent<InfoCar>().id == Manager.Instance.guiMenuLogic.currentCar.GetComponent<InfoCar>().id)
+                if (!this.fromStore && Manager.Instance.guiMenuLogic.currentCar != null && this.currentCars[slot].GetComponent<InfoCar>().id == Manager.Instance.guiMenuLogic.currentCar.GetComponent<InfoCar>().id)
                 {
-                    this.arrowIndex = index2;
+                    this.arrowIndex = slot;
                     this.MoveCamera(GUIStoreLogic.CameraMovement.FORWARD);
                 }
             }
@@ -767,8 +763,8 @@ public void ShowOffersPanel(bool show, bool isPack = false)
             this.currentCar = this.currentCars[this.arrowIndex];
             Manager.Instance.alreadyLoaded = true;
         }
-        InfoCar component = this.currentCar.GetComponent<InfoCar>();
-        this.HideBuyCarButton(component.isBought || !component.purchasable);
+        InfoCar carInfo = this.currentCar.GetComponent<InfoCar>();
+        this.HideBuyCarButton(carInfo.isBought || !carInfo.purchasable);
         // While the up arrow is showing, the camera is in the backward overview. Per-car purchase
         // buttons stay hidden there whatever the car's state.
         if (this.upArrow.gameObject.activeSelf)
@@ -777,7 +773,7 @@ public void ShowOffersPanel(bool show, bool isPack = false)
             this.HideBuyCarButton(true);
         }
         else
-            this.HideSoloPackButton(!this.upArrow.gameObject.activeSelf && (component.isBought || component.purchasable));
+            this.HideSoloPackButton(!this.upArrow.gameObject.activeSelf && (carInfo.isBought || carInfo.purchasable));
         Manager.Instance.indexLastPackInstantiate = pack;
     }
 
@@ -787,8 +783,8 @@ public void ShowOffersPanel(bool show, bool isPack = false)
         // Layer 13 is the expected store layer. Any other layer is logged for inspection.
         if (layer != 13)
         {
-            Debug.Log((object)((Object)go).name);
-            Debug.Log((object)layer);
+            Debug.Log(go.name);
+            Debug.Log(layer);
         }
         Transform transform = go.transform;
         int childCount = transform.childCount;
@@ -914,11 +910,11 @@ public void ShowOffersPanel(bool show, bool isPack = false)
 
   private void ShowInfoIfFlag()
   {
-    int num = Manager.Instance.ConsumeStoreFlag();
+    int storeFlag = Manager.Instance.ConsumeStoreFlag();
     // A stored reward flag of zero or less means there is nothing to announce.
-    if (num <= 0)
+    if (storeFlag <= 0)
       return;
-    this.ShowInfoRewardPanel(num.ToString());
+    this.ShowInfoRewardPanel(storeFlag.ToString());
   }
 
   public void SelectCar(int dir)
@@ -946,9 +942,9 @@ public void ShowOffersPanel(bool show, bool isPack = false)
       }
       this.MoveCamera(GUIStoreLogic.CameraMovement.LEFT);
     }
-    InfoCar component = this.currentCar.GetComponent<InfoCar>();
-    this.HideBuyCarButton(component.isBought || !component.purchasable);
-    this.HideSoloPackButton(component.isBought || component.purchasable);
+    InfoCar carInfo = this.currentCar.GetComponent<InfoCar>();
+    this.HideBuyCarButton(carInfo.isBought || !carInfo.purchasable);
+    this.HideSoloPackButton(carInfo.isBought || carInfo.purchasable);
   }
 
   public void UpDownArrow(int dir)
@@ -989,10 +985,10 @@ public void ShowOffersPanel(bool show, bool isPack = false)
         // Side arrows are hidden at the first and last car.
         NGUITools.SetActive(this.leftArrow.gameObject, this.arrowIndex != 0);
         NGUITools.SetActive(this.rigthArrow.gameObject, this.arrowIndex != this.currentCars.Length - 1);
-        if ((bool) (Object) this.currentCars[this.arrowIndex])
+        if (this.currentCars[this.arrowIndex])
           NGUITools.SetActive(this.btBuyCar.gameObject, this.currentCars[this.arrowIndex].GetComponent<InfoCar>().purchasable && !this.currentCars[this.arrowIndex].GetComponent<InfoCar>().isBought);
-        InfoCar component = this.currentCars[this.arrowIndex].GetComponent<InfoCar>();
-        this.HideSoloPackButton(component.isBought || component.purchasable);
+        InfoCar carInfo = this.currentCars[this.arrowIndex].GetComponent<InfoCar>();
+        this.HideSoloPackButton(carInfo.isBought || carInfo.purchasable);
         break;
       case GUIStoreLogic.CameraMovement.RIGHT:
         // RIGHT and LEFT tween from the neighbouring stop point. arrowIndex must already have been
