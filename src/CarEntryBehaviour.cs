@@ -315,9 +315,9 @@ public class CarEntryBehaviour : MonoBehaviour
                 break;
 			
             case Challenge.Crasheable:
-                int crheableProgress = Convert.ToInt32(challengeProgress);
+                int crashableProgress = Convert.ToInt32(challengeProgress);
                 int crashableObjective = Convert.ToInt32(challengeObjective);
-                challengeProgressLabel = "" + crheableProgress + "/" + crashableObjective;
+                challengeProgressLabel = "" + crashableProgress + "/" + crashableObjective;
                 break;
 			
             case Challenge.Distance:
@@ -349,7 +349,7 @@ public class CarEntryBehaviour : MonoBehaviour
 		
         // There is no guard here. A zero objective gives Infinity or NaN, which is passed straight
         // to the bar.
-        progress = (float)challengeProgress / (float)challengeObjective;
+        progress = challengeProgress / challengeObjective;
         progressBar.value = progress;
     }
 

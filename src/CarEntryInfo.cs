@@ -1,8 +1,4 @@
-using
-
-System.Collections
-
-.Generic;
+using System.Collections.Generic;
 
 /// <summary>
 /// One way to unlock a car. Which fields matter depends on the entry view: challenge progress for
