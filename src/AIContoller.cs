@@ -48,7 +48,7 @@ public class AIContoller : MonoBehaviour
 	/// </summary>
 	public void InstantiateCars()
 	{	
-		GameObject carsParent = MySingleton<Manager>.Instance.gameLogic.carsParent;
+		GameObject carsParent = Manager.Instance.gameLogic.carsParent;
 		carsParent.SetActive(true);
 		for(int i = 0; i != maxCars; i++)
 		{

@@ -37,8 +37,8 @@ public class AchievementsPanel : MonoBehaviour {
 	{
 		
 		ClearAllEntries();
-		Dictionary<AchievementManager.Achievement, int> achievementDictionaryMoney = MySingleton<AchievementManager>.Instance.multiplayerAchievementDictionaryMoney;
-		Dictionary<AchievementManager.Achievement, string> achievementDictionaryDescription = MySingleton<AchievementManager>.Instance.multiplayerAchievementDictionaryDescription;
+		Dictionary<AchievementManager.Achievement, int> achievementDictionaryMoney = AchievementManager.Instance.multiplayerAchievementDictionaryMoney;
+		Dictionary<AchievementManager.Achievement, string> achievementDictionaryDescription = AchievementManager.Instance.multiplayerAchievementDictionaryDescription;
 		
 		int i = 0;
 
@@ -66,8 +66,8 @@ public class AchievementsPanel : MonoBehaviour {
 	{
 		
 		ClearAllEntries();
-		Dictionary<AchievementManager.Achievement, int> achievementDictionaryMoney = MySingleton<AchievementManager>.Instance.generalAchievementDictionaryMoney;
-		Dictionary<AchievementManager.Achievement, string> achievementDictionaryDescription = MySingleton<AchievementManager>.Instance.generalAchievementDictionaryDescription;
+		Dictionary<AchievementManager.Achievement, int> achievementDictionaryMoney = AchievementManager.Instance.generalAchievementDictionaryMoney;
+		Dictionary<AchievementManager.Achievement, string> achievementDictionaryDescription = AchievementManager.Instance.generalAchievementDictionaryDescription;
 		
 		int i = 0;
 		

@@ -76,7 +76,7 @@ public class AchievementsPanelLogic : MonoBehaviour {
 		{
 			// Picks the three zone category names for the current game. SanFrancisco sets only the
 			// first one, and the other two stay as they were.
-			switch (MySingleton<Manager>.Instance.selectedGame)
+			switch (Manager.Instance.selectedGame)
 			{
 			case Manager.SelectedGame.ExtremeCarDriving:
 				tempCategory_1 = CITY_ECDS_CATEGORY_NAME;
@@ -126,7 +126,7 @@ public class AchievementsPanelLogic : MonoBehaviour {
 	{
 		List<CarEntryInfo> result = new List<CarEntryInfo>();
 
-		foreach (InfoCar car in MySingleton<Manager>.Instance.carsInfoPrefabs)
+		foreach (InfoCar car in Manager.Instance.carsInfoPrefabs)
 		{
 			CarEntryInfo carentry;
 
@@ -150,7 +150,7 @@ public class AchievementsPanelLogic : MonoBehaviour {
 				carentry.unlockInfo[0].completed = false;
 				carentry.unlockInfo[0].challengeKind = Challenge.Distance;
 				carentry.unlockInfo[0].challengeTarget = car.price;
-				carentry.unlockInfo[0].challengePogress = MySingleton<Manager>.Instance.stats.metersDrove;
+				carentry.unlockInfo[0].challengePogress = Manager.Instance.stats.metersDrove;
 				result.Add(carentry);
 			}
 			else if (car.collectableType != Collectables.CollectableType.None && car.price > 0)
@@ -163,12 +163,12 @@ public class AchievementsPanelLogic : MonoBehaviour {
 				carentry.unlockInfo[0].completed = false;
 				carentry.unlockInfo[0].challengeKind = Challenge.Distance;
 				carentry.unlockInfo[0].challengeTarget = car.price;
-				carentry.unlockInfo[0].challengePogress = MySingleton<Manager>.Instance.stats.metersDrove;
+				carentry.unlockInfo[0].challengePogress = Manager.Instance.stats.metersDrove;
 				carentry.unlockInfo[1].completed = false;
 				carentry.unlockInfo[1].challengeKind = Challenge.Collectables;
 				// Progress is the number already found. For example, a quantity of 10 with 3 still
 				// remaining gives 7.
-				carentry.unlockInfo[1].challengePogress = car.quantity - MySingleton<Manager>.Instance.stats.GetCollectablesRemainingForThisCar(car);
+				carentry.unlockInfo[1].challengePogress = car.quantity - Manager.Instance.stats.GetCollectablesRemainingForThisCar(car);
 				carentry.unlockInfo[1].challengeTarget = car.quantity;
 				result.Add(carentry);
 			}
@@ -428,9 +428,9 @@ public class AchievementsPanelLogic : MonoBehaviour {
 
 		List<CollectablesEntryInfo> listGeneral = new List<CollectablesEntryInfo>();
 		
-		if (MySingleton<Manager>.Instance.collectablesCollection.Count != 0)
+		if (Manager.Instance.collectablesCollection.Count != 0)
 		{
-			int CollectablesGeneral = MySingleton<Manager>.Instance.collectablesCollection.Count;
+			int CollectablesGeneral = Manager.Instance.collectablesCollection.Count;
 			
 			CollectablesEntryInfo generalEntry = new CollectablesEntryInfo();
 
@@ -438,14 +438,14 @@ public class AchievementsPanelLogic : MonoBehaviour {
 			{
 				// Recounts the group so the found and total numbers reflect the flags set in
 				// ReadCollectablesProgress.
-				MySingleton<Manager>.Instance.collectablesCollection[i].countdata();
+				Manager.Instance.collectablesCollection[i].countdata();
 
 				generalEntry.categoryName = Localization.Get(COLLECTION_CATEGORY_NAME);
 				// The icon comes from the first collectable, so each group needs at least one
 				// item.
-				generalEntry.collectableIconName = MySingleton<Manager>.Instance.collectablesCollection[i].collectablesList[0].collectableIconName;
-				generalEntry.collectablesGot = MySingleton<Manager>.Instance.collectablesCollection[i].numberCollected;
-				generalEntry.collectablesTotal = MySingleton<Manager>.Instance.collectablesCollection[i].totalCollectables; 
+				generalEntry.collectableIconName = Manager.Instance.collectablesCollection[i].collectablesList[0].collectableIconName;
+				generalEntry.collectablesGot = Manager.Instance.collectablesCollection[i].numberCollected;
+				generalEntry.collectablesTotal = Manager.Instance.collectablesCollection[i].totalCollectables; 
 
 				listGeneral.Add(generalEntry);
 				
@@ -462,22 +462,22 @@ public class AchievementsPanelLogic : MonoBehaviour {
 
 		List<CollectablesEntryInfo> listZone1 = new List<CollectablesEntryInfo>();
 		
-		if (MySingleton<Manager>.Instance.collectablesZone1.Count != 0)
+		if (Manager.Instance.collectablesZone1.Count != 0)
 		{
-			int CollectablesZone1 = MySingleton<Manager>.Instance.collectablesZone1.Count;
+			int CollectablesZone1 = Manager.Instance.collectablesZone1.Count;
 			
 			CollectablesEntryInfo zone1Entry = new CollectablesEntryInfo();
 
 			for (int i=0; i < CollectablesZone1; i++)
 			{
 				//read stats to display.
-				MySingleton<Manager>.Instance.collectablesZone1[i].countdata();
+				Manager.Instance.collectablesZone1[i].countdata();
 
-				zone1Entry.categoryName = Localization.Get(MySingleton<Manager>.Instance.collectablesZone1[i].categoryName);
-				zone1Entry.categoryIconName = MySingleton<Manager>.Instance.collectablesZone1[i].categoryIconName;
-				zone1Entry.collectableIconName = MySingleton<Manager>.Instance.collectablesZone1[i].collectablesList[0].collectableIconName;
-				zone1Entry.collectablesGot = MySingleton<Manager>.Instance.collectablesZone1[i].numberCollected;
-				zone1Entry.collectablesTotal = MySingleton<Manager>.Instance.collectablesZone1[i].totalCollectables; 
+				zone1Entry.categoryName = Localization.Get(Manager.Instance.collectablesZone1[i].categoryName);
+				zone1Entry.categoryIconName = Manager.Instance.collectablesZone1[i].categoryIconName;
+				zone1Entry.collectableIconName = Manager.Instance.collectablesZone1[i].collectablesList[0].collectableIconName;
+				zone1Entry.collectablesGot = Manager.Instance.collectablesZone1[i].numberCollected;
+				zone1Entry.collectablesTotal = Manager.Instance.collectablesZone1[i].totalCollectables; 
 
 				listZone1.Add(zone1Entry);
 				
@@ -495,22 +495,22 @@ public class AchievementsPanelLogic : MonoBehaviour {
 
 		List<CollectablesEntryInfo> listZone2 = new List<CollectablesEntryInfo>();
 		
-		if (MySingleton<Manager>.Instance.collectablesZone2.Count != 0)
+		if (Manager.Instance.collectablesZone2.Count != 0)
 		{
-			int CollectablesZone2 = MySingleton<Manager>.Instance.collectablesZone2.Count;
+			int CollectablesZone2 = Manager.Instance.collectablesZone2.Count;
 			
 			CollectablesEntryInfo zone2Entry = new CollectablesEntryInfo();
 			
 			for (int i=0; i < CollectablesZone2; i++)
 			{
 				//read stats to display.
-				MySingleton<Manager>.Instance.collectablesZone2[i].countdata();
+				Manager.Instance.collectablesZone2[i].countdata();
 				
-				zone2Entry.categoryName = Localization.Get(MySingleton<Manager>.Instance.collectablesZone2[i].categoryName);
-				zone2Entry.categoryIconName = MySingleton<Manager>.Instance.collectablesZone2[i].categoryIconName;
-				zone2Entry.collectableIconName = MySingleton<Manager>.Instance.collectablesZone2[i].collectablesList[0].collectableIconName;
-				zone2Entry.collectablesGot = MySingleton<Manager>.Instance.collectablesZone2[i].numberCollected;
-				zone2Entry.collectablesTotal = MySingleton<Manager>.Instance.collectablesZone2[i].totalCollectables; 
+				zone2Entry.categoryName = Localization.Get(Manager.Instance.collectablesZone2[i].categoryName);
+				zone2Entry.categoryIconName = Manager.Instance.collectablesZone2[i].categoryIconName;
+				zone2Entry.collectableIconName = Manager.Instance.collectablesZone2[i].collectablesList[0].collectableIconName;
+				zone2Entry.collectablesGot = Manager.Instance.collectablesZone2[i].numberCollected;
+				zone2Entry.collectablesTotal = Manager.Instance.collectablesZone2[i].totalCollectables; 
 				
 				listZone2.Add(zone2Entry);
 				
@@ -525,22 +525,22 @@ public class AchievementsPanelLogic : MonoBehaviour {
 		 * ----------------------------------------------------------------*/
 		List<CollectablesEntryInfo> listZone3 = new List<CollectablesEntryInfo>();
 		
-		if (MySingleton<Manager>.Instance.collectablesZone3.Count != 0)
+		if (Manager.Instance.collectablesZone3.Count != 0)
 		{
-			int CollectablesZone3 = MySingleton<Manager>.Instance.collectablesZone3.Count;
+			int CollectablesZone3 = Manager.Instance.collectablesZone3.Count;
 			
 			CollectablesEntryInfo zone3Entry = new CollectablesEntryInfo();
 			
 			for (int i=0; i < CollectablesZone3; i++)
 			{
 				//read stats to display.
-				MySingleton<Manager>.Instance.collectablesZone3[i].countdata();
+				Manager.Instance.collectablesZone3[i].countdata();
 				
-				zone3Entry.categoryName = Localization.Get(MySingleton<Manager>.Instance.collectablesZone3[i].categoryName);
-				zone3Entry.categoryIconName = MySingleton<Manager>.Instance.collectablesZone3[i].categoryIconName;
-				zone3Entry.collectableIconName = MySingleton<Manager>.Instance.collectablesZone3[i].collectablesList[0].collectableIconName;
-				zone3Entry.collectablesGot = MySingleton<Manager>.Instance.collectablesZone3[i].numberCollected;
-				zone3Entry.collectablesTotal = MySingleton<Manager>.Instance.collectablesZone3[i].totalCollectables; 
+				zone3Entry.categoryName = Localization.Get(Manager.Instance.collectablesZone3[i].categoryName);
+				zone3Entry.categoryIconName = Manager.Instance.collectablesZone3[i].categoryIconName;
+				zone3Entry.collectableIconName = Manager.Instance.collectablesZone3[i].collectablesList[0].collectableIconName;
+				zone3Entry.collectablesGot = Manager.Instance.collectablesZone3[i].numberCollected;
+				zone3Entry.collectablesTotal = Manager.Instance.collectablesZone3[i].totalCollectables; 
 				
 				listZone3.Add(zone3Entry);
 				
@@ -560,13 +560,13 @@ public class AchievementsPanelLogic : MonoBehaviour {
 	/// </summary>
 	public void ReadCollectablesProgress()
 	{
-		foreach(CollectablesInfoList pick in MySingleton<Manager>.Instance.collectablesCollection)
+		foreach(CollectablesInfoList pick in Manager.Instance.collectablesCollection)
 		{
 			List<int> foundIds = new List<int>();
 				
 			// TryGetValue sets foundIds to null when the type has no saved entry, which is why foundIds is
 			// checked before use.
-			MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out foundIds);
+			Manager.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out foundIds);
 				
 			foreach(CollectablesInfo collectable in pick.collectablesList)
 			{
@@ -582,13 +582,13 @@ public class AchievementsPanelLogic : MonoBehaviour {
 			
 
 		//ZONE 1
-		if (MySingleton<Manager>.Instance.collectablesZone1.Count != 0)
+		if (Manager.Instance.collectablesZone1.Count != 0)
 		{
-			foreach(CollectablesInfoList pick in MySingleton<Manager>.Instance.collectablesZone1)
+			foreach(CollectablesInfoList pick in Manager.Instance.collectablesZone1)
 			{
 				List<int> foundIds = new List<int>();
 				
-				MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out foundIds);
+				Manager.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out foundIds);
 				
 				foreach(CollectablesInfo collectable in pick.collectablesList)
 				{
@@ -605,13 +605,13 @@ public class AchievementsPanelLogic : MonoBehaviour {
 			
 
 		//ZONE 2
-		if (MySingleton<Manager>.Instance.collectablesZone2.Count != 0)
+		if (Manager.Instance.collectablesZone2.Count != 0)
 		{
-			foreach(CollectablesInfoList pick in MySingleton<Manager>.Instance.collectablesZone2)
+			foreach(CollectablesInfoList pick in Manager.Instance.collectablesZone2)
 			{
 				List<int> foundIds = new List<int>();
 				
-				MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out foundIds);
+				Manager.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out foundIds);
 				
 				foreach(CollectablesInfo collectable in pick.collectablesList)
 				{
@@ -628,13 +628,13 @@ public class AchievementsPanelLogic : MonoBehaviour {
 			
 		
 		//ZONE 3
-		if (MySingleton<Manager>.Instance.collectablesZone3.Count != 0)
+		if (Manager.Instance.collectablesZone3.Count != 0)
 		{
-			foreach(CollectablesInfoList pick in MySingleton<Manager>.Instance.collectablesZone3)
+			foreach(CollectablesInfoList pick in Manager.Instance.collectablesZone3)
 			{
 				List<int> foundIds = new List<int>();
 				
-				MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out foundIds);
+				Manager.Instance.stats.collectablesCounter.TryGetValue(pick.collectablesList[0].collectableType,out foundIds);
 				
 				foreach(CollectablesInfo collectable in pick.collectablesList)
 				{
@@ -661,7 +661,7 @@ public class AchievementsPanelLogic : MonoBehaviour {
 
 		foreach (AchievementManager.AchievementCategory key_category in Enum.GetValues(typeof(AchievementManager.AchievementCategory)))
 		{
-			if(!MySingleton<Manager>.Instance.isMultiplayerAvailable && key_category == AchievementManager.AchievementCategory.MULTIPLAYER)
+			if(!Manager.Instance.isMultiplayerAvailable && key_category == AchievementManager.AchievementCategory.MULTIPLAYER)
 			{
 				continue;
 			}
@@ -675,13 +675,13 @@ public class AchievementsPanelLogic : MonoBehaviour {
 			
 			// The dictionary indexer throws if a category has no entry, so every enum value that
 			// is not skipped must be present.
-			achievementByCategory = MySingleton<AchievementManager>.Instance.achievementsByCategory[key_category];
+			achievementByCategory = AchievementManager.Instance.achievementsByCategory[key_category];
 
 			foreach (AchievementManager.Achievement achievement in achievementByCategory)
 			{
 				AEinfo = new AchievementsEntryInfo();
 
-				AEinfo.categoryName = Localization.Get(MySingleton<AchievementManager>.Instance.categoryNameDictionary[key_category]);
+				AEinfo.categoryName = Localization.Get(AchievementManager.Instance.categoryNameDictionary[key_category]);
 
 				int achievementState = SettingsManager.GetAchievement(achievement.ToString());
 
@@ -696,8 +696,8 @@ public class AchievementsPanelLogic : MonoBehaviour {
 					AEinfo.completed = false;
 				}
 
-				AEinfo.description = Localization.Get(MySingleton<AchievementManager>.Instance.internDescriptionDictionary[achievement]);
-				AEinfo.reward = MySingleton<AchievementManager>.Instance.internMoneyDictionary[achievement];
+				AEinfo.description = Localization.Get(AchievementManager.Instance.internDescriptionDictionary[achievement]);
+				AEinfo.reward = AchievementManager.Instance.internMoneyDictionary[achievement];
 
 				achievementsEntries.Add(AEinfo);
 			}

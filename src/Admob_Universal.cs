@@ -41,7 +41,7 @@ public class Admob_Universal : MonoBehaviour {
 
     public void RequestBanner()
     {
-        if (!MySingleton<Manager>.Instance.ads.disabledAds && MySingleton<Manager>.Instance.remoteConfiguration.globalBanner)
+        if (!Manager.Instance.ads.disabledAds && Manager.Instance.remoteConfiguration.globalBanner)
         {
             if (bannerView != null) bannerView.Destroy();
             bannerView = new BannerView(ADMOB_BANNER_ID,
@@ -59,7 +59,7 @@ public class Admob_Universal : MonoBehaviour {
 
     public void RequestInterstitial()
     {
-        if (!MySingleton<Manager>.Instance.ads.disabledAds)
+        if (!Manager.Instance.ads.disabledAds)
         {
             interstitial = new InterstitialAd(ADMOB_INTERSTITIAL_ID);
 
@@ -80,21 +80,21 @@ public class Admob_Universal : MonoBehaviour {
 	}
 
 	public void ShowIntersitialAd() {
-		if (MySingleton<Manager>.Instance.ads.disabledAds) return;
+		if (Manager.Instance.ads.disabledAds) return;
 
-		MySingleton<Manager>.Instance.admobFromPause = MySingleton<Manager>.Instance.adsFromPause;
+		Manager.Instance.admobFromPause = Manager.Instance.adsFromPause;
 
-		if (MySingleton<Manager>.Instance.admobInterstitialIsReady){
+		if (Manager.Instance.admobInterstitialIsReady){
 			_ShowAdmobInterstitial();
 		}
 		else{
 			
-			if (!SettingsManager.GetStarterPackBoughtOrEnded() && MySingleton<Manager>.Instance.adsFromPause){
-				MySingleton<Manager>.Instance.starterPackPanelIsActive = true;
-				if (MySingleton<Manager>.Instance.guiGameLogic.pnStarterPack) NGUITools.SetActive(MySingleton<Manager>.Instance.guiGameLogic.pnStarterPack.gameObject, true);
+			if (!SettingsManager.GetStarterPackBoughtOrEnded() && Manager.Instance.adsFromPause){
+				Manager.Instance.starterPackPanelIsActive = true;
+				if (Manager.Instance.guiGameLogic.pnStarterPack) NGUITools.SetActive(Manager.Instance.guiGameLogic.pnStarterPack.gameObject, true);
 				
-				MySingleton<Manager>.Instance.guiGameLogic.backButton.function = GUIGameButton.GameButtonFunction.CloseStartingPackPopup;
-				MySingleton<Manager>.Instance.starterPopUpAlreadySeen = true;
+				Manager.Instance.guiGameLogic.backButton.function = GUIGameButton.GameButtonFunction.CloseStartingPackPopup;
+				Manager.Instance.starterPopUpAlreadySeen = true;
 			}
 		}
 		
@@ -105,13 +105,13 @@ public class Admob_Universal : MonoBehaviour {
 		
 		if (interstitial != null && interstitial.IsLoaded()){
 			
-			if (MySingleton<Manager>.Instance.admobFromPause && MySingleton<Manager>.Instance.guiGameLogic && MySingleton<Manager>.Instance.guiGameLogic.pnPause){
-				NGUITools.SetActive(MySingleton<Manager>.Instance.guiGameLogic.pnPause.gameObject, false);
+			if (Manager.Instance.admobFromPause && Manager.Instance.guiGameLogic && Manager.Instance.guiGameLogic.pnPause){
+				NGUITools.SetActive(Manager.Instance.guiGameLogic.pnPause.gameObject, false);
 				StartCoroutine(SecurityPnPauseEnabled());
 			}
 			
-			if (MySingleton<Manager>.Instance.admobFromMenu && MySingleton<Manager>.Instance.guiMenuLogic && MySingleton<Manager>.Instance.guiMenuLogic.pnSelectCar){
-                NGUITools.SetActive(MySingleton<Manager>.Instance.guiMenuLogic.pnSelectCar.gameObject, false);      
+			if (Manager.Instance.admobFromMenu && Manager.Instance.guiMenuLogic && Manager.Instance.guiMenuLogic.pnSelectCar){
+                NGUITools.SetActive(Manager.Instance.guiMenuLogic.pnSelectCar.gameObject, false);      
 				StartCoroutine(SecurityPnGarajeEnabled());
 			}
            
@@ -124,18 +124,18 @@ public class Admob_Universal : MonoBehaviour {
 	IEnumerator SecurityPnPauseEnabled()
 	{
 		yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(2.0f));
-		if (MySingleton<Manager>.Instance.paused) NGUITools.SetActive(MySingleton<Manager>.Instance.guiGameLogic.pnPause.gameObject, true);
+		if (Manager.Instance.paused) NGUITools.SetActive(Manager.Instance.guiGameLogic.pnPause.gameObject, true);
 	}
 
     IEnumerator SecurityPnGarajeEnabled()
     {
         yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(1.0f));
-        NGUITools.SetActive(MySingleton<Manager>.Instance.guiMenuLogic.pnSelectCar.gameObject, true);
+        NGUITools.SetActive(Manager.Instance.guiMenuLogic.pnSelectCar.gameObject, true);
     }
 
 	public void ShowBanner()
 	{
-		if (MySingleton<Manager>.Instance.ads.disabledAds || !MySingleton<Manager>.Instance.remoteConfiguration.globalBanner) return;
+		if (Manager.Instance.ads.disabledAds || !Manager.Instance.remoteConfiguration.globalBanner) return;
 		StartCoroutine(ShowBannerCoroutine());
 	}
 	
@@ -143,7 +143,7 @@ public class Admob_Universal : MonoBehaviour {
 	{
 		yield return CoroutineUtil.WaitForRealSeconds(0);
 		
-		if(!MySingleton<Manager>.Instance.ads.disabledAds){
+		if(!Manager.Instance.ads.disabledAds){
 			if (bannerView != null) {
 				bannerView.Show();
 			}
@@ -202,7 +202,7 @@ public class Admob_Universal : MonoBehaviour {
 
     public void HandleOnAdInterstitialShow(object sender, EventArgs args)
     {
-        MySingleton<Manager>.Instance.AdsStart();
+        Manager.Instance.AdsStart();
     }
 
     public void HandeOnAdInterstitialClosed(object sender, EventArgs args)
@@ -238,29 +238,29 @@ public class Admob_Universal : MonoBehaviour {
 
     private void AdmobClosedGuiLogic()
     {
-        if (MySingleton<Manager>.Instance.admobFromPause)
+        if (Manager.Instance.admobFromPause)
         {
-            if (MySingleton<Manager>.Instance.guiGameLogic && MySingleton<Manager>.Instance.guiGameLogic.pnPause)
+            if (Manager.Instance.guiGameLogic && Manager.Instance.guiGameLogic.pnPause)
             {
                 
-                NGUITools.SetActive(MySingleton<Manager>.Instance.guiGameLogic.pnPause.gameObject, true);
+                NGUITools.SetActive(Manager.Instance.guiGameLogic.pnPause.gameObject, true);
             }
 
-            MySingleton<Manager>.Instance.admobFromPause = false;
+            Manager.Instance.admobFromPause = false;
         }
 
-        if (MySingleton<Manager>.Instance.admobFromMenu)
+        if (Manager.Instance.admobFromMenu)
         {
-            if (MySingleton<Manager>.Instance.guiMenuLogic && MySingleton<Manager>.Instance.guiMenuLogic.pnSelectCar)
+            if (Manager.Instance.guiMenuLogic && Manager.Instance.guiMenuLogic.pnSelectCar)
             {
 
-                NGUITools.SetActive(MySingleton<Manager>.Instance.guiMenuLogic.pnSelectCar.gameObject, true);
+                NGUITools.SetActive(Manager.Instance.guiMenuLogic.pnSelectCar.gameObject, true);
             }
 
-            MySingleton<Manager>.Instance.admobFromMenu = false;
+            Manager.Instance.admobFromMenu = false;
         }
 
-        MySingleton<Manager>.Instance.AdsEnded();
+        Manager.Instance.AdsEnded();
     }    
 
     private void  RetryLoadBanner()

@@ -37,7 +37,7 @@ public class Ads : MonoBehaviour
 
 	private RemoteConfiguration config
 	{
-		get { return MySingleton<Manager>.Instance.remoteConfiguration; }
+		get { return Manager.Instance.remoteConfiguration; }
 	}
 
 	public void Init()
@@ -161,7 +161,7 @@ public class Ads : MonoBehaviour
 
 	void Update()
 	{
-		if (!timedAdsEnabled || disabledAds || countdown != null || MySingleton<Manager>.Instance.paused || !config.globalAdplacement321)
+		if (!timedAdsEnabled || disabledAds || countdown != null || Manager.Instance.paused || !config.globalAdplacement321)
 		{
 			return;
 		}

@@ -46,7 +46,7 @@ public class AmazonAdsSource : MonoBehaviour {
 	void OnAmazonInterstitialDismissed()
     {
         if (Debug.isDebugBuild) Debug.Log("AmazonAds: Interstitial Dismissed");
-        MySingleton<Manager>.Instance.AdsEnded();
+        Manager.Instance.AdsEnded();
     }
 		
 	/// <summary>

@@ -23,12 +23,12 @@ public class AmplitudeController  {
 	
 	public void RefreshUserPropertys()
 	{
-		Amplitude.Instance.setUserProperty("kilometers", MySingleton<Manager>.Instance.stats.GetDistanceMilestone());
-		Amplitude.Instance.setUserProperty("challenges_completed", MySingleton<Manager>.Instance.stats.GetCompleteChallenges());
-		Amplitude.Instance.setUserProperty("cars_unlocked", MySingleton<Manager>.Instance.stats.GetUnlockedCars());
-		Amplitude.Instance.setUserProperty("days_played", MySingleton<Manager>.Instance.stats.GetNumPlayedDays());
-		Amplitude.Instance.setUserProperty("car_packs_unlocked", MySingleton<Manager>.Instance.stats.GetNumPacksBought());
-        Amplitude.Instance.setUserProperty("control_config", MySingleton<Manager>.Instance.controls.ToString());
+		Amplitude.Instance.setUserProperty("kilometers", Manager.Instance.stats.GetDistanceMilestone());
+		Amplitude.Instance.setUserProperty("challenges_completed", Manager.Instance.stats.GetCompleteChallenges());
+		Amplitude.Instance.setUserProperty("cars_unlocked", Manager.Instance.stats.GetUnlockedCars());
+		Amplitude.Instance.setUserProperty("days_played", Manager.Instance.stats.GetNumPlayedDays());
+		Amplitude.Instance.setUserProperty("car_packs_unlocked", Manager.Instance.stats.GetNumPacksBought());
+        Amplitude.Instance.setUserProperty("control_config", Manager.Instance.controls.ToString());
 	}
 	
 	public void SendEvent(string idEvent)

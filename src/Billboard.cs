@@ -101,7 +101,7 @@ public class Billboard : MonoBehaviour {
 	
 	private void UpdateParticle() {
 
-		if ( MySingleton<Manager>.Instance.gameLogic != null ) {
+		if ( Manager.Instance.gameLogic != null ) {
 			Camera_BillboardingMode();
 	
 			if(playMode != PlayMode.NoAnimation) {

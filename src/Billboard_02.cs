@@ -21,7 +21,7 @@ public class Billboard_02 : MonoBehaviour {
 	}
 
 	private void UpdateBillboarding () {
-		transform.LookAt (  MySingleton<Manager>.Instance.gameLogic.currentCar.position );
+		transform.LookAt (  Manager.Instance.gameLogic.currentCar.position );
 	}
 
 }

@@ -10,16 +10,16 @@ public class BillingButton : MonoBehaviour {
 	public BillingManager.InAppProduct product;
 
 	public void OnClick() {
-		string productId = MySingleton<Manager>.Instance.billingManager.GetProductId(product);
+		string productId = Manager.Instance.billingManager.GetProductId(product);
 
 		if(product == BillingManager.InAppProduct.StarterPack)
 		{
 			string source = string.Empty;
 			// The source is picked by priority: an open starter-pack popup wins over the door
 			// animation, and the store scroll is used when neither flag is set.
-			if(MySingleton<Manager>.Instance.starterPackPanelIsActive)
+			if(Manager.Instance.starterPackPanelIsActive)
 				source = "store_popup";
-			else if(MySingleton<Manager>.Instance.starterPackDoorActive)
+			else if(Manager.Instance.starterPackDoorActive)
 				source = "door_animation";
 			else
 				source = "store_scroll";
@@ -32,7 +32,7 @@ public class BillingButton : MonoBehaviour {
 	private void InitPurchase(string productId) {
 		// The loading panel is created and stored on the Manager before InitiatePurchase is
 		// called, so it is already on screen when the purchase begins.
-		MySingleton<Manager>.Instance.currentLoadingPurchasePanel = Instantiate (MySingleton<Manager>.Instance.pnLoadingPurchase) as GameObject;
-		MySingleton<Manager>.Instance.unibill.InitiatePurchase(productId);
+		Manager.Instance.currentLoadingPurchasePanel = Instantiate (Manager.Instance.pnLoadingPurchase) as GameObject;
+		Manager.Instance.unibill.InitiatePurchase(productId);
 	}
 }

@@ -92,8 +92,8 @@ public class BillingManager : MonoBehaviour {
 
     void Awake()
     {
-        MySingleton<Manager>.Instance.billingManager = this;
-        MySingleton<Manager>.Instance.unibill = this;
+        Manager.Instance.billingManager = this;
+        Manager.Instance.unibill = this;
     }
 
     // Use this for initialization
@@ -128,8 +128,8 @@ public class BillingManager : MonoBehaviour {
 
         ProcessNonConsumablePurchases(string.Empty);
         
-        if(MySingleton<Manager>.Instance.guiCurrentLogic != null)
-        MySingleton<Manager>.Instance.guiCurrentLogic.BillerInitialized(state);
+        if(Manager.Instance.guiCurrentLogic != null)
+        Manager.Instance.guiCurrentLogic.BillerInitialized(state);
     }
 
     
@@ -141,7 +141,7 @@ public class BillingManager : MonoBehaviour {
         // Refresh the inventory state 
         ProcessNonConsumablePurchases(string.Empty);
 
-        MySingleton<Manager>.Instance.guiCurrentLogic.PurchasesRestored(success);
+        Manager.Instance.guiCurrentLogic.PurchasesRestored(success);
     
         DisablePurchaseLoadingPanel();
     }
@@ -176,7 +176,7 @@ public class BillingManager : MonoBehaviour {
 
         DisablePurchaseLoadingPanel();
 
-        MySingleton<Manager>.Instance.guiCurrentLogic.PurchaseCompleted(e);
+        Manager.Instance.guiCurrentLogic.PurchaseCompleted(e);
 
 		data = Json.Deserialize(e.Receipt) as Dictionary<string, object>;
 		string receiptJson = data["json"].ToString();
@@ -245,7 +245,7 @@ public class BillingManager : MonoBehaviour {
             Unibiller.GetPurchaseCount(removeAdsOfferPurchaseId) > 0 ||
             Unibiller.GetPurchaseCount(starterPackOfferId) > 0 )
         {
-            MySingleton<Manager>.Instance.ads.DisableAllAds();
+            Manager.Instance.ads.DisableAllAds();
         }
 
         if (Unibiller.GetPurchaseCount(starterPackOfferId) > 0 &&
@@ -259,9 +259,9 @@ public class BillingManager : MonoBehaviour {
     {
         SettingsManager.SetStarterPackBoughtOrEnded(true);
 
-        int i = MySingleton<Manager>.Instance.GetIndexArrayPosFromId(STARTER_PACK_CAR_ID);
+        int i = Manager.Instance.GetIndexArrayPosFromId(STARTER_PACK_CAR_ID);
 
-        InfoCar infoCar = MySingleton<Manager>.Instance.carsInfoPrefabs[i];
+        InfoCar infoCar = Manager.Instance.carsInfoPrefabs[i];
         infoCar.isBought = true;
         
         //Analytics
@@ -269,16 +269,16 @@ public class BillingManager : MonoBehaviour {
 
         CreditBalance(STARTER_PACK_REWARD);
 
-        MySingleton<Manager>.Instance.ads.DisableAllAds();
+        Manager.Instance.ads.DisableAllAds();
 
         LaunchStarterPackBoughtEvent();
     }
 
     void UpdateStoreGUI(decimal amount)
     {
-        if (MySingleton<Manager>.Instance.guiStoreLogic)
+        if (Manager.Instance.guiStoreLogic)
         {
-            MySingleton<Manager>.Instance.guiStoreLogic.UpdateCredits();
+            Manager.Instance.guiStoreLogic.UpdateCredits();
         }
     }
 
@@ -290,7 +290,7 @@ public class BillingManager : MonoBehaviour {
             Debug.Log("Purchase cancelled: " + item.Id);
         }
 
-        MySingleton<Manager>.Instance.guiCurrentLogic.PurchaseCanceled(item);
+        Manager.Instance.guiCurrentLogic.PurchaseCanceled(item);
 
         DisablePurchaseLoadingPanel();
     }
@@ -311,7 +311,7 @@ public class BillingManager : MonoBehaviour {
 		}
         else
         {
-            MySingleton<Manager>.Instance.guiCurrentLogic.PurchaseFailed(ev.PurchasedItem);
+            Manager.Instance.guiCurrentLogic.PurchaseFailed(ev.PurchasedItem);
 
             DisablePurchaseLoadingPanel();
         }
@@ -319,11 +319,11 @@ public class BillingManager : MonoBehaviour {
     
     void DisablePurchaseLoadingPanel()
     {
-        if (MySingleton<Manager>.Instance.currentLoadingPurchasePanel != null)
+        if (Manager.Instance.currentLoadingPurchasePanel != null)
         {
             Debug.Log("Destruyendo panel de carga");
 
-            Destroy(MySingleton<Manager>.Instance.currentLoadingPurchasePanel.gameObject);
+            Destroy(Manager.Instance.currentLoadingPurchasePanel.gameObject);
         }
     }
 	

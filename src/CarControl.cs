@@ -30,7 +30,7 @@ public class CarControl : MonoBehaviour
 
 	public void FindGameLogic()
 	{
-		gameLogic = MySingleton<Manager>.Instance.gameLogic;
+		gameLogic = Manager.Instance.gameLogic;
 	}
 
 	/// <summary>
@@ -38,7 +38,7 @@ public class CarControl : MonoBehaviour
 	/// </summary>
 	private float SteerInput()
 	{
-		switch (MySingleton<Manager>.Instance.controls)
+		switch (Manager.Instance.controls)
 		{
 		case Manager.Controls.Wheel:
 			return gameLogic.steer != null ? gameLogic.steer.wheelAngleScaledToOne : 0f;

@@ -356,17 +356,17 @@ public class CarEntryBehaviour : MonoBehaviour
     //buttons
     public void OnButtonBuyCreditsClicked()
     {
-        MySingleton<Manager>.Instance.carUnlockedId = CarId;
+        Manager.Instance.carUnlockedId = CarId;
         // Any scene other than "1Menu" is treated as in-game. There the task screen opens and the
         // pause menu closes; in the menu the offers panel opens instead.
         if (Application.loadedLevelName != "1Menu")
         {
-            MySingleton<Manager>.Instance.guiGameLogic.OpenCompleteTask();
-            MySingleton<Manager>.Instance.guiGameLogic.ActivePauseMenu(false);
+            Manager.Instance.guiGameLogic.OpenCompleteTask();
+            Manager.Instance.guiGameLogic.ActivePauseMenu(false);
         }
         else
         {
-            MySingleton<Manager>.Instance.guiMenuLogic.ShowOffersPanel(true);
+            Manager.Instance.guiMenuLogic.ShowOffersPanel(true);
         }
 		
 		
@@ -382,15 +382,15 @@ public class CarEntryBehaviour : MonoBehaviour
     {
         // Both ids are stored before the store opens, so the store and the later car load can read
         // which car this was.
-        MySingleton<Manager>.Instance.indexLastCarInstantiate = CarId;
-        MySingleton<Manager>.Instance.carUnlockedId = CarId;
+        Manager.Instance.indexLastCarInstantiate = CarId;
+        Manager.Instance.carUnlockedId = CarId;
         if (Application.loadedLevelName != "1Menu")
         {
-            MySingleton<Manager>.Instance.guiGameLogic.ActivePauseMenu(false);
+            Manager.Instance.guiGameLogic.ActivePauseMenu(false);
             patherPanel.GetComponent<PanelUnlockCars>().HidePanel();
         }
         // This runs in both scenes and dereferences infoCar, so Init must have been called first.
-        MySingleton<Manager>.Instance.guiMenuLogic.OpenPackStore(infoCar.purchasablePack);
+        Manager.Instance.guiMenuLogic.OpenPackStore(infoCar.purchasablePack);
     }
 
     public void OnButtonShowCollectablesClicked()
@@ -409,14 +409,14 @@ public class CarEntryBehaviour : MonoBehaviour
     /// </summary>
     public void ShowCarAtGarage()
     {
-        MySingleton<Manager>.Instance.carUnlockedId = CarId;
+        Manager.Instance.carUnlockedId = CarId;
         if (Application.loadedLevelName != "1Menu")
         {
-            MySingleton<Manager>.Instance.guiGameLogic.BackToMenu();
+            Manager.Instance.guiGameLogic.BackToMenu();
         }
         else
         {
-            MySingleton<Manager>.Instance.guiMenuLogic.LoadUnlockedCar();
+            Manager.Instance.guiMenuLogic.LoadUnlockedCar();
         }
 
         patherPanel.GetComponent<PanelUnlockCars>().HidePanel();

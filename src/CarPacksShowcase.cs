@@ -6,11 +6,11 @@ public class CarPacksShowcase : MonoBehaviour {
 		
 		// In the SanFrancisco game a spinner appears only when a pack was chosen; other games show
 		// the last instantiated car.
-		if(MySingleton<Manager>.Instance.selectedGame == Manager.SelectedGame.SanFrancisco){
-			if(MySingleton<Manager>.Instance.storeInitData.packID != InfoCar.PurchasablePack.none)
-				MySingleton<Manager>.Instance.guiStoreLogic.PutCarSpinnerNew(MySingleton<Manager>.Instance.storeInitData.packID);
+		if(Manager.Instance.selectedGame == Manager.SelectedGame.SanFrancisco){
+			if(Manager.Instance.storeInitData.packID != InfoCar.PurchasablePack.none)
+				Manager.Instance.guiStoreLogic.PutCarSpinnerNew(Manager.Instance.storeInitData.packID);
 		}else{
-			MySingleton<Manager>.Instance.guiStoreLogic.PutCarSpinner(MySingleton<Manager>.Instance.indexLastCarInstantiate);
+			Manager.Instance.guiStoreLogic.PutCarSpinner(Manager.Instance.indexLastCarInstantiate);
 		}
 		
 	}
@@ -22,7 +22,7 @@ public class CarPacksShowcase : MonoBehaviour {
 	
 	public void OnCarSelected(int carId)
 	{
-		MySingleton<Manager>.Instance.guiStoreLogic.PutCarSpinner(carId);
+		Manager.Instance.guiStoreLogic.PutCarSpinner(carId);
 	}
 
 

@@ -46,7 +46,7 @@ public class Challange : MonoBehaviour {
 				SetCurrentCircuit(i);
 				EnterCircuitAsync(i);
 				LoadPlayerPref();
-				if(OnChallengeStarted != null && MySingleton<Manager>.Instance.isNewGUI){
+				if(OnChallengeStarted != null && Manager.Instance.isNewGUI){
 					OnChallengeStarted(true);
 				}
 				return;
@@ -60,17 +60,17 @@ public class Challange : MonoBehaviour {
 	public void LeaveCircuit () {
 		ExitCircuit(_currentCircuitIndex);
 		UnsetCurrentCircuit();
-		switch(MySingleton<Manager>.Instance.challangeModeManager.GetChallangeInActivationZone().key)
+		switch(Manager.Instance.challangeModeManager.GetChallangeInActivationZone().key)
 		{
 			case ChallangeKey.Trial: break;
 			case ChallangeKey.Radar:				//No hubiera sido necesario este switch si	
-				MySingleton<Manager>.Instance.guiChallangeModeLogic.ResetRadarValues();	//tuviera un manager y un guimanager para cada
+				Manager.Instance.guiChallangeModeLogic.ResetRadarValues();	//tuviera un manager y un guimanager para cada
 				break;							//desafío..				
 			case ChallangeKey.Crashable:
-				MySingleton<Manager>.Instance.guiChallangeModeLogic.ResetCrashablesValues();
+				Manager.Instance.guiChallangeModeLogic.ResetCrashablesValues();
 				break;
 		}
-		if(OnChallengeStarted != null && MySingleton<Manager>.Instance.isNewGUI){
+		if(OnChallengeStarted != null && Manager.Instance.isNewGUI){
 			OnChallengeStarted(false);
 		}
 	}
@@ -167,7 +167,7 @@ public class Challange : MonoBehaviour {
 	/// </summary>
 	public void LoadCircuitPlayerPref(ChallangeCircuit circuit)
 	{
-		_playerPref = MySingleton<Manager>.Instance.challangeManager.GetPlayerPref(key, circuit.sceneIndex);
+		_playerPref = Manager.Instance.challangeManager.GetPlayerPref(key, circuit.sceneIndex);
 		circuit.bestSpeed = _playerPref.totalSpeed;	//O lo hubiera pensado mejor y hubiera creado un playerpref para cada desafío
 		circuit.bestTime = _playerPref.bestTime;
 		circuit.bestCrashable = _playerPref.totalCrashables;
@@ -225,7 +225,7 @@ public class Challange : MonoBehaviour {
 	/// </summary>
 	public void SaveCurrentCircuitPlayerPrefs(float elapsedTime) 
 	{
-		_playerPref = MySingleton<Manager>.Instance.challangeManager.GetPlayerPref(key, GetCurrentCircuit().sceneIndex);
+		_playerPref = Manager.Instance.challangeManager.GetPlayerPref(key, GetCurrentCircuit().sceneIndex);
 		if (_playerPref.bestTime == 0 || _playerPref.bestTime > elapsedTime) {
 			_playerPref.bestTime = elapsedTime;
 			_playerPref.SaveBestTime(key, GetCurrentCircuit().sceneIndex);
@@ -243,7 +243,7 @@ public class Challange : MonoBehaviour {
 	/// </summary>
 	public void SaveRadarsScorePlayerPrefs(float totalSpeed) 
 	{
-		_playerPref = MySingleton<Manager>.Instance.challangeManager.GetPlayerPref(key, GetCurrentCircuit().sceneIndex);
+		_playerPref = Manager.Instance.challangeManager.GetPlayerPref(key, GetCurrentCircuit().sceneIndex);
 		if (_playerPref.totalSpeed == 0 || _playerPref.totalSpeed < totalSpeed) {
 			_playerPref.totalSpeed = totalSpeed;
 			_playerPref.SaveBestSpeed(key, GetCurrentCircuit().sceneIndex);
@@ -262,7 +262,7 @@ public class Challange : MonoBehaviour {
 	/// </summary>
 	public void SaveCrashableScorePlayerPrefs(int totalCrashables) 
 	{
-		_playerPref = MySingleton<Manager>.Instance.challangeManager.GetPlayerPref(key, GetCurrentCircuit().sceneIndex);
+		_playerPref = Manager.Instance.challangeManager.GetPlayerPref(key, GetCurrentCircuit().sceneIndex);
 		if (_playerPref.totalCrashables == 0 || _playerPref.totalCrashables < totalCrashables) {
 			_playerPref.totalCrashables = totalCrashables;
 			_playerPref.SaveBestCrashables(key, GetCurrentCircuit().sceneIndex);

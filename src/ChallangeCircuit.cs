@@ -117,13 +117,13 @@ public class ChallangeCircuit : MonoBehaviour {
 	private void OnTriggerEnter (Collider col) {
 		if (col.CompareTag("Car")) {     
         	isInActivationZone = true;
-			MySingleton<Manager>.Instance.guiChallangeModeLogic.UpdateChallangeMode();
+			Manager.Instance.guiChallangeModeLogic.UpdateChallangeMode();
         }
     }
 	private void OnTriggerExit (Collider col) {
 		if (col.CompareTag("Car")) {     
 		  	isInActivationZone = false;
-		  	MySingleton<Manager>.Instance.guiChallangeModeLogic.UpdateChallangeMode();
+		  	Manager.Instance.guiChallangeModeLogic.UpdateChallangeMode();
 		}
 	}
 	private AsyncOperation _asyncOperation;
@@ -150,8 +150,8 @@ public class ChallangeCircuit : MonoBehaviour {
 			return;
 		}
 		// Leaderboards are skipped on the Amazon platform.
-		if (MySingleton<Manager>.Instance.platform != Manager.Platform.Amazon) {
-			MySingleton<Manager>.Instance.gameServicesManager.ShareLeaderboardScore(
+		if (Manager.Instance.platform != Manager.Platform.Amazon) {
+			Manager.Instance.gameServicesManager.ShareLeaderboardScore(
 				ChallangeConfiguration.GetChallangeCircuit_LeaderboardId(key, sceneIndex),
 				ChallangeConfiguration.FormatElapsedTimeToGameServices(elapsedTime)
 			);
@@ -161,8 +161,8 @@ public class ChallangeCircuit : MonoBehaviour {
 		if (totalSpeed <= 0f) {
 			return;
 		}
-		if (MySingleton<Manager>.Instance.platform != Manager.Platform.Amazon) {
-			MySingleton<Manager>.Instance.gameServicesManager.ShareLeaderboardScore(
+		if (Manager.Instance.platform != Manager.Platform.Amazon) {
+			Manager.Instance.gameServicesManager.ShareLeaderboardScore(
 				ChallangeConfiguration.GetChallangeCircuit_LeaderboardId(key, sceneIndex),
 				ChallangeConfiguration.FormatSpeedToGameServices(totalSpeed)
 			);
@@ -174,8 +174,8 @@ public class ChallangeCircuit : MonoBehaviour {
 		if (totalCrashables < CrashableChallangeManager.CRASHABLE_MINIMUM_SCORE) {
 			return;
 		}
-		if (MySingleton<Manager>.Instance.platform != Manager.Platform.Amazon) {
-			MySingleton<Manager>.Instance.gameServicesManager.ShareLeaderboardScore(
+		if (Manager.Instance.platform != Manager.Platform.Amazon) {
+			Manager.Instance.gameServicesManager.ShareLeaderboardScore(
 				ChallangeConfiguration.GetChallangeCircuit_LeaderboardId(key, sceneIndex),
 				ChallangeConfiguration.FormatCrashablesToGameServices(totalCrashables)
 			);
@@ -184,13 +184,13 @@ public class ChallangeCircuit : MonoBehaviour {
 	public void ShowLeaderboard(ChallangeKey key) {
 
 		// Unsubscribes first, so repeated calls keep one handler.
-		MySingleton<Manager>.Instance.gameServicesManager.loginSucceedBeforeShowLeaderboardEvent -= OnLoginSucceedBeforeShowLeaderboard;
-		MySingleton<Manager>.Instance.gameServicesManager.loginSucceedBeforeShowLeaderboardEvent += OnLoginSucceedBeforeShowLeaderboard;
+		Manager.Instance.gameServicesManager.loginSucceedBeforeShowLeaderboardEvent -= OnLoginSucceedBeforeShowLeaderboard;
+		Manager.Instance.gameServicesManager.loginSucceedBeforeShowLeaderboardEvent += OnLoginSucceedBeforeShowLeaderboard;
 		Debug.Log(ChallangeConfiguration.GetChallangeCircuit_LeaderboardId(key, sceneIndex));
-		MySingleton<Manager>.Instance.gameServicesManager.ShowLeaderboardOrLogin(ChallangeConfiguration.GetChallangeCircuit_LeaderboardId(key, sceneIndex));
+		Manager.Instance.gameServicesManager.ShowLeaderboardOrLogin(ChallangeConfiguration.GetChallangeCircuit_LeaderboardId(key, sceneIndex));
 		
 	}
 	private void OnLoginSucceedBeforeShowLeaderboard() {
-       	MySingleton<Manager>.Instance.challangeManager.ReportAllScoresWhenLoginSucceed();
+       	Manager.Instance.challangeManager.ReportAllScoresWhenLoginSucceed();
     }
 }

@@ -12,7 +12,7 @@ public class ChallangeCrashable : MonoBehaviour
 
 	public void OnCrash ()
 	{
-		MySingleton<Manager>.Instance.guiChallangeModeLogic.crashableChallengeManager.SaveScore ();
+		Manager.Instance.guiChallangeModeLogic.crashableChallengeManager.SaveScore ();
 		NGUITools.SetActive(lod, false);
 		Invoke ("DestroyChallangeCrashable", DESTROY_TIME);
 		

@@ -19,7 +19,7 @@ public class ChallangeModeManager : MonoBehaviour
 
 	void Awake()
 	{
-		MySingleton<Manager>.Instance.challangeModeManager = this;
+		Manager.Instance.challangeModeManager = this;
 		if (challanges == null || challanges.Length == 0)
 		{
 			challanges = FindObjectsOfType<Challange>();
@@ -28,7 +28,7 @@ public class ChallangeModeManager : MonoBehaviour
 
 	void Update()
 	{
-		GameLogic gameLogic = MySingleton<Manager>.Instance.gameLogic;
+		GameLogic gameLogic = Manager.Instance.gameLogic;
 		if (gameLogic == null || gameLogic.currentCar == null)
 		{
 			return;
@@ -73,7 +73,7 @@ public class ChallangeModeManager : MonoBehaviour
 	{
 		currentChallange = challange;
 		challange.PlayCircuit(circuit);
-		MySingleton<Manager>.Instance.gameLogic.challangeInProgress = IsInCircuit();
+		Manager.Instance.gameLogic.challangeInProgress = IsInCircuit();
 	}
 
 	public void LeaveCircuit()
@@ -84,6 +84,6 @@ public class ChallangeModeManager : MonoBehaviour
 		}
 		currentChallange.LeaveCircuit();
 		currentChallange = null;
-		MySingleton<Manager>.Instance.gameLogic.challangeInProgress = false;
+		Manager.Instance.gameLogic.challangeInProgress = false;
 	}
 }

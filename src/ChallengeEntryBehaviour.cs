@@ -108,7 +108,7 @@ public class ChallengeEntryBehaviour : MonoBehaviour
     /// </summary>
     public void OnClickButtonLeaderBoards()
     {
-        MySingleton<Manager>.Instance.gameServicesManager.ShowLeaderboardOrLogin(challengeInfo.challengeLeaderboardKey);
+        Manager.Instance.gameServicesManager.ShowLeaderboardOrLogin(challengeInfo.challengeLeaderboardKey);
     }
 
 

@@ -23,7 +23,7 @@ public class Chat : NetworkBehaviour
     {
         // Waits one second so the GUI chat panel exists before it is looked up.
         yield return new WaitForSeconds(1f);
-        _chatPanel = MySingleton<Manager>.Instance.guiGameLogic.pnChat.GetComponent<ChatPanel>();
+        _chatPanel = Manager.Instance.guiGameLogic.pnChat.GetComponent<ChatPanel>();
         // Only the locally owned instance registers itself as the panel's sender.
         if (isMine)
         {

@@ -18,6 +18,6 @@ public class CheckpointLogic : MonoBehaviour
 	        actualIndex = 0;    
 	    }
 	    NGUITools.SetActive(checkpointsSorted[actualIndex].gameObject, true);
-	    MySingleton<Manager>.Instance.currentCheckPoint = actualIndex;
+	    Manager.Instance.currentCheckPoint = actualIndex;
 	}
 }

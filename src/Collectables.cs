@@ -71,7 +71,7 @@ public class Collectables : MonoBehaviour
     void Start()
     {
         //Setear en el diccionario de collectables del manager la cantidad maxima de collectables en la escena
-        var maxCollectables = MySingleton<Manager>.Instance.stats.maxCollectables;
+        var maxCollectables = Manager.Instance.stats.maxCollectables;
         // The inner list is created on first use, so later lookups by type never miss.
         if (!maxCollectables.ContainsKey(collectableType))
         {
@@ -82,7 +82,7 @@ public class Collectables : MonoBehaviour
         // objects share an id.
         if (!maxCollectables[collectableType].Contains(collectableId))
             maxCollectables[collectableType].Add(collectableId);
-        var collectablesCounter = MySingleton<Manager>.Instance.stats.collectablesCounter; //traer lista de collectables recogidos
+        var collectablesCounter = Manager.Instance.stats.collectablesCounter; //traer lista de collectables recogidos
         if (collectablesCounter.ContainsKey(collectableType))
         {
             List<int> listCol = collectablesCounter[collectableType]; //traer lista interna de collecions por nombre
@@ -102,7 +102,7 @@ public class Collectables : MonoBehaviour
             {
                 // Analytics fires before anything else, and it reads the spawned car's InfoCar. If
                 // there is no instantiated car, this throws before the flag is set.
-                ManagerAnalytics.instance.FireBlueprintFound(collectableType + "_" + collectableId, MySingleton<Manager>.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, MySingleton<Manager>.Instance.levelZone.gameObject.name, MySingleton<Manager>.Instance.gameMode.ToString(), MySingleton<Manager>.Instance.gameLogic.jump.ToString());
+                ManagerAnalytics.instance.FireBlueprintFound(collectableType + "_" + collectableId, Manager.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, Manager.Instance.levelZone.gameObject.name, Manager.Instance.gameMode.ToString(), Manager.Instance.gameLogic.jump.ToString());
                 alreadyHit = true;
 
                 // The object is hidden right away so it disappears in the same frame it is
@@ -113,7 +113,7 @@ public class Collectables : MonoBehaviour
 
                 // Runs after progress is stored, so the unlocked cars correspond to a pickup
                 // already marked found.
-                MySingleton<Manager>.Instance.guiGameLogic.UnlockTheseCars(GetInfoCarFor());
+                Manager.Instance.guiGameLogic.UnlockTheseCars(GetInfoCarFor());
             }
         }
     }
@@ -128,7 +128,7 @@ public class Collectables : MonoBehaviour
     /// </summary>
     public void UpdateCollectablesNUEVO()
     {
-        var collectablesCounter = MySingleton<Manager>.Instance.stats.collectablesCounter; //traer lista de collectables recogidos
+        var collectablesCounter = Manager.Instance.stats.collectablesCounter; //traer lista de collectables recogidos
 
         if (collectablesCounter.ContainsKey(collectableType))
         {
@@ -144,15 +144,15 @@ public class Collectables : MonoBehaviour
 
         // Saves the shared dictionary itself. Since the local variable refers to the same object,
         // the additions above are already included.
-        SettingsManager.SetCollectablesStatus(MySingleton<Manager>.Instance.stats.collectablesCounter);
-        MySingleton<Manager>.Instance.stats.collectablesCounter = collectablesCounter; //update
+        SettingsManager.SetCollectablesStatus(Manager.Instance.stats.collectablesCounter);
+        Manager.Instance.stats.collectablesCounter = collectablesCounter; //update
         // The field may be left empty in the inspector, so it falls back to the scene's GUI logic
         // the first time it is needed.
         if (!guiGameLogic)
-            guiGameLogic = MySingleton<Manager>.Instance.gameLogic.guiLogic;
+            guiGameLogic = Manager.Instance.gameLogic.guiLogic;
         guiGameLogic.ShowCollectablePanel(collectableType); //Call GUI
 
-        MySingleton<Manager>.Instance.gameLogic.PlayAudioCollectableCollected(); //Audio
+        Manager.Instance.gameLogic.PlayAudioCollectableCollected(); //Audio
 
     }
     /// <summary>
@@ -215,7 +215,7 @@ public class Collectables : MonoBehaviour
     /// </summary>
     public List<InfoCar> GetInfoCarFor()
     {
-        foreach (var item in MySingleton<Manager>.Instance.carsInfoPrefabs)
+        foreach (var item in Manager.Instance.carsInfoPrefabs)
         {
             if (item.collectableType ==  this.collectableType)
             {

@@ -38,13 +38,13 @@ public class CollectablesManagerInfo : MonoBehaviour
         int total = 0;
         int collected = 0;
 
-        foreach (var item in MySingleton<Manager>.Instance.collectablesCollection)
+        foreach (var item in Manager.Instance.collectablesCollection)
         {
             List<int> localGameCollectables = new List<int>();
             // TryGetValue sets the list to null when this type has no saved finds, which is why
             // the loop checks for null. Each collection takes its type from its first element, so
             // an empty collectablesList throws here.
-            MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(item.collectablesList[0].collectableType, out localGameCollectables);
+            Manager.Instance.stats.collectablesCounter.TryGetValue(item.collectablesList[0].collectableType, out localGameCollectables);
             foreach (var collectable in item.collectablesList)
             {
                 // Flags are only ever set to true, never cleared, so an entry stays collected
@@ -75,12 +75,12 @@ public class CollectablesManagerInfo : MonoBehaviour
         var localCollectablesZone = 0;
         // Skipped when the zone has no collections, which also avoids the first-element lookup on
         // an empty zone.
-        if (MySingleton<Manager>.Instance.collectablesZone1.Count > 0)
+        if (Manager.Instance.collectablesZone1.Count > 0)
         {
-            foreach (var item in MySingleton<Manager>.Instance.collectablesZone1)
+            foreach (var item in Manager.Instance.collectablesZone1)
             {
                 List<int> localGameCollectables = new List<int>();
-                MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(item.collectablesList[0].collectableType, out localGameCollectables);
+                Manager.Instance.stats.collectablesCounter.TryGetValue(item.collectablesList[0].collectableType, out localGameCollectables);
 
                 foreach (var collectable in item.collectablesList)
                 {
@@ -103,12 +103,12 @@ public class CollectablesManagerInfo : MonoBehaviour
         // Zone 2 follows the same steps as zone 1, over collectablesZone2.
         var localGameCollectablesZone2 = 0;
         var localCollectablesZone2 = 0;
-        if (MySingleton<Manager>.Instance.collectablesZone2.Count > 0)
+        if (Manager.Instance.collectablesZone2.Count > 0)
         {
-            foreach (var item in MySingleton<Manager>.Instance.collectablesZone2)
+            foreach (var item in Manager.Instance.collectablesZone2)
             {
                 List<int> localGameCollectables = new List<int>();
-                MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(item.collectablesList[0].collectableType, out localGameCollectables);
+                Manager.Instance.stats.collectablesCounter.TryGetValue(item.collectablesList[0].collectableType, out localGameCollectables);
 
                 foreach (var collectable in item.collectablesList)
                 {
@@ -131,12 +131,12 @@ public class CollectablesManagerInfo : MonoBehaviour
         // Zone 3 follows the same steps as zone 1, over collectablesZone3.
         var localGameCollectablesZone3 = 0;
         var localCollectablesZone3 = 0;
-        if (MySingleton<Manager>.Instance.collectablesZone3.Count > 0)
+        if (Manager.Instance.collectablesZone3.Count > 0)
         {
-            foreach (var item in MySingleton<Manager>.Instance.collectablesZone3)
+            foreach (var item in Manager.Instance.collectablesZone3)
             {
                 List<int> localGameCollectables = new List<int>();
-                MySingleton<Manager>.Instance.stats.collectablesCounter.TryGetValue(item.collectablesList[0].collectableType, out localGameCollectables);
+                Manager.Instance.stats.collectablesCounter.TryGetValue(item.collectablesList[0].collectableType, out localGameCollectables);
 
                 foreach (var collectable in item.collectablesList)
                 {

@@ -14,8 +14,8 @@ public class ConnectToMultiplayeModePanel : MonoBehaviour
     {
         // Subscribed once in Start and removed only in OnDestroy, so these handlers stay attached
         // while the panel is disabled.
-        MySingleton<Manager>.Instance.networkManager.OnAIMFailedToConnect += OnFailedConnectToServersCallback;
-        MySingleton<Manager>.Instance.networkManager.OnAIMJoinedLobby += OnConnecToLobbyCallback;
+        Manager.Instance.networkManager.OnAIMFailedToConnect += OnFailedConnectToServersCallback;
+        Manager.Instance.networkManager.OnAIMJoinedLobby += OnConnecToLobbyCallback;
     }
 
 	void OnEnable()
@@ -25,13 +25,13 @@ public class ConnectToMultiplayeModePanel : MonoBehaviour
 
         // Connects with lobby auto-join but no room auto-join. Reaching the lobby opens the
         // multiplayer panel. When already connected it goes straight back to the menu.
-        if ( !MySingleton<Manager>.Instance.connection.connected )
+        if ( !Manager.Instance.connection.connected )
         {
-            MySingleton<Manager>.Instance.connection.Connect( true, false, false );
+            Manager.Instance.connection.Connect( true, false, false );
         }
         else
         {
-            MySingleton<Manager>.Instance.guiMenuLogic.ShowMenu();
+            Manager.Instance.guiMenuLogic.ShowMenu();
         }
 	}
 
@@ -46,19 +46,19 @@ public class ConnectToMultiplayeModePanel : MonoBehaviour
     IEnumerator WaitAndGoToMenu()
     {
         yield return new WaitForSeconds(2.0f);
-        MySingleton<Manager>.Instance.guiMenuLogic.ShowMenu();
+        Manager.Instance.guiMenuLogic.ShowMenu();
     }
 
     void OnConnecToLobbyCallback()
     {
-        MySingleton<Manager>.Instance.guiMenuLogic.ShowMultiplayerPanel();
+        Manager.Instance.guiMenuLogic.ShowMultiplayerPanel();
     }
     void OnDestroy()
     {
-        if (MySingleton<Manager>.Instance != null)
+        if (Manager.Instance != null)
         {
-            MySingleton<Manager>.Instance.networkManager.OnAIMFailedToConnect -= OnFailedConnectToServersCallback;
-            MySingleton<Manager>.Instance.networkManager.OnAIMJoinedLobby -= OnConnecToLobbyCallback;
+            Manager.Instance.networkManager.OnAIMFailedToConnect -= OnFailedConnectToServersCallback;
+            Manager.Instance.networkManager.OnAIMJoinedLobby -= OnConnecToLobbyCallback;
         }
     }
 }

@@ -90,7 +90,7 @@ public class ConnectionTestPanel : MonoBehaviour
     // Use this for initialization
     void Start () 
     {
-        connection = MySingleton<Manager>.Instance.connection;
+        connection = Manager.Instance.connection;
         autoQualityChooser = connection.gameObject.GetComponent<AutoQualityChooser>();
     }
 
@@ -168,7 +168,7 @@ public class ConnectionTestPanel : MonoBehaviour
     QualityConnectionResult DoQualityConnectionTest()
     {
         // averagePing is -1 before any sample, and that falls into low latency.
-        int latency = MySingleton<Manager>.Instance.connection.averagePing;
+        int latency = Manager.Instance.connection.averagePing;
         if (latency <= greenLatencyThreshold) return QualityConnectionResult.LowLatency;
         else if (latency > greenLatencyThreshold && latency < yellowLatencyThreshold) return QualityConnectionResult.HighLatency;
         else return QualityConnectionResult.ToohighLatency;
@@ -244,7 +244,7 @@ public class ConnectionTestPanel : MonoBehaviour
         // passed as the latency group.
         if (finalResult == FinalResult.Green && warningReason == WarningReason.None)
         {
-            MySingleton<Manager>.Instance.networkRooms.FindRoomByLatencyGroupAndPlay((byte)finalResult);
+            Manager.Instance.networkRooms.FindRoomByLatencyGroupAndPlay((byte)finalResult);
         }
     }
 
@@ -253,13 +253,13 @@ public class ConnectionTestPanel : MonoBehaviour
         lbResume.text = Localization.Get("multiplayer_connectiontest_joining");
         NGUITools.SetActive(spTest,true);
         NGUITools.SetActive(spWarningPanel, false);
-        MySingleton<Manager>.Instance.networkRooms.FindRoomByLatencyGroupAndPlay((byte)finalResult);
+        Manager.Instance.networkRooms.FindRoomByLatencyGroupAndPlay((byte)finalResult);
     }
 
     public void PlayWithPerfectResult()
     {
         lbResume.text = Localization.Get("multiplayer_connectiontest_joining");
-        MySingleton<Manager>.Instance.networkRooms.FindRoomByLatencyGroupAndPlay((byte)finalResult);
+        Manager.Instance.networkRooms.FindRoomByLatencyGroupAndPlay((byte)finalResult);
     }
 
     void ResetPanel()
@@ -308,7 +308,7 @@ public class ConnectionTestPanel : MonoBehaviour
     void OnEnable()
     {
         // Subscribed on each enable, since OnDisable unsubscribes.
-        MySingleton<Manager>.Instance.networkManager.OnAIMFailedToConnect += OnFailedToConnectCallback;
+        Manager.Instance.networkManager.OnAIMFailedToConnect += OnFailedToConnectCallback;
         ResetPanel();
     }
 
@@ -326,18 +326,18 @@ public class ConnectionTestPanel : MonoBehaviour
 
     void OnDisable()
     {
-        if ( MySingleton<Manager>.Instance != null )
+        if ( Manager.Instance != null )
         {
-            MySingleton<Manager>.Instance.networkManager.OnAIMFailedToConnect -= OnFailedToConnectCallback;
+            Manager.Instance.networkManager.OnAIMFailedToConnect -= OnFailedToConnectCallback;
             this.StopAllCoroutines();
         }
     }
 
     void OnDestroy()
     {
-        if ( MySingleton<Manager>.Instance != null )
+        if ( Manager.Instance != null )
         {
-            MySingleton<Manager>.Instance.networkManager.OnAIMFailedToConnect -= OnFailedToConnectCallback;
+            Manager.Instance.networkManager.OnAIMFailedToConnect -= OnFailedToConnectCallback;
             this.StopAllCoroutines();
         }
     }

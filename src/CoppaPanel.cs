@@ -17,8 +17,8 @@ public class CoppaPanel : MonoBehaviour
 
 	public void Accept() {
 		ObscuredPrefs.SetBool(Manager.COPPA_ALREADY_SHOWED, true);
-		MySingleton<Manager>.Instance.guiMenuLogic.InitStarterPackAndServices();
-		MySingleton<Manager>.Instance.ads.Init();
+		Manager.Instance.guiMenuLogic.InitStarterPackAndServices();
+		Manager.Instance.ads.Init();
 		ManagerAnalytics.instance.CoppaRequest();
 		Destroy(gameObject);
 	}

@@ -58,7 +58,7 @@ public class CrashableChallangeManager : MonoBehaviour
 
 	private void Awake()
 	{
-		MySingleton<Manager>.Instance.guiChallangeModeLogic.crashableChallengeManager = this;
+		Manager.Instance.guiChallangeModeLogic.crashableChallengeManager = this;
 		crashableCounter = 0;
 		crashableCounterLocal = 0;
 		minimumCrashesLocal = CRASHABLE_MINIMUM_SCORE;
@@ -79,7 +79,7 @@ public class CrashableChallangeManager : MonoBehaviour
 
 	private void UpdateGUI()
 	{
-		MySingleton<Manager>.Instance.guiChallangeModeLogic.lbCrashablesCounter.text = crashableCounterLocal.ToString() + " / " + minimumCrashesLocal;
+		Manager.Instance.guiChallangeModeLogic.lbCrashablesCounter.text = crashableCounterLocal.ToString() + " / " + minimumCrashesLocal;
 	}
 
 	private void TimeCounter()
@@ -109,7 +109,7 @@ public class CrashableChallangeManager : MonoBehaviour
 	{
 		// The countdown begins only after Init, on the first frame the car has speed and the
 		// chronometer is not paused. Setting running stops it from restarting every frame.
-		if(!running && initialized && MySingleton<Manager>.Instance.gameLogic.GetSpeed() > 0 && !localChrono.IsPaused())
+		if(!running && initialized && Manager.Instance.gameLogic.GetSpeed() > 0 && !localChrono.IsPaused())
 		{
 			localChrono.Start();
 			running = true;
@@ -128,12 +128,12 @@ public class CrashableChallangeManager : MonoBehaviour
 			if(crashable_time_left <= 0)
 			{
 				timeover = true;
-				MySingleton<Manager>.Instance.guiChallangeModeLogic.lbElapsedTime.text = Converter.GetRaceTimeFromSeconds(0f, true);
+				Manager.Instance.guiChallangeModeLogic.lbElapsedTime.text = Converter.GetRaceTimeFromSeconds(0f, true);
 				chronoEvents.TimeOver();
 			}
-			else if(MySingleton<Manager>.Instance.guiChallangeModeLogic.lbElapsedTime != null)
+			else if(Manager.Instance.guiChallangeModeLogic.lbElapsedTime != null)
 			{
-				MySingleton<Manager>.Instance.guiChallangeModeLogic.lbElapsedTime.text = Converter.GetRaceTimeFromSeconds(crashable_time_left, true);
+				Manager.Instance.guiChallangeModeLogic.lbElapsedTime.text = Converter.GetRaceTimeFromSeconds(crashable_time_left, true);
 			}
 		}
 	}

@@ -29,14 +29,14 @@ public class CrossPromoMenuNEW : MonoBehaviour {
 	{
 		// The stock "more games" button is hidden when the promo icon is "DEFAULT" or the menu
 		// promo has already reached its click limit.
-		bool hideStandardMoreGames = data["icon"].ToString().Equals("DEFAULT") || MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenuClicked;
+		bool hideStandardMoreGames = data["icon"].ToString().Equals("DEFAULT") || Manager.Instance.remoteConfiguration.crossPromoMenuClicked;
 		standardMoreGame.SetActive(!hideStandardMoreGames);
 		element.Init(data);
 	}
 
 	public void OpenMoreGames()
 	{
-		Application.OpenURL(MySingleton<Manager>.Instance.remoteConfiguration.crosspromoMoreGameslink);
+		Application.OpenURL(Manager.Instance.remoteConfiguration.crosspromoMoreGameslink);
 	}
 
 	void SaveData()
@@ -49,7 +49,7 @@ public class CrossPromoMenuNEW : MonoBehaviour {
 		
 		// Stored under "menu_promo" so LoadData can read the same key back on the next enable.
 		menuPromoDict["menu_promo"] = menu;
-		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenu = Json.Serialize(menuPromoDict);
+		Manager.Instance.remoteConfiguration.crossPromoMenu = Json.Serialize(menuPromoDict);
 	}
 
 	/// <summary>
@@ -58,7 +58,7 @@ public class CrossPromoMenuNEW : MonoBehaviour {
 	/// </summary>
 	void LoadData()
 	{
-		string jsonString = MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenu;
+		string jsonString = Manager.Instance.remoteConfiguration.crossPromoMenu;
 		var jsonData = (Dictionary<string, object>)GaldaRa.Utils.MiniJSON.Json.Deserialize (jsonString);
 		
 		var menuData = (Dictionary<string, object>)jsonData["menu_promo"];

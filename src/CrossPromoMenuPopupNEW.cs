@@ -42,7 +42,7 @@ public class CrossPromoMenuPopupNEW : MonoBehaviour {
 
 	public void OpenMoreGames()
 	{
-		Application.OpenURL(MySingleton<Manager>.Instance.remoteConfiguration.crosspromoMoreGameslink);
+		Application.OpenURL(Manager.Instance.remoteConfiguration.crosspromoMoreGameslink);
 	}
 
 	void SaveData()
@@ -54,12 +54,12 @@ public class CrossPromoMenuPopupNEW : MonoBehaviour {
 		menu["promoted"] = element.crossPromoData.promoted;
 		
 		menuPromoDict["menu_promo_popup"] = menu;
-		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenuPopup = Json.Serialize(menuPromoDict);
+		Manager.Instance.remoteConfiguration.crossPromoMenuPopup = Json.Serialize(menuPromoDict);
 	}
 
 	void LoadData()
 	{
-		string jsonString = MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenuPopup;
+		string jsonString = Manager.Instance.remoteConfiguration.crossPromoMenuPopup;
 		var jsonData = (Dictionary<string, object>)GaldaRa.Utils.MiniJSON.Json.Deserialize (jsonString);
 		
 		var popupData = (Dictionary<string, object>)jsonData["menu_promo_popup"];
@@ -73,17 +73,17 @@ public class CrossPromoMenuPopupNEW : MonoBehaviour {
 	/// zero throws on the modulo.
 	/// </summary>
 	bool MustShow(){
-		if(MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenuPopupClicked || disabled){
+		if(Manager.Instance.remoteConfiguration.crossPromoMenuPopupClicked || disabled){
 			return false;
 		}
 		
-		MySingleton<Manager>.Instance.remoteConfiguration.menuPopupShowTimes+=1;
+		Manager.Instance.remoteConfiguration.menuPopupShowTimes+=1;
 		
-		if(MySingleton<Manager>.Instance.remoteConfiguration.menuPopupShowTimes == MySingleton<Manager>.Instance.remoteConfiguration.menuPopupFirstTime){
+		if(Manager.Instance.remoteConfiguration.menuPopupShowTimes == Manager.Instance.remoteConfiguration.menuPopupFirstTime){
 			return true;
-		}else if(MySingleton<Manager>.Instance.remoteConfiguration.menuPopupShowTimes > MySingleton<Manager>.Instance.remoteConfiguration.menuPopupFirstTime){
-			if((MySingleton<Manager>.Instance.remoteConfiguration.menuPopupShowTimes + MySingleton<Manager>.Instance.remoteConfiguration.menuPopupFirstTime) % 
-			   MySingleton<Manager>.Instance.remoteConfiguration.menuPopupFrequency==0){
+		}else if(Manager.Instance.remoteConfiguration.menuPopupShowTimes > Manager.Instance.remoteConfiguration.menuPopupFirstTime){
+			if((Manager.Instance.remoteConfiguration.menuPopupShowTimes + Manager.Instance.remoteConfiguration.menuPopupFirstTime) % 
+			   Manager.Instance.remoteConfiguration.menuPopupFrequency==0){
 				
 				return true;
 				

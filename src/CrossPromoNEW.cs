@@ -74,30 +74,30 @@ public class CrossPromoNEW : MonoBehaviour {
 	public void OnClick(){
 
 		if(isMenuCrosspromo){
-			if(MySingleton<Manager>.Instance.remoteConfiguration.menuClickedTimes>=MySingleton<Manager>.Instance.remoteConfiguration.menuMaxClickedTimes-1){
-				if(MySingleton<Manager>.Instance.remoteConfiguration.menuMaxClickedTimes>=0){
-					MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenuClicked = true;
+			if(Manager.Instance.remoteConfiguration.menuClickedTimes>=Manager.Instance.remoteConfiguration.menuMaxClickedTimes-1){
+				if(Manager.Instance.remoteConfiguration.menuMaxClickedTimes>=0){
+					Manager.Instance.remoteConfiguration.crossPromoMenuClicked = true;
 					Close();
 				}
 			}else{
-				MySingleton<Manager>.Instance.remoteConfiguration.menuClickedTimes+=1;
+				Manager.Instance.remoteConfiguration.menuClickedTimes+=1;
 			}
 		}else if (isPausePromotedCrosspromo){
-			if(MySingleton<Manager>.Instance.remoteConfiguration.pauseClickedTimes>=MySingleton<Manager>.Instance.remoteConfiguration.pauseMaxClickedTimes-1){
-				if(MySingleton<Manager>.Instance.remoteConfiguration.pauseMaxClickedTimes>=0){
-					MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPauseClicked = true;
+			if(Manager.Instance.remoteConfiguration.pauseClickedTimes>=Manager.Instance.remoteConfiguration.pauseMaxClickedTimes-1){
+				if(Manager.Instance.remoteConfiguration.pauseMaxClickedTimes>=0){
+					Manager.Instance.remoteConfiguration.crossPromoPauseClicked = true;
 					Close();
 				}
 			}else{
-				MySingleton<Manager>.Instance.remoteConfiguration.pauseClickedTimes+=1;
+				Manager.Instance.remoteConfiguration.pauseClickedTimes+=1;
 			}
 		}else if (isMenuPopup){
-			if(MySingleton<Manager>.Instance.remoteConfiguration.menuPopupClickedTimes>=MySingleton<Manager>.Instance.remoteConfiguration.menuPopupMaxClickedTimes-1){
-				if(MySingleton<Manager>.Instance.remoteConfiguration.menuPopupMaxClickedTimes>=0){
-					MySingleton<Manager>.Instance.remoteConfiguration.crossPromoMenuPopupClicked = true;
+			if(Manager.Instance.remoteConfiguration.menuPopupClickedTimes>=Manager.Instance.remoteConfiguration.menuPopupMaxClickedTimes-1){
+				if(Manager.Instance.remoteConfiguration.menuPopupMaxClickedTimes>=0){
+					Manager.Instance.remoteConfiguration.crossPromoMenuPopupClicked = true;
 				}
 			}else{
-				MySingleton<Manager>.Instance.remoteConfiguration.menuPopupClickedTimes+=1;
+				Manager.Instance.remoteConfiguration.menuPopupClickedTimes+=1;
 			}
 			// The popup closes after a short delay whatever the count.
 			Invoke("Close", 0.25f);

@@ -56,14 +56,14 @@ public class CrossPromoPauseNEW : MonoBehaviour {
 
 		jsonDataDict["pause_promo"] = pausePromosData;
 
-		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPause = Json.Serialize(jsonDataDict);
+		Manager.Instance.remoteConfiguration.crossPromoPause = Json.Serialize(jsonDataDict);
 	}
 
 	void SavePausePromoted ()
 	{ 
 		// Nothing is saved when no promoted entry is configured, matching Init, which keeps the
 		// promoted element hidden in that case.
-		if (string.IsNullOrEmpty (MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPausePromoted))
+		if (string.IsNullOrEmpty (Manager.Instance.remoteConfiguration.crossPromoPausePromoted))
 						return;
 
 		Dictionary<string, object> pausePromotedDict = new Dictionary<string, object>();
@@ -76,12 +76,12 @@ public class CrossPromoPauseNEW : MonoBehaviour {
 		
 		pausePromotedDict["pause_promo_promoted"] = pauseElementPromoted;
 		
-		MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPausePromoted = Json.Serialize(pausePromotedDict);
+		Manager.Instance.remoteConfiguration.crossPromoPausePromoted = Json.Serialize(pausePromotedDict);
 	}
 
 	void LoadData ()
 	{
-		string jsonString = MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPause;
+		string jsonString = Manager.Instance.remoteConfiguration.crossPromoPause;
 		var jsonData = GaldaRa.Utils.MiniJSON.Json.Deserialize (jsonString) as Dictionary<string, object>;
 		
 		var pauseData = (List<object>)jsonData["pause_promo"];
@@ -92,7 +92,7 @@ public class CrossPromoPauseNEW : MonoBehaviour {
 	{
 		// The promoted tile stays hidden once clicked through to its limit or when no promoted
 		// entry is configured.
-		if (MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPauseClicked || string.IsNullOrEmpty (MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPausePromoted)) {
+		if (Manager.Instance.remoteConfiguration.crossPromoPauseClicked || string.IsNullOrEmpty (Manager.Instance.remoteConfiguration.crossPromoPausePromoted)) {
 			elementPromoted.gameObject.SetActive(false);
 		}
 		else {
@@ -113,13 +113,13 @@ public class CrossPromoPauseNEW : MonoBehaviour {
 
 	void InitPausePromoPomoted ()
 	{
-		string jsonString = MySingleton<Manager>.Instance.remoteConfiguration.crossPromoPausePromoted;
+		string jsonString = Manager.Instance.remoteConfiguration.crossPromoPausePromoted;
 		var jsonData = Json.Deserialize (jsonString) as Dictionary<string, object>;
 		elementPromoted.Init(jsonData["pause_promo_promoted"] as Dictionary<string, object>);
 	}
 
 	public void Init(){
-		var promos = MySingleton<Manager>.Instance.remoteConfiguration.data["pause_promo"] as List<object>;
+		var promos = Manager.Instance.remoteConfiguration.data["pause_promo"] as List<object>;
 		Init (promos);
 	}
 }

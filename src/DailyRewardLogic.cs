@@ -18,7 +18,7 @@ public class DailyRewardLogic : MonoBehaviour
 
 	private GUIStoreLogic storeLogic
 	{
-		get { return MySingleton<Manager>.Instance.guiStoreLogic; }
+		get { return Manager.Instance.guiStoreLogic; }
 	}
 
 	/// <summary>
@@ -27,7 +27,7 @@ public class DailyRewardLogic : MonoBehaviour
 	/// </summary>
 	public bool UpdateDailyReward(int extraHours)
 	{
-		TimeManager timeManager = MySingleton<Manager>.Instance.timeManager;
+		TimeManager timeManager = Manager.Instance.timeManager;
 		if (!timeManager.HasTimeFromInternet())
 		{
 			storeLogic.ShowInternetFailedPanel(true);
@@ -55,7 +55,7 @@ public class DailyRewardLogic : MonoBehaviour
 		{
 			// A missed day starts the cycle again.
 			SettingsManager.SetDayForDailyReward(0);
-			MySingleton<Manager>.Instance.taskManager.taskDaily = MySingleton<Manager>.Instance.taskManager.InitTaskDaily();
+			Manager.Instance.taskManager.taskDaily = Manager.Instance.taskManager.InitTaskDaily();
 			day = 0;
 		}
 		storeLogic.CanCollectLogic(day);
@@ -68,14 +68,14 @@ public class DailyRewardLogic : MonoBehaviour
 		{
 			return;
 		}
-		TaskManager taskManager = MySingleton<Manager>.Instance.taskManager;
+		TaskManager taskManager = Manager.Instance.taskManager;
 		int day = SettingsManager.GetDayForDailyReward() % TaskManager.NUM_DAYS_FOR_DAILY_REWARDS;
 		taskManager.taskDaily.reward.GiveReward();
 		if (day == TaskManager.NUM_DAYS_FOR_DAILY_REWARDS - 1)
 		{
 			SettingsManager.SetFirstTimeLastDayReward(KEY_FIRST_TIME_LAST_DAY, false);
 		}
-		SettingsManager.SetTime(KEY_LAST_CLAIMED, MySingleton<Manager>.Instance.timeManager.GetTimeFromInternetPlusLocalTimenZone().AddHours(testHours));
+		SettingsManager.SetTime(KEY_LAST_CLAIMED, Manager.Instance.timeManager.GetTimeFromInternetPlusLocalTimenZone().AddHours(testHours));
 		SettingsManager.SetDayForDailyReward((day + 1) % TaskManager.NUM_DAYS_FOR_DAILY_REWARDS);
 		taskManager.taskDaily = taskManager.InitTaskDaily();
 		taskManager.taskDaily.Save();

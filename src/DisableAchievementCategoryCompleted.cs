@@ -7,9 +7,9 @@ public class DisableAchievementCategoryCompleted : MonoBehaviour {
 	void Start()
 	{
 		// Also hides the object later if the category completes while it exists.
-		MySingleton<AchievementManager>.Instance.AchievementCategoryCompleted += AchievementCategoryCompleted;
+		AchievementManager.Instance.AchievementCategoryCompleted += AchievementCategoryCompleted;
 
-		if(MySingleton<AchievementManager>.Instance.IsCategoryCompleted(categoryToCheck))
+		if(AchievementManager.Instance.IsCategoryCompleted(categoryToCheck))
 		{
 			gameObject.SetActive(false);
 		}
@@ -17,7 +17,7 @@ public class DisableAchievementCategoryCompleted : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		MySingleton<AchievementManager>.Instance.AchievementCategoryCompleted -= AchievementCategoryCompleted;
+		AchievementManager.Instance.AchievementCategoryCompleted -= AchievementCategoryCompleted;
 	}
 
 	void AchievementCategoryCompleted (AchievementManager.AchievementCategory category)

@@ -7,9 +7,9 @@ public class DisableCameraRotation : MonoBehaviour {
 	/// </summary>
 	void OnPress (bool pressed) {
 		if(pressed){
-			MySingleton<Manager>.Instance.isRollingScreenshotMode = true;
+			Manager.Instance.isRollingScreenshotMode = true;
 		}else{
-			MySingleton<Manager>.Instance.isRollingScreenshotMode = false;
+			Manager.Instance.isRollingScreenshotMode = false;
 		}
 	}
 

@@ -53,7 +53,7 @@ public class DoorStarterPack : MonoBehaviour
     private void OnEnable()
     {
         // The panel is handed to the menu logic on every enable.
-        MySingleton<Manager>.Instance.guiMenuLogic.pnDoor = root;
+        Manager.Instance.guiMenuLogic.pnDoor = root;
     }
 
 	/// <summary>

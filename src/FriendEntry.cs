@@ -80,17 +80,17 @@ public class FriendEntry : MonoBehaviour
     {
         // Rechecks the room's counts at click time rather than trusting the data shown. It joins
         // only while x is below y.
-        Vector2 playersInRoom = MySingleton<Manager>.Instance.networkRooms.GetPlayersInRoom(friend.roomName);
+        Vector2 playersInRoom = Manager.Instance.networkRooms.GetPlayersInRoom(friend.roomName);
         if ( playersInRoom.x < playersInRoom.y )
         {
             // The target room and minigame are set before moving to the connecting panel.
-            MySingleton<Manager>.Instance.networkRooms.targetRoom = friend.roomName;
-            MySingleton<Manager>.Instance.networkGame.miniGameSelected = friend.minigameType;
-            MySingleton<Manager>.Instance.guiMenuLogic.GoToConnectingPanel();
+            Manager.Instance.networkRooms.targetRoom = friend.roomName;
+            Manager.Instance.networkGame.miniGameSelected = friend.minigameType;
+            Manager.Instance.guiMenuLogic.GoToConnectingPanel();
         }
         else
         {
-            MySingleton<Manager>.Instance.guiMenuLogic.ShowMultiplayerNotification(MultiplayerNotificationPanel.NotificationType.RoomFull);
+            Manager.Instance.guiMenuLogic.ShowMultiplayerNotification(MultiplayerNotificationPanel.NotificationType.RoomFull);
         }
     }
 
@@ -98,16 +98,16 @@ public class FriendEntry : MonoBehaviour
     {
         string message = string.Format(Localization.Get("multiplayer_friend_remove_confirmation"), friend.lastKnownUsername);
         // On yes, RemoveFriend is called by name through the EventDelegate. No is given no action.
-        MySingleton<Manager>.Instance.notificationManager.RequestNotificationYesNo(message, Localization.Get("yes"), Localization.Get("no"), new EventDelegate(this, "RemoveFriend"), null);
+        Manager.Instance.notificationManager.RequestNotificationYesNo(message, Localization.Get("yes"), Localization.Get("no"), new EventDelegate(this, "RemoveFriend"), null);
     }
 
     void RemoveFriend()
     {
-        MySingleton<Manager>.Instance.networkFriends.RemoveFriend(friend.upid);
+        Manager.Instance.networkFriends.RemoveFriend(friend.upid);
         // The list is refreshed only in scene 1, where guiCurrentLogic is cast to GUIMenuLogic.
         if (Application.loadedLevel == Manager.SCENE_MENU)
         {
-            ((GUIMenuLogic)MySingleton<Manager>.Instance.guiCurrentLogic).RefreshFriendList();
+            ((GUIMenuLogic)Manager.Instance.guiCurrentLogic).RefreshFriendList();
         }
     }
 }

@@ -9,6 +9,6 @@ public class GUICarId : MonoBehaviour
 
 	public void OnClick()
 	{
-		MySingleton<Manager>.Instance.guiStoreLogic.PutCarSpinner(carId);
+		Manager.Instance.guiStoreLogic.PutCarSpinner(carId);
 	}
 }

@@ -52,12 +52,12 @@ public class GUIChallangeMode : MonoBehaviour
 
 	private ChallangeModeManager modeManager
 	{
-		get { return MySingleton<Manager>.Instance.challangeModeManager; }
+		get { return Manager.Instance.challangeModeManager; }
 	}
 
 	void Awake()
 	{
-		MySingleton<Manager>.Instance.guiChallangeModeLogic = this;
+		Manager.Instance.guiChallangeModeLogic = this;
 	}
 
 	void Update()
@@ -83,7 +83,7 @@ public class GUIChallangeMode : MonoBehaviour
 			}
 			if (master != null)
 			{
-				master.Check(MySingleton<Manager>.Instance.gameLogic.currentCar.position, checkpointRadius);
+				master.Check(Manager.Instance.gameLogic.currentCar.position, checkpointRadius);
 			}
 		}
 		if (challange.type == ChallangeType.Trial && lbElapsedTime != null)
@@ -150,13 +150,13 @@ public class GUIChallangeMode : MonoBehaviour
 			return false;
 		}
 		ChallangeCircuit circuit = challange.GetCircuitsInActivationZone()[0];
-		Transform car = MySingleton<Manager>.Instance.gameLogic.currentCar;
+		Transform car = Manager.Instance.gameLogic.currentCar;
 		car.position = circuit.activationZone.position;
 		car.rotation = circuit.activationZone.rotation;
 
 		finished = false;
 		modeManager.PlayCircuit(challange, circuit);
-		MySingleton<Manager>.Instance.ads.DisableAdsFromChallange();
+		Manager.Instance.ads.DisableAdsFromChallange();
 		NGUITools.SetActive(pnActivationZone.gameObject, false);
 		NGUITools.SetActive(pnResult.gameObject, false);
 		NGUITools.SetActive(pnChallangeHud.gameObject, true);
@@ -185,15 +185,15 @@ public class GUIChallangeMode : MonoBehaviour
 	/// </summary>
 	private void ShowAd(bool failOrRetry)
 	{
-		RemoteConfiguration config = MySingleton<Manager>.Instance.remoteConfiguration;
+		RemoteConfiguration config = Manager.Instance.remoteConfiguration;
 		if (!failOrRetry)
 		{
-			MySingleton<Manager>.Instance.ads.ShowAdmobOrHeyzap(false, config.admobAdplacementStartEndChallenges, config.globalAdplacementStartEndChallenges);
+			Manager.Instance.ads.ShowAdmobOrHeyzap(false, config.admobAdplacementStartEndChallenges, config.globalAdplacementStartEndChallenges);
 		}
 		else if (++tries >= config.maxChallengeTrysAds)
 		{
 			tries = 0;
-			MySingleton<Manager>.Instance.ads.ShowAdmobOrHeyzap(false, config.admobAdplacementFailRetryChallenges, config.globalAdplacementFailRetryChallenges);
+			Manager.Instance.ads.ShowAdmobOrHeyzap(false, config.admobAdplacementFailRetryChallenges, config.globalAdplacementFailRetryChallenges);
 		}
 	}
 
@@ -250,9 +250,9 @@ public class GUIChallangeMode : MonoBehaviour
 		if (reward.rewardType == ChallangeRewardType.Car && challange.infoCar != null)
 		{
 			challange.infoCar.isBought = true;
-			MySingleton<Manager>.Instance.carUnlockedId = challange.infoCar.id;
+			Manager.Instance.carUnlockedId = challange.infoCar.id;
 		}
-		MySingleton<Manager>.Instance.CheckChallengesCompleted();
+		Manager.Instance.CheckChallengesCompleted();
 		lbResult.text = score;
 		NGUITools.SetActive(pnResult.gameObject, true);
 	}
@@ -297,9 +297,9 @@ public class GUIChallangeMode : MonoBehaviour
 	public void BackToGame()
 	{
 		BreakRoute(false);
-		if (MySingleton<Manager>.Instance.paused)
+		if (Manager.Instance.paused)
 		{
-			MySingleton<Manager>.Instance.guiGameLogic.Resume();
+			Manager.Instance.guiGameLogic.Resume();
 		}
 	}
 
@@ -322,7 +322,7 @@ public class GUIChallangeMode : MonoBehaviour
 	public void RespawnLastCheckpoint()
 	{
 		CheckpointScript last = master != null ? master.GetLast() : null;
-		Transform car = MySingleton<Manager>.Instance.gameLogic.currentCar;
+		Transform car = Manager.Instance.gameLogic.currentCar;
 		if (last != null)
 		{
 			car.position = last.transform.position;
@@ -344,7 +344,7 @@ public class GUIChallangeMode : MonoBehaviour
 		Chronometer.Reset();
 		finished = false;
 		modeManager.LeaveCircuit();
-		MySingleton<Manager>.Instance.ads.EnableAds();
+		Manager.Instance.ads.EnableAds();
 		NGUITools.SetActive(pnChallangeHud.gameObject, false);
 		NGUITools.SetActive(pnResult.gameObject, false);
 		NGUITools.SetActive(pnActivationZone.gameObject, showActivationZone);
@@ -353,7 +353,7 @@ public class GUIChallangeMode : MonoBehaviour
 	public void GoToGarajeFromChallange()
 	{
 		BreakRoute(false);
-		MySingleton<Manager>.Instance.guiGameLogic.BackToMenu();
+		Manager.Instance.guiGameLogic.BackToMenu();
 	}
 
 	public void ResetRadarValues()

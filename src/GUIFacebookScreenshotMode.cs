@@ -93,7 +93,7 @@ public class GUIFacebookScreenshotMode : MonoBehaviour
     public void CancelScreenshot()
     {
         // Cancelling puts the banner back, since TakeScreenshot hid it for the capture.
-        MySingleton<Manager>.Instance.ads.ShowBanner();
+        Manager.Instance.ads.ShowBanner();
 
         HideAllPanels();
         ShowArrow();
@@ -105,7 +105,7 @@ public class GUIFacebookScreenshotMode : MonoBehaviour
     {
         // The banner and the other panels are hidden before capture, so only the decorators panel
         // shows in the picture.
-        MySingleton<Manager>.Instance.ads.HideBanner();
+        Manager.Instance.ads.HideBanner();
 
         guiExtension.SetBackButtonFunctionToNone();
         
@@ -144,7 +144,7 @@ public class GUIFacebookScreenshotMode : MonoBehaviour
 
     public void OnFacebookScreenshotModeInitialized()
     {
-        MySingleton<Manager>.Instance.ads.ShowBanner();
+        Manager.Instance.ads.ShowBanner();
 
         HideAllPanels();
         NGUITools.SetActive(pnScreenshotMode.gameObject, true);
@@ -184,9 +184,9 @@ public class GUIFacebookScreenshotMode : MonoBehaviour
 
             guiExtension.SetBackButtonFunctionToCancelScreenshot();
 
-            if (MySingleton<AchievementManager>.Instance.ApplyAchivement(AchievementManager.Achievement.GENERAL_SHARE_SCREENSHOT_CAR_ON_FACEBOOK)) 
+            if (AchievementManager.Instance.ApplyAchivement(AchievementManager.Achievement.GENERAL_SHARE_SCREENSHOT_CAR_ON_FACEBOOK)) 
             {
-                MySingleton<Manager>.Instance.guiGameLogic.ActiveAchievementPanel(true);
+                Manager.Instance.guiGameLogic.ActiveAchievementPanel(true);
             }
         }
         
@@ -219,7 +219,7 @@ public class GUIFacebookScreenshotMode : MonoBehaviour
         HideAllPanels();
         NGUITools.SetActive(pnScreenshotMode.gameObject, true);
 
-        MySingleton<Manager>.Instance.ads.ShowBanner();
+        Manager.Instance.ads.ShowBanner();
 
         guiExtension.SetBackButtonFunctionToCancelScreenshot();
 
@@ -252,7 +252,7 @@ public class GUIFacebookScreenshotMode : MonoBehaviour
         // whatever state it had.
         if(challengeModeManager != null && 
            challengeModeManager.IsInCircuit() && 
-           MySingleton<Manager>.Instance.challangeModeManager.currentChallange.type == ChallangeType.Radar)
+           Manager.Instance.challangeModeManager.currentChallange.type == ChallangeType.Radar)
         {
             NGUITools.SetActive(arrow, true);
         }

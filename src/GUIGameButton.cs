@@ -24,7 +24,7 @@ public class GUIGameButton : MonoBehaviour
     /// Resolved lazily on first use, so a button can exist before the manager's GUI logic has been
     /// assigned.
     /// </summary>
-    private GUIGameLogic logic { get { if (_logic == null) _logic = MySingleton<Manager>.Instance.guiGameLogic; return _logic; } }
+    private GUIGameLogic logic { get { if (_logic == null) _logic = Manager.Instance.guiGameLogic; return _logic; } }
 
     public void OnClick()
     {
@@ -89,7 +89,7 @@ public class GUIGameButton : MonoBehaviour
             // once.
             case GameButtonFunction.SettingControl: SettingsManager.ToggleControl(); logic.ReloadSettings(); break;
 
-            case GameButtonFunction.MoreCars: MySingleton<Manager>.Instance.MoreCars(); break;
+            case GameButtonFunction.MoreCars: Manager.Instance.MoreCars(); break;
             case GameButtonFunction.HideInfoPanel: logic.HidePanelInfo(); break;
 
             case GameButtonFunction.ControlArrows:  SettingsManager.SetControl(Manager.Controls.Buttons); logic.ReloadSettings(); break;
@@ -101,7 +101,7 @@ public class GUIGameButton : MonoBehaviour
             case GameButtonFunction.GoToIsland: logic.GoToIsland(); break;
 
             case GameButtonFunction.BillingRemoveAds: logic.RemoveAds(); break;
-            case GameButtonFunction.BillingRestorePurchases: MySingleton<Manager>.Instance.unibill.RestorePurchases(); break;
+            case GameButtonFunction.BillingRestorePurchases: Manager.Instance.unibill.RestorePurchases(); break;
 
             case GameButtonFunction.OpenStore: logic.OpenStore(); break;
             case GameButtonFunction.OpenCompleteTask: logic.OpenCompleteTask(); break;
@@ -124,16 +124,16 @@ public class GUIGameButton : MonoBehaviour
             case GameButtonFunction.RestartCircuitFromMenu:
                 // Expects the scene index name to split on '_' into at least four parts, with the
                 // level taken from the fourth. Fewer parts throw before the restart happens.
-                string[] LevelIndex = MySingleton<Manager>.Instance.challangeModeManager.currentChallange.GetCurrentCircuit().sceneIndex.ToString().Split('_');
-                ManagerAnalytics.instance.FireChallengeEnds(LevelIndex[3], Chronometer.GetElapsed().ToString(), MySingleton<Manager>.Instance.challangeModeManager.currentChallange.key.ToString(), MySingleton<Manager>.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, MySingleton<Manager>.Instance.levelZone.gameObject.name, "restart_leave");
+                string[] LevelIndex = Manager.Instance.challangeModeManager.currentChallange.GetCurrentCircuit().sceneIndex.ToString().Split('_');
+                ManagerAnalytics.instance.FireChallengeEnds(LevelIndex[3], Chronometer.GetElapsed().ToString(), Manager.Instance.challangeModeManager.currentChallange.key.ToString(), Manager.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, Manager.Instance.levelZone.gameObject.name, "restart_leave");
                 // Resume runs before Retry, so the game is unpaused before the circuit restarts.
                 logic.Resume();
                 logic.Retry();
                 break;
 
             case GameButtonFunction.BackToGameFromMenu:
-                string[] LevelIndexBack = MySingleton<Manager>.Instance.challangeModeManager.currentChallange.GetCurrentCircuit().sceneIndex.ToString().Split('_');
-                ManagerAnalytics.instance.FireChallengeEnds(LevelIndexBack[3], Chronometer.GetElapsed().ToString(), MySingleton<Manager>.Instance.challangeModeManager.currentChallange.key.ToString(), MySingleton<Manager>.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, MySingleton<Manager>.Instance.levelZone.gameObject.name, "pause_leave");
+                string[] LevelIndexBack = Manager.Instance.challangeModeManager.currentChallange.GetCurrentCircuit().sceneIndex.ToString().Split('_');
+                ManagerAnalytics.instance.FireChallengeEnds(LevelIndexBack[3], Chronometer.GetElapsed().ToString(), Manager.Instance.challangeModeManager.currentChallange.key.ToString(), Manager.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, Manager.Instance.levelZone.gameObject.name, "pause_leave");
                 // Same order as the restart case: unpause first, then return to the game.
                 logic.Resume();
                 logic.BackToGame();
@@ -146,39 +146,39 @@ public class GUIGameButton : MonoBehaviour
             case GameButtonFunction.ShowAllLeaderboards:
                 // A new handler is added on every click and never removed, so the scores are
                 // reported once for each earlier click.
-                MySingleton<Manager>.Instance.gameServicesManager.loginSucceedBeforeShowAllLeaderboardEvent += () =>
+                Manager.Instance.gameServicesManager.loginSucceedBeforeShowAllLeaderboardEvent += () =>
                 {
-                    MySingleton<Manager>.Instance.challangeManager.ReportAllScoresWhenLoginSucceed();
+                    Manager.Instance.challangeManager.ReportAllScoresWhenLoginSucceed();
                 };
-                MySingleton<Manager>.Instance.gameServicesManager.ShowAllLeaderboardOrLogin();
+                Manager.Instance.gameServicesManager.ShowAllLeaderboardOrLogin();
                 break;
 
             //Screenshot Mode
             case GameButtonFunction.ScreenshotMode:
-                ManagerAnalytics.instance.FirePhotoMode(MySingleton<Manager>.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, "action_phase", MySingleton<Manager>.Instance.levelZone.gameObject.name);
+                ManagerAnalytics.instance.FirePhotoMode(Manager.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, "action_phase", Manager.Instance.levelZone.gameObject.name);
 
                 // Screenshot mode is refused in multiplayer, and a notice is shown instead.
-                if (MySingleton<Manager>.Instance.gameMode != Manager.GameMode.Multiplayer)
+                if (Manager.Instance.gameMode != Manager.GameMode.Multiplayer)
                 {
                     GUIFacebookScreenshotMode.Instance().ScreenshotMode();
-                    NGUITools.SetActive(MySingleton<Manager>.Instance.guiChallangeModeLogic.pnActivationZone.gameObject, false);
+                    NGUITools.SetActive(Manager.Instance.guiChallangeModeLogic.pnActivationZone.gameObject, false);
                 }
                 else
                 {
-                    MySingleton<Manager>.Instance.notificationManager.RequestNotificationOK(Localization.Get("multiplayer_classic_no_available"), "OK");
+                    Manager.Instance.notificationManager.RequestNotificationOK(Localization.Get("multiplayer_classic_no_available"), "OK");
                 }
                 break;
             case GameButtonFunction.CancelScreenshot:
-                NGUITools.SetActive(MySingleton<Manager>.Instance.guiCurrentLogic.pnAchievements, false);
+                NGUITools.SetActive(Manager.Instance.guiCurrentLogic.pnAchievements, false);
                 GUIFacebookScreenshotMode.Instance().CancelScreenshot();
 				// The checkpoint is re-enabled only when there is one, because not every mode uses
 				// checkpoints.
-				if (MySingleton<Manager>.Instance.gameLogic.checkPointPrefab)
-					MySingleton<Manager>.Instance.gameLogic.checkPointPrefab.SetActive (true);
+				if (Manager.Instance.gameLogic.checkPointPrefab)
+					Manager.Instance.gameLogic.checkPointPrefab.SetActive (true);
 
                 break;
             case GameButtonFunction.TakeScreenshot:
-                NGUITools.SetActive(MySingleton<Manager>.Instance.guiCurrentLogic.pnAchievements, false);
+                NGUITools.SetActive(Manager.Instance.guiCurrentLogic.pnAchievements, false);
                 GUIFacebookScreenshotMode.Instance().TakeScreenshot();
                 break;
             case GameButtonFunction.ResumeScreenshot:

@@ -255,7 +255,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
         int maxBadPings = 10;
 
 
-        while (MySingleton<Manager>.Instance.networkManager.connected)
+        while (Manager.Instance.networkManager.connected)
         {
             int thisPing = PhotonNetwork.GetPing();
             if (thisPing > maxPing)
@@ -269,10 +269,10 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
             }
             if (badPings >= maxBadPings)
             {
-                MySingleton<Manager>.Instance.connection.connectionLost = true;
-                MySingleton<Manager>.Instance.connection.lostInGame =
-                    MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Multiplayer;
-                MySingleton<Manager>.Instance.connection.connectionLostCause =
+                Manager.Instance.connection.connectionLost = true;
+                Manager.Instance.connection.lostInGame =
+                    Manager.Instance.gameMode == Manager.GameMode.Multiplayer;
+                Manager.Instance.connection.connectionLostCause =
                     DisconnectionCause.LatencyTooHigh;
                 PhotonNetwork.Disconnect();
                 BackToMenu();
@@ -385,14 +385,14 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 	/// hidden last.
 	/// </summary>
 	public void PreInitMode() {
-		GUIFacebookScreenshotMode.Instance().SetTarget(MySingleton<Manager>.Instance.gameLogic.currentCar);
+		GUIFacebookScreenshotMode.Instance().SetTarget(Manager.Instance.gameLogic.currentCar);
 
-		MySingleton<Manager>.Instance.ads.DisableAdsFromChallange();
+		Manager.Instance.ads.DisableAdsFromChallange();
 
-		_lastCamera = MySingleton<Manager>.Instance.gameLogic.currentCar.GetComponent<CarCameras>().Current();
+		_lastCamera = Manager.Instance.gameLogic.currentCar.GetComponent<CarCameras>().Current();
 		_lastCamera.gameObject.SetActive(false);
 
-		if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Checkpoint) {
+		if (Manager.Instance.gameMode == Manager.GameMode.Checkpoint) {
 			CheckpointLogic checkpoint = FindObjectOfType<CheckpointLogic>();
 			if (checkpoint != null) {
 				checkpoint.gameObject.SetActive(false);
@@ -413,9 +413,9 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 		_lastCamera.gameObject.SetActive(true);
 		_lastCamera = null;
 		
-		MySingleton<Manager>.Instance.ads.EnableAds();
+		Manager.Instance.ads.EnableAds();
 
-		if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Checkpoint) {
+		if (Manager.Instance.gameMode == Manager.GameMode.Checkpoint) {
 			CheckpointLogic checkpoint = FindObjectOfType<CheckpointLogic>();
 			if (checkpoint != null) {
 				checkpoint.gameObject.SetActive(true);
@@ -433,7 +433,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 	/// is active.
 	/// </summary>
 	public Camera GetCurrentCamera() {
-		return MySingleton<Manager>.Instance.gameLogic.currentCar.GetComponent<CarCameras>().FixedCameras[0];
+		return Manager.Instance.gameLogic.currentCar.GetComponent<CarCameras>().FixedCameras[0];
     }
     #endregion
 
@@ -443,7 +443,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     private void Awake()
     {
-        MySingleton<Manager>.Instance.guiGameLogic = this;
+        Manager.Instance.guiGameLogic = this;
 		if (facebookScreenshotModeAvaialable) {
 			AwakeFacebookScreenshotMode();
 		}
@@ -460,7 +460,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 
         MainCameraGame2 = GameObject.Find("MainCamera");
         NGUITools.SetActive(btLights.gameObject, true);
-        logic = MySingleton<Manager>.Instance.gameLogic;
+        logic = Manager.Instance.gameLogic;
         logic.steer = steeringWheel.GetComponent<CarSteeringWheel>();
 
 		SetActiveCollectables();
@@ -468,11 +468,11 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 		logic.guiLogic = this;
         HideRemoveAdsButtonIfBought();
 		
-		ads = MySingleton<Manager>.Instance.ads;
+		ads = Manager.Instance.ads;
 		ads.PnAdsComing = pnAds;
 		ads.LbTime = lbTimeAd;
 
-		MySingleton<Manager>.Instance.carUnlockedId = -1;
+		Manager.Instance.carUnlockedId = -1;
 
         logic.musicAudioSource.volume = SettingsManager.GetMusicVolume();
 
@@ -484,7 +484,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 		UpdateGUI();
         ads.EnableAds();
 
-        if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Multiplayer && exclusiveNetworkElements)
+        if (Manager.Instance.gameMode == Manager.GameMode.Multiplayer && exclusiveNetworkElements)
         {
             exclusiveNetworkElements.SetActive(true);
             StartCoroutine(CheckPing());
@@ -535,7 +535,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     {
         // Mirrors OnEnable: the starter-pack handler is removed and the half-second unlock polling
         // stops while the screen is disabled.
-        MySingleton<Manager>.Instance.billingManager.StarterPackBoughtEvent -= StarterPackWasBought;
+        Manager.Instance.billingManager.StarterPackBoughtEvent -= StarterPackWasBought;
         CancelInvoke("CheckForNewCarAvailable");
         StopCoroutine("RefreshCrono");
     }
@@ -548,7 +548,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 	/// </summary>
 	protected override void OnEnable()
     {
-        MySingleton<Manager>.Instance.billingManager.StarterPackBoughtEvent += StarterPackWasBought;  
+        Manager.Instance.billingManager.StarterPackBoughtEvent += StarterPackWasBought;  
         HideRemoveAdsButtonIfBought();
 
         base.OnEnable();
@@ -605,12 +605,12 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 
         // Converter formats metersDrove in the unit chosen by the player; the two flags differ
         // from the ones used for the pause screen's total distance.
-        lbOdometer.text = Converter.MetersToCurrentUnits(MySingleton<Manager>.Instance.stats.metersDrove, false, true);
+        lbOdometer.text = Converter.MetersToCurrentUnits(Manager.Instance.stats.metersDrove, false, true);
         
         // The radar arrow copies the camera pointer's rotation only while a Radar challenge is the
         // one in the activation zone. The Unity boolean check on arrowTransform skips scenes
         // without an arrow.
-        if (arrowTransform && MySingleton<Manager>.Instance.gameLogic.challangeInProgress && MySingleton<Manager>.Instance.challangeModeManager.GetChallangeInActivationZone().key == ChallangeKey.Radar)
+        if (arrowTransform && Manager.Instance.gameLogic.challangeInProgress && Manager.Instance.challangeModeManager.GetChallangeInActivationZone().key == ChallangeKey.Radar)
         {
             arrowTransform.localRotation = cameraPointerTransform.localRotation;
         }
@@ -637,7 +637,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     public void UpdateCredits()
     {
-        lbTotalDistance.text = Converter.MetersToCurrentUnits(MySingleton<Manager>.Instance.stats.metersDrove, true, true);
+        lbTotalDistance.text = Converter.MetersToCurrentUnits(Manager.Instance.stats.metersDrove, true, true);
         lbCredits.text = Unibiller.GetCurrencyBalance("credits").ToString();
     }
     
@@ -655,13 +655,13 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     private void NextCarToUnlock()
     {
-        InfoCar[] cars = MySingleton<Manager>.Instance.carsInfoPrefabs;
+        InfoCar[] cars = Manager.Instance.carsInfoPrefabs;
 
         for (int i = 0; i != cars.Length; ++i)
         {
             InfoCar car = cars[i];
             
-            if (car.id != 1 && !car.isBought && !car.purchasable && car.price > MySingleton<Manager>.Instance.stats.metersDrove)
+            if (car.id != 1 && !car.isBought && !car.purchasable && car.price > Manager.Instance.stats.metersDrove)
             {
                 nextCarByDistance = car;
                 carUnlocked = i;
@@ -711,20 +711,20 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     public void UnlockThisCar(InfoCar infoCar)
     {
-        if (MySingleton<Manager>.Instance.stats.metersDrove >= infoCar.price && infoCar.price>0)
+        if (Manager.Instance.stats.metersDrove >= infoCar.price && infoCar.price>0)
         {
-            if (!infoCar.isCollectable || (infoCar.isCollectable && MySingleton<Manager>.Instance.stats.AllCollectedForThisCar(infoCar)))
+            if (!infoCar.isCollectable || (infoCar.isCollectable && Manager.Instance.stats.AllCollectedForThisCar(infoCar)))
             {
                 infoCar.isBought = true;
-                MySingleton<Manager>.Instance.carUnlockedId = infoCar.id;
+                Manager.Instance.carUnlockedId = infoCar.id;
 
                 if (!infoCar.isCollectable) {
                     ManagerAnalytics.instance.FireCarUnlocked(infoCar.idName, "km");
-                } else if (infoCar.isCollectable && MySingleton<Manager>.Instance.stats.AllCollectedForThisCar(infoCar)) {
+                } else if (infoCar.isCollectable && Manager.Instance.stats.AllCollectedForThisCar(infoCar)) {
                     ManagerAnalytics.instance.FireCarUnlocked(infoCar.idName, "km_and_blueprints");
                 }
 
-                spUnlockedCar.GetComponent<UISprite>().atlas = MySingleton<Manager>.Instance.atlasCar;
+                spUnlockedCar.GetComponent<UISprite>().atlas = Manager.Instance.atlasCar;
                 spUnlockedCar.GetComponent<UISprite>().spriteName = infoCar.iconName;
 
                 NGUITools.SetActive(pnCarUnlocked.gameObject, true);
@@ -736,7 +736,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
         {
             if (infoCar.isCollectable)
             {
-                MySingleton<Manager>.Instance.stats.AllCollectedForThisCar(infoCar);
+                Manager.Instance.stats.AllCollectedForThisCar(infoCar);
             }
         }
     }
@@ -747,11 +747,11 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     public  void ShowCollectablePanel(Collectables.CollectableType collectableType)
     {
-        int id = MySingleton<Manager>.Instance.stats.collectablesCounter[collectableType].Count;
-        int max = MySingleton<Manager>.Instance.stats.maxCollectables[collectableType].Count;
+        int id = Manager.Instance.stats.collectablesCounter[collectableType].Count;
+        int max = Manager.Instance.stats.maxCollectables[collectableType].Count;
         lbCollectablesLeft.text = String.Format("{0}/{1}", id, max);
 
-        spCollectableLeft.atlas = MySingleton<Manager>.Instance.atlasCar;
+        spCollectableLeft.atlas = Manager.Instance.atlasCar;
         spCollectableLeft.spriteName = Collectables.GetIconNameFor(collectableType);
 
         NGUITools.SetActiveSelf(pnCollectablesLeft.gameObject, true);
@@ -800,7 +800,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     public  void DisableNewCarAvailable()
     {
-        MySingleton<Manager>.Instance.carUnlockedId = -1;
+        Manager.Instance.carUnlockedId = -1;
         NGUITools.SetActive(pnCarUnlocked.gameObject, false);
     }
 
@@ -890,7 +890,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 
         PauseWithNoAds();
 
-        if (pauseAdsCounter % MySingleton<Manager>.Instance.remoteConfiguration.timesPausedBeforePauseAd == 0)
+        if (pauseAdsCounter % Manager.Instance.remoteConfiguration.timesPausedBeforePauseAd == 0)
         {
             PutAd();
         }
@@ -905,11 +905,11 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     public void PauseWithNoAds()
     {
-        MySingleton<Manager>.Instance.stats.SaveDataIntoPlayerPrefs();
-        MySingleton<Manager>.Instance.carUnlockedId = -1;
+        Manager.Instance.stats.SaveDataIntoPlayerPrefs();
+        Manager.Instance.carUnlockedId = -1;
 
-        MySingleton<Manager>.Instance.paused = true;
-        if (MySingleton<Manager>.Instance.starterPackPanelIsActive)
+        Manager.Instance.paused = true;
+        if (Manager.Instance.starterPackPanelIsActive)
         {
             backButton.function = GUIGameButton.GameButtonFunction.CloseStartingPackPopup;
         }
@@ -921,7 +921,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
         // Runs after the branch above so an offer shown now can take over the back button.
         UpdateOfferPanel();
         AudioListener.volume = 0f;
-        if (MySingleton<Manager>.Instance.gameMode != Manager.GameMode.Multiplayer)
+        if (Manager.Instance.gameMode != Manager.GameMode.Multiplayer)
         {
             Time.timeScale = 0f;
         }
@@ -934,7 +934,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
         NGUITools.SetActive(pnPause.gameObject, true);
         NGUITools.SetActive(pnHud.gameObject, false);
 
-        if (MySingleton<Manager>.Instance.gameLogic.challangeInProgress)
+        if (Manager.Instance.gameLogic.challangeInProgress)
         {
             guiChallangeMode.ShowPause();
         }
@@ -947,8 +947,8 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     public  void Resume()
     {
-        MySingleton<Manager>.Instance.starterPopUpAlreadySeen = false;
-        MySingleton<Manager>.Instance.paused = false;
+        Manager.Instance.starterPopUpAlreadySeen = false;
+        Manager.Instance.paused = false;
 
         backButton.function = GUIGameButton.GameButtonFunction.Pause;
         ShowHUD();
@@ -957,13 +957,13 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
         SettingsManager.SetMusicVolume(btSliderVolume.value);
         logic.musicAudioSource.volume = SettingsManager.GetMusicVolume();
 
-        if (MySingleton<Manager>.Instance.gameLogic.challangeInProgress)
+        if (Manager.Instance.gameLogic.challangeInProgress)
         {
             guiChallangeMode.ResumePause();
 
-            if (MySingleton<Manager>.Instance.challangeModeManager.currentChallange.type == ChallangeType.Crashable)
+            if (Manager.Instance.challangeModeManager.currentChallange.type == ChallangeType.Crashable)
             {
-                MySingleton<Manager>.Instance.guiChallangeModeLogic.crashableChallengeManager.ResumeChronometer();
+                Manager.Instance.guiChallangeModeLogic.crashableChallengeManager.ResumeChronometer();
             }
         }
 
@@ -1003,7 +1003,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 
     public  void ShowLoading()
     {
-		Instantiate(MySingleton<Manager>.Instance.UIRootLoading);
+		Instantiate(Manager.Instance.UIRootLoading);
     }
 
     /// <summary>
@@ -1020,31 +1020,31 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 
         StopCoroutine("waitme");
 
-        if (MySingleton<Manager>.Instance.gameLogic.challangeInProgress)
+        if (Manager.Instance.gameLogic.challangeInProgress)
         {
-            string sceneString = MySingleton<Manager>.Instance.challangeModeManager.currentChallange.GetCurrentCircuit().sceneIndex.ToString ();
+            string sceneString = Manager.Instance.challangeModeManager.currentChallange.GetCurrentCircuit().sceneIndex.ToString ();
             string[] sceneIndexParts = sceneString.Split('_');
 
 
-            ManagerAnalytics.instance.FireChallengeEnds(sceneIndexParts[3], Chronometer.GetElapsed().ToString(), MySingleton<Manager>.Instance.challangeModeManager.currentChallange.key.ToString(), MySingleton<Manager>.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, MySingleton<Manager>.Instance.levelZone.gameObject.name, "car_unlocked_leave");
+            ManagerAnalytics.instance.FireChallengeEnds(sceneIndexParts[3], Chronometer.GetElapsed().ToString(), Manager.Instance.challangeModeManager.currentChallange.key.ToString(), Manager.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, Manager.Instance.levelZone.gameObject.name, "car_unlocked_leave");
         }
         else
         {
-            ManagerAnalytics.instance.FireBackToMenu(MySingleton<Manager>.Instance.gameMode.ToString(), MySingleton<Manager>.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, MySingleton<Manager>.Instance.levelZone.gameObject.name);
+            ManagerAnalytics.instance.FireBackToMenu(Manager.Instance.gameMode.ToString(), Manager.Instance.gameLogic.instantiatedCar.GetComponent<InfoCar>().idName, Manager.Instance.levelZone.gameObject.name);
         }
 
         Time.timeScale = 1f;
         AudioListener.volume = 1f;
 
-        MySingleton<Manager>.Instance.paused = false;
+        Manager.Instance.paused = false;
         ShowLoading();
 
-        MySingleton<Manager>.Instance.starterPopUpAlreadySeen = false;
+        Manager.Instance.starterPopUpAlreadySeen = false;
 
         // Leaving a multiplayer game leaves the room and the server too.
-        if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Multiplayer)
+        if (Manager.Instance.gameMode == Manager.GameMode.Multiplayer)
         {
-            MySingleton<Manager>.Instance.connection.Disconnect(DisconnectionCause.DisconnectByClient);
+            Manager.Instance.connection.Disconnect(DisconnectionCause.DisconnectByClient);
         }
 
         Application.LoadLevel(1);
@@ -1055,7 +1055,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     public void BackToMenuWithAd()
     {
-        MySingleton<Manager>.Instance.ads.ShowAdmobOrHeyzap(false, MySingleton<Manager>.Instance.remoteConfiguration.admobAdplacementGarage, MySingleton<Manager>.Instance.remoteConfiguration.globalAdplacementGarage);
+        Manager.Instance.ads.ShowAdmobOrHeyzap(false, Manager.Instance.remoteConfiguration.admobAdplacementGarage, Manager.Instance.remoteConfiguration.globalAdplacementGarage);
         BackToMenu();
     }
 
@@ -1080,7 +1080,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
         controlsAccelButton.defaultColor = GUIGameLogic.COLOR_DARK_GRAY;
         controlsArrowsButton.defaultColor = GUIGameLogic.COLOR_DARK_GRAY;
 
-        switch (MySingleton<Manager>.Instance.controls)
+        switch (Manager.Instance.controls)
         {
             case Manager.Controls.Buttons:
                 {
@@ -1127,8 +1127,8 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     public void HideRemoveAdsButtonIfBought()
     {
-        if (Unibiller.GetPurchaseCount(MySingleton<Manager>.Instance.billingManager.removeAdsPurchaseId) > 0 || Unibiller.GetPurchaseCount(MySingleton<Manager>.Instance.billingManager.removeAdsOfferPurchaseId) > 0
-            || Unibiller.GetPurchaseCount(MySingleton<Manager>.Instance.billingManager.starterPackOfferId) > 0)
+        if (Unibiller.GetPurchaseCount(Manager.Instance.billingManager.removeAdsPurchaseId) > 0 || Unibiller.GetPurchaseCount(Manager.Instance.billingManager.removeAdsOfferPurchaseId) > 0
+            || Unibiller.GetPurchaseCount(Manager.Instance.billingManager.starterPackOfferId) > 0)
         {
             NGUITools.SetActive(btRemoveAds, false);
             NGUITools.SetActive(btRemoveAdsOffer, false);
@@ -1151,7 +1151,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
         }
         NGUITools.SetActive(btRemoveAdsOffer, false);
 
-        if (MySingleton<Manager>.Instance.starterPackPanelIsActive)
+        if (Manager.Instance.starterPackPanelIsActive)
         {
             backButton.function = GUIGameButton.GameButtonFunction.CloseStartingPackPopup;
             return;
@@ -1169,15 +1169,15 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     public void RemoveAds()
     {
         ManagerAnalytics.instance.FireIAPClicked("remove_ads", "pause");
-        MySingleton<Manager>.Instance.currentLoadingPurchasePanel = Instantiate(MySingleton<Manager>.Instance.pnLoadingPurchase) as GameObject;
-        PurchasableItem removeAds = Unibiller.GetPurchasableItemById(MySingleton<Manager>.Instance.billingManager.removeAdsPurchaseId);
-        MySingleton<Manager>.Instance.unibill.InitiatePurchase(removeAds);
+        Manager.Instance.currentLoadingPurchasePanel = Instantiate(Manager.Instance.pnLoadingPurchase) as GameObject;
+        PurchasableItem removeAds = Unibiller.GetPurchasableItemById(Manager.Instance.billingManager.removeAdsPurchaseId);
+        Manager.Instance.unibill.InitiatePurchase(removeAds);
     }
     public void RemoveAdsOffer()
     {
-        MySingleton<Manager>.Instance.currentLoadingPurchasePanel = Instantiate(MySingleton<Manager>.Instance.pnLoadingPurchase) as GameObject;
-        PurchasableItem removeAdsOffer = Unibiller.GetPurchasableItemById(MySingleton<Manager>.Instance.billingManager.removeAdsOfferPurchaseId);
-        MySingleton<Manager>.Instance.unibill.InitiatePurchase(removeAdsOffer);
+        Manager.Instance.currentLoadingPurchasePanel = Instantiate(Manager.Instance.pnLoadingPurchase) as GameObject;
+        PurchasableItem removeAdsOffer = Unibiller.GetPurchasableItemById(Manager.Instance.billingManager.removeAdsOfferPurchaseId);
+        Manager.Instance.unibill.InitiatePurchase(removeAdsOffer);
         backButton.function = GUIGameButton.GameButtonFunction.Resume;
 
     }
@@ -1195,7 +1195,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     public void GoToGarage()
     {
-        MySingleton<Manager>.Instance.carUnlockedId = nextCarByDistance.id;
+        Manager.Instance.carUnlockedId = nextCarByDistance.id;
         BackToMenu();
     }
 
@@ -1210,7 +1210,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     {
         if (nextCarByDistance)
         {
-            spNextCar.atlas = MySingleton<Manager>.Instance.atlasCar;
+            spNextCar.atlas = Manager.Instance.atlasCar;
             spNextCar.spriteName = nextCarByDistance.iconName;
             lbToUnlock.text = Localization.Get(TO_UNLOCK);
 
@@ -1229,14 +1229,14 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
             {
                 // Clamped at zero, so a reached price shows 0 left and the check below marks the
                 // row done.
-                float meters = Mathf.Max(nextCarByDistance.price - MySingleton<Manager>.Instance.stats.metersDrove, 0);
+                float meters = Mathf.Max(nextCarByDistance.price - Manager.Instance.stats.metersDrove, 0);
                 string result = Converter.MetersToCurrentUnits(meters, true, true);
 
                 lbDistance.text = string.Format(Localization.Get("distanceLeft"), result);
 
                 if (meters <= 0)
                 {
-                    if (!MySingleton<Manager>.Instance.isNewGUI)
+                    if (!Manager.Instance.isNewGUI)
                     {
                         spDistanceTick.GetComponent<UISprite>().spriteName = "checkbox_marked";
                     }
@@ -1248,7 +1248,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
                 }
                 else
                 {
-                    if (!MySingleton<Manager>.Instance.isNewGUI)
+                    if (!Manager.Instance.isNewGUI)
                     {
                         spDistanceTick.GetComponent<UISprite>().spriteName = "checkbox_not_marked";
                     }
@@ -1264,12 +1264,12 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 
             if (nextCarByDistance.collectableType != Collectables.CollectableType.None)
             {
-                lbCollectables.text = string.Format(Localization.Get("collectablesLeft"), MySingleton<Manager>.Instance.stats.GetCollectablesRemainingForThisCar(nextCarByDistance));
+                lbCollectables.text = string.Format(Localization.Get("collectablesLeft"), Manager.Instance.stats.GetCollectablesRemainingForThisCar(nextCarByDistance));
                 spMiniCar.spriteName = Collectables.GetIconNameFor(nextCarByDistance.collectableType);
 
-                if (MySingleton<Manager>.Instance.stats.AllCollectedForThisCar(nextCarByDistance))
+                if (Manager.Instance.stats.AllCollectedForThisCar(nextCarByDistance))
                 {
-                    if (!MySingleton<Manager>.Instance.isNewGUI)
+                    if (!Manager.Instance.isNewGUI)
                     {
                         spCollectablesTick.GetComponent<UISprite>().spriteName = "checkbox_marked";
                     }
@@ -1281,7 +1281,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
                 }
                 else
                 {
-                    if (!MySingleton<Manager>.Instance.isNewGUI)
+                    if (!Manager.Instance.isNewGUI)
                     {
                         spCollectablesTick.GetComponent<UISprite>().spriteName = "checkbox_not_marked";
                     }
@@ -1316,11 +1316,11 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     public void GoToIsland()
     {
-        if (MySingleton<Manager>.Instance.platform == Manager.Platform.GooglePlay)
+        if (Manager.Instance.platform == Manager.Platform.GooglePlay)
         {
             Application.OpenURL("market://details?id=" + ISLAND_ID);
         }
-        else if (MySingleton<Manager>.Instance.platform == Manager.Platform.Amazon)
+        else if (Manager.Instance.platform == Manager.Platform.Amazon)
         {
             Application.OpenURL("amzn://apps/android?p=" + ISLAND_ID);
         }
@@ -1329,11 +1329,11 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     public void GoToExtremeCarDriving()
     {
         Debug.Log("GoToExtremeCarDriving");
-        if (MySingleton<Manager>.Instance.platform == Manager.Platform.GooglePlay)
+        if (Manager.Instance.platform == Manager.Platform.GooglePlay)
         {
             Application.OpenURL("market://details?id=" + EXTREME_CAR_ID_GOOGLEPLAY);
         }
-        else if (MySingleton<Manager>.Instance.platform == Manager.Platform.Amazon)
+        else if (Manager.Instance.platform == Manager.Platform.Amazon)
         {
             Application.OpenURL("amzn://apps/android?p=" + EXTREME_CAR_ID_AMAZON);
         }
@@ -1342,11 +1342,11 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     public void GoToExtremeSUVDriving()
     {
         Debug.Log("GoToExtremeSUVDriving");
-        if (MySingleton<Manager>.Instance.platform == Manager.Platform.GooglePlay)
+        if (Manager.Instance.platform == Manager.Platform.GooglePlay)
         {
             Application.OpenURL("market://details?id=" + EXTREME_SUV_ID_GOOGLEPLAY);
         }
-        else if (MySingleton<Manager>.Instance.platform == Manager.Platform.Amazon)
+        else if (Manager.Instance.platform == Manager.Platform.Amazon)
         {
             Application.OpenURL("amzn://apps/android?p=" + EXTREME_SUV_ID_AMAZON);
         }
@@ -1360,10 +1360,10 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     private void PutAd()
     {
-        MySingleton<Manager>.Instance.adsFromPause = true;
-        MySingleton<Manager>.Instance.ads.RestartCounter();
-        MySingleton<Manager>.Instance.ads.CancelPnMsg();
-        MySingleton<Manager>.Instance.ads.ShowAdmobOrHeyzap(false, MySingleton<Manager>.Instance.remoteConfiguration.admobAdplacementPause, MySingleton<Manager>.Instance.remoteConfiguration.globalAdplacementPause);
+        Manager.Instance.adsFromPause = true;
+        Manager.Instance.ads.RestartCounter();
+        Manager.Instance.ads.CancelPnMsg();
+        Manager.Instance.ads.ShowAdmobOrHeyzap(false, Manager.Instance.remoteConfiguration.admobAdplacementPause, Manager.Instance.remoteConfiguration.globalAdplacementPause);
     }
 
     #region units
@@ -1379,9 +1379,9 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
         RefreshUnits();
         RefreshGUI();
 
-        if (MySingleton<Manager>.Instance.isChallangeAvailable)
+        if (Manager.Instance.isChallangeAvailable)
         {
-            MySingleton<Manager>.Instance.guiChallangeModeLogic.UpdateChallangeUnitLabels();
+            Manager.Instance.guiChallangeModeLogic.UpdateChallangeUnitLabels();
         }
     }
 
@@ -1391,11 +1391,11 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     private void RefreshGUI()
     {
-        lbTotalDistance.text = Converter.MetersToCurrentUnits(MySingleton<Manager>.Instance.stats.metersDrove, true, true);
+        lbTotalDistance.text = Converter.MetersToCurrentUnits(Manager.Instance.stats.metersDrove, true, true);
 
         if (nextCarByDistance)
         {
-            string distanceResult = Converter.MetersToCurrentUnits(Mathf.Max(nextCarByDistance.price - MySingleton<Manager>.Instance.stats.metersDrove, 0), true, true);
+            string distanceResult = Converter.MetersToCurrentUnits(Mathf.Max(nextCarByDistance.price - Manager.Instance.stats.metersDrove, 0), true, true);
             lbDistance.text = string.Format(Localization.Get("distanceLeft"), distanceResult);
         }
     }
@@ -1406,7 +1406,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     private void RefreshUnits()
     {
-        switch (MySingleton<Manager>.Instance.units)
+        switch (Manager.Instance.units)
         {
             case SettingsManager.Units.KMH:
                 {
@@ -1435,12 +1435,12 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 
     public void PlayHorn(bool isPressed)
     {
-        MySingleton<Manager>.Instance.gameLogic.PlayHorn(isPressed);
+        Manager.Instance.gameLogic.PlayHorn(isPressed);
     }
 
     public void SwitchCarLights()
     {
-        MySingleton<Manager>.Instance.gameLogic.SwitchCarLights();
+        Manager.Instance.gameLogic.SwitchCarLights();
     }
 
     #region billing_callback_implementations
@@ -1516,13 +1516,13 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     public void InviteFriends()
     {
-        if (MySingleton<Manager>.Instance.facebookManager.isLoggedIn)
+        if (Manager.Instance.facebookManager.isLoggedIn)
         {
-            MySingleton<Manager>.Instance.facebookManager.InviteFriends();;
+            Manager.Instance.facebookManager.InviteFriends();;
         }
         else
         {
-            MySingleton<Manager>.Instance.facebookManager.Login(OnLoginSuccess, OnLoginCancel, OnLoginFailed);
+            Manager.Instance.facebookManager.Login(OnLoginSuccess, OnLoginCancel, OnLoginFailed);
         }
     }
 
@@ -1536,7 +1536,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 
     private void OnLoginSuccess()
     {
-        MySingleton<Manager>.Instance.facebookManager.InviteFriends();
+        Manager.Instance.facebookManager.InviteFriends();
     }
 
     /// <summary>
@@ -1562,7 +1562,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
                 DestroyImmediate(pnProgressPanelReference);
                 pnProgressPanelReference=null;
             }
-            pnProgressPanelReference = Instantiate(MySingleton<Manager>.Instance.pnProgresPanel) as GameObject;
+            pnProgressPanelReference = Instantiate(Manager.Instance.pnProgresPanel) as GameObject;
             pnProgressPanelReference.transform.localScale = Vector3.one;
             pnProgressPanelReference.GetComponentInChildren<UIAchievementsBehaviour>().SetCamera(MainCameraGame2);
 
@@ -1592,7 +1592,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
         if (spStore) NGUITools.SetActive(spStore.gameObject, true);
   
         NGUITools.SetActive(pnStarterPack.gameObject, false);
-        MySingleton<Manager>.Instance.starterPackPanelIsActive = false;
+        Manager.Instance.starterPackPanelIsActive = false;
         if (packsGrid) packsGrid.Reposition();
         
         StopCoroutine("RefreshCrono");  
@@ -1605,7 +1605,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     public void StarterPackWasBought()
     {
         HideStarterPack();
-        MySingleton<Manager>.Instance.starterPackBought = true;
+        Manager.Instance.starterPackBought = true;
     }
 
     /// <summary>
@@ -1616,7 +1616,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     {
         NGUITools.SetActive(pnStarterPack.gameObject, false);
         backButton.function = GUIGameButton.GameButtonFunction.Resume;
-        MySingleton<Manager>.Instance.starterPackPanelIsActive = false;
+        Manager.Instance.starterPackPanelIsActive = false;
     }
 
     /// <summary>
@@ -1648,7 +1648,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     private IEnumerator RefreshCrono()
     {
-        starterPackTime = MySingleton<Manager>.Instance.localChrono.GetRemainingUnescaled(MySingleton<Manager>.Instance.startingTime);
+        starterPackTime = Manager.Instance.localChrono.GetRemainingUnescaled(Manager.Instance.startingTime);
         
 
         while (starterPackTime > 0)
@@ -1656,24 +1656,24 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
             UpdateColorSprite();
             if (starterPackTime > SettingsManager.STARTER_PACK_2ND_STEP)
             {
-                lbCounterofferPopup.color = MySingleton<Manager>.Instance.cronoColors[0];
-                lbCronoStarterPackPacks.color = MySingleton<Manager>.Instance.cronoColors[0];
+                lbCounterofferPopup.color = Manager.Instance.cronoColors[0];
+                lbCronoStarterPackPacks.color = Manager.Instance.cronoColors[0];
             }
             else if (starterPackTime > SettingsManager.STARTER_PACK_3ND_STEP && starterPackTime <= SettingsManager.STARTER_PACK_2ND_STEP)
             {
-                lbCounterofferPopup.color = MySingleton<Manager>.Instance.cronoColors[1];
-                lbCronoStarterPackPacks.color = MySingleton<Manager>.Instance.cronoColors[1];
+                lbCounterofferPopup.color = Manager.Instance.cronoColors[1];
+                lbCronoStarterPackPacks.color = Manager.Instance.cronoColors[1];
             }
             else
             {
-                lbCounterofferPopup.color = MySingleton<Manager>.Instance.cronoColors[2];
-                lbCronoStarterPackPacks.color = MySingleton<Manager>.Instance.cronoColors[2];
+                lbCounterofferPopup.color = Manager.Instance.cronoColors[2];
+                lbCronoStarterPackPacks.color = Manager.Instance.cronoColors[2];
             }
             lbCounterofferPopup.text = Converter.SecondsToHhMmSs(starterPackTime);
             lbCronoStarterPackPacks.text = Converter.SecondsToHhMmSs(starterPackTime);
 
            
-            starterPackTime = MySingleton<Manager>.Instance.localChrono.GetRemainingUnescaled(MySingleton<Manager>.Instance.startingTime);
+            starterPackTime = Manager.Instance.localChrono.GetRemainingUnescaled(Manager.Instance.startingTime);
             yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds (1));
         }
         SettingsManager.SetStarterPackBoughtOrEnded(true);

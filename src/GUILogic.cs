@@ -18,7 +18,7 @@ public abstract class GUILogic : MonoBehaviour
 	{
 		// Registering here on enable makes the most recently enabled screen logic the one the
 		// manager routes callbacks to.
-		MySingleton<Manager>.Instance.guiCurrentLogic = this;
+		Manager.Instance.guiCurrentLogic = this;
 		uiRoot = transform.root.gameObject;
 		// The root is taken from the transform hierarchy, so a screen not parented under a UIRoot
 		// is only logged and never becomes the current UI root.
@@ -28,7 +28,7 @@ public abstract class GUILogic : MonoBehaviour
 		}
 		else
 		{
-			MySingleton<Manager>.Instance.currentUIRoot = uiRoot;
+			Manager.Instance.currentUIRoot = uiRoot;
 		}
 		// Frees assets left over from the previous screen each time a screen logic is enabled.
 		Resources.UnloadUnusedAssets();
@@ -104,13 +104,13 @@ public abstract class GUILogic : MonoBehaviour
 	{
 		if (title != null && title != string.Empty)
 		{
-			MySingleton<Manager>.Instance.storeInitData.titleInfo = title;
+			Manager.Instance.storeInitData.titleInfo = title;
 		}
 		if (info != null && info != string.Empty)
 		{
-			MySingleton<Manager>.Instance.storeInitData.textInfo = info;
+			Manager.Instance.storeInitData.textInfo = info;
 		}
-		MySingleton<Manager>.Instance.storeInitData.InfoStore = true;
+		Manager.Instance.storeInitData.InfoStore = true;
 		OpenStore(null);
 	}
 
@@ -120,15 +120,15 @@ public abstract class GUILogic : MonoBehaviour
 	/// </summary>
 	public void OpenStore(Unibill.PurchaseEvent purchase = null)
 	{
-		if (MySingleton<Manager>.Instance.storeInitData.storeAlreadyLoaded)
+		if (Manager.Instance.storeInitData.storeAlreadyLoaded)
 		{
 			return;
 		}
-		MySingleton<Manager>.Instance.storeInitData.storeAlreadyLoaded = true;
-		MySingleton<Manager>.Instance.storeInitData.lastSceneLoaded = Application.loadedLevel;
-		if (MySingleton<Manager>.Instance.guiGameLogic != null)
+		Manager.Instance.storeInitData.storeAlreadyLoaded = true;
+		Manager.Instance.storeInitData.lastSceneLoaded = Application.loadedLevel;
+		if (Manager.Instance.guiGameLogic != null)
 		{
-			MySingleton<Manager>.Instance.guiGameLogic.ActivePauseMenu(false);
+			Manager.Instance.guiGameLogic.ActivePauseMenu(false);
 		}
 		Application.LoadLevelAdditive(Manager.SCENE_STORE);
 	}
@@ -139,28 +139,28 @@ public abstract class GUILogic : MonoBehaviour
 	/// </summary>
 	public void ExitStore()
 	{
-		if (MySingleton<Manager>.Instance.guiGameLogic != null)
+		if (Manager.Instance.guiGameLogic != null)
 		{
-			MySingleton<Manager>.Instance.guiGameLogic.ActivePauseMenu(true);
+			Manager.Instance.guiGameLogic.ActivePauseMenu(true);
 		}
-		if (MySingleton<Manager>.Instance.guiStoreLogic.mainCamera)
+		if (Manager.Instance.guiStoreLogic.mainCamera)
 		{
-			NGUITools.SetActive(MySingleton<Manager>.Instance.guiStoreLogic.mainCamera.gameObject, true);
+			NGUITools.SetActive(Manager.Instance.guiStoreLogic.mainCamera.gameObject, true);
 		}
-		MySingleton<Manager>.Instance.storeInitData.storeAlreadyLoaded = false;
-		if (MySingleton<Manager>.Instance.guiStoreLogic.mainCamera)
+		Manager.Instance.storeInitData.storeAlreadyLoaded = false;
+		if (Manager.Instance.guiStoreLogic.mainCamera)
 		{
-			MySingleton<Manager>.Instance.guiStoreLogic.mainCamera.enabled = true;
+			Manager.Instance.guiStoreLogic.mainCamera.enabled = true;
 			// Cleared after re-enabling so a second exit does not touch the same camera again.
-			MySingleton<Manager>.Instance.guiStoreLogic.mainCamera = null;
+			Manager.Instance.guiStoreLogic.mainCamera = null;
 		}
 		GameObject store = GameObject.Find(Manager.SCENE_STORE_NAME_FOR_DESTROY);
 		if (store)
 		{
 			Object.Destroy(store);
 		}
-		MySingleton<Manager>.Instance.storeInitData.storeFromCarPacks = false;
-		MySingleton<Manager>.Instance.alreadyLoaded = false;
+		Manager.Instance.storeInitData.storeFromCarPacks = false;
+		Manager.Instance.alreadyLoaded = false;
 	}
 
 	/// <summary>
@@ -172,19 +172,19 @@ public abstract class GUILogic : MonoBehaviour
 		switch (category)
 		{
 		case AchievementManager.AchievementCategory.MULTIPLAYER:
-			if (!MySingleton<Manager>.Instance.multiplayerShowedAchievements && !MySingleton<AchievementManager>.Instance.IsCategoryCompleted(AchievementManager.AchievementCategory.MULTIPLAYER))
+			if (!Manager.Instance.multiplayerShowedAchievements && !AchievementManager.Instance.IsCategoryCompleted(AchievementManager.AchievementCategory.MULTIPLAYER))
 			{
 				NGUITools.SetActive(pnAchievements, true);
 				pnAchievements.GetComponent<AchievementsPanel>().Init(category);
-				MySingleton<Manager>.Instance.multiplayerShowedAchievements = true;
+				Manager.Instance.multiplayerShowedAchievements = true;
 			}
 			break;
 		case AchievementManager.AchievementCategory.GENERAL:
-			if (!MySingleton<Manager>.Instance.generalShowedAchievements && !MySingleton<AchievementManager>.Instance.IsCategoryCompleted(AchievementManager.AchievementCategory.GENERAL))
+			if (!Manager.Instance.generalShowedAchievements && !AchievementManager.Instance.IsCategoryCompleted(AchievementManager.AchievementCategory.GENERAL))
 			{
 				NGUITools.SetActive(pnAchievements, true);
 				pnAchievements.GetComponent<AchievementsPanel>().Init(category);
-				MySingleton<Manager>.Instance.generalShowedAchievements = true;
+				Manager.Instance.generalShowedAchievements = true;
 			}
 			break;
 		}

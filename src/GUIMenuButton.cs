@@ -87,7 +87,7 @@ public class GUIMenuButton : MonoBehaviour
 			// looked up again from the Manager rather than reused.
 			if(_logic == null)
 			{
-				_logic = MySingleton<Manager>.Instance.guiMenuLogic;
+				_logic = Manager.Instance.guiMenuLogic;
 			}
 			return _logic;
 		}
@@ -162,8 +162,8 @@ public class GUIMenuButton : MonoBehaviour
 		case MenuButtonFunction.RestorePurchases:
 			// The flag is set true before the Unibill restore starts and is set false again by
 			// OpenStore, so it records which of those two paths ran last.
-			MySingleton<Manager>.Instance.restorePurchases = true;
-			MySingleton<Manager>.Instance.unibill.RestorePurchases();
+			Manager.Instance.restorePurchases = true;
+			Manager.Instance.unibill.RestorePurchases();
 			break;
 		case MenuButtonFunction.ShowCar:
 			// Needs a CarButtonInfo on this same object, or the next line throws. After the car at
@@ -180,7 +180,7 @@ public class GUIMenuButton : MonoBehaviour
 			break;
 		case MenuButtonFunction.OpenStore:
 			logic.HidePurchaseInfoPanel();
-			MySingleton<Manager>.Instance.restorePurchases = false;
+			Manager.Instance.restorePurchases = false;
 			logic.OpenStore(null);
 			break;
 		case MenuButtonFunction.PurchaseCar:
@@ -196,7 +196,7 @@ public class GUIMenuButton : MonoBehaviour
 			logic.OpenPackStore(InfoCar.PurchasablePack.none);
 			// The flag is set after OpenPackStore returns, so that call still sees the previous
 			// value.
-			MySingleton<Manager>.Instance.guiMenuLogic.openingPackStoreFromGaraje = true;
+			Manager.Instance.guiMenuLogic.openingPackStoreFromGaraje = true;
 			break;
 		case MenuButtonFunction.OpenDailyRewards:
 			logic.OpenDailyRewards();

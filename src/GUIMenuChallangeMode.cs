@@ -100,11 +100,11 @@ public static class GUIMenuChallangeMode
 			{
 				infoCar.challangeExtension.LoadPlayerPref();
 			}
-			return MySingleton<Manager>.Instance.stats.AllTrialsCompleted;
+			return Manager.Instance.stats.AllTrialsCompleted;
 		case InfoCar.ChallengeRewardType.RADAR:
-			return MySingleton<Manager>.Instance.stats.AllRadarsCompleted;
+			return Manager.Instance.stats.AllRadarsCompleted;
 		case InfoCar.ChallengeRewardType.CRASHABLE:
-			return MySingleton<Manager>.Instance.stats.AllCrasheablesCompleted;
+			return Manager.Instance.stats.AllCrasheablesCompleted;
 		default:
 			return false;
 		}

@@ -45,7 +45,7 @@ public class GUIMenuLogic : GUILogic
 
 	private Manager manager
 	{
-		get { return MySingleton<Manager>.Instance; }
+		get { return Manager.Instance; }
 	}
 
 	protected override void OnEnable()

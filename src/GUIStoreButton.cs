@@ -33,7 +33,7 @@ public class GUIStoreButton : MonoBehaviour
 
 	private GUIStoreLogic logic
 	{
-		get { return MySingleton<Manager>.Instance.guiStoreLogic; }
+		get { return Manager.Instance.guiStoreLogic; }
 	}
 
 	public void OnClick()

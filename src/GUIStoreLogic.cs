@@ -1019,29 +1019,29 @@ public void ShowOffersPanel(bool show, bool isPack = false)
     {
         // The remaining time is real, unscaled time, so the countdown keeps running while the game
         // is paused. The loop ends once it reaches 0.
-        this.starterPackTime = MySingleton<Manager>.Instance.localChrono.GetRemainingUnescaled(MySingleton<Manager>.Instance.startingTime);
+        this.starterPackTime = Manager.Instance.localChrono.GetRemainingUnescaled(Manager.Instance.startingTime);
         while ((double)this.starterPackTime > 0.0)
         {
             // The color steps from cronoColors[0] to [1] to [2] as time falls below the 2nd and
             // 3rd step thresholds.
             if ((double)this.starterPackTime > (double)SettingsManager.STARTER_PACK_2ND_STEP)
             {
-                this.lbCounterofferPopup.color = MySingleton<Manager>.Instance.cronoColors[0];
-                this.lbCounterofferStore.color = MySingleton<Manager>.Instance.cronoColors[0];
+                this.lbCounterofferPopup.color = Manager.Instance.cronoColors[0];
+                this.lbCounterofferStore.color = Manager.Instance.cronoColors[0];
             }
             else if ((double)this.starterPackTime > (double)SettingsManager.STARTER_PACK_3ND_STEP && (double)this.starterPackTime <= (double)SettingsManager.STARTER_PACK_2ND_STEP)
             {
-                this.lbCounterofferPopup.color = MySingleton<Manager>.Instance.cronoColors[1];
-                this.lbCounterofferStore.color = MySingleton<Manager>.Instance.cronoColors[1];
+                this.lbCounterofferPopup.color = Manager.Instance.cronoColors[1];
+                this.lbCounterofferStore.color = Manager.Instance.cronoColors[1];
             }
             else
             {
-                this.lbCounterofferPopup.color = MySingleton<Manager>.Instance.cronoColors[2];
-                this.lbCounterofferStore.color = MySingleton<Manager>.Instance.cronoColors[2];
+                this.lbCounterofferPopup.color = Manager.Instance.cronoColors[2];
+                this.lbCounterofferStore.color = Manager.Instance.cronoColors[2];
             }
             this.lbCounterofferPopup.text = Converter.SecondsToHhMmSs(this.starterPackTime);
             this.lbCounterofferStore.text = Converter.SecondsToHhMmSs(this.starterPackTime);
-            this.starterPackTime = MySingleton<Manager>.Instance.localChrono.GetRemainingUnescaled(MySingleton<Manager>.Instance.startingTime);
+            this.starterPackTime = Manager.Instance.localChrono.GetRemainingUnescaled(Manager.Instance.startingTime);
             // Waits in real seconds, so a timeScale of 0 does not stall the countdown.
             yield return this.StartCoroutine(CoroutineUtil.WaitForRealSeconds(1f));
         }

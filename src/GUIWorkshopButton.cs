@@ -21,7 +21,7 @@ public class GUIWorkshopButton : MonoBehaviour
 
 	private GUIWorkshopLogic logic
 	{
-		get { return MySingleton<Manager>.Instance.guiWorkshopLogic; }
+		get { return Manager.Instance.guiWorkshopLogic; }
 	}
 
 	public void OnClick()

@@ -23,12 +23,12 @@ public class GUIWorkshopLogic : GUILogic
 	protected override void OnEnable()
 	{
 		base.OnEnable();
-		MySingleton<Manager>.Instance.guiWorkshopLogic = this;
+		Manager.Instance.guiWorkshopLogic = this;
 	}
 
 	void Start()
 	{
-		Manager manager = MySingleton<Manager>.Instance;
+		Manager manager = Manager.Instance;
 		InfoCar info = manager.carsInfoPrefabs[manager.GetIndexArrayPosFromId(manager.indexCurrentCar)];
 		currentCar = Instantiate(Resources.Load(info.idName) as GameObject) as GameObject;
 		if (carPosition != null)
@@ -89,11 +89,11 @@ public class GUIWorkshopLogic : GUILogic
 	/// </summary>
 	public void ShowVideoRewardForPaint()
 	{
-		if (!MySingleton<Manager>.Instance.ads.heyzapController.IsVideoRewardAvailable())
+		if (!Manager.Instance.ads.heyzapController.IsVideoRewardAvailable())
 		{
 			return;
 		}
-		MySingleton<Manager>.Instance.ads.heyzapController.ShowVideoReward(MySingleton<Manager>.Instance.taskManager.taskWatchVideoForPaint);
+		Manager.Instance.ads.heyzapController.ShowVideoReward(Manager.Instance.taskManager.taskWatchVideoForPaint);
 	}
 
 	public override void OnVideoRewardsFinished(Task task)
@@ -106,7 +106,7 @@ public class GUIWorkshopLogic : GUILogic
 
 	public void BackToDriving()
 	{
-		MySingleton<Manager>.Instance.returningFromWorkshop = true;
+		Manager.Instance.returningFromWorkshop = true;
 		Application.LoadLevel(Manager.SCENE_GAME);
 	}
 }

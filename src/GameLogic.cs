@@ -217,12 +217,12 @@ public class GameLogic : MonoBehaviour
     {
         // The player car is spawned over the network first. The follow-up steps wait a frame so
         // they see that car.
-        MySingleton<Manager>.Instance.networkGame.InstantiatePlayerCar();
+        Manager.Instance.networkGame.InstantiatePlayerCar();
         StartCoroutine(DisableOfflineElements());
         StartCoroutine(InitGame());
 
         //This should be happen after the player is instantiated
-        if (MySingleton<Manager>.Instance.networkGame.miniGameSelected != MiniGameLogic.MiniGameType.None)
+        if (Manager.Instance.networkGame.miniGameSelected != MiniGameLogic.MiniGameType.None)
         {
             StartCoroutine(InitializeMiniGame());
         }
@@ -236,7 +236,7 @@ public class GameLogic : MonoBehaviour
     {
         yield return null;
 
-        MySingleton<Manager>.Instance.networkGame.DisableOfflineElements();
+        Manager.Instance.networkGame.DisableOfflineElements();
     }
 
     /// <summary>
@@ -247,7 +247,7 @@ public class GameLogic : MonoBehaviour
     {
         yield return null;
 
-        MySingleton<Manager>.Instance.networkGame.InitializeMiniGame();
+        Manager.Instance.networkGame.InitializeMiniGame();
     }
 
     void Awake()
@@ -255,13 +255,13 @@ public class GameLogic : MonoBehaviour
         mainArrowPointer.gameObject.SetActive(false);
         // The loading UI must exist before InstantiateCar, because InitGame hides rootLoading when
         // it finishes.
-        rootLoading = Instantiate(MySingleton<Manager>.Instance.UIRootLoading) as GameObject;
+        rootLoading = Instantiate(Manager.Instance.UIRootLoading) as GameObject;
         carComponents = new List<Transform>();
         flares = new List<Billboard>();
 
         // The manager reference is registered before the car is built, because the car's own setup
         // (FindGameLogic) looks it up.
-        MySingleton<Manager>.Instance.gameLogic = this;
+        Manager.Instance.gameLogic = this;
 
         // This starts InitGame, except in network play, where InitializeNetworkGame starts it for
         // the network car.
@@ -277,21 +277,21 @@ public class GameLogic : MonoBehaviour
 
     void Start()
     {
-        if (MySingleton<Manager>.Instance.guiGameLogic && MySingleton<Manager>.Instance.guiGameLogic.exclusiveFreeElements && MySingleton<Manager>.Instance.guiGameLogic.exclusiveNetworkElements)
+        if (Manager.Instance.guiGameLogic && Manager.Instance.guiGameLogic.exclusiveFreeElements && Manager.Instance.guiGameLogic.exclusiveNetworkElements)
         {
-            MySingleton<Manager>.Instance.guiGameLogic.exclusiveFreeElements.SetActive(true);
+            Manager.Instance.guiGameLogic.exclusiveFreeElements.SetActive(true);
         }
 
-        if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Multiplayer)
+        if (Manager.Instance.gameMode == Manager.GameMode.Multiplayer)
         {
             // The car made in Awake gives way to the one instantiated over the network.
             DestroyInstantiatedCar();
-            MySingleton<Manager>.Instance.networkManager.OnAIMPlayerConnected += OnAIMPlayerConnected;
+            Manager.Instance.networkManager.OnAIMPlayerConnected += OnAIMPlayerConnected;
             InitializeNetworkGame();
         }
 
-        MySingleton<Manager>.Instance.stats.DistanceInitData();
-        MySingleton<Manager>.Instance.taskManager.StartingSaveDataRewardsLoop();
+        Manager.Instance.stats.DistanceInitData();
+        Manager.Instance.taskManager.StartingSaveDataRewardsLoop();
 
         CarSettings settings = currentCar.GetComponent<CarSettings>();       
         settings.abs = true;
@@ -317,24 +317,24 @@ public class GameLogic : MonoBehaviour
     {
         // During shutdown the manager may already be gone; it is checked first so stats are not
         // saved against a missing instance.
-        if (MySingleton<Manager>.Instance == null)
+        if (Manager.Instance == null)
         {
             return;
         }
 
-        if (MySingleton<Manager>.Instance.stats != null)
+        if (Manager.Instance.stats != null)
         {
-            MySingleton<Manager>.Instance.stats.SaveDataIntoPlayerPrefs();
+            Manager.Instance.stats.SaveDataIntoPlayerPrefs();
         }
 
-        if (MySingleton<Manager>.Instance.taskManager != null)
+        if (Manager.Instance.taskManager != null)
         {
-            MySingleton<Manager>.Instance.taskManager.CancelSaveDataRewardsLoop();
+            Manager.Instance.taskManager.CancelSaveDataRewardsLoop();
         }
 
-        if (MySingleton<Manager>.Instance.networkManager != null)
+        if (Manager.Instance.networkManager != null)
         {
-            MySingleton<Manager>.Instance.networkManager.OnAIMPlayerConnected -= OnAIMPlayerConnected;
+            Manager.Instance.networkManager.OnAIMPlayerConnected -= OnAIMPlayerConnected;
         }
     }
 
@@ -342,7 +342,7 @@ public class GameLogic : MonoBehaviour
     {
         if (!pause)
         {
-            MySingleton<Manager>.Instance.AdsEnded();
+            Manager.Instance.AdsEnded();
         }
     }
 
@@ -351,9 +351,9 @@ public class GameLogic : MonoBehaviour
     /// </summary>
     public void InitLogic()
     {
-        if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Checkpoint)
+        if (Manager.Instance.gameMode == Manager.GameMode.Checkpoint)
         {
-            checkPointPrefab = Instantiate(MySingleton<Manager>.Instance.checkPointPrefab) as GameObject;
+            checkPointPrefab = Instantiate(Manager.Instance.checkPointPrefab) as GameObject;
             ReloadCheckPoints();
         }
     }
@@ -369,9 +369,9 @@ public class GameLogic : MonoBehaviour
         // The previously shown checkpoint is hidden before the current one is shown. If both
         // indices are equal, it ends up visible.
         NGUITools.SetActive(sorted[logic.actualIndex].gameObject, false);
-        NGUITools.SetActive(sorted[MySingleton<Manager>.Instance.currentCheckPoint].gameObject, true);
+        NGUITools.SetActive(sorted[Manager.Instance.currentCheckPoint].gameObject, true);
 
-        logic.actualIndex = MySingleton<Manager>.Instance.currentCheckPoint;
+        logic.actualIndex = Manager.Instance.currentCheckPoint;
     }
 
     /// <summary>
@@ -721,7 +721,7 @@ public class GameLogic : MonoBehaviour
 
         // 3.6 converts m/s to km/h and 2.237 converts m/s to mph. Both are then doubled, so 10 m/s
         // shows as 72 km/h or 44 mph. The cast truncates.
-        if (MySingleton<Manager>.Instance.units == SettingsManager.Units.KMH)
+        if (Manager.Instance.units == SettingsManager.Units.KMH)
         {
             // Convert this speed in MS to KM/H
             return (int)Mathf.Abs(speedMS * 3.6f * 2f);
@@ -781,10 +781,10 @@ public class GameLogic : MonoBehaviour
     /// <param name="deltaMeters"></param>
     public void Driving(float deltaMeters)
     {
-        MySingleton<Manager>.Instance.stats.IncrementMetersDrove(deltaMeters);
+        Manager.Instance.stats.IncrementMetersDrove(deltaMeters);
 
         // add it to the Daily Task 
-        MySingleton<Manager>.Instance.taskManager.taskDistance1.AddProgress(deltaMeters);
+        Manager.Instance.taskManager.taskDistance1.AddProgress(deltaMeters);
     }
 
     /// <summary>
@@ -795,11 +795,11 @@ public class GameLogic : MonoBehaviour
     public void GoToWorkshop(InfoWorkshop infoWorkshop)
     {
         guiLogic.ShowLoading();
-        MySingleton<Manager>.Instance.currentWorkshopId = infoWorkshop.Id;
+        Manager.Instance.currentWorkshopId = infoWorkshop.Id;
 
-        if (MySingleton<Manager>.Instance.levelZone)
+        if (Manager.Instance.levelZone)
         {
-            MySingleton<Manager>.Instance.currentLevelZoneName = MySingleton<Manager>.Instance.levelZone.nameSceneZone;
+            Manager.Instance.currentLevelZoneName = Manager.Instance.levelZone.nameSceneZone;
         }
         Application.LoadLevel(Manager.SCENE_WORKSHOP);
     }
@@ -809,7 +809,7 @@ public class GameLogic : MonoBehaviour
     /// </summary>
     public void InstantiateCar()
     {
-        InfoCar info = MySingleton<Manager>.Instance.carsInfoPrefabs[MySingleton<Manager>.Instance.GetIndexArrayPosFromId(MySingleton<Manager>.Instance.indexCurrentCar)];
+        InfoCar info = Manager.Instance.carsInfoPrefabs[Manager.Instance.GetIndexArrayPosFromId(Manager.Instance.indexCurrentCar)];
 
         instantiatedCar = Instantiate(Resources.Load(info.idName) as GameObject) as GameObject;
 
@@ -826,7 +826,7 @@ public class GameLogic : MonoBehaviour
         carComponents = new List<Transform>();
         carControl.FindGameLogic();
 
-        if (MySingleton<Manager>.Instance.gameMode != Manager.GameMode.Multiplayer)
+        if (Manager.Instance.gameMode != Manager.GameMode.Multiplayer)
         {
             StartCoroutine(InitGame());
         }
@@ -869,14 +869,14 @@ public class GameLogic : MonoBehaviour
         // A fresh start places the car at the first spawn point, except in Multiplayer, where
         // placement is left to the network spawn. A return from the workshop places it at that
         // workshop's door instead.
-        if (!MySingleton<Manager>.Instance.returningFromWorkshop)
+        if (!Manager.Instance.returningFromWorkshop)
         {
             if (firstLevelZone != null)
             {
                 firstLevelZone.ForceLoadLevel();
             }
 
-            if (MySingleton<Manager>.Instance.gameMode != Manager.GameMode.Multiplayer)
+            if (Manager.Instance.gameMode != Manager.GameMode.Multiplayer)
             {
                 instantiatedCar.transform.position = firstSpawnPoint.transform.position;
                 instantiatedCar.transform.rotation = firstSpawnPoint.transform.rotation;
@@ -885,14 +885,14 @@ public class GameLogic : MonoBehaviour
         else
         {
             // The flag is cleared before any waiting, so a later scene load spawns normally.
-            MySingleton<Manager>.Instance.returningFromWorkshop = false;
+            Manager.Instance.returningFromWorkshop = false;
         
             if (allZones != null && allZones.Length > 0)
             {
                 //We need first load the zone the second time only browse the actual id world building
                 foreach (LevelZone zone in allZones)
                 {
-                    if (zone.nameSceneZone == MySingleton<Manager>.Instance.currentLevelZoneName)
+                    if (zone.nameSceneZone == Manager.Instance.currentLevelZoneName)
                     {
                         zone.ForceLoadLevel();
                         // A frame is waited so the force-loaded zone exists before GameObject.Find
@@ -904,7 +904,7 @@ public class GameLogic : MonoBehaviour
                         foreach (InfoWorkshop infoWorkshop in infoWorkshopArray)
                         {
                             // If no workshop id matches, the car stays where it was instantiated.
-                            if (infoWorkshop.Id == MySingleton<Manager>.Instance.currentWorkshopId)
+                            if (infoWorkshop.Id == Manager.Instance.currentWorkshopId)
                             {
                                 Transform spawnPoint = infoWorkshop.gameObject.GetComponent<WorkshopDoorLogic>().spawnPoint;
                                 instantiatedCar.transform.position = spawnPoint.position;
@@ -921,7 +921,7 @@ public class GameLogic : MonoBehaviour
 
                 foreach (InfoWorkshop infoWorkshop in infoWorkshopArray)
                 {
-                    if (infoWorkshop.Id == MySingleton<Manager>.Instance.currentWorkshopId)
+                    if (infoWorkshop.Id == Manager.Instance.currentWorkshopId)
                     {
                         Transform spawnPoint = infoWorkshop.gameObject.GetComponent<WorkshopDoorLogic>().spawnPoint;
                         instantiatedCar.transform.position = spawnPoint.position;
@@ -1222,7 +1222,7 @@ public class GameLogic : MonoBehaviour
         // harmless because instantiatedCar is already null.
         DestroyInstantiatedCar();
 
-        InfoCar info = MySingleton<Manager>.Instance.carsInfoPrefabs[MySingleton<Manager>.Instance.GetIndexArrayPosFromId(MySingleton<Manager>.Instance.indexCurrentCar)];
+        InfoCar info = Manager.Instance.carsInfoPrefabs[Manager.Instance.GetIndexArrayPosFromId(Manager.Instance.indexCurrentCar)];
 
         InstantiateCar(info, vehicleCamera);
     }
@@ -1259,26 +1259,26 @@ public class GameLogic : MonoBehaviour
     public void OnAIMPlayerConnected(NetworkPlayer networkPlayer)
     {
         // Friend achievements are skipped in the MultiplayerDriving selection.
-        if (MySingleton<Manager>.Instance.selectedGame != Manager.SelectedGame.MultiplayerDriving)
+        if (Manager.Instance.selectedGame != Manager.SelectedGame.MultiplayerDriving)
         {
             int numberPlayersFriends = 0;
             // Each player in the room is checked once, so the count is the friends in the room.
             // The full-room achievement asks for every other place of a full room to hold one.
-            for (int i = 0; i < MySingleton<Manager>.Instance.networkManager.playersCount; i++)
+            for (int i = 0; i < Manager.Instance.networkManager.playersCount; i++)
             {
-                if (MySingleton<Manager>.Instance.networkFriends.IsFriend(MySingleton<Manager>.Instance.networkManager.playerList[i]))
+                if (Manager.Instance.networkFriends.IsFriend(Manager.Instance.networkManager.playerList[i]))
                 {
                     numberPlayersFriends ++;
 
                     if (numberPlayersFriends >= 1)
                     {
-                        MySingleton<AchievementManager>.Instance.ApplyAchivement(AchievementManager.Achievement.MULTIPLAYER_PLAY_FACEBOOK_FRIEND);
-                        MySingleton<Manager>.Instance.guiGameLogic.ActiveAchievementPanel(true);
+                        AchievementManager.Instance.ApplyAchivement(AchievementManager.Achievement.MULTIPLAYER_PLAY_FACEBOOK_FRIEND);
+                        Manager.Instance.guiGameLogic.ActiveAchievementPanel(true);
 
-                        if (numberPlayersFriends >= MySingleton<Manager>.Instance.connection.maxPlayersPerRoom - 1)
+                        if (numberPlayersFriends >= Manager.Instance.connection.maxPlayersPerRoom - 1)
                         {
-                            MySingleton<AchievementManager>.Instance.ApplyAchivement(AchievementManager.Achievement.MULTIPLAYER_PLAY_FACEBOOK_FRIEND_FULL_ROOM);
-                            MySingleton<Manager>.Instance.guiGameLogic.ActiveAchievementPanel(true);
+                            AchievementManager.Instance.ApplyAchivement(AchievementManager.Achievement.MULTIPLAYER_PLAY_FACEBOOK_FRIEND_FULL_ROOM);
+                            Manager.Instance.guiGameLogic.ActiveAchievementPanel(true);
                         }
                     }
                 }

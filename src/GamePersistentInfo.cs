@@ -13,7 +13,7 @@ public class GamePersistentInfo : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		MySingleton<Manager>.Instance.gameLogic.persistentCollectablesParent = collectablesAllZones;
+		Manager.Instance.gameLogic.persistentCollectablesParent = collectablesAllZones;
 	}
 
 	/// <summary>

@@ -51,7 +51,7 @@ public class GameServicesManager : MonoBehaviour
 
     void Start()
     {
-		MySingleton<Manager>.Instance.gameServicesManager = this;
+		Manager.Instance.gameServicesManager = this;
 
         _social = (ISocialLeaderboard)SocialFactory.Create(SocialType.GooglePlay);
 

@@ -50,7 +50,7 @@ public class InfoCar : MonoBehaviour {
 	public bool isBought
 	{
 		// The first catalogue car is always owned, whatever is stored.
-		get { return MySingleton<Manager>.Instance.carsInfoPrefabs[0].id == this.id || SettingsManager.IsCarBought(keyCarForSettingsManager);}
+		get { return Manager.Instance.carsInfoPrefabs[0].id == this.id || SettingsManager.IsCarBought(keyCarForSettingsManager);}
 		set { SettingsManager.SetCarBought(keyCarForSettingsManager,value); }
 	}
 	

@@ -23,35 +23,35 @@ public class InfoZone : MonoBehaviour
 	private void Start()
 	{
 		// Set on every zone load, so the last zone to start wins.
-		MySingleton<Manager>.Instance.gameLogic.actualZoneCollectablesParent = collectablesZoneParent;
-		if (MySingleton<Manager>.Instance.isChallangeAvailable)
+		Manager.Instance.gameLogic.actualZoneCollectablesParent = collectablesZoneParent;
+		if (Manager.Instance.isChallangeAvailable)
 		{
 			// Zone collectables are hidden while a challenge runs.
-			if (MySingleton<Manager>.Instance.gameLogic.challangeInProgress && collectablesZoneParent)
+			if (Manager.Instance.gameLogic.challangeInProgress && collectablesZoneParent)
 			{
 				collectablesZoneParent.SetActive(false);
 			}
-			if (MySingleton<Manager>.Instance.trafficSystem == Manager.TrafficSystem.Old)
+			if (Manager.Instance.trafficSystem == Manager.TrafficSystem.Old)
 			{
 				// The challenge AI controller is taken from the traffic prefab only with the old
 				// traffic system.
-				if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Traffic && MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab)
+				if (Manager.Instance.gameMode == Manager.GameMode.Traffic && Manager.Instance.gameLogic.instanceTraffic.trafficPrefab)
 				{
-					MySingleton<Manager>.Instance.challangeModeManager._aiContollerCity = MySingleton<Manager>.Instance.gameLogic.instanceTraffic.trafficPrefab.GetComponent<AIContoller>();
+					Manager.Instance.challangeModeManager._aiContollerCity = Manager.Instance.gameLogic.instanceTraffic.trafficPrefab.GetComponent<AIContoller>();
 				}
 			}
-			if (MySingleton<Manager>.Instance.guiGameLogic && MySingleton<Manager>.Instance.guiGameLogic.pnLevelLoading)
+			if (Manager.Instance.guiGameLogic && Manager.Instance.guiGameLogic.pnLevelLoading)
 			{
-				NGUITools.SetActive(MySingleton<Manager>.Instance.guiGameLogic.pnLevelLoading.gameObject, false);
+				NGUITools.SetActive(Manager.Instance.guiGameLogic.pnLevelLoading.gameObject, false);
 			}
-			if (MySingleton<Manager>.Instance.guiChallangeModeLogic)
+			if (Manager.Instance.guiChallangeModeLogic)
 			{
-				MySingleton<Manager>.Instance.guiChallangeModeLogic.signs = signs;
+				Manager.Instance.guiChallangeModeLogic.signs = signs;
 			}
 		}
 		// Outside a challenge, ITS traffic is rebuilt after each zone load so it covers the new
 		// geometry.
-		if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Traffic && MySingleton<Manager>.Instance.trafficSystem == Manager.TrafficSystem.ITStraffic && !MySingleton<Manager>.Instance.gameLogic.challangeInProgress)
+		if (Manager.Instance.gameMode == Manager.GameMode.Traffic && Manager.Instance.trafficSystem == Manager.TrafficSystem.ITStraffic && !Manager.Instance.gameLogic.challangeInProgress)
 		{
 			GameObject trafficActivation = GameObject.Find("TrafficITSZoneActivation");
 			if (trafficActivation != null)

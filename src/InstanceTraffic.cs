@@ -12,13 +12,13 @@ public class InstanceTraffic : MonoBehaviour
 
 	void Start()
 	{
-		if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Traffic && MySingleton<Manager>.Instance.trafficSystem == Manager.TrafficSystem.Old && trafficPrefab != null)
+		if (Manager.Instance.gameMode == Manager.GameMode.Traffic && Manager.Instance.trafficSystem == Manager.TrafficSystem.Old && trafficPrefab != null)
 		{
 			trafficPrefab = Instantiate(trafficPrefab) as GameObject;
 			trafficPrefab.GetComponent<AIContoller>().InstantiateCars();
-			if (MySingleton<Manager>.Instance.gameLogic.trafficModeInstantiater != null)
+			if (Manager.Instance.gameLogic.trafficModeInstantiater != null)
 			{
-				MySingleton<Manager>.Instance.gameLogic.trafficModeInstantiater.SetActive(true);
+				Manager.Instance.gameLogic.trafficModeInstantiater.SetActive(true);
 			}
 		}
 	}

@@ -92,12 +92,12 @@ public class LevelZone : MonoBehaviour
 		}
 		if (isBigZone)
 		{
-			MySingleton<Manager>.Instance.levelZone = this;
+			Manager.Instance.levelZone = this;
 		}
 		Application.LoadLevelAdditive(nameSceneZone);
-		if (MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Multiplayer)
+		if (Manager.Instance.gameMode == Manager.GameMode.Multiplayer)
 		{
-			MySingleton<Manager>.Instance.gameLogic.SendMessage("DisableOfflineElements", null, SendMessageOptions.DontRequireReceiver);
+			Manager.Instance.gameLogic.SendMessage("DisableOfflineElements", null, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -168,14 +168,14 @@ public class LevelZone : MonoBehaviour
 	/// </summary>
 	private IEnumerator WaitingLoadingZone()
 	{
-		MySingleton<Manager>.Instance.gameLogic.guiLogic.HideHUD();
+		Manager.Instance.gameLogic.guiLogic.HideHUD();
 		Time.timeScale = 0f;
 		while (isLoading)
 		{
 			yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(0.15f));
 		}
 		Time.timeScale = 1f;
-		MySingleton<Manager>.Instance.guiGameLogic.ShowHUD();
+		Manager.Instance.guiGameLogic.ShowHUD();
 	}
 
 	/// <summary>
@@ -212,11 +212,11 @@ public class LevelZone : MonoBehaviour
 		}
 		// After this, only a big zone in ITS traffic during a challenge goes on to clear the car's
 		// traffic.
-		if (!isBigZone || MySingleton<Manager>.Instance.gameMode != Manager.GameMode.Traffic || MySingleton<Manager>.Instance.trafficSystem != Manager.TrafficSystem.ITStraffic || !MySingleton<Manager>.Instance.gameLogic.challangeInProgress)
+		if (!isBigZone || Manager.Instance.gameMode != Manager.GameMode.Traffic || Manager.Instance.trafficSystem != Manager.TrafficSystem.ITStraffic || !Manager.Instance.gameLogic.challangeInProgress)
 		{
 			return;
 		}
-		Transform trafficActivation = MySingleton<Manager>.Instance.gameLogic.instantiatedCar.transform.FindChild("TrafficITSZoneActivation");
+		Transform trafficActivation = Manager.Instance.gameLogic.instantiatedCar.transform.FindChild("TrafficITSZoneActivation");
 		if (trafficActivation != null)
 		{
 			trafficActivation.GetComponent<TrafficITSZoneActivation>().DeleteTraffic();
@@ -236,21 +236,21 @@ public class LevelZone : MonoBehaviour
 		}
 		// Fires the zone-change event only when a previous big zone was recorded; otherwise
 		// levelZone is left as it was.
-		if (isBigZone && MySingleton<Manager>.Instance != null && MySingleton<Manager>.Instance.levelZone != null)
+		if (isBigZone && Manager.Instance != null && Manager.Instance.levelZone != null)
 		{
-			string oldZoneName = MySingleton<Manager>.Instance.levelZone.gameObject.name;
-			MySingleton<Manager>.Instance.levelZone = this;
-			ManagerAnalytics.instance.FireZoneChanged(MySingleton<Manager>.Instance.levelZone.gameObject.name, oldZoneName);
+			string oldZoneName = Manager.Instance.levelZone.gameObject.name;
+			Manager.Instance.levelZone = this;
+			ManagerAnalytics.instance.FireZoneChanged(Manager.Instance.levelZone.gameObject.name, oldZoneName);
 		}
 		// First-time installs use a blocking load behind a panel, with car input reset before and
 		// after so held controls do not carry over.
 		if (needInstall && !alreadyInstalled)
 		{
-			if (MySingleton<Manager>.Instance.gameLogic != null && MySingleton<Manager>.Instance.gameLogic.guiLogic != null)
+			if (Manager.Instance.gameLogic != null && Manager.Instance.gameLogic.guiLogic != null)
 			{
-				MySingleton<Manager>.Instance.gameLogic.guiLogic.ShowChangeZonePanel();
+				Manager.Instance.gameLogic.guiLogic.ShowChangeZonePanel();
 				yield return null;
-				MySingleton<Manager>.Instance.gameLogic.ResetCarInput();
+				Manager.Instance.gameLogic.ResetCarInput();
 				yield return null;
 				Application.LoadLevelAdditive(nameSceneZone);
 				// Marked Loaded before the next frame, though the additive scene only appears at
@@ -258,9 +258,9 @@ public class LevelZone : MonoBehaviour
 				statusLevel = StatusLevel.Loaded;
 				yield return null;
 				alreadyInstalled = true;
-				MySingleton<Manager>.Instance.gameLogic.ResetCarInput();
+				Manager.Instance.gameLogic.ResetCarInput();
 				yield return null;
-				MySingleton<Manager>.Instance.gameLogic.guiLogic.ShowHUD();
+				Manager.Instance.gameLogic.guiLogic.ShowHUD();
 			}
 		}
 		else
@@ -268,7 +268,7 @@ public class LevelZone : MonoBehaviour
 			AsyncOperation asyncOperation = Application.LoadLevelAdditiveAsync(nameSceneZone);
 			if (needMiniLoading)
 			{
-				MySingleton<Manager>.Instance.gameLogic.guiLogic.ShowMiniLoading();
+				Manager.Instance.gameLogic.guiLogic.ShowMiniLoading();
 			}
 			yield return null;
 			while (!asyncOperation.isDone)
@@ -277,7 +277,7 @@ public class LevelZone : MonoBehaviour
 			}
 			if (needMiniLoading)
 			{
-				MySingleton<Manager>.Instance.gameLogic.guiLogic.HideMiniLoading();
+				Manager.Instance.gameLogic.guiLogic.HideMiniLoading();
 			}
 			yield return null;
 			// Loaded is set a frame after the operation is done and the mini loading panel is
@@ -285,9 +285,9 @@ public class LevelZone : MonoBehaviour
 			statusLevel = StatusLevel.Loaded;
 			yield return asyncOperation;
 		}
-		if (isBigZone && MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Traffic && MySingleton<Manager>.Instance.trafficSystem == Manager.TrafficSystem.ITStraffic && MySingleton<Manager>.Instance.gameLogic.challangeInProgress)
+		if (isBigZone && Manager.Instance.gameMode == Manager.GameMode.Traffic && Manager.Instance.trafficSystem == Manager.TrafficSystem.ITStraffic && Manager.Instance.gameLogic.challangeInProgress)
 		{
-			Transform trafficActivation = MySingleton<Manager>.Instance.gameLogic.instantiatedCar.transform.FindChild("TrafficITSZoneActivation");
+			Transform trafficActivation = Manager.Instance.gameLogic.instantiatedCar.transform.FindChild("TrafficITSZoneActivation");
 			if (trafficActivation != null)
 			{
 				trafficActivation.GetComponent<TrafficITSZoneActivation>().DeleteTraffic();

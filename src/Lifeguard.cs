@@ -38,13 +38,13 @@ public class Lifeguard : MonoBehaviour
 		{
 			myRigidbody.velocity = Vector3.zero;
 			myRigidbody.angularVelocity = Vector3.zero;
-			LevelZone currentZone = MySingleton<Manager>.Instance.levelZone;
+			LevelZone currentZone = Manager.Instance.levelZone;
 			// Waits two frames after stopping the body before zones are unloaded.
 			yield return null;
 			yield return null;
 			if (currentZone)
 			{
-				LevelZone.UnloadAllZones(MySingleton<Manager>.Instance.gameLogic.allZones);
+				LevelZone.UnloadAllZones(Manager.Instance.gameLogic.allZones);
 				yield return null;
 				yield return null;
 				yield return null;
@@ -55,7 +55,7 @@ public class Lifeguard : MonoBehaviour
 			}
 			myTransform.rotation = Quaternion.identity;
 			// Without a current zone the body goes back to the game's first spawn point.
-			myTransform.position = currentZone ? currentZone.spawnTransformZone.position : MySingleton<Manager>.Instance.gameLogic.firstSpawnPoint.position;
+			myTransform.position = currentZone ? currentZone.spawnTransformZone.position : Manager.Instance.gameLogic.firstSpawnPoint.position;
 		}
 		yield return new WaitForSeconds(1f);
 		if (isLifeguardActive)

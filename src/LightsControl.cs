@@ -48,7 +48,7 @@ public class LightsControl : MonoBehaviour
 	private void OnDestroy()
 	{
 		// Unsubscribes so the shared light holds no handler of a destroyed object.
-		if (MySingleton<Manager>.Instance != null && light != null)
+		if (Manager.Instance != null && light != null)
 		{
 			light.OnLightChange -= SwitchLight;
 		}

@@ -14,20 +14,20 @@ public class LookAtChekpoint : MonoBehaviour {
 	void OnEnable() { 
 		// Disables itself when no challenge is available or the GUI logic is missing, so
 		// LateUpdate never runs in that case.
-		if (!MySingleton<Manager>.Instance.isChallangeAvailable || !MySingleton<Manager>.Instance.guiGameLogic) { 
+		if (!Manager.Instance.isChallangeAvailable || !Manager.Instance.guiGameLogic) { 
 			enabled = false;
 		}else{
-			MySingleton<Manager>.Instance.guiGameLogic.cameraPointerTransform = mTrans; 
+			Manager.Instance.guiGameLogic.cameraPointerTransform = mTrans; 
 	}
 	}
 
 	void LateUpdate () 
 	{
-		if(MySingleton<Manager>.Instance.gameLogic.challangeInProgress && MySingleton<Manager>.Instance.challangeModeManager.GetChallangeInActivationZone().key == ChallangeKey.Radar
-		   && MySingleton<Manager>.Instance.guiChallangeModeLogic.radarManager)
+		if(Manager.Instance.gameLogic.challangeInProgress && Manager.Instance.challangeModeManager.GetChallangeInActivationZone().key == ChallangeKey.Radar
+		   && Manager.Instance.guiChallangeModeLogic.radarManager)
 		{
 			// Figure out the vector to the target
-			Vector3 relativePos = MySingleton<Manager>.Instance.guiChallangeModeLogic.radarManager.nextRadar.position - mTrans.position;
+			Vector3 relativePos = Manager.Instance.guiChallangeModeLogic.radarManager.nextRadar.position - mTrans.position;
 			// This is the plain distance, not the squared one.
 			float distToTarget = relativePos.magnitude;
 		

@@ -411,9 +411,9 @@ public class Manager : MySingleton<Manager>
 	/// </summary>
 	public int GetIndexArrayPosFromId(int id)
 	{
-		for(int index = 0; index < MySingleton<Manager>.Instance.carsInfoPrefabs.Length; index++)
+		for(int index = 0; index < Manager.Instance.carsInfoPrefabs.Length; index++)
 		{
-			InfoCar currentChild = MySingleton<Manager>.Instance.carsInfoPrefabs[index];
+			InfoCar currentChild = Manager.Instance.carsInfoPrefabs[index];
 			if(currentChild.id == id)
 			return index;
 		}
@@ -524,7 +524,7 @@ public class Manager : MySingleton<Manager>
 	{    
 		ads.lastTimeAds = Time.realtimeSinceStartup;
 		
-		if (MySingleton<Manager>.Instance.paused)
+		if (Manager.Instance.paused)
 		{
 			AudioListener.volume = 0;
             Time.timeScale = 0;
@@ -545,9 +545,9 @@ public class Manager : MySingleton<Manager>
 	{
 		//Podemos efectuar la obtencion de la recompensa diaria siempre ysi la 
 		//hora de internet es conocida.
-		if(MySingleton<Manager>.Instance.timeManager.HasTimeFromInternet()){
+		if(Manager.Instance.timeManager.HasTimeFromInternet()){
 			System.DateTime lastClaimedDate = SettingsManager.GetTime("keyLastDailyRewardClaimed");
-			DateTime currentTime = MySingleton<Manager>.Instance.timeManager.GetTimeFromInternetPlusLocalTimenZone();
+			DateTime currentTime = Manager.Instance.timeManager.GetTimeFromInternetPlusLocalTimenZone();
 			
 			// Uses the difference between the two calendar dates in hours. Example: claimed on day
 			// 10 and now on day 12 gives 48, which passes when the stored ticks are above 1; a
@@ -572,7 +572,7 @@ public class Manager : MySingleton<Manager>
 	/// </summary>
 	private void UpdateTaskHours()
 	{
-		MySingleton<Manager>.Instance.taskManager.taskHour.AddProgress(refreshTaskHours);
+		Manager.Instance.taskManager.taskHour.AddProgress(refreshTaskHours);
 	}
 	
 	/// <summary>

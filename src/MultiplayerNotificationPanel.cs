@@ -29,7 +29,7 @@ public class MultiplayerNotificationPanel : MonoBehaviour
 				//Localization
 				lbMessage.text = Localization.Get("multiplayernotification_roomfull");
 				//if we want to go back to Multiplayer Panel, we have to be connected in order to activate the FriendsPanel Objects
-				if(MySingleton<Manager>.Instance.networkManager.connected)
+				if(Manager.Instance.networkManager.connected)
 					btButton.function = GUIMenuButton.MenuButtonFunction.GoToMultiplayerPanel;
 				else
 					btButton.function = GUIMenuButton.MenuButtonFunction.GoToConnectingToMultiplayerModePanel;

@@ -39,8 +39,8 @@ public class MultiplayerPanel : MonoBehaviour
 	private void Start()
 	{
 		// Both subscriptions reach the Manager singleton and are removed in OnDestroy.
-		MySingleton<Manager>.Instance.networkFriends.OnRefreshFriendList += OnFriendListRefreshedCallback;
-		MySingleton<Manager>.Instance.networkManager.OnAIMJoinedLobby += OnJoinedLobbyCallback;
+		Manager.Instance.networkFriends.OnRefreshFriendList += OnFriendListRefreshedCallback;
+		Manager.Instance.networkManager.OnAIMJoinedLobby += OnJoinedLobbyCallback;
 		
 		inputNickname.value = SettingsManager.GetPlayername();
 		// Cleaning runs before the empty check, because removing symbols or bad words can leave an
@@ -50,16 +50,16 @@ public class MultiplayerPanel : MonoBehaviour
 		// The cleaned name is saved and pushed to the network player, so the stored name is always
 		// the fixed one.
 		SettingsManager.SetPlayername(inputNickname.value);
-		MySingleton<Manager>.Instance.networkManager.player.name = SettingsManager.GetPlayername();
+		Manager.Instance.networkManager.player.name = SettingsManager.GetPlayername();
 		
 		RefreshGUI();
 	}
 
 	private void Update()
 	{
-		if(MySingleton<Manager>.Instance.facebookManager != null)
+		if(Manager.Instance.facebookManager != null)
 		{
-			logged = MySingleton<Manager>.Instance.facebookManager.isLoggedIn;
+			logged = Manager.Instance.facebookManager.isLoggedIn;
 		}
 	}
 	
@@ -74,7 +74,7 @@ public class MultiplayerPanel : MonoBehaviour
 		
 		SettingsManager.SetPlayername(inputNickname.value);
 		
-		MySingleton<Manager>.Instance.networkManager.player.name = SettingsManager.GetPlayername();
+		Manager.Instance.networkManager.player.name = SettingsManager.GetPlayername();
 	}
 	
 	private void CheckNicknameIsValidAndFix()
@@ -112,7 +112,7 @@ public class MultiplayerPanel : MonoBehaviour
 		NGUITools.SetActive(btJoin, true);
 		NGUITools.SetActive(spNickname, true);
 	
-		if(MySingleton<Manager>.Instance.facebookManager.isLoggedIn)
+		if(Manager.Instance.facebookManager.isLoggedIn)
 		{
 			NGUITools.SetActive(spLoginWithFacebook, false);
 			NGUITools.SetActive(spFriends, true);
@@ -120,7 +120,7 @@ public class MultiplayerPanel : MonoBehaviour
 			NGUITools.SetActive(pnFriendList.gameObject, true);
 			
 			//Show "NO FRIENDS" if there are no friends to play with
-			if(MySingleton<Manager>.Instance.networkFriends.friends.Count == 0)
+			if(Manager.Instance.networkFriends.friends.Count == 0)
 				NGUITools.SetActive(lbNoPlayers.gameObject, true);
 		}
 		else
@@ -148,22 +148,22 @@ public class MultiplayerPanel : MonoBehaviour
 		// The panel stays hidden until one of the login callbacks calls RefreshGUI.
 		HideAll();
 		
-		MySingleton<Manager>.Instance.facebookManager.Login(LoginSuccessCallback, LoginFailedCallback, LoginCancelCallback, new GaldaRa.SocialPlugin.SocialScope[] {GaldaRa.SocialPlugin.SocialScope.Friends});
+		Manager.Instance.facebookManager.Login(LoginSuccessCallback, LoginFailedCallback, LoginCancelCallback, new GaldaRa.SocialPlugin.SocialScope[] {GaldaRa.SocialPlugin.SocialScope.Friends});
 	}
 	
 	public void LoginSuccessCallback()
 	{
 		// A new account ID means a new player identity, so the session is reconnected to take the
 		// new UPID.
-		if(SettingsManager.GetUPID() != MySingleton<Manager>.Instance.facebookManager.ID)
+		if(SettingsManager.GetUPID() != Manager.Instance.facebookManager.ID)
 		{
-			Debug.Log("Reconectando por UPID nuevo\nAnterior: "+SettingsManager.GetUPID()+"\nNuevo: "+MySingleton<Manager>.Instance.facebookManager.ID);
-			SettingsManager.SetUPID(MySingleton<Manager>.Instance.facebookManager.ID);
-			MySingleton<Manager>.Instance.networkManager.player.UPID = SettingsManager.GetUPID();
+			Debug.Log("Reconectando por UPID nuevo\nAnterior: "+SettingsManager.GetUPID()+"\nNuevo: "+Manager.Instance.facebookManager.ID);
+			SettingsManager.SetUPID(Manager.Instance.facebookManager.ID);
+			Manager.Instance.networkManager.player.UPID = SettingsManager.GetUPID();
 			
-			MySingleton<Manager>.Instance.connection.Disconnect(GaldaRa.Network.DisconnectionCause.DisconnectByServerLogic);
+			Manager.Instance.connection.Disconnect(GaldaRa.Network.DisconnectionCause.DisconnectByServerLogic);
 			
-			MySingleton<Manager>.Instance.guiMenuLogic.ShowConnectingToMultiplayerModePanel();
+			Manager.Instance.guiMenuLogic.ShowConnectingToMultiplayerModePanel();
 		}
 		else
 		{
@@ -185,7 +185,7 @@ public class MultiplayerPanel : MonoBehaviour
 	public void Logout()
 	{
 		Debug.Log("Logout");
-		MySingleton<Manager>.Instance.facebookManager.Logout();
+		Manager.Instance.facebookManager.Logout();
 		
 		// The redraw is delayed half a second so isLoggedIn has time to change after Logout.
 		StartCoroutine(WaitAndRefreshAfterLogout());
@@ -199,15 +199,15 @@ public class MultiplayerPanel : MonoBehaviour
 	
 	public void RefreshFriendsList()
 	{
-		if(MySingleton<Manager>.Instance.facebookManager.isLoggedIn)
+		if(Manager.Instance.facebookManager.isLoggedIn)
 		{
 			//RECOGEMOS LA LISTA DE AMIGOS DE FACEBOOK, LOS COMPARAMOS CON LOS QUE YA TENEMOS Y LES ENVIAMOS A TODOS UN PING
-			MySingleton<Manager>.Instance.facebookManager.RequestGameFriends(RequestGameFriendsCallback);
+			Manager.Instance.facebookManager.RequestGameFriends(RequestGameFriendsCallback);
 		}
 		else
 		{
 			// Without Facebook, only the friends already known are refreshed.
-			MySingleton<Manager>.Instance.networkFriends.RefreshOnlineFriends();
+			Manager.Instance.networkFriends.RefreshOnlineFriends();
 		}
 	}
 	
@@ -217,13 +217,13 @@ public class MultiplayerPanel : MonoBehaviour
 		{
 			// Friends are added only if not already known, so repeated refreshes do not make
 			// duplicates.
-			if(!MySingleton<Manager>.Instance.networkFriends.ContainsFBFriend(f))
+			if(!Manager.Instance.networkFriends.ContainsFBFriend(f))
 			{
 				//ADD THE FRIEND
-				MySingleton<Manager>.Instance.networkFriends.AddFriend(f);
+				Manager.Instance.networkFriends.AddFriend(f);
 			}
 		}
-		MySingleton<Manager>.Instance.networkFriends.RefreshOnlineFriends();
+		Manager.Instance.networkFriends.RefreshOnlineFriends();
 	}
 	
 	void OnJoinedLobbyCallback()
@@ -240,12 +240,12 @@ public class MultiplayerPanel : MonoBehaviour
 	
 	IEnumerator RefreshList()
 	{
-		NGUITools.SetActive(lbNoPlayers.gameObject, MySingleton<Manager>.Instance.networkFriends.friends.Count==0);
+		NGUITools.SetActive(lbNoPlayers.gameObject, Manager.Instance.networkFriends.friends.Count==0);
 		
-		foreach(GaldaRa.Network.Friend friend in MySingleton<Manager>.Instance.networkFriends.friends)
+		foreach(GaldaRa.Network.Friend friend in Manager.Instance.networkFriends.friends)
 		{
 			// The local player is in the friends list too, but gets no row.
-			if(friend.upid == MySingleton<Manager>.Instance.networkManager.player.UPID)
+			if(friend.upid == Manager.Instance.networkManager.player.UPID)
 				continue;
 			
 			AddEntry(friend);
@@ -286,10 +286,10 @@ public class MultiplayerPanel : MonoBehaviour
 	
 	private void OnDestroy()
 	{
-		if(MySingleton<Manager>.Instance != null)
+		if(Manager.Instance != null)
 		{
-			MySingleton<Manager>.Instance.networkFriends.OnRefreshFriendList -= OnFriendListRefreshedCallback;
-			MySingleton<Manager>.Instance.networkManager.OnAIMJoinedLobby -= OnJoinedLobbyCallback;
+			Manager.Instance.networkFriends.OnRefreshFriendList -= OnFriendListRefreshedCallback;
+			Manager.Instance.networkManager.OnAIMJoinedLobby -= OnJoinedLobbyCallback;
 		}	
 	}
 }

@@ -16,7 +16,7 @@ public class NetworkCarIconMarker : GaldaRa.Network.NetworkBehaviour
 	void OnEnable()
 	{
 		// Outside multiplayer the marker and this component remove themselves.
-		if(MySingleton<Manager>.Instance.gameMode != Manager.GameMode.Multiplayer)
+		if(Manager.Instance.gameMode != Manager.GameMode.Multiplayer)
 		{
 			if(iconMarker)
 				Destroy(iconMarker);
@@ -26,7 +26,7 @@ public class NetworkCarIconMarker : GaldaRa.Network.NetworkBehaviour
 	
 	public GameObject Initialize(Color color)
 	{
-		GameObject uiRoot = MySingleton<Manager>.Instance.guiGameLogic.ui3DRoot;
+		GameObject uiRoot = Manager.Instance.guiGameLogic.ui3DRoot;
 		GameObject prefab = Resources.Load("PlayerIconMarker") as GameObject;
 		iconMarker = NGUITools.AddChild(uiRoot, prefab);
 		
@@ -41,7 +41,7 @@ public class NetworkCarIconMarker : GaldaRa.Network.NetworkBehaviour
 	{
 		yield return 0;
 		
-		GameObject uiRoot = MySingleton<Manager>.Instance.guiGameLogic.ui3DRoot;
+		GameObject uiRoot = Manager.Instance.guiGameLogic.ui3DRoot;
 		
 		NetworkPlayer player = new NetworkPlayer(this.networkView.owner);
 		

@@ -17,7 +17,7 @@ public class NetworkCarInstantiater : GaldaRa.Network.NetworkBehaviour
 		//Allocate viewId's and pass it to RPC
 		int viewID = PhotonNetwork.AllocateViewID();
 
-		InfoCar selectedCarInfo = MySingleton<Manager>.Instance.carsInfoPrefabs[MySingleton<Manager>.Instance.GetIndexArrayPosFromId(MySingleton<Manager>.Instance.indexCurrentCar)];
+		InfoCar selectedCarInfo = Manager.Instance.carsInfoPrefabs[Manager.Instance.GetIndexArrayPosFromId(Manager.Instance.indexCurrentCar)];
 		
 		// AllBuffered makes late joiners receive the car too.
 		networkView.RPC("InstantiateCarEveryWhere", PhotonTargets.AllBuffered, selectedCarInfo.idName, transform.position, transform.rotation, viewID, networkView.owner);
@@ -44,11 +44,11 @@ public class NetworkCarInstantiater : GaldaRa.Network.NetworkBehaviour
 		// Only the owner's client hooks the car into game logic and the camera.
 		if(this.isMine)
 		{
-			MySingleton<Manager>.Instance.gameLogic.instantiatedCar = newCar;
-			MySingleton<Manager>.Instance.gameLogic.currentCar = newCar.transform;
-			MySingleton<Manager>.Instance.gameLogic.carControl = newCar.GetComponent<CarControl>();
-			MySingleton<Manager>.Instance.gameLogic.carSound = newCar.GetComponent<CarSound>();
-			Camera.main.GetComponent<VehicleCamera>().ChangeTarget(MySingleton<Manager>.Instance.gameLogic.currentCar);
+			Manager.Instance.gameLogic.instantiatedCar = newCar;
+			Manager.Instance.gameLogic.currentCar = newCar.transform;
+			Manager.Instance.gameLogic.carControl = newCar.GetComponent<CarControl>();
+			Manager.Instance.gameLogic.carSound = newCar.GetComponent<CarSound>();
+			Camera.main.GetComponent<VehicleCamera>().ChangeTarget(Manager.Instance.gameLogic.currentCar);
 		}
 		else
 		{

@@ -99,6 +99,6 @@ public class PanelChallengeScores : MonoBehaviour {
 		challengesList=null;
 	}
 public void GoToLeaderboardsGeneral(){
-		MySingleton<Manager>.Instance.gameServicesManager.ShowAllLeaderboardOrLogin();
+		Manager.Instance.gameServicesManager.ShowAllLeaderboardOrLogin();
 	}
 }

@@ -33,12 +33,12 @@ public class PlayerEntry : MonoBehaviour
 		
 		if(!player.isLocal)
 		{
-			bool isFacebookLoggedInLocally = MySingleton<Manager>.Instance.facebookManager.isLoggedIn;
+			bool isFacebookLoggedInLocally = Manager.Instance.facebookManager.isLoggedIn;
 			// A remote player without a Facebook login reports the UPID "none".
 			bool isRemoteFacebookLoggedIn = (player.UPID != "none");
 			
 			//check if the player's playerID is in our friends list. Could be optimized by using a distinct List container with a contains method
-			isAlreadyMyFriend = MySingleton<Manager>.Instance.networkFriends.IsFriend(player); // keep track for later updates
+			isAlreadyMyFriend = Manager.Instance.networkFriends.IsFriend(player); // keep track for later updates
 			// Despite its name, this is true only for a logged-in remote player who is not yet a
 			// friend.
 			bool isRemoteFacebookFriend = (isRemoteFacebookLoggedIn && !isAlreadyMyFriend);
@@ -62,17 +62,17 @@ public class PlayerEntry : MonoBehaviour
 	
 	public void ShowAddFriendNotification()
 	{
-		MySingleton<Manager>.Instance.guiGameLogic.playerEntrySelected = this;
-		MySingleton<Manager>.Instance.guiGameLogic.ShowAddFriendConfirmation();
+		Manager.Instance.guiGameLogic.playerEntrySelected = this;
+		Manager.Instance.guiGameLogic.ShowAddFriendConfirmation();
 	}
 	
 	public void AddThisPlayerAsFriend()
 	{
 		// The button is hidden only if the friend check passes right after the add, so it stays
 		// visible when the add has not taken effect.
-		MySingleton<Manager>.Instance.networkFriends.AddFriend(player.UPID, player.name, false);
+		Manager.Instance.networkFriends.AddFriend(player.UPID, player.name, false);
 		
-		if(MySingleton<Manager>.Instance.networkFriends.IsFriend(player))
+		if(Manager.Instance.networkFriends.IsFriend(player))
 		{
 			NGUITools.SetActive(btAddFriend.gameObject, false);
 		}
@@ -80,7 +80,7 @@ public class PlayerEntry : MonoBehaviour
 	
 	public void IgnorePlayer()
 	{
-		MySingleton<Manager>.Instance.networkGame.SetIgnorePlayer(player, true);
+		Manager.Instance.networkGame.SetIgnorePlayer(player, true);
 		
 		// The buttons follow player.isIgnored as read back after the call, so mute and unmute stay
 		// mutually exclusive.
@@ -90,7 +90,7 @@ public class PlayerEntry : MonoBehaviour
 	
 	public void UnignorePlayer()
 	{
-		MySingleton<Manager>.Instance.networkGame.SetIgnorePlayer(player, false);
+		Manager.Instance.networkGame.SetIgnorePlayer(player, false);
 		
 		NGUITools.SetActive(btMutePlayer.gameObject, !player.isIgnored);
 		NGUITools.SetActive(btUnMutePlayer.gameObject, player.isIgnored);

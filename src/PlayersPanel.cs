@@ -11,8 +11,8 @@ public class PlayersPanel : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		MySingleton<Manager>.Instance.networkManager.OnAIMPlayerConnected += OnPlayerConnectedCallback;
-		MySingleton<Manager>.Instance.networkManager.OnAIMPlayerDisconnected += OnPlayerDisconnectedCallback;
+		Manager.Instance.networkManager.OnAIMPlayerConnected += OnPlayerConnectedCallback;
+		Manager.Instance.networkManager.OnAIMPlayerDisconnected += OnPlayerDisconnectedCallback;
 	}
 
 	//forces the updating of the current player list
@@ -28,7 +28,7 @@ public class PlayersPanel : MonoBehaviour
 	   // Existing rows are destroyed first, so every refresh rebuilds the list from scratch with
 	   // no duplicates.
 	   ClearAllEntries();
-	   NetworkPlayer[] playerList = MySingleton<Manager>.Instance.networkManager.playerList;
+	   NetworkPlayer[] playerList = Manager.Instance.networkManager.playerList;
 
 	   foreach (NetworkPlayer player in playerList)
 	   {
@@ -93,10 +93,10 @@ public class PlayersPanel : MonoBehaviour
 	void OnDestroy()
 	{
 		// The manager may already be gone during scene teardown.
-		if (MySingleton<Manager>.Instance != null)
+		if (Manager.Instance != null)
 		{
-			MySingleton<Manager>.Instance.networkManager.OnAIMPlayerConnected -= OnPlayerConnectedCallback;
-			MySingleton<Manager>.Instance.networkManager.OnAIMPlayerDisconnected -= OnPlayerDisconnectedCallback;
+			Manager.Instance.networkManager.OnAIMPlayerConnected -= OnPlayerConnectedCallback;
+			Manager.Instance.networkManager.OnAIMPlayerDisconnected -= OnPlayerDisconnectedCallback;
 		}
 	}
 }

@@ -34,7 +34,7 @@ public class PnLoadingLogic : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		MySingleton<Manager>.Instance.spLoading = spLoading;
+		Manager.Instance.spLoading = spLoading;
 	}
 	
 	

@@ -9,7 +9,7 @@ public class RadarManager : MonoBehaviour
 
 	void OnEnable () 
     {
-        MySingleton<Manager>.Instance.guiChallangeModeLogic.radarManager = this; 
+        Manager.Instance.guiChallangeModeLogic.radarManager = this; 
         // Needs at least one radar, and the Manager singleton must exist when the radar manager is
         // enabled.
         nextRadar = radars[0].target;

@@ -292,7 +292,7 @@ public class RealTimeLight : MonoBehaviour {
 				DawnTimeEventSent = false;
 
 				// To force all CARS to swich LIGHTS if necesary
-				MySingleton<Manager>.Instance.gameLogic.ForceSwitchCarLights();
+				Manager.Instance.gameLogic.ForceSwitchCarLights();
 				
 			}else if(time <= 0)
 			{			

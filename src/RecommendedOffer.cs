@@ -20,9 +20,9 @@ public class RecommendedOffer : MonoBehaviour {
 	}
 
 	private void UpdateOffer() {
-		string productId = MySingleton<Manager>.Instance.billingManager.GetProductId(recommendedOffer);
+		string productId = Manager.Instance.billingManager.GetProductId(recommendedOffer);
 		billingButton.product = recommendedOffer;
-		lbRecommendedOfferCredits.text = MySingleton<Manager>.Instance.billingManager.GetCreditsAmount(productId).ToString();
+		lbRecommendedOfferCredits.text = Manager.Instance.billingManager.GetCreditsAmount(productId).ToString();
 		lbRecommendedOfferPrice.text = Unibiller.GetPurchasableItemById(productId).localizedPriceString;
 
 		// Recentering runs only when the credits label carries a UIAutoResizeLabel, and only after

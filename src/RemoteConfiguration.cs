@@ -812,11 +812,11 @@ public class RemoteConfiguration : MonoBehaviour
   private bool IsTimeToRefresh ()
   {
     //Internet time. Exact time.
-    if (MySingleton<Manager>.Instance.timeManager.HasTimeFromInternet ()) {
+    if (Manager.Instance.timeManager.HasTimeFromInternet ()) {
       // The stored value is a UTC DateTime binary; with no stored value, "0" parses to
       // DateTime.MinValue, so the span is huge and the first run always refreshes.
       DateTime lastRefresh = this.lastRefresh;
-      DateTime currentTime = MySingleton<Manager>.Instance.timeManager.GetTimeFromInternet ();
+      DateTime currentTime = Manager.Instance.timeManager.GetTimeFromInternet ();
       TimeSpan currentSpan = currentTime - lastRefresh;
       Debug.Log ("RemoteConfiguration. Hora de Internet. Tenian que pasar como minimo " + amazonRefreshRate + " horas y han pasado " + currentSpan.TotalHours + " horas.");
       // Strictly greater than: with the fallback rate of 0 hours, any positive elapsed time
@@ -872,13 +872,13 @@ public class RemoteConfiguration : MonoBehaviour
     crossPromoPausePromoted = ParsePauseCrossPromoPromoted (json);
     timeServers = ParseTimeServers (json);
     // Only hides the button; turning the flag back on in a later file does not show it again here.
-    if (!enableRateUs && MySingleton<Manager>.Instance.guiMenuLogic!=null) {
-        NGUITools.SetActive(MySingleton<Manager>.Instance.guiMenuLogic.rateButton.gameObject,false);
+    if (!enableRateUs && Manager.Instance.guiMenuLogic!=null) {
+        NGUITools.SetActive(Manager.Instance.guiMenuLogic.rateButton.gameObject,false);
     }
 
         // Copied every time a file loads, so any change the ads component made to this flag during
         // play is overwritten.
-        MySingleton<Manager>.Instance.ads.admobAdActive=MySingleton<Manager>.Instance.remoteConfiguration.startRegularWithAdmob;
+        Manager.Instance.ads.admobAdActive=Manager.Instance.remoteConfiguration.startRegularWithAdmob;
 
     // Listeners run only after every value is stored, so they always read the new settings.
     if (OnRemoteConfigurationLoad != null) {
@@ -1215,7 +1215,7 @@ public class RemoteConfiguration : MonoBehaviour
       Dictionary<string, object> crosspromo_pause_json = new Dictionary<string, object> ();
       // Read from the data field rather than from json; the two are the same object only because
       // OnConfigurationFileReceived assigns data before parsing.
-      List<object> pauseList = MySingleton<Manager>.Instance.remoteConfiguration.data [KEY_CROSSPROMO_PAUSE] as List<object>;
+      List<object> pauseList = Manager.Instance.remoteConfiguration.data [KEY_CROSSPROMO_PAUSE] as List<object>;
       // The list is wrapped back under its own key, so the stored string has the same shape as
       // fallbackCrossPromoPause, e.g. {"pause_promo":[...]}.
       crosspromo_pause_json [KEY_CROSSPROMO_PAUSE] = pauseList;
@@ -1295,7 +1295,7 @@ public class RemoteConfiguration : MonoBehaviour
       Dictionary<string, object> timeServers_json = new Dictionary<string, object> ();
       // Like the pause list, this reads the data field; with the key absent the three built-in
       // servers are kept.
-      List<object> serversList = MySingleton<Manager>.Instance.remoteConfiguration.data [KEY_TIME_SERVERS] as List<object>;
+      List<object> serversList = Manager.Instance.remoteConfiguration.data [KEY_TIME_SERVERS] as List<object>;
       timeServers_json [KEY_TIME_SERVERS] = serversList;
       jsonString = Json.Serialize (timeServers_json);
     } else {

@@ -16,6 +16,6 @@ public class RewardCar : RewardItem {
 			Debug.Log ( "REgalar COCHE" );
 		}
 		rewardCar.isBought = true;
-		MySingleton<Manager>.Instance.carUnlockedId = rewardCar.id;
+		Manager.Instance.carUnlockedId = rewardCar.id;
 	}
 }

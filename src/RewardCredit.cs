@@ -12,6 +12,6 @@ public class RewardCredit : RewardItem {
 	public override void GiveReward () {
 		// The currency id must match the one defined in the Unibill inventory.
 		Unibiller.CreditBalance ( "credits", rewardAmount );
-		MySingleton<Manager>.Instance.guiCurrentLogic.OnRewardClaimed ( this );
+		Manager.Instance.guiCurrentLogic.OnRewardClaimed ( this );
 	}
 }

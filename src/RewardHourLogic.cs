@@ -28,11 +28,11 @@ public class RewardHourLogic : MonoBehaviour {
 			
 			// Without internet time the progress stays where it was; the device clock is never
 			// used.
-			if ( MySingleton<Manager>.Instance.timeManager.HasTimeFromInternet() ) {
+			if ( Manager.Instance.timeManager.HasTimeFromInternet() ) {
 				// Progress is the seconds since the last claim. For example, 1800 s elapsed
 				// against the 3600 s target fills the bar halfway.
-				MySingleton<Manager>.Instance.taskManager.GetTask ( TaskManager.TaskId.keyTaskHourReward ).SetProgress ( 
-					( float ) MySingleton<Manager>.Instance.timeManager.GetTimeFromInternet ().Subtract ( lastTimeCollected ).TotalSeconds );
+				Manager.Instance.taskManager.GetTask ( TaskManager.TaskId.keyTaskHourReward ).SetProgress ( 
+					( float ) Manager.Instance.timeManager.GetTimeFromInternet ().Subtract ( lastTimeCollected ).TotalSeconds );
 				rewardRow.Refresh ();
 			}
 		}
@@ -42,7 +42,7 @@ public class RewardHourLogic : MonoBehaviour {
 	/// Stores the claim moment both in settings and in memory, so the next poll measures from now.
 	/// </summary>
 	public void ResetHourClaimed () {
-		System.DateTime currentTime = MySingleton<Manager>.Instance.timeManager.GetTimeFromInternet ();
+		System.DateTime currentTime = Manager.Instance.timeManager.GetTimeFromInternet ();
 		SettingsManager.SetTime ( KEY_TIME_FOR_HOUR_REWARD, currentTime );
 		lastTimeCollected = currentTime;
 	}

@@ -11,7 +11,7 @@ public class RewardPaintjob : RewardItem {
 	/// and grants nothing.
 	/// </summary>
 	public override void GiveReward () {
-		GUIWorkshopLogic workshopLogic = MySingleton<Manager>.Instance.guiCurrentLogic as GUIWorkshopLogic;
+		GUIWorkshopLogic workshopLogic = Manager.Instance.guiCurrentLogic as GUIWorkshopLogic;
 		if ( workshopLogic != null ) {
 			// The colour is saved before leaving, since BackToDriving exits the workshop.
 			workshopLogic.SaveColor ();

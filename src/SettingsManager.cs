@@ -235,26 +235,26 @@ public static class SettingsManager
     /// </summary>
     public static void ToggleControl()
     {
-        switch (MySingleton<Manager>.Instance.controls)
+        switch (Manager.Instance.controls)
         {
             case Manager.Controls.Accelerometer:
-                MySingleton<Manager>.Instance.controls = Manager.Controls.Buttons;
+                Manager.Instance.controls = Manager.Controls.Buttons;
                 break;
             case Manager.Controls.Buttons:
-                MySingleton<Manager>.Instance.controls = Manager.Controls.Wheel;
+                Manager.Instance.controls = Manager.Controls.Wheel;
                 break;
             case Manager.Controls.Wheel:
-                MySingleton<Manager>.Instance.controls = Manager.Controls.Accelerometer;
+                Manager.Instance.controls = Manager.Controls.Accelerometer;
                 break;
         }
         // Saves the enum's numeric value under the same key that GetControl reads.
-        PlayerPrefs.SetInt(CONTROL, (int) MySingleton<Manager>.Instance.controls);
+        PlayerPrefs.SetInt(CONTROL, (int) Manager.Instance.controls);
     }
 
     public static void SetControl(Manager.Controls newControl)
     {
-       MySingleton<Manager>.Instance.controls = newControl;
-        PlayerPrefs.SetInt(CONTROL, (int) MySingleton<Manager>.Instance.controls);
+       Manager.Instance.controls = newControl;
+        PlayerPrefs.SetInt(CONTROL, (int) Manager.Instance.controls);
     }
 
     public static Manager.Controls GetControl()
@@ -286,7 +286,7 @@ public static class SettingsManager
     public static void SetMetersDrove(int value)
     {
         // Updates the in-memory stats first so the running session matches what is saved.
-        MySingleton<Manager>.Instance.stats.metersDrove = value;
+        Manager.Instance.stats.metersDrove = value;
         ObscuredPrefs.SetInt(KEY_METERS_DROVE, value);
     }
 
@@ -350,7 +350,7 @@ public static class SettingsManager
 
     public static void SetLanguage(Language language)
     {
-        MySingleton<Manager>.Instance.language = language;
+        Manager.Instance.language = language;
         PlayerPrefs.SetInt(KEY_LANGUAGE, (int) language);
     }
 
@@ -361,7 +361,7 @@ public static class SettingsManager
 
     public static void SetUnits(Units units)
     {
-        MySingleton<Manager>.Instance.units = units;
+        Manager.Instance.units = units;
         PlayerPrefs.SetInt(KEY_UNITS, (int) units);
     }
 
@@ -371,7 +371,7 @@ public static class SettingsManager
     }
     public static void SetCurrentCarSelectedId(int id)
     {
-        MySingleton<Manager>.Instance.indexCurrentCar = id;
+        Manager.Instance.indexCurrentCar = id;
         ObscuredPrefs.SetInt(KEY_CURRENT_CAR_SELECTED_ID, id);
     }
 

@@ -96,17 +96,17 @@ public class Slideshow : MonoBehaviour
 	
 	public void OnElementClick(InfoCar.PurchasablePack carPackId)
 	{
-		MySingleton<Manager>.Instance.storeInitData.packID = carPackId;
-		MySingleton<Manager>.Instance.storeInitData.packStoreFromPause = true;
-		MySingleton<Manager>.Instance.guiGameLogic.OpenStore(null);
+		Manager.Instance.storeInitData.packID = carPackId;
+		Manager.Instance.storeInitData.packStoreFromPause = true;
+		Manager.Instance.guiGameLogic.OpenStore(null);
 	}
 	
 	public void OnElementClickPack(InfoPack pack)
 	{
-		MySingleton<Manager>.Instance.storeInitData.packID = pack.packId;
-		MySingleton<Manager>.Instance.storeInitData.pack = pack;
-		MySingleton<Manager>.Instance.storeInitData.packStoreFromPause = true;
-		MySingleton<Manager>.Instance.guiGameLogic.OpenStore(null);
+		Manager.Instance.storeInitData.packID = pack.packId;
+		Manager.Instance.storeInitData.pack = pack;
+		Manager.Instance.storeInitData.packStoreFromPause = true;
+		Manager.Instance.guiGameLogic.OpenStore(null);
 	}
 	
 	bool justReleased = false;

@@ -43,7 +43,7 @@ public class SpeedFeedback : MonoBehaviour {
 	
 	private void Start () {
 		
-		_carLogic = MySingleton<Manager>.Instance.gameLogic.currentCar.GetComponent <CarLogic> ();
+		_carLogic = Manager.Instance.gameLogic.currentCar.GetComponent <CarLogic> ();
 		
 		_vehicleCamera = GetComponent <VehicleCamera> ();
 		
@@ -54,7 +54,7 @@ public class SpeedFeedback : MonoBehaviour {
 	
 	private void Update () {
 		if ( _carLogic == null ) {
-			_carLogic = MySingleton<Manager>.Instance.gameLogic.currentCar.GetComponent <CarLogic> ();
+			_carLogic = Manager.Instance.gameLogic.currentCar.GetComponent <CarLogic> ();
 			if ( _carLogic == null ) {
 				return;
 			}

@@ -126,7 +126,7 @@ public class StatsManager : MonoBehaviour
 	public int GetUnlockedCars()
 	{
 		int unlocked = 0;
-		foreach (InfoCar car in MySingleton<Manager>.Instance.carsInfoPrefabs)
+		foreach (InfoCar car in Manager.Instance.carsInfoPrefabs)
 		{
 			if (car.isBought)
 			{

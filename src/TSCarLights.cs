@@ -39,7 +39,7 @@ public class TSCarLights : MonoBehaviour {
 	{
 		// Unsubscribes only while Manager exists, to avoid touching the light during scene or app
 		// teardown.
-		if(MySingleton<Manager>.Instance != null)
+		if(Manager.Instance != null)
 			light.OnLightChange -= SwitchLight;
 	}
 }

@@ -42,9 +42,9 @@ public class Task : ITask
 
 		// The finish event fires only on the transition to complete, and only if a current GUI
 		// logic exists.
-		if ( IsComplete () && MySingleton<Manager>.Instance.guiCurrentLogic ) {
+		if ( IsComplete () && Manager.Instance.guiCurrentLogic ) {
 
-			MySingleton<Manager>.Instance.taskManager.OnTaskFinished ( this );
+			Manager.Instance.taskManager.OnTaskFinished ( this );
 
 		}
 	}

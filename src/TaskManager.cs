@@ -173,7 +173,7 @@ public class TaskManager : MonoBehaviour {
 	}
 
 	public void OnTaskFinished ( Task finishedTask ) {
-		MySingleton<Manager>.Instance.guiCurrentLogic.OnTaskFinished ( finishedTask );
+		Manager.Instance.guiCurrentLogic.OnTaskFinished ( finishedTask );
 	}
 
 	/// <summary>

@@ -35,7 +35,7 @@ public class TimeManager : MonoBehaviour
 	public string[] GetTimeServers()
 	{
 		List<string> servers = new List<string>();
-		Dictionary<string, object> json = Json.Deserialize(MySingleton<Manager>.Instance.remoteConfiguration.timeServers) as Dictionary<string, object>;
+		Dictionary<string, object> json = Json.Deserialize(Manager.Instance.remoteConfiguration.timeServers) as Dictionary<string, object>;
 		if (json != null && json.ContainsKey(RemoteConfiguration.KEY_TIME_SERVERS) && json[RemoteConfiguration.KEY_TIME_SERVERS] is List<object>)
 		{
 			foreach (object server in (List<object>)json[RemoteConfiguration.KEY_TIME_SERVERS])

@@ -6,7 +6,7 @@ public class UIRewardHour : UIRewardRow {
 	public bool firstCheck = true;
 	
 	protected override void OnRefresh () {
-        bool hasConnection = MySingleton<Manager>.Instance.timeManager.HasTimeFromInternet();
+        bool hasConnection = Manager.Instance.timeManager.HasTimeFromInternet();
         // firstCheck is cleared the first time the task shows as complete; nothing in this class
         // reads it back.
         if( task.IsComplete() && firstCheck ) {

@@ -32,7 +32,7 @@ public class UIRewardRow : MonoBehaviour
 	/// The task is looked up in Start, which needs TaskManager to have loaded its tasks already.
 	/// </summary>
 	private void Start () {
-		task = MySingleton<Manager>.Instance.taskManager.GetTask ( taskId );
+		task = Manager.Instance.taskManager.GetTask ( taskId );
 		formatter = InitFormatter ();
 		Refresh ();
 	}

@@ -25,7 +25,7 @@ public class VehicleParticlesController : MonoBehaviour {
 			sparksParticleSystem = GameObject.FindGameObjectWithTag ( "SparksParticleSystem" ).GetComponent <ParticleSystem> ();
 		}
 		
-		gameLogic = MySingleton<Manager>.Instance.gameLogic;
+		gameLogic = Manager.Instance.gameLogic;
 	}
 	
 	

@@ -19,14 +19,14 @@ public class WorkshopDoorLogic : MonoBehaviour
 
 	void OnTriggerEnter(Collider other)
 	{
-		GameLogic gameLogic = MySingleton<Manager>.Instance.gameLogic;
+		GameLogic gameLogic = Manager.Instance.gameLogic;
 		if (open || gameLogic == null || gameLogic.currentCar == null || other.transform.root != gameLogic.currentCar.root)
 		{
 			return;
 		}
 		if (!gameLogic.instantiatedCar.GetComponent<InfoCar>().paintable)
 		{
-			MySingleton<Manager>.Instance.guiGameLogic.ShowCantPaintPanel();
+			Manager.Instance.guiGameLogic.ShowCantPaintPanel();
 			return;
 		}
 		open = true;
@@ -36,7 +36,7 @@ public class WorkshopDoorLogic : MonoBehaviour
 
 	void OnTriggerExit(Collider other)
 	{
-		GameLogic gameLogic = MySingleton<Manager>.Instance.gameLogic;
+		GameLogic gameLogic = Manager.Instance.gameLogic;
 		if (!open || gameLogic == null || gameLogic.currentCar == null || other.transform.root != gameLogic.currentCar.root)
 		{
 			return;
@@ -48,6 +48,6 @@ public class WorkshopDoorLogic : MonoBehaviour
 
 	private void EnterWorkshop()
 	{
-		MySingleton<Manager>.Instance.gameLogic.GoToWorkshop(GetComponent<InfoWorkshop>());
+		Manager.Instance.gameLogic.GoToWorkshop(GetComponent<InfoWorkshop>());
 	}
 }

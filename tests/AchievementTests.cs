@@ -8,7 +8,7 @@ public class AchievementTests : MenuTest
 	public void AchievementIsGrantedOnceWithItsMoneyPanelAndCategory()
 	{
 		BootToTestMenu();
-		AchievementManager achievements = MySingleton<AchievementManager>.Instance;
+		AchievementManager achievements = AchievementManager.Instance;
 		List<AchievementManager.AchievementCategory> completed = new List<AchievementManager.AchievementCategory>();
 		achievements.AchievementCategoryCompleted += completed.Add;
 		decimal credits = Unibiller.GetCurrencyBalance("credits");
@@ -30,7 +30,7 @@ public class AchievementTests : MenuTest
 	public void ACategoryBadgeHidesWhenItsCategoryCompletesAndLeavesWithItsScene()
 	{
 		BootToTestMenu();
-		AchievementManager achievements = MySingleton<AchievementManager>.Instance;
+		AchievementManager achievements = AchievementManager.Instance;
 		DisableAchievementCategoryCompleted leaving = new GameObject("badge").AddComponent<DisableAchievementCategoryCompleted>();
 		Host.Frame();
 		Application.LoadLevel(Manager.SCENE_MENU);
@@ -49,7 +49,7 @@ public class AchievementTests : MenuTest
 	public void OneMultiplayerAchievementLeavesItsCategoryOpen()
 	{
 		BootToTestMenu();
-		AchievementManager achievements = MySingleton<AchievementManager>.Instance;
+		AchievementManager achievements = AchievementManager.Instance;
 		Assert.True(achievements.ApplyAchivement(AchievementManager.Achievement.MULTIPLAYER_PLAY_FACEBOOK_FRIEND));
 		Assert.False(achievements.IsCategoryCompleted(AchievementManager.AchievementCategory.MULTIPLAYER));
 		Assert.True(achievements.ApplyAchivement(AchievementManager.Achievement.MULTIPLAYER_PLAY_FACEBOOK_FRIEND_FULL_ROOM));

@@ -10,11 +10,11 @@ public class ManagerServicesTests : HostTest
 	public void SingletonIsTheLiveManagerAndNullOnceDestroyed()
 	{
 		BootToMenu();
-		Manager manager = MySingleton<Manager>.Instance;
+		Manager manager = Manager.Instance;
 		Assert.Same(manager, UnityEngine.Object.FindObjectOfType<Manager>());
 		UnityEngine.Object.Destroy(manager.gameObject);
 		Host.Frame();
-		Assert.True(MySingleton<Manager>.Instance == null);
+		Assert.True(Manager.Instance == null);
 	}
 
 	[Fact]

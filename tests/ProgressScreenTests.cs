@@ -66,7 +66,7 @@ public class ProgressScreenTests : GameSceneTest
 		manager.collectablesZone1 = new System.Collections.Generic.List<CollectablesInfoList>();
 		manager.collectablesZone2 = new System.Collections.Generic.List<CollectablesInfoList>();
 		manager.collectablesZone3 = new System.Collections.Generic.List<CollectablesInfoList>();
-		MySingleton<AchievementManager>.Instance.ApplyAchivement(AchievementManager.Achievement.GENERAL_SHARE_SCREENSHOT_CAR_ON_FACEBOOK);
+		AchievementManager.Instance.ApplyAchivement(AchievementManager.Achievement.GENERAL_SHARE_SCREENSHOT_CAR_ON_FACEBOOK);
 		InfoCar trialPrize = manager.carsInfoPrefabs[2];
 		trialPrize.challegeRewardType = InfoCar.ChallengeRewardType.TRIAL;
 		trialPrize.challangeExtension = new ChallangeInfoCarExtension { challangeKey = ChallangeKey.Trial };

@@ -14,10 +14,10 @@ namespace GaldaRa.Network
         public bool autoJoinInLobby = true;
         public bool autoJoinInRoom = false;
         public bool connected { get {
-            return MySingleton<Manager>.Instance.networkManager.connected;
+            return Manager.Instance.networkManager.connected;
         } }
         public bool connecting { get {
-            return MySingleton<Manager>.Instance.networkManager.connecting;
+            return Manager.Instance.networkManager.connecting;
         } }
         /// <summary>
         /// -1 means no sample yet. It is reset each time the ping coroutine starts.
@@ -49,13 +49,13 @@ namespace GaldaRa.Network
         // Use this for initialization
         void Start()
         {
-            if ( MySingleton<Manager>.Instance.networkManager )
+            if ( Manager.Instance.networkManager )
             {
 
-                MySingleton<Manager>.Instance.networkManager.OnAIMJoinedLobby += OnJoinedLobbyCallback;
-                MySingleton<Manager>.Instance.networkManager.OnAIMConnect += OnConnectCallback;
-                MySingleton<Manager>.Instance.networkManager.OnAIMConnectionFail += OnConnectionFailCallback;
-                MySingleton<Manager>.Instance.networkManager.OnAIMDisconnect += OnDisconnectCallback;
+                Manager.Instance.networkManager.OnAIMJoinedLobby += OnJoinedLobbyCallback;
+                Manager.Instance.networkManager.OnAIMConnect += OnConnectCallback;
+                Manager.Instance.networkManager.OnAIMConnectionFail += OnConnectionFailCallback;
+                Manager.Instance.networkManager.OnAIMDisconnect += OnDisconnectCallback;
             }
         }
 
@@ -67,13 +67,13 @@ namespace GaldaRa.Network
             {
                 if ( !connectionLost )
                 {
-                    MySingleton<Manager>.Instance.networkRooms.Play();
+                    Manager.Instance.networkRooms.Play();
                 }
                 else
                 {
                     // Restores the minigame selected before the drop, then rejoins that same room.
-                    MySingleton<Manager>.Instance.networkGame.miniGameSelected = reconnectionData.miniGameType;
-                    MySingleton<Manager>.Instance.networkRooms.JoinRoom( reconnectionData.roomName );
+                    Manager.Instance.networkGame.miniGameSelected = reconnectionData.miniGameType;
+                    Manager.Instance.networkRooms.JoinRoom( reconnectionData.roomName );
                 }
             }
         }
@@ -84,23 +84,23 @@ namespace GaldaRa.Network
             // Marks the loss so the next lobby join takes the rejoin path. lostInGame records
             // whether it happened in multiplayer mode. Scene 1 is then loaded.
             connectionLost = true;
-            lostInGame = MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Multiplayer;    connectionLostCause = cause;
+            lostInGame = Manager.Instance.gameMode == Manager.GameMode.Multiplayer;    connectionLostCause = cause;
             Application.LoadLevel(Manager.SCENE_MENU);
         }
         void OnConnectCallback()
         {
             // Ping sampling restarts on every successful connect.
-            MySingleton<Manager>.Instance.networkManager.offline = false;
+            Manager.Instance.networkManager.offline = false;
             StartToCalculateAveragePing();
         }
         void OnDisconnectCallback()
         {
             // Only multiplayer mode reloads scene 1; the offline flag is set in every case.
-            if(MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Multiplayer)
+            if(Manager.Instance.gameMode == Manager.GameMode.Multiplayer)
             {
                 Application.LoadLevel(Manager.SCENE_MENU);
             }
-            MySingleton<Manager>.Instance.networkManager.offline = true;
+            Manager.Instance.networkManager.offline = true;
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace GaldaRa.Network
         /// </summary>
         public void Connect( bool autoJoinInLobby = true, bool autoJoinRoom = true, bool forceConnection = false )
         {
-            if ( MySingleton<Manager>.Instance.networkManager.connected )
+            if ( Manager.Instance.networkManager.connected )
             {
                 if ( forceConnection )
                 {
@@ -123,7 +123,7 @@ namespace GaldaRa.Network
             // Stored on the component because OnJoinedLobbyCallback reads it later.
             this.autoJoinInRoom = autoJoinRoom;
             InitializePlayerProperties();
-            MySingleton<Manager>.Instance.networkManager.Connect( autoJoinInLobby );
+            Manager.Instance.networkManager.Connect( autoJoinInLobby );
         }
 
         public void Reconnect()
@@ -142,19 +142,19 @@ namespace GaldaRa.Network
                 if ( cause != DisconnectionCause.DisconnectByClient && cause != DisconnectionCause.DisconnectByServerLogic )
                 {
                     connectionLost = true;
-                    lostInGame = MySingleton<Manager>.Instance.networkManager.inRoom;
+                    lostInGame = Manager.Instance.networkManager.inRoom;
                     connectionLostCause = cause;
                 }
-                MySingleton<Manager>.Instance.networkManager.Disconnect();
+                Manager.Instance.networkManager.Disconnect();
             }
         }
 
         void InitializePlayerProperties()
         {
-            var playerCar = MySingleton<Manager>.Instance.guiMenuLogic.currentCar.GetComponent<InfoCar>();
+            var playerCar = Manager.Instance.guiMenuLogic.currentCar.GetComponent<InfoCar>();
             Color chosenColor = SettingsManager.GetCarColor( playerCar.id, playerCar.defaultColor );
 
-            var player = MySingleton<Manager>.Instance.networkManager.player;
+            var player = Manager.Instance.networkManager.player;
             player.SetColor( chosenColor );
             player.SetVersion( SettingsManager.GetMultiplayerVersion() );
             player.SetDateVersion(SettingsManager.GetMultiplayerDateVersion());
@@ -187,9 +187,9 @@ namespace GaldaRa.Network
             int[] samples = new int[50];
             averagePing = -1;
             pingSamples = 0;
-            while ( MySingleton<Manager>.Instance.connection.connected && !MySingleton<Manager>.Instance.networkManager.inRoom )
+            while ( Manager.Instance.connection.connected && !Manager.Instance.networkManager.inRoom )
             {
-                int ping = MySingleton<Manager>.Instance.networkManager.ping;
+                int ping = Manager.Instance.networkManager.ping;
                 pingSamples++;
                 if ( pingSamples >= 50 )
                 {

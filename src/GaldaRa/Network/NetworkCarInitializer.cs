@@ -27,7 +27,7 @@ namespace GaldaRa.Network
 			}
 			
 			// Outside multiplayer this setup is not needed and is removed before Start.
-			if(MySingleton<Manager>.Instance.gameMode != Manager.GameMode.Multiplayer)
+			if(Manager.Instance.gameMode != Manager.GameMode.Multiplayer)
 			{
 				DestroyImmediate(this);
 				return;
@@ -38,10 +38,10 @@ namespace GaldaRa.Network
 		{
 			// Name first, then register the car, then local or remote setup, then the shared
 			// parts.
-			if(MySingleton<Manager>.Instance.gameMode == Manager.GameMode.Multiplayer && !isStoreCar)
+			if(Manager.Instance.gameMode == Manager.GameMode.Multiplayer && !isStoreCar)
 			{
 				SetName();
-				MySingleton<Manager>.Instance.networkGame.RemoteCarInstantiated(gameObject, owner);
+				Manager.Instance.networkGame.RemoteCarInstantiated(gameObject, owner);
 				
 				if(isMine)
 					SetAsMyCar();
@@ -69,7 +69,7 @@ namespace GaldaRa.Network
 			NGUITools.AddMissingComponent<NetworkCarSynchronizer>(gameObject);
 
 			//Disable comun car syncronization when racing
-			if(MySingleton<Manager>.Instance.networkGame.miniGameSelected == MiniGameLogic.MiniGameType.Racing)
+			if(Manager.Instance.networkGame.miniGameSelected == MiniGameLogic.MiniGameType.Racing)
 			{
 				// In races the usual car sync is switched off.
 				gameObject.GetComponent<NetworkCarSynchronizer>().synchronizationType = NetworkCarSynchronizer.SynchronizationType.None;
@@ -88,7 +88,7 @@ namespace GaldaRa.Network
 		
 		void SetAsMyCar()
 		{
-			InfoCar selectedCarInfo = MySingleton<Manager>.Instance.carsInfoPrefabs[MySingleton<Manager>.Instance.GetIndexArrayPosFromId(MySingleton<Manager>.Instance.indexCurrentCar)];
+			InfoCar selectedCarInfo = Manager.Instance.carsInfoPrefabs[Manager.Instance.GetIndexArrayPosFromId(Manager.Instance.indexCurrentCar)];
 			InfoCar infoCar = NGUITools.AddMissingComponent<InfoCar>(gameObject);
 			infoCar.Initialize(selectedCarInfo);
 			gameObject.GetComponent<CarControl>().FindGameLogic();
@@ -118,7 +118,7 @@ namespace GaldaRa.Network
 			carVisuals.radarMarker = NGUITools.AddMissingComponent<NetworkCarRadarMarker>(gameObject).Initialize(playerColor);
 			carVisuals.nameMarker = NGUITools.AddMissingComponent<NetworkCarNameMarker>(gameObject).Initialize(playerColor);
 
-			if(MySingleton<Manager>.Instance.networkGame.miniGameSelected == MiniGameLogic.MiniGameType.Racing)
+			if(Manager.Instance.networkGame.miniGameSelected == MiniGameLogic.MiniGameType.Racing)
 			{
 				carVisuals.iconMarker = NGUITools.AddMissingComponent<NetworkCarIconMarker>(gameObject).Initialize(playerColor);
 				// Race icons start hidden and are shown elsewhere.
@@ -153,7 +153,7 @@ namespace GaldaRa.Network
 
 		void OnEnable()
 		{
-			if(MySingleton<Manager>.Instance.gameMode != Manager.GameMode.Multiplayer)
+			if(Manager.Instance.gameMode != Manager.GameMode.Multiplayer)
 			{
 				Destroy(this);
 			}

@@ -60,13 +60,13 @@ namespace GaldaRa.Network.Minigames
                    
             // Registers this overlay with the shared GUI logic each time it is enabled, so callers
             // reach the current instance.
-            MySingleton<Manager>.Instance.guiGameLogic.racingGUILogic = this;
-            currentCameraArrowTransform = MySingleton<Manager>.Instance.guiGameLogic.cameraPointerTransform;
+            Manager.Instance.guiGameLogic.racingGUILogic = this;
+            currentCameraArrowTransform = Manager.Instance.guiGameLogic.cameraPointerTransform;
             
             // Sorting is turned off so the grid keeps the order children are added in, which is
             // the ranking order.
             rankingGrid.sorting = UIGrid.Sorting.None;
-            NGUITools.SetActive(MySingleton<Manager>.Instance.guiGameLogic.pnNetworkRadar, false);
+            NGUITools.SetActive(Manager.Instance.guiGameLogic.pnNetworkRadar, false);
             HideAll();
         }
 
@@ -74,10 +74,10 @@ namespace GaldaRa.Network.Minigames
 		{
             // The manager may already be destroyed during scene teardown or application quit, so
             // skip the restore then.
-            if (MySingleton<Manager>.Instance != null)
+            if (Manager.Instance != null)
             {
                 HideAll();
-                NGUITools.SetActive(MySingleton<Manager>.Instance.guiGameLogic.pnNetworkRadar, true);
+                NGUITools.SetActive(Manager.Instance.guiGameLogic.pnNetworkRadar, true);
             }
 
 		}

@@ -44,7 +44,7 @@ namespace GaldaRa.Network.Minigames
         {
             get
             {
-                return MySingleton<Manager>.Instance.networkGame.playerCount;
+                return Manager.Instance.networkGame.playerCount;
             }
         }
         #endregion
@@ -54,16 +54,16 @@ namespace GaldaRa.Network.Minigames
         protected override void Awake()
         {
             base.Awake();
-            MySingleton<Manager>.Instance.networkManager.OnAIMPlayerConnected += OnNewPlayerJoin;
-            MySingleton<Manager>.Instance.networkManager.OnAIMPlayerDisconnected += OnPlayerLeft;
-            MySingleton<Manager>.Instance.networkGame.OnRemoteCarInstantiated += OnNewCarInstantiated;
-            MySingleton<Manager>.Instance.networkGame.miniGameLogic = this;
+            Manager.Instance.networkManager.OnAIMPlayerConnected += OnNewPlayerJoin;
+            Manager.Instance.networkManager.OnAIMPlayerDisconnected += OnPlayerLeft;
+            Manager.Instance.networkGame.OnRemoteCarInstantiated += OnNewCarInstantiated;
+            Manager.Instance.networkGame.miniGameLogic = this;
 
             // Sizes the car slots to the room's maximum player count. Any array set in the
             // inspector with a different length is replaced and its entries lost.
-            if (playerCars == null || playerCars.Length != MySingleton<Manager>.Instance.connection.maxPlayersPerRoom)
+            if (playerCars == null || playerCars.Length != Manager.Instance.connection.maxPlayersPerRoom)
             {
-                playerCars = new Transform[MySingleton<Manager>.Instance.connection.maxPlayersPerRoom];
+                playerCars = new Transform[Manager.Instance.connection.maxPlayersPerRoom];
             }
         }
 
@@ -87,11 +87,11 @@ namespace GaldaRa.Network.Minigames
         /// </summary>
         protected virtual void OnDestroy()
         {
-            if(MySingleton<Manager>.Instance)
+            if(Manager.Instance)
             {
-                MySingleton<Manager>.Instance.networkManager.OnAIMPlayerConnected -= OnNewPlayerJoin;
-                MySingleton<Manager>.Instance.networkManager.OnAIMPlayerDisconnected -= OnPlayerLeft;
-                MySingleton<Manager>.Instance.networkGame.OnRemoteCarInstantiated -= OnNewCarInstantiated;
+                Manager.Instance.networkManager.OnAIMPlayerConnected -= OnNewPlayerJoin;
+                Manager.Instance.networkManager.OnAIMPlayerDisconnected -= OnPlayerLeft;
+                Manager.Instance.networkGame.OnRemoteCarInstantiated -= OnNewCarInstantiated;
             }
         }
 
