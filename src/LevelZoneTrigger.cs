@@ -51,12 +51,12 @@ public class LevelZoneTrigger : MonoBehaviour
 	private void OnTriggerEnter(Collider other)
 	{
 		// The trigger must be a direct child of a LevelZone.
-		base.transform.parent.GetComponent<LevelZone>().ProcessTriggerEvent(this, other, true);
+		transform.parent.GetComponent<LevelZone>().ProcessTriggerEvent(this, other, true);
 	}
 
 	private void OnTriggerExit(Collider other)
 	{
-		LevelZone levelZone = base.transform.parent.GetComponent<LevelZone>();
+		LevelZone levelZone = transform.parent.GetComponent<LevelZone>();
 		// Trims global lightmaps to the first 3 before the zone is unloaded; fewer entries are
 		// kept as they are.
 		if (isTriggerForUnload && levelZone.isBigZone)
@@ -72,12 +72,12 @@ public class LevelZoneTrigger : MonoBehaviour
 			}
 			LightmapSettings.lightmaps = keptLightmaps.ToArray();
 		}
-		base.transform.parent.GetComponent<LevelZone>().ProcessTriggerEvent(this, other, false);
+		transform.parent.GetComponent<LevelZone>().ProcessTriggerEvent(this, other, false);
 	}
 
 	private void OnDrawGizmos()
 	{
-		Gizmos.matrix = base.transform.localToWorldMatrix;
+		Gizmos.matrix = transform.localToWorldMatrix;
 		if (triggerMode == TriggerMode.TriggerForUnload)
 		{
 			// Once set to red it stays red, even if the mode changes later.

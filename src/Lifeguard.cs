@@ -20,8 +20,8 @@ public class Lifeguard : MonoBehaviour
 
 	private void OnEnable()
 	{
-		myRigidbody = base.rigidbody;
-		myTransform = base.transform;
+		myRigidbody = rigidbody;
+		myTransform = transform;
 		isLifeguardActive = true;
 		StartCoroutine(CheckYPosition());
 	}

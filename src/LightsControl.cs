@@ -19,7 +19,7 @@ public class LightsControl : MonoBehaviour
 		{
 			light.OnLightChange += SwitchLight;
 			// Starts matching the current light state and then follows OnLightChange.
-			base.gameObject.SetActive(light.lightsOn);
+			gameObject.SetActive(light.lightsOn);
 			if (LightCone != null)
 			{
 				LightCone.SetActive(light.lightsOn);
@@ -27,18 +27,18 @@ public class LightsControl : MonoBehaviour
 		}
 		else
 		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 	}
 
 	public void ForceUpdate()
 	{
-		base.gameObject.SetActive(!light.isDay);
+		gameObject.SetActive(!light.isDay);
 	}
 
 	private void SwitchLight(bool onOff)
 	{
-		base.gameObject.SetActive(onOff);
+		gameObject.SetActive(onOff);
 		if (LightCone != null)
 		{
 			LightCone.SetActive(onOff);
