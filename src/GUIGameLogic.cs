@@ -747,9 +747,9 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     /// </summary>
     public  void ShowCollectablePanel(Collectables.CollectableType collectableType)
     {
-        int id = Manager.Instance.stats.collectablesCounter[collectableType].Count;
+        int found = Manager.Instance.stats.collectablesCounter[collectableType].Count;
         int max = Manager.Instance.stats.maxCollectables[collectableType].Count;
-        lbCollectablesLeft.text = String.Format("{0}/{1}", id, max);
+        lbCollectablesLeft.text = String.Format("{0}/{1}", found, max);
 
         spCollectableLeft.atlas = Manager.Instance.atlasCar;
         spCollectableLeft.spriteName = Collectables.GetIconNameFor(collectableType);
@@ -980,7 +980,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     {
 		ShowLoading();
         Time.timeScale = 1f;
-        Application.LoadLevel(2);
+        Application.LoadLevel(Manager.SCENE_GAME);
     }
 
     public  void ShowHUD()
@@ -1047,7 +1047,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
             Manager.Instance.connection.Disconnect(DisconnectionCause.DisconnectByClient);
         }
 
-        Application.LoadLevel(1);
+        Application.LoadLevel(Manager.SCENE_MENU);
     }
 
     /// <summary>
@@ -1518,7 +1518,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
     {
         if (Manager.Instance.facebookManager.isLoggedIn)
         {
-            Manager.Instance.facebookManager.InviteFriends();;
+            Manager.Instance.facebookManager.InviteFriends();
         }
         else
         {
@@ -1698,11 +1698,11 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
         }
     }
 
-    IEnumerator waitme(int a)
+    IEnumerator waitme(int seconds)
     {
         while (true)
         {
-            yield return new WaitForSeconds(a);
+            yield return new WaitForSeconds(seconds);
             Debug.LogError("bannergame");
             YAdsController.CloseBanner();
         }

@@ -11,7 +11,7 @@ public class PnLoadingLogic : MonoBehaviour {
 		// The UI root is found by name, so a renamed root is not hidden.
 		currentUIRootDisabled = GameObject.Find (UI_ROOT_NAME_GAME_OBJECT);
 		// Scene 0 can have no UI root, so its absence is not logged there.
-		if(currentUIRootDisabled == null && Application.loadedLevel != 0)
+		if(currentUIRootDisabled == null && Application.loadedLevel != Manager.SCENE_LOADING)
 		{
 			Debug.LogError("Revisar que el UI Root de la escena se llama como indica la constante UI_ROOT_NAME_GAME_OBJECT");
 		}
