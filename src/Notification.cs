@@ -74,26 +74,26 @@ public class NotificationManager : MonoBehaviour {
         // Si se nos forza a darnos el uiRoot o en el Manager esta definido un uiRoot, continuamos.
         // Si no, nos saltamos esto hasta disponer de uiRoot.
         if (uiRoot || Manager.Instance.currentUIRoot) {
-            GameObject obj = null;
+            GameObject notification = null;
             // Failed requests are dequeued here, but a successful one stays at the head so
             // CloseCurrent can dispose it later.
             while (this.pendingNotifications.Count > 0) {
                 // Se comprueba si la notificacion se crea con exito (devuelve true).
-                if (this.pendingNotifications.Peek().Create(out obj)) {
+                if (this.pendingNotifications.Peek().Create(out notification)) {
                     // El padre de la instanciacion es el uiRoot que se ha seleccionado.
                     if (uiRoot) {
                         // SetParent without worldPositionStays false keeps world scale, which is
                         // why localScale is reset right after.
-                        obj.transform.SetParent(uiRoot.transform);
+                        notification.transform.SetParent(uiRoot.transform);
                     } // Si uiRoot es null, el padre se establece en Manager, por comodidad para ciertas situaciones.
                     else {
-                        obj.transform.SetParent(Manager.Instance.currentUIRoot.transform);
+                        notification.transform.SetParent(Manager.Instance.currentUIRoot.transform);
                     }
 
                     // Se establece la escala a uno.
-                    obj.transform.localScale = Vector3.one;
+                    notification.transform.localScale = Vector3.one;
                     // Se establece el currentNotification a la notificacion creada correctamente.
-                    currentNotification = obj;
+                    currentNotification = notification;
 
                     // Se rompe el bucle, no hára falta hacer ningún más.
                     break;
