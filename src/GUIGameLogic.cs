@@ -248,7 +248,7 @@ public class GUIGameLogic : GUILogic, GUIFacebookScreenshotModeExtension
 
     #endregion
 
-    private System.Collections.IEnumerator CheckPing()
+    private IEnumerator CheckPing()
     {
         int maxPing = 150;
         int badPings = 0;
