@@ -128,9 +128,8 @@ protected override void OnEnable()
 {
   base.OnEnable();
   this.mainCamera = Camera.main;
-  // Looks up by literal name, not by the UI_ROOT_NAME_GAME_OBJECT constant. The menu's UI root is
-  // hidden while the store is open and restored in OnDisable.
-  this.currentUIRootDisabled = GameObject.Find("UI Root");
+  // The menu's UI root is hidden while the store is open and restored in OnDisable.
+  this.currentUIRootDisabled = GameObject.Find(UI_ROOT_NAME_GAME_OBJECT);
   if (!this.currentUIRootDisabled)
     Debug.LogError("Revisar que el UI Root de la escena se llama como indica la constante UI_ROOT_NAME_GAME_OBJECT");
   // When no root is found, the error is logged but this line still throws.
@@ -679,7 +678,7 @@ public void ShowOffersPanel(bool show, bool isPack = false)
       this.currentCar.rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
       // Re-layers the car for the store camera but leaves subtrees already on the culled layer as
       // they are. That keeps the car interior out of the store view.
-      GUIStoreLogic.SetLayerCulled(this.currentCar, LayerMask.NameToLayer("Store"), LayerMask.NameToLayer("Interior"));
+      GUIStoreLogic.SetLayerCulled(this.currentCar, LayerMask.NameToLayer(Manager.LAYER_STORE), LayerMask.NameToLayer(Manager.LAYER_INTERIOR));
       InfoCar infoCar = NGUITools.AddMissingComponent<InfoCar>(this.currentCar);
       infoCar.Initialize(carsInfoPrefab);
       this.HideBuyCarButton(infoCar.isBought || !infoCar.purchasable);
@@ -736,7 +735,7 @@ public void ShowOffersPanel(bool show, bool isPack = false)
                 GameObject carPrefab = Resources.Load(packCars[slot].idName) as GameObject;
                 this.currentCars[slot] = Object.Instantiate(carPrefab, this.spinner[slot].position, this.spinner[slot].rotation) as GameObject;
                 this.currentCars[slot].rigidbody.constraints = RigidbodyConstraints.FreezeAll;
-                GUIStoreLogic.SetLayerCulled(this.currentCars[slot], LayerMask.NameToLayer("Store"), LayerMask.NameToLayer("Interior"));
+                GUIStoreLogic.SetLayerCulled(this.currentCars[slot], LayerMask.NameToLayer(Manager.LAYER_STORE), LayerMask.NameToLayer(Manager.LAYER_INTERIOR));
                 InfoCar infoCar = NGUITools.AddMissingComponent<InfoCar>(this.currentCars[slot]);
                 infoCar.Initialize(packCars[slot]);
                 foreach (Camera carCamera in this.currentCars[slot].GetComponentsInChildren<Camera>())
