@@ -86,10 +86,10 @@ public class InternetTimeUtility : MonoBehaviour {
 
 				yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(TIME_BETWEEN_SERVER));
 
-				// dateStatic is shared by all queries, so a reply that arrives late from an
+				// receivedTime is shared by all queries, so a reply that arrives late from an
 				// earlier server is also taken here.
-				if (dateStatic != null) {
-					timeFromInternet = dateStatic;
+				if (receivedTime != null) {
+					timeFromInternet = receivedTime;
 					StopCoroutine(UpdateTimeFromInternet());
 					timeWhenTimeUpdated = Time.realtimeSinceStartup;
 					print("Son las " + GetTimeFromInternet() + " UTC desde " + servers[i] + " En " + (Time.realtimeSinceStartup - time));
@@ -143,7 +143,7 @@ public class InternetTimeUtility : MonoBehaviour {
 			}
 
 			print(server + " ERROR En primer catch" + ex.ToString());
-			dateStatic = null;
+			receivedTime = null;
 			receivedPackage = true;
 		} 
 
@@ -190,7 +190,7 @@ public class InternetTimeUtility : MonoBehaviour {
 					// A reply whose transmit timestamp is all zeros decodes to the epoch itself
 					// and is ignored.
 					if (networkTime != new DateTime(1900, 1, 1)) {
-						dateStatic = networkTime;
+						receivedTime = networkTime;
 					}
 
 				} catch (System.Exception ex) {
@@ -200,7 +200,7 @@ public class InternetTimeUtility : MonoBehaviour {
 					}
 
 					print(server + " ERROR en el segundo catch" + ex.ToString());
-					dateStatic = null;
+					receivedTime = null;
 				}
 			}
 
@@ -213,5 +213,5 @@ public class InternetTimeUtility : MonoBehaviour {
 	}
 
 	private float currentTimeStartTimeOut;
-	DateTime? dateStatic;
+	DateTime? receivedTime;
 }

@@ -1255,8 +1255,8 @@ public class RemoteConfiguration : MonoBehaviour
     string jsonString = string.Empty;
     if (json.ContainsKey (KEY_CROSSPROMO_PAUSE_PROMOTED)) {
       Dictionary<string, object> crossPromoPromoted_json = new Dictionary<string, object> ();
-      Dictionary<string, object> menuPromotedDictionary = json [KEY_CROSSPROMO_PAUSE_PROMOTED] as Dictionary<string, object>;
-      crossPromoPromoted_json [KEY_CROSSPROMO_PAUSE_PROMOTED] = menuPromotedDictionary;
+      Dictionary<string, object> pausePromotedDictionary = json [KEY_CROSSPROMO_PAUSE_PROMOTED] as Dictionary<string, object>;
+      crossPromoPromoted_json [KEY_CROSSPROMO_PAUSE_PROMOTED] = pausePromotedDictionary;
       jsonString = Json.Serialize (crossPromoPromoted_json);
     } else {
       // The fallback here is an empty string, not JSON, so readers of crossPromoPausePromoted must
