@@ -48,7 +48,7 @@ public class CrossPromoMenuNEW : MonoBehaviour {
 		menu["promoted"] = element.crossPromoData.promoted;
 		
 		// Stored under "menu_promo" so LoadData can read the same key back on the next enable.
-		menuPromoDict["menu_promo"] = menu;
+		menuPromoDict[RemoteConfiguration.KEY_CROSSPROMO_MENU] = menu;
 		Manager.Instance.remoteConfiguration.crossPromoMenu = Json.Serialize(menuPromoDict);
 	}
 
@@ -61,7 +61,7 @@ public class CrossPromoMenuNEW : MonoBehaviour {
 		string jsonString = Manager.Instance.remoteConfiguration.crossPromoMenu;
 		var jsonData = (Dictionary<string, object>)GaldaRa.Utils.MiniJSON.Json.Deserialize (jsonString);
 		
-		var menuData = (Dictionary<string, object>)jsonData["menu_promo"];
+		var menuData = (Dictionary<string, object>)jsonData[RemoteConfiguration.KEY_CROSSPROMO_MENU];
 		Init (menuData);
 	}
 }

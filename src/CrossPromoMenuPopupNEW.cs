@@ -53,7 +53,7 @@ public class CrossPromoMenuPopupNEW : MonoBehaviour {
 		menu["title"] = element.crossPromoData.title;
 		menu["promoted"] = element.crossPromoData.promoted;
 		
-		menuPromoDict["menu_promo_popup"] = menu;
+		menuPromoDict[RemoteConfiguration.KEY_CROSSPROMO_MENU_POPUP] = menu;
 		Manager.Instance.remoteConfiguration.crossPromoMenuPopup = Json.Serialize(menuPromoDict);
 	}
 
@@ -62,7 +62,7 @@ public class CrossPromoMenuPopupNEW : MonoBehaviour {
 		string jsonString = Manager.Instance.remoteConfiguration.crossPromoMenuPopup;
 		var jsonData = (Dictionary<string, object>)GaldaRa.Utils.MiniJSON.Json.Deserialize (jsonString);
 		
-		var popupData = (Dictionary<string, object>)jsonData["menu_promo_popup"];
+		var popupData = (Dictionary<string, object>)jsonData[RemoteConfiguration.KEY_CROSSPROMO_MENU_POPUP];
 		Init (popupData);
 	}
 

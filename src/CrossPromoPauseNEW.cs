@@ -54,7 +54,7 @@ public class CrossPromoPauseNEW : MonoBehaviour {
 			pausePromosData.Add(pauseElement);
 		}
 
-		jsonDataDict["pause_promo"] = pausePromosData;
+		jsonDataDict[RemoteConfiguration.KEY_CROSSPROMO_PAUSE] = pausePromosData;
 
 		Manager.Instance.remoteConfiguration.crossPromoPause = Json.Serialize(jsonDataDict);
 	}
@@ -74,7 +74,7 @@ public class CrossPromoPauseNEW : MonoBehaviour {
 		pauseElementPromoted["title"] = elementPromoted.crossPromoData.title;
 		pauseElementPromoted["promoted"] = elementPromoted.crossPromoData.promoted.ToString();
 		
-		pausePromotedDict["pause_promo_promoted"] = pauseElementPromoted;
+		pausePromotedDict[RemoteConfiguration.KEY_CROSSPROMO_PAUSE_PROMOTED] = pauseElementPromoted;
 		
 		Manager.Instance.remoteConfiguration.crossPromoPausePromoted = Json.Serialize(pausePromotedDict);
 	}
@@ -84,7 +84,7 @@ public class CrossPromoPauseNEW : MonoBehaviour {
 		string jsonString = Manager.Instance.remoteConfiguration.crossPromoPause;
 		var jsonData = GaldaRa.Utils.MiniJSON.Json.Deserialize (jsonString) as Dictionary<string, object>;
 		
-		var pauseData = (List<object>)jsonData["pause_promo"];
+		var pauseData = (List<object>)jsonData[RemoteConfiguration.KEY_CROSSPROMO_PAUSE];
 				Init (pauseData);
 	}
 
@@ -115,11 +115,11 @@ public class CrossPromoPauseNEW : MonoBehaviour {
 	{
 		string jsonString = Manager.Instance.remoteConfiguration.crossPromoPausePromoted;
 		var jsonData = Json.Deserialize (jsonString) as Dictionary<string, object>;
-		elementPromoted.Init(jsonData["pause_promo_promoted"] as Dictionary<string, object>);
+		elementPromoted.Init(jsonData[RemoteConfiguration.KEY_CROSSPROMO_PAUSE_PROMOTED] as Dictionary<string, object>);
 	}
 
 	public void Init(){
-		var promos = Manager.Instance.remoteConfiguration.data["pause_promo"] as List<object>;
+		var promos = Manager.Instance.remoteConfiguration.data[RemoteConfiguration.KEY_CROSSPROMO_PAUSE] as List<object>;
 		Init (promos);
 	}
 }
