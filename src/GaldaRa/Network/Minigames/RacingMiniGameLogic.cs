@@ -151,7 +151,7 @@ namespace GaldaRa.Network.Minigames
 			{
 				// Zero ready players during the ad break means there is no round for a newcomer to
 				// join, so it disconnects.
-				if (playersReadyCount == byte.MinValue)
+				if (playersReadyCount == 0)
 				{
 					Manager.Instance.connection.Disconnect(DisconnectionCause.DisconnectBecauseOfRoomIsFull);
 					return;
@@ -203,7 +203,7 @@ namespace GaldaRa.Network.Minigames
 			}
 			else if(currentPhase == MiniGamePhase.Running)
 			{
-				if (playersReadyCount == byte.MinValue)
+				if (playersReadyCount == 0)
 				{
 					ChangePhase(MiniGamePhase.Waiting);
 				}
@@ -888,7 +888,7 @@ namespace GaldaRa.Network.Minigames
 					yourPlayer.isReady = true;
 				// If this is the only ready player, it takes over as master to drive the next
 				// round, and it reopens the room when there are free slots.
-				if (playersReadyCount == byte.MinValue + 1)
+				if (playersReadyCount == 1)
 				{
 					PhotonNetwork.SetMasterClient(yourPlayer.player);
 					if (playerCount < MAX_REAL_PLAYER_COUNT)
