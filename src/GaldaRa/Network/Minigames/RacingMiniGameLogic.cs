@@ -931,8 +931,8 @@ namespace GaldaRa.Network.Minigames
 
 		void OnRoomPropertiesChanged(ExitGames.Client.Photon.Hashtable propertiesThatChanged)
 		{
-			bool phaseChanged = propertiesThatChanged.ContainsKey("gameStatus");
-			bool trackChanged = propertiesThatChanged.ContainsKey("track");
+			bool phaseChanged = propertiesThatChanged.ContainsKey(NetworkRooms.ROOMPROP_GAMESTATUS);
+			bool trackChanged = propertiesThatChanged.ContainsKey(NetworkRooms.ROOMPROP_TRACK);
 
 			if (phaseChanged)
 			{
@@ -981,8 +981,8 @@ namespace GaldaRa.Network.Minigames
 		{
 			NetworkPlayer player = new NetworkPlayer((PhotonPlayer)codeAndMsg[0]);
 			ExitGames.Client.Photon.Hashtable hash = codeAndMsg[1] as ExitGames.Client.Photon.Hashtable;
-			bool spectatorChanged = hash.ContainsKey("spectator");
-			bool readyChanged = hash.ContainsKey("ready");
+			bool spectatorChanged = hash.ContainsKey(NetworkPlayer.PLAYERPROP_SPECTATOR);
+			bool readyChanged = hash.ContainsKey(NetworkPlayer.PLAYERPROP_READY);
 
 			if (spectatorChanged)
 			{
