@@ -82,7 +82,7 @@ public class CarLogic : MonoBehaviour
 	Transform[] brakesLights;
     public Material materialEmissive;
 
-	int emissivePropertyId = Shader.PropertyToID("_EmissiveAmount");
+	int emissivePropertyId = Shader.PropertyToID(EMISSIVE_PROPERTY_NAME_SHADER);
 
 	void Awake ()
 	{

@@ -838,22 +838,22 @@ public class GameLogic : MonoBehaviour
     /// <param name="car"></param>
     private void ActiveCarComponents(Transform car)
     {
-        foreach (Transform obj in car)
+        foreach (Transform child in car)
         {
             // make sure no objects with these layers are preactived
             // the script "instantiateMapMinimap are indeed smart.
-            if ((!obj.gameObject.activeSelf && obj.gameObject.tag != "InstantiateAI" && obj.gameObject.tag != "FrontLight"))
+            if ((!child.gameObject.activeSelf && child.gameObject.tag != "InstantiateAI" && child.gameObject.tag != "FrontLight"))
             {
-                obj.gameObject.SetActive(true);
-                carComponents.Add(obj);
+                child.gameObject.SetActive(true);
+                carComponents.Add(child);
             }
-            else if (obj.gameObject.tag == "InstantiateAI")
+            else if (child.gameObject.tag == "InstantiateAI")
             {
-                trafficModeInstantiater = obj.gameObject;
+                trafficModeInstantiater = child.gameObject;
             }
 
-            // test obj
-            ActiveCarComponents(obj);
+            // test child
+            ActiveCarComponents(child);
         }
 
         instantiatedCar.GetComponent<CarVisuals>().shadow.SetActive(true);
@@ -1178,17 +1178,17 @@ public class GameLogic : MonoBehaviour
         instantiatedCar.SetActive(false);        
         carControl.FindGameLogic();
 
-        foreach (Transform obj in instantiatedCar.transform)
+        foreach (Transform child in instantiatedCar.transform)
         {
             // make sure no objects with these layers are preactived
             // the script "instantiateMapMinimap are indeed smart.
-            if ((!obj.gameObject.activeSelf && obj.gameObject.tag != "InstantiateAI" && obj.gameObject.tag != "FrontLight"))
+            if ((!child.gameObject.activeSelf && child.gameObject.tag != "InstantiateAI" && child.gameObject.tag != "FrontLight"))
             {
-                obj.gameObject.SetActive(true);
+                child.gameObject.SetActive(true);
             }
-            else if (obj.gameObject.tag == "InstantiateAI")
+            else if (child.gameObject.tag == "InstantiateAI")
             {
-                trafficModeInstantiater = obj.gameObject;
+                trafficModeInstantiater = child.gameObject;
             }
         }
 
