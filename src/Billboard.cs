@@ -221,7 +221,7 @@ public class Billboard : MonoBehaviour {
 				yAngle = (yAngle < 0) ? yAngle + 360 : yAngle;
 
 				// With the lights off targetScale keeps its last value.
-				if ( MySingleton <Manager>.Instance.gameLogic.lightsOn ) {
+				if ( Manager.Instance.gameLogic.lightsOn ) {
 					// The sprite is visible only when facing within billboardAngle degrees of 0.
 					// For example, an angle of 30 accepts 330..360 and 0..30.
 					if( ( 360 - billboardAngle <=  yAngle ) || ( yAngle <= billboardAngle )) {
