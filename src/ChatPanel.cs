@@ -64,13 +64,13 @@ public class ChatPanel : MonoBehaviour
     }
     public void PlayerLeftMessage(NetworkPlayer player)
     {
-        var playerAddMessage = "[c][" + Utils.ColorRBGAToHex(colorSystem) + "]" + Localization.Get("chat_player_left") + "[-][/c]";
+        var playerLeftMessage = "[c][" + Utils.ColorRBGAToHex(colorSystem) + "]" + Localization.Get("chat_player_left") + "[-][/c]";
         Color playerColor = player.GetColor();
         var chatNamePlayer = "[c][" + Utils.ColorRBGAToHex(playerColor) + "]" + player.name + "[-][/c]";
-        string chatAddMessage = chatNamePlayer + " " + playerAddMessage;
-        if (!string.IsNullOrEmpty(chatAddMessage))
+        string chatLeftMessage = chatNamePlayer + " " + playerLeftMessage;
+        if (!string.IsNullOrEmpty(chatLeftMessage))
         {
-            textList.Add(chatAddMessage);
+            textList.Add(chatLeftMessage);
             textList.scrollValue = 1f;
         }
     }

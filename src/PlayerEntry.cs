@@ -39,12 +39,11 @@ public class PlayerEntry : MonoBehaviour
 			
 			//check if the player's playerID is in our friends list. Could be optimized by using a distinct List container with a contains method
 			isAlreadyMyFriend = Manager.Instance.networkFriends.IsFriend(player); // keep track for later updates
-			// Despite its name, this is true only for a logged-in remote player who is not yet a
-			// friend.
-			bool isRemoteFacebookFriend = (isRemoteFacebookLoggedIn && !isAlreadyMyFriend);
+			// True only for a logged-in remote player who is not yet a friend.
+			bool isRemoteFacebookNewFriend = (isRemoteFacebookLoggedIn && !isAlreadyMyFriend);
 			
 			// show Add Friend button iff local and remote have signed into fb, and the remote is not already friend
-			bool showAddFriendBtn = (isFacebookLoggedInLocally && isRemoteFacebookLoggedIn && isRemoteFacebookFriend);
+			bool showAddFriendBtn = (isFacebookLoggedInLocally && isRemoteFacebookLoggedIn && isRemoteFacebookNewFriend);
 			
 			NGUITools.SetActive(btAddFriend.gameObject, showAddFriendBtn);
 			NGUITools.SetActive(btMutePlayer.gameObject, !player.isIgnored);
