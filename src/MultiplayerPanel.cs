@@ -99,7 +99,7 @@ public class MultiplayerPanel : MonoBehaviour
 		// A name made only of spaces also counts as empty.
 		if(inputNickname.value.Trim().Length == 0)
 		{
-			inputNickname.value = "New Player";
+			inputNickname.value = SettingsManager.DEFAULT_PUBLIC_NAME;
 		}
 	}
 

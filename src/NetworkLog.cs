@@ -312,10 +312,10 @@ public class NetworkLog : MonoBehaviour
                             GUILayout.Label(Manager.Instance.networkRooms.GetSelectedTrack().ToString(), textStyle);
 
                             GUILayout.Label(Manager.Instance.networkRooms.currentRoom.customProperties[
-                                            "gameMode"].ToString(), textStyle);
+                                            NetworkRooms.ROOMPROP_GAMEMODE].ToString(), textStyle);
 
                             GUILayout.Label(Manager.Instance.networkRooms.currentRoom.customProperties[
-                                            "lg"].ToString(), textStyle);
+                                            NetworkRooms.ROOMPROP_LATENCYGROUP].ToString(), textStyle);
 
                             GUILayout.Label(Manager.Instance.networkRooms.currentRoom.name, textStyle);
                         GUILayout.EndVertical();

@@ -146,7 +146,7 @@ public class NetworkPlayer
 
 	private string GetUPID()
 	{
-		return this.GetProperty(PLAYERPROP_UPID, "none");
+		return this.GetProperty(PLAYERPROP_UPID, SettingsManager.DEFAULT_UPID);
 	}
 
 	private void SetUPID(string upid)

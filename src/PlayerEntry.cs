@@ -35,7 +35,7 @@ public class PlayerEntry : MonoBehaviour
 		{
 			bool isFacebookLoggedInLocally = Manager.Instance.facebookManager.isLoggedIn;
 			// A remote player without a Facebook login reports the UPID "none".
-			bool isRemoteFacebookLoggedIn = (player.UPID != "none");
+			bool isRemoteFacebookLoggedIn = (player.UPID != SettingsManager.DEFAULT_UPID);
 			
 			//check if the player's playerID is in our friends list. Could be optimized by using a distinct List container with a contains method
 			isAlreadyMyFriend = Manager.Instance.networkFriends.IsFriend(player); // keep track for later updates

@@ -139,12 +139,12 @@ namespace GaldaRa.Network
                 roomProperties = infoRoom.customProperties;
                 // Racing rooms read capacity and fullness from the custom properties "gameMode"
                 // and "customFull" and need both present with these types.
-                minigameType = (MiniGameLogic.MiniGameType)(int)roomProperties["gameMode"];
+                minigameType = (MiniGameLogic.MiniGameType)(int)roomProperties[NetworkRooms.ROOMPROP_GAMEMODE];
                 if (minigameType == MiniGameLogic.MiniGameType.Racing)
                 {
                     // Racing rooms are capped at 4 players whatever the general limit is.
                     playersInRoom.y = RacingMiniGameLogic.MAX_REAL_PLAYER_COUNT;
-                    byte customFull = (byte)roomProperties["customFull"];
+                    byte customFull = (byte)roomProperties[NetworkRooms.ROOMPROP_CUSTOMFULL];
                     isRoomFull = customFull == 1;
                 }
                 else

@@ -159,7 +159,7 @@ namespace GaldaRa.Network
             string ignorePlayers = SettingsManager.GetIgnorePlayers();
             if (ignored)
             {
-                if (UPID != "none")
+                if (UPID != SettingsManager.DEFAULT_UPID)
                 {
                     // With a leading "-", Contains matches only a whole entry, so an id already
                     // listed is not added twice.
@@ -168,7 +168,7 @@ namespace GaldaRa.Network
                         ignorePlayers += UPID + "-";
                     }
                 }
-                else if (player.name != "New Player" && !("-" + ignorePlayers).Contains("-" + player.name + "-"))
+                else if (player.name != NetworkPlayer.DEFAULT_PLAYER_NAME && !("-" + ignorePlayers).Contains("-" + player.name + "-"))
                 {
                     ignorePlayers += player.name + "-";
                 }
